@@ -1,0 +1,17 @@
+using Data;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+
+namespace Data.Migrations
+{
+    [DbContext(typeof(PortalDbContext))]
+    [Migration("20210502055403_CollectPatients")]
+    public partial class CollectPatients : Migration
+    {
+        public CollectPatients()
+        {
+        }
+    }
+}

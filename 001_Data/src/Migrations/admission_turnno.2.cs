@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Data.Migrations
+{
+    [DbContext(typeof(PortalDbContext))]
+    [Migration("20211120084204_admission_turnno")]
+    public partial class admission_turnno : Migration
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Data.Migrations
+{
+    [DbContext(typeof(PortalDbContext))]
+    [Migration("20210511032105_admissioninfo2")]
+    public partial class admissioninfo2 : Migration
+    {
+        /// <summary>
+        /// EF Core creates migration steps through this public parameterless constructor.
+        /// </summary>
+        public admissioninfo2()
+        {
+        }
+    }
+}

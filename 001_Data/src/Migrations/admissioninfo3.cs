@@ -1,0 +1,15 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Data;
+
+#nullable disable
+
+namespace Data.Migrations
+{
+    [DbContext(typeof(PortalDbContext))]
+    [Migration("20210511040501_admissioninfo3")]
+    public partial class admissioninfo3 : Migration
+    {
+    }
+}

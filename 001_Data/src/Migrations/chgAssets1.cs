@@ -1,0 +1,15 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Data.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(PortalDbContext))]
+    [Migration("20210507170943_chgAssets1")]
+    public partial class chgAssets1 : Migration
+    {
+    }
+}

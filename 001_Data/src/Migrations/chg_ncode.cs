@@ -1,0 +1,9 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Data.Migrations
+{
+    /// <inheritdoc />
+    public partial class chg_ncode : Migration
+    {
+    }
+}

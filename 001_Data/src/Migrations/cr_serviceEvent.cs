@@ -1,0 +1,13 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+
+
+namespace Data.Migrations
+{
+    [DbContext(typeof(PortalDbContext))]
+    [Migration("20210517090740_cr_serviceEvent")]
+    public partial class cr_serviceEvent : Migration
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Data.Migrations
+{
+    public partial class crm1 : Migration
+    {
+        /// <summary>
+        /// EF Core creates migration instances through a parameterless constructor like this one.
+        /// </summary>
+        public crm1()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Data.Migrations
+{
+    using Microsoft.EntityFrameworkCore.Infrastructure;
+    using Microsoft.EntityFrameworkCore.Migrations;
+
+    public partial class daysToShowServiceList : Migration
+    {
+    }
+}

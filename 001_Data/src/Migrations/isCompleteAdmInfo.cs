@@ -1,0 +1,14 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Data.Migrations
+{
+    public partial class isCompleteAdmInfo : Migration
+    {
+        /// <summary>
+        /// EF Core creates migrations through a public parameterless constructor.
+        /// </summary>
+        public isCompleteAdmInfo()
+        {
+        }
+    }
+}

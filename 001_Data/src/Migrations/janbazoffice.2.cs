@@ -1,0 +1,7 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace Data.Migrations {
+    public partial class janbazoffice : Migration
+    {
+    }
+}

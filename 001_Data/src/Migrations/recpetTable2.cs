@@ -1,0 +1,15 @@
+using Data;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Data.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(PortalDbContext))]
+    [Migration("20240603165352_recpetTable2")]
+    public partial class recpetTable2 : Migration
+    {
+    }
+}

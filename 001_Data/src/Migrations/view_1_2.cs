@@ -1,0 +1,15 @@
+using Data.DbContextAuthorization;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Data.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(PortalDbContext))]
+    [Migration("20240815113211_view_1_2")]
+    public partial class view_1_2 : Migration
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Entities.BaseEntities;
+
+namespace Entities.EquipmentsEntities
+{
+    /// <summary>
+    /// Empty intermediate base; it adds nothing beyond BaseEntity.
+    /// </summary>
+    public class ComputerBaseEntities : BaseEntity
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Entities.EquipmentsEntities
+{
+    /// <summary>
+    /// Internal, empty class with no members.
+    /// </summary>
+    class VehicleEquipments
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Entities.LocationsEntities;
+
+/// <summary>
+/// Toba is the only member and is 0, so every unset provider field equals Toba.
+/// </summary>
+public enum SmsProvider
+{
+    [Display(Name = "طوبی")]
+    Toba = 0
+
+}

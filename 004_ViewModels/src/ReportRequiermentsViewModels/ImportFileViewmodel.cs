@@ -1,0 +1,32 @@
+using Entities.VELTEVEXDashboard;
+using Microsoft.AspNetCore.Http;
+using System.ComponentModel.DataAnnotations;
+using System.Text.Json.Serialization;
+
+namespace ViewModels.ReportRequiermentsViewModels
+{
+    public class ImportFileViewmodel
+    {
+        /// <summary>
+        /// This is the only constructor, so every caller must pass a location id.
+        /// </summary>
+        public ImportFileViewmodel(int locationid)
+        {
+            LocationID = locationid;
+        }
+        /// <summary>
+        /// The uploaded file is excluded from JSON.
+        /// </summary>
+        [JsonIgnore]
+        [Display(Name = "فایل")]
+        public IFormFile File { get; set; }
+
+
+        [Display(Name = "نوع")]
+        [JsonPropertyName("نوع")]
+        public DepositType DepositTypes { get; set; }
+        public string Name { get; set; }
+
+        public int LocationID { get; set; }
+    }
+}
