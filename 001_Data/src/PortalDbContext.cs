@@ -7,7 +7,6 @@ using Data.IdentityMappings;
 using Data.InternalMessenger;
 using Data.Mappings.DashboardReportMappings;
 using Data.Mappings.HomeMappings;
-using Data.Mappings.ReportDashboard;
 using Entities.AssetsEntities;
 using Entities.BaseEntities;
 using Entities.CRM;
@@ -19,7 +18,6 @@ using Entities.HomeEntities;
 using Entities.Hr;
 using Entities.IdentityEntities;
 using Entities.InternalMessenger;
-using Entities.Locations;
 using Entities.LocationsEntities;
 using Entities.VELTEVEXDashboard;
 using Entities.PublicEntities;
@@ -147,6 +145,7 @@ namespace Data
             });
             builder.ApplyAssetsConfigs();
             builder.ApplyHrConfigs();
+            if (Database.IsSqlite()) builder.ApplySqliteDefaults();
         }
 
         /// <summary>

@@ -11,6 +11,8 @@ public class ExaminationsDbContext(DbContextOptions<ExaminationsDbContext> optio
     protected override void OnModelCreating(ModelBuilder builder)
     {
         base.OnModelCreating(builder);
+        builder.Entity<ExamServiceView>(v => { v.HasNoKey(); v.ToView("ExamServiceView"); });
+        builder.Entity<ExamDrugView>(v => { v.HasNoKey(); v.ToView("ExamDrugView"); });
     }
     public virtual DbSet<ExamServiceView> ExamServiceView { get; set; }
     public virtual DbSet<ExamDrugView> ExamDrugView { get; set; }

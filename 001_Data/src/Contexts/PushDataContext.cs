@@ -1,5 +1,4 @@
 using Common.Utilities;
-using AutoMapper;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -155,6 +154,7 @@ namespace Data.Contexts
 
             Data.AssetsMaapings.AssetsConfigs.ApplyAssetsConfigs(builder);
             Data.HRMappings.HrConfigs.ApplyHrConfigs(builder);
+            if (Database.IsSqlite()) builder.ApplySqliteDefaults();
         }
 
 
@@ -310,7 +310,6 @@ namespace Data.Contexts
             // are saved without an audit row.
             foreach (var entry in ChangeTracker.Entries<Entities.BaseEntities.BaseEntity>())
             {
-                var entity = entry.Entity as Entities.BaseEntities.AuditEntity;
                 if ((entry.State == EntityState.Detached || entry.State == EntityState.Unchanged))
                     continue;
 

@@ -73,6 +73,7 @@ public class SyncDbContext : DbContext
         // Temporary push-record tables are configured by an extension from Data.PushDataMapping,
         // in the same model as the views.
         builder.ApplyTempTableConfigs();
+        if (Database.IsSqlite()) builder.ApplySqliteDefaults();
     }
 
     public override async Task<int> SaveChangesAsync(CancellationToken cancellationToken = default)

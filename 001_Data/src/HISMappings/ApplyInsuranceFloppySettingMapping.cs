@@ -26,7 +26,7 @@ public class ApplyInsuranceFloppySettingMapping : IEntityTypeConfiguration<Insur
         // or the seed fails.
         builder.HasData(
         new InsuranceFloppySetting { Id = 1, IsActive = true,Title= "ویزیت سرپایی",
-            AdmitFloppyType= AdmitFloppyType.Sarpaie,
+            AdmitFloppyType= AdmitFloppyType.OutPatient,
             FileName = "Nos1.txt",
             Code = "1234",
             ParentLocationId = 88,

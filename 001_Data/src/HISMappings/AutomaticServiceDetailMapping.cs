@@ -1,6 +1,5 @@
 using Entities.HIS;
 using Entities.LocationsEntities;
-using Entities.PayLibraryEntities;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 

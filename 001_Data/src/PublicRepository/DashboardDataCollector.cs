@@ -1,9 +1,5 @@
-using AutoMapper;
 using Common;
-using Data.Contracts;
 using Data.UnitOfWork;
-using Entities.Constants;
-using Entities.EvaluationEntities;
 using Entities.LocationsEntities;
 using Entities.ReportsEntities;
 using Microsoft.EntityFrameworkCore;
@@ -97,7 +93,7 @@ namespace Data.PublicRepository
             {
                 try
                 {
-                    if (item.CalendarType == ReportCalendarTypesParameter.Shamsi)
+                    if (item.CalendarType == ReportCalendarTypesParameter.Persian)
                     {
                         paramdate =
                             DateCoordinatorForReport.FromDateToDateForPersianDate(item.DashboardReportCategory
@@ -151,7 +147,7 @@ namespace Data.PublicRepository
             {
                 try
                 {
-                    if (item.CalendarType == ReportCalendarTypesParameter.Shamsi)
+                    if (item.CalendarType == ReportCalendarTypesParameter.Persian)
                     {
                         paramdate =
                             DateCoordinatorForReport.FromDateToDateForPersianDate(item.DashboardReportCategory

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Entities.Drugstores;
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 using System.Text.Json.Serialization;
 
 namespace Entities.HIS

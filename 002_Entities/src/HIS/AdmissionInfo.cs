@@ -1,4 +1,4 @@
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 using Entities.BaseEntities;
 using System;
 using System.Collections.Generic;

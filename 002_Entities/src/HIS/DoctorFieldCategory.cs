@@ -1,4 +1,4 @@
-using Common.ComonEnums;
+using static Common.ComonEnums;
 using Entities.BaseEntities;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;

@@ -8,6 +8,9 @@ namespace Entities.Hr;
 /// </summary>
 public enum HrRequestType
 {
+    [Display(Name = "نامشخص")]
+    None = -1,
+
     [Display(Name = "اشتغال به کار")]
     OnWork = 0,
 

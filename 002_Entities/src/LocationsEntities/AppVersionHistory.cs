@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using Entities.BaseEntities;
-using Entities.HelperEntities;
 
 namespace Entities.LocationsEntities;
 

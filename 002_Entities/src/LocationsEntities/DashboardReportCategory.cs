@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Text.Json.Serialization;
 using Entities.BaseEntities;
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 using Entities.ReportsEntities;
 
 namespace Entities.LocationsEntities;

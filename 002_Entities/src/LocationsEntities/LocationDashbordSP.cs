@@ -1,5 +1,5 @@
 using Entities.BaseEntities;
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 using Entities.ReportsEntities;
 
 namespace Entities.LocationsEntities;

@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Text.Json.Serialization;
 using Entities.BaseEntities;
 using Entities.HIS;
-using Entities.HelperEntities;
 using Entities.IdentityEntities;
 
 namespace Entities.MedicalFilesEntities;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 
 namespace Entities.Salary
 {

@@ -1,7 +1,5 @@
 using Entities.BaseEntities;
-using Entities.Common;
 using Entities.HIS;
-using Entities.Insurance;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -1,5 +1,4 @@
 using System;
-using Entities.Doctor;
 
 namespace Entities.SyncData;
 

@@ -1,7 +1,4 @@
 using Entities.BaseEntities;
-using Entities.Common;
-using Entities.Doctor;
-using Entities.ProvidersPrice;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

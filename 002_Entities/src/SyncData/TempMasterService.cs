@@ -1,5 +1,4 @@
 using Entities.BaseEntities;
-using Entities.Common;
 using Entities.Drugstores;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Entities.Common;
 using Entities.HIS;
 using Entities.Person;
 using System.ComponentModel.DataAnnotations;

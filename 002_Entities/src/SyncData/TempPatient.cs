@@ -1,8 +1,5 @@
 using Entities.BaseEntities;
-using Entities.Common;
-using Entities.Insurance;
 using Entities.Person;
-using Entities.SubCategory;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
 using Entities.BaseEntities;
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 using Entities.HIS;
 using Entities.LocationsEntities;
 

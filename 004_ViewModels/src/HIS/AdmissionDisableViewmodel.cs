@@ -2,7 +2,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
 using Entities.HIS;
 using Common.Attributes;
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 
 namespace ViewModels.HIS
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
 using Common.Attributes;
-using Entities.Insurance;
 
 namespace ViewModels.HIS
 {

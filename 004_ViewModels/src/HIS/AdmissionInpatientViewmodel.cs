@@ -7,10 +7,6 @@ using Entities.LocationsEntities;
 using Entities.Person;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
-using ViewModels.Person;
-using ViewModels.PMS;
-using ViewModels.ApplicationInfo;
-using ViewModels.HIS.Patient;
 
 namespace ViewModels.HIS
 {

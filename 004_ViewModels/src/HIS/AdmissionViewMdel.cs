@@ -1,4 +1,3 @@
-using Entities.Common;
 using Entities.HIS;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.ComponentModel.DataAnnotations;

@@ -1,7 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
 using Entities.HIS;
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 
 namespace ViewModels.HIS
 {

@@ -29,7 +29,7 @@ public class RegisterCostService
     public string Insurer1ClaimNumber { get; set; }
     public string Insurer2ClaimNumber { get; set; }
     public ServiceEvent ServiceEvent { get; set; }
-    public Admission Admission { get; set; }
+    public Entities.HIS.Admission Admission { get; set; }
     
     /// <summary>
     /// The property name "vm" is lowercase and gets no JSON rename, so the serialized key follows

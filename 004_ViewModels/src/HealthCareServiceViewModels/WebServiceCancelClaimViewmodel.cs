@@ -1,6 +1,5 @@
 using Entities.HIS;
 using Entities.Person;
-using LabraryCore.Enums.EnumInsurance;
 using Microsoft.AspNetCore.Http;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using ViewModels.CommonViewModels;
-using Entities.Global;
 using Entities.HelpDesk;
 
 namespace ViewModels.HelpDesk

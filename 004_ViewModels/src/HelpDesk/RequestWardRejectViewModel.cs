@@ -1,6 +1,4 @@
 using Common;
-using Common.Utilities.Attributes;
-using Common.Utilities.Extensions;
 using Entities.HelpDesk;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,4 +1,3 @@
-using Entities.Global;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

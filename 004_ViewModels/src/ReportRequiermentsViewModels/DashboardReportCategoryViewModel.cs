@@ -1,4 +1,4 @@
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 using Entities.LocationsEntities;
 using Entities.ReportsEntities;
 using System.Collections.Generic;

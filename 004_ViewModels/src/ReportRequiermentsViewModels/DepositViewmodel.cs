@@ -1,4 +1,4 @@
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 using Entities.VELTEVEXDashboard;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -1,4 +1,4 @@
-using DateCoordinatorForReport;
+using static DateCoordinatorForReport;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;

@@ -1,7 +1,6 @@
 using System;
 using System.Text.Json.Serialization;
 using Common.Attributes;
-using Entities.VELTEVEXEntities;
 using Entities.ReportsEntities;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,6 +1,5 @@
 using Common;
 using Entities.Drugstores;
-using Entities.Hospital;
 using Microsoft.AspNetCore.Http;
 using System;
 using System.ComponentModel;

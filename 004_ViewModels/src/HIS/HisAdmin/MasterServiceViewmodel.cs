@@ -1,5 +1,4 @@
 using Entities.HIS;
-using Entities.Secretariat;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
 using ViewModels.CommonViewModels;

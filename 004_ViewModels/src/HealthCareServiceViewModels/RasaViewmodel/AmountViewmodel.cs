@@ -1,6 +1,5 @@
 using Entities.HIS;
 using Entities.Person;
-using LabraryCore.Enums.EnumInsurance;
 using Microsoft.AspNetCore.Http;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

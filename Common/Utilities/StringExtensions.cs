@@ -1,0 +1,49 @@
+namespace Common.Utilities
+{
+    public static class StringExtensions
+    {
+        public static bool HasValue(this string value, bool ignoreWhiteSpace = true)
+        {
+            return ignoreWhiteSpace ? !string.IsNullOrWhiteSpace(value) : !string.IsNullOrEmpty(value);
+        }
+
+        public static bool IsNullOrEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
+        /// Persian and Arabic-Indic digits become ASCII digits.
+        /// </summary>
+        public static string Fa2En(this string str)
+        {
+            if (str == null)
+                return null;
+            var chars = str.ToCharArray();
+            for (var i = 0; i < chars.Length; i++)
+            {
+                if (chars[i] is >= '۰' and <= '۹')
+                    chars[i] = (char)('0' + chars[i] - '۰');
+                else if (chars[i] is >= '٠' and <= '٩')
+                    chars[i] = (char)('0' + chars[i] - '٠');
+            }
+            return new string(chars);
+        }
+
+        /// <summary>
+        /// Arabic ye and ke become their Persian forms.
+        /// </summary>
+        public static string FixPersianChars(this string str)
+        {
+            return str?.Replace('ي', 'ی').Replace('ى', 'ی').Replace('ك', 'ک');
+        }
+
+        /// <summary>
+        /// Trimmed, with ASCII digits and Persian ye and ke; an all-blank value becomes null.
+        /// </summary>
+        public static string CleanString(this string str)
+        {
+            return str.HasValue() ? str.Trim().Fa2En().FixPersianChars() : null;
+        }
+    }
+}
