@@ -1,10 +1,12 @@
 namespace Data.UnitOfWork
 {
     /// <summary>
-    /// The unit of work over PortalDbContext. DashboardDataCollector receives it but calls none of
-    /// its members; the service layer declares what it offers.
+    /// The unit of work over PortalDbContext: one repository per entity type, saved together by
+    /// Commit.
     /// </summary>
     public interface IUnitOfWork
     {
+        IBaseRepository<TEntity> BaseRepository<TEntity>() where TEntity : class;
+        Task Commit();
     }
 }
