@@ -1,5 +1,6 @@
 using Entities.ReportsEntities;
 using Microsoft.Data.SqlClient;
+using System.Dynamic;
 using System.Reflection;
 
 namespace Data
@@ -63,6 +64,29 @@ namespace Data
                 row.ReportName = reportName;
                 row.ProcedureID = procId;
                 row.InsertDate = DateTime.Now;
+                result.Add(row);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Runs sql with the given parameters and returns each row as a dynamic object whose
+        /// members are the row's columns.
+        /// </summary>
+        public static async Task<IEnumerable<dynamic>> CollectionFromSql(this string connectionString, string sql, Dictionary<string, object> parameters)
+        {
+            var result = new List<dynamic>();
+            await using var connection = new SqlConnection(connectionString);
+            await connection.OpenAsync();
+            await using var command = new SqlCommand(sql, connection);
+            foreach (var parameter in parameters)
+                command.Parameters.AddWithValue(parameter.Key, parameter.Value ?? DBNull.Value);
+            await using var reader = await command.ExecuteReaderAsync();
+            while (await reader.ReadAsync())
+            {
+                IDictionary<string, object> row = new ExpandoObject();
+                for (var i = 0; i < reader.FieldCount; i++)
+                    row[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
                 result.Add(row);
             }
             return result;

@@ -7,6 +7,20 @@ namespace Common.Utilities
     public static class EnumExtensions
     {
         /// <summary>
+        /// The member's [Display] name, else its name.
+        /// </summary>
+        public static string GetEnumDisplayName(this Enum value)
+        {
+            var member = value.GetType().GetMember(value.ToString()).FirstOrDefault();
+            return member?.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? value.ToString();
+        }
+
+        public static IEnumerable<T> GetValues<T>() where T : struct, Enum
+        {
+            return Enum.GetValues<T>();
+        }
+
+        /// <summary>
         /// The class's [Description] text, else its name.
         /// </summary>
         public static string GetClassDescription(this Type type)

@@ -13,6 +13,10 @@ namespace Entities.IdentityEntities
         {
         }
 
+        public Role(string name) : base(name)
+        {
+        }
+
         public Role(string name, string description) : base(name)
         {
             Description = description;

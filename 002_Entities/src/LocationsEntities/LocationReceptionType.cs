@@ -46,5 +46,14 @@ public enum LocationReceptionType
     DrugWardStock = 410,
 
     [Display(Name = "انبار دارویی")]
-    DrugWarehouse = 420
+    DrugWarehouse = 420,
+
+    [Display(Name = "پیشخوان عمومی")]
+    GeneralDesk = 500,
+
+    [Display(Name = "پذیرش خدمات")]
+    ServicesReception = 510,
+
+    [Display(Name = "مدیریت")]
+    Manager = 520
 }

@@ -1,6 +1,7 @@
 using Data;
 using Data.Contexts;
 using Entities.IdentityEntities;
+using Entities.LocationsEntities;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
@@ -9,10 +10,13 @@ using ViewModels.Settings;
 namespace WebAppHis
 {
     /// <summary>
-    /// Creates each database at start (on SQLite with its views) and seeds the admin user and role.
+    /// Creates each database at start (on SQLite with its views) and seeds the admin user and role
+    /// and a first centre.
     /// </summary>
     public static class DatabaseStartup
     {
+        public const string FirstCentreName = "مرکز اصلی";
+
         public static async Task CreateAndSeedAsync(IServiceProvider services, ActiveDatabase activeDatabase)
         {
             using var scope = services.CreateScope();
@@ -54,6 +58,22 @@ namespace WebAppHis
             }
             if (!await userManager.IsInRoleAsync(admin, seed.RoleName))
                 Check(await userManager.AddToRoleAsync(admin, seed.RoleName));
+
+            // The centres screen opens only for a user with a centre to work in, so a new
+            // database gets its first centre.
+            var portal = provider.GetRequiredService<PortalDbContext>();
+            if (!await portal.Locations.AnyAsync())
+            {
+                portal.Locations.Add(new Locations
+                {
+                    LocationName = FirstCentreName,
+                    LocationTypeID = 1,
+                    LocationActivityTypeID = 1,
+                    InPatientAdmit = true,
+                    LocationReceptionType = LocationReceptionType.GeneralDesk
+                });
+                await portal.SaveChangesAsync();
+            }
         }
 
         private static void Check(IdentityResult result)

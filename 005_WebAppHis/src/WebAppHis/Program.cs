@@ -4,9 +4,17 @@ using Data;
 using Data.Contexts;
 using Data.UnitOfWork;
 using Entities.IdentityEntities;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.WebEncoders;
+using System.Text.Encodings.Web;
+using System.Text.Unicode;
 using Microsoft.EntityFrameworkCore;
+using Service;
+using Service.IhioService.IHIO_hrx;
+using Services;
+using Services.Contracts;
 using ViewModels.Settings;
 using CookieOptions = ViewModels.Settings.CookieOptions;
 
@@ -64,7 +72,9 @@ services.AddScoped<IUnitOfWork, UnitOfWork>();
 var cookieOptions = configuration.GetSection(nameof(CookieOptions)).Get<CookieOptions>();
 services.AddIdentity<User, Role>()
     .AddEntityFrameworkStores<PortalDbContext>()
-    .AddDefaultTokenProviders();
+    .AddDefaultTokenProviders()
+    .AddUserManager<ApplicationUserManager>()
+    .AddRoleManager<ApplicationRoleManager>();
 services.ConfigureApplicationCookie(options =>
 {
     options.Cookie.Name = cookieOptions.CookieName;
@@ -83,10 +93,21 @@ foreach (var type in marked)
     foreach (var contract in type.GetInterfaces().Where(i => i != typeof(ITransientDependency)))
         services.AddTransient(contract, type);
 
+services.AddServiceLayer();
+services.AddAutoMapper(_ => { }, typeof(Program).Assembly);
+services.AddHttpClient<IIhioRepository, IhioRepository>();
+services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();
+services.AddScoped<IAuthorizationHandler, DynamicPermissionHandler>();
+services.AddAuthorization(options =>
+    options.AddPolicy("DynamicPermission", policy => policy.RequireAuthenticatedUser().AddRequirements(new DynamicPermissionRequirement())));
+
 services.AddSession();
 services.AddMemoryCache();
 services.AddScheduler();
-services.AddControllersWithViews();
+// Persian text is written as it is, not as character codes.
+services.Configure<WebEncoderOptions>(o => o.TextEncoderSettings = new TextEncoderSettings(UnicodeRanges.All));
+services.AddControllersWithViews()
+    .AddJsonOptions(o => o.JsonSerializerOptions.Encoder = JavaScriptEncoder.Create(UnicodeRanges.All));
 
 var app = builder.Build();
 

@@ -1,40 +1,27 @@
 using Coravel;
 using Data;
-using Entities.AccountsEntities;
 using Entities.HIS;
-using Entities.HIS.ReceptionEntities;
 using Entities.IdentityEntities;
-using Entities.IncomesEntities;
 using Entities.LocationsEntities;
-using Entities.MarketingAndSales;
-using Entities.PharmaceuticalEntities;
 using Entities.ReportsEntities;
-using Entities.RequestServices;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Caching.Memory;
-using Parbad.AspNetCore;
 using Service;
 using Service.Contracts;
-using Service.Parsian;
 using ViewModels;
 using ViewModels.HIS;
 using ViewModels.HumanResourceViewmodels;
 using ViewModels.Location;
-using ViewModels.MarketingAndSales;
 using ViewModels.ReportRequiermentsViewModels;
-using ViewModels.RequestServices;
 using ViewModels.Settings;
-using WebAppHis.AppCode.Job;
 using Common;
 using Common.Attributes;
 using Common.Utilities;
-using Common.Enums;
 using System.Dynamic;
 using System.Data;
 using System.Text.RegularExpressions;
-using Service.Brisano.CrmApi;
 namespace WebAppHis.Controllers
 {
     public class BaseController : Controller
@@ -198,7 +185,7 @@ namespace WebAppHis.Controllers
             }
             dic.Add("@locationsIds", string.Join(",", locationsIds));
 
-            if (viewmodel.AccountStatusType != AccountStatusType.همه)
+            if (viewmodel.AccountStatusType != AccountStatusType.None)
                 dic.Add("@AccountStatusType", ((int)viewmodel.AccountStatusType).ToString());
             else
                 dic.Add("@AccountStatusType", null);
@@ -296,7 +283,7 @@ namespace WebAppHis.Controllers
             if (viewmodel.AdmissionID != 0) dic.Add("@AdmissionID", viewmodel.AdmissionID);
             else dic.Add("@AdmissionID", null);
 
-            if (viewmodel.DischargeType == DischargeType.VirtualCount)
+            if (viewmodel.DischargeType == DischargeType.Discharge)
             {
                 var dischargeList = EnumExtensions.GetValues<DischargeType>().Where(w=>w != 0).Select(s => (int)s).ToList();
                 var discharges = string.Join(",", dischargeList);

@@ -11,9 +11,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Service.Contracts;
 using ViewModels.Location;
 using Service.IhioService.IHIO_hrx;
-using Service.IhioService.IHIO_hrx.EntityModels;
-using Service.IhioService.IHIO_hrx.Models;
-using ViewModels.SendDischargeOrder;
 using ViewModels.Settings;
 using Microsoft.EntityFrameworkCore;
 using System.IO;
@@ -250,7 +247,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                             model.DayToShowServiceList = vm.DayToShowServiceList;
                             model.EnableAutomaticServiceOnReception = vm.EnableAutomaticServiceOnReception == true ? true : null;
                             model.EnableDoctorVisit = vm.EnableDoctorVisit == true ? true : null;
-                            model.DefaultGenderType = vm.DefaultGenderType == Entities.Person.GenderType.Unknown ? null : vm.DefaultGenderType;
+                            model.DefaultGenderType = vm.DefaultGenderType == Entities.Person.GenderType.UnDefined ? null : vm.DefaultGenderType;
                             await _context.UpdateAsync(model);
                             TempData["notification"] = EditSuccess;
                             RemoveRequiredCache(vm.Id, vm.ParentLocationId);
@@ -297,15 +294,15 @@ namespace WebAppHis.Areas.Admin.Controllers
                             Hokm = vm.Hokm,
                             NotNeedRecordNo = vm.NotShowRecordNoOnAdmission == true ? true : null,
                             ShowPatientAddressInServiceList = vm.ShowAddress == true ? true : null,
-                            ShowServiceListOnAdmit = vm.ShowServiceListOnAdmit == 0 ? Entities.LocationsEntities.ShowServiceListOnAdmit.NoShow : vm.ShowServiceListOnAdmit,
+                            ShowServiceListOnAdmit = vm.ShowServiceListOnAdmit == 0 ? Entities.LocationsEntities.ShowServiceListOnAdmit.Empty : vm.ShowServiceListOnAdmit,
                             RasaLocationCode = vm.RasaLocationCode,
                             BmiLocationCode = vm.BmiLocationCode,
                             MaxPrintCashierFish = vm.MaxPrintCashierFish,
                             DayToShowServiceList = vm.DayToShowServiceList,
                             EnableAutomaticServiceOnReception = vm.EnableAutomaticServiceOnReception == true ? true : null,
-                            BedStatusType = vm.LocationReceptionType == Entities.LocationsEntities.LocationReceptionType.ServicesReception ? Entities.LocationsEntities.BedStatusType.Black : null,
+                            BedStatusType = vm.LocationReceptionType == Entities.LocationsEntities.LocationReceptionType.ServicesReception ? Entities.LocationsEntities.BedStatusType.Block : null,
                             EnableDoctorVisit = vm.EnableDoctorVisit == true ? true : null,
-                            DefaultGenderType = vm.DefaultGenderType == Entities.Person.GenderType.Unknown ? null : vm.DefaultGenderType,
+                            DefaultGenderType = vm.DefaultGenderType == Entities.Person.GenderType.UnDefined ? null : vm.DefaultGenderType,
                         };
 
                         await _context.Locations.AddAsync(newLocation);
@@ -435,7 +432,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                 ModelState.AddModelError(string.Empty, LocationsNotFound);
             else
             {
-                var category = await _context.Locations.FindAsync(categoryId);
+                var category = await _context.Locations.FindAsync(int.Parse(categoryId));
                 if (category == null)
                     ModelState.AddModelError(string.Empty, LocationsNotFound);
                 else
@@ -599,9 +596,9 @@ namespace WebAppHis.Areas.Admin.Controllers
                             LastName = user.LastName,
                             BirthDate = user.BirthDate.Date,
                             MaritalStatus = user.MaritalStatus,
-                            EducationLevel = Entities.Person.EducationLevel.NA,
+                            EducationLevel = Entities.Person.EducationLevel.Unknown,
                             Gender = user.Gender,
-                            AssistType = Entities.Person.AssistType.CompanyEmployee,
+                            AssistType = Entities.Person.AssistType.Sherkati,
                             NationalCode = user.NationalCode,
                             Code = user.Code,
                             PhoneNumber = user.PhoneNumber,
@@ -696,11 +693,11 @@ namespace WebAppHis.Areas.Admin.Controllers
                     PersianBirthDate = s.PersianBirthDate,
                     MaritalStatus = s.MarriedStatus == 1
                      ? Entities.Person.MaritalStatus.Married
-                     : Entities.Person.MaritalStatus.Single,
+                     : Entities.Person.MaritalStatus.UnMarried,
                     Gender = s.GenderType == 1
                      ? Entities.Person.GenderType.Male
                      : Entities.Person.GenderType.Female,
-                    AssistType = Entities.Person.AssistType.CompanyEmployee,
+                    AssistType = Entities.Person.AssistType.Sherkati,
                     NationalCode = s.NationalCode,
                     Code = s.Code,
                     PhoneNumber = s.PhoneNumber,

@@ -1,4 +1,3 @@
-using Common.Security;
 using Common.Utilities;
 using Data;
 using Entities.HIS;
@@ -169,7 +168,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
 
             await _userManager.UserCanLogin(User?.Identity?.GetUserId()!, vm.LocationID, changeLocation: true);
             TempData["notification"] = "لطفا صبر کنید ....";
-            return RedirectToAction("Index", "WorkTable", new { controllerName = "UserPanel", msg = $"به '{vm.LocationName}' خوش آمدید ... " });
+            return RedirectToAction("Index", "WorkTable", new { area = "UserPanel", msg = $"به '{vm.LocationName}' خوش آمدید ... " });
         }
 
         IActionResult CheckSign()

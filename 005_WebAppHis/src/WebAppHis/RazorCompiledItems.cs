@@ -1,0 +1,9 @@
+// Registers with MVC the first commit's compiled view classes (../AspNetCoreGeneratedDocument):
+// one line a class that this project compiles, with the view path that class renders. A class
+// that is still left out by a <Compile Remove> of WebAppHis.csproj has no line here.
+
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Assets_Views__ViewImports), "mvc.1.0.view", "/Areas/Assets/Views/_ViewImports.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HIS_Views_Admissions__ExaminationViewInfo), "mvc.1.0.view", "/Areas/HIS/Views/Admissions/_ExaminationViewInfo.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HISAdmin_Views_MasterServiceInsuranceContracts_Index), "mvc.1.0.view", "/Areas/HISAdmin/Views/MasterServiceInsuranceContracts/Index.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_VELTEVEX_Views_InsuranceDemands__Table), "mvc.1.0.view", "/Areas/VELTEVEX/Views/InsuranceDemands/_Table.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_VELTEVEX_Views_InsuranceDemands__TableGroup), "mvc.1.0.view", "/Areas/VELTEVEX/Views/InsuranceDemands/_TableGroup.cshtml")]

@@ -1,0 +1,30 @@
+namespace Common.Utilities
+{
+    public static class FileExtensions
+    {
+        public enum FileType
+        {
+            Image
+        }
+
+        private static readonly Dictionary<string, byte[][]> ImageSignatures = new(StringComparer.OrdinalIgnoreCase)
+        {
+            ["jpg"] = [[0xFF, 0xD8, 0xFF]],
+            ["jpeg"] = [[0xFF, 0xD8, 0xFF]],
+            ["png"] = [[0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A]],
+            ["gif"] = [[0x47, 0x49, 0x46, 0x38]],
+            ["bmp"] = [[0x42, 0x4D]]
+        };
+
+        /// <summary>
+        /// Whether the file's extension is one of the type's and its first bytes are that
+        /// format's signature.
+        /// </summary>
+        public static bool IsValidFile(byte[] file, FileType type, string extension)
+        {
+            var signatures = type == FileType.Image ? ImageSignatures : new();
+            return file != null && signatures.TryGetValue(extension?.Trim().TrimStart('.') ?? "", out var starts)
+                   && starts.Any(start => file.Length >= start.Length && file.AsSpan(0, start.Length).SequenceEqual(start));
+        }
+    }
+}

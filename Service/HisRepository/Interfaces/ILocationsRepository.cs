@@ -1,0 +1,36 @@
+using Entities.LocationsEntities;
+using ViewModels.Location;
+using ViewModels.ReportRequiermentsViewModels;
+
+namespace Service.HisRepository.Interfaces
+{
+    public interface ILocationsRepository
+    {
+        /// <summary>
+        /// The children of a location whose name contains the search text (all when it is empty).
+        /// </summary>
+        Task<List<LocationViewModelSmall>> GetAllLocationsAsync(int parentLocationId, string search);
+
+        /// <summary>
+        /// The centres, or only the given location when its id is not 0, as tree nodes (id, title =
+        /// name); withChildren adds their children as subs.
+        /// </summary>
+        Task<List<TreeViewmodel<int>>> GetAllLocationsAsync(bool withChildren, int parentLocationId = 0);
+
+        /// <summary>
+        /// The tree of location activity types.
+        /// </summary>
+        Task<List<LocationsActivityTypeTreeView>> GetAllLocationsActivityTypeAsync();
+
+        /// <summary>
+        /// True when another location under the same parent has this name. The parent is the one
+        /// parentLocationName names (see FindByLocationNameAsync), else parentLocationId.
+        /// </summary>
+        Task<bool> IsExistLocations(string locationName, int id, string parentLocationName, int? parentLocationId);
+
+        /// <summary>
+        /// The location named "name`id" (by the id), or else by its name; null when none.
+        /// </summary>
+        Task<Locations> FindByLocationNameAsync(string locationName);
+    }
+}

@@ -1,0 +1,119 @@
+using System.ComponentModel.DataAnnotations;
+using System.Reflection;
+using Common.Utilities;
+using Data;
+using Entities.LocationsEntities;
+using Microsoft.EntityFrameworkCore;
+using Service.HisRepository.Interfaces;
+using ViewModels.Location;
+using ViewModels.ReportRequiermentsViewModels;
+
+namespace Service.HisRepository
+{
+    public class LocationsRepository(PortalDbContext context) : ILocationsRepository
+    {
+        public async Task<List<LocationViewModelSmall>> GetAllLocationsAsync(int parentLocationId, string search)
+        {
+            var query = context.Locations.AsNoTracking().Where(w => w.ParentLocationID == parentLocationId);
+            if (search.HasValue())
+                query = query.Where(w => w.LocationName.Contains(search));
+            var locations = await query.OrderBy(o => o.LocationName)
+                .Select(s => new LocationViewModelSmall
+                {
+                    LocationID = s.Id,
+                    LocationName = s.LocationName,
+                    IsActive = s.IsActive,
+                    ApprovedBeds = s.ApprovedBeds,
+                    ActiveBeds = s.ActiveBeds,
+                    BaseLocationType = s.baseLocationTypes,
+                    LocationReceptionType = s.LocationReceptionType,
+                    ParentLocationID = s.ParentLocationID,
+                    ParentLocationName = s.Parent.LocationName,
+                    BedStatusType = s.BedStatusType ?? 0,
+                    EnableSaveRelatedAdmissionInfo = s.EnableSaveRelatedAdmissionInfo,
+                    InPatientAdmit = s.InPatientAdmit,
+                    OutPatientAdmit = s.OutPatientAdmit,
+                    UnderCarePatientAdmit = s.UnderCarePatientAdmit
+                }).ToListAsync();
+            foreach (var item in locations)
+            {
+                item.BaseLocationTypeName = GetDisplayName(item.BaseLocationType);
+                if (item.LocationReceptionType.HasValue)
+                {
+                    item.LocationReceptionTypeName = GetDisplayName(item.LocationReceptionType.Value);
+                    item.LocationReceptionTypeId = (int)item.LocationReceptionType.Value;
+                }
+            }
+            return locations;
+        }
+
+        public async Task<List<TreeViewmodel<int>>> GetAllLocationsAsync(bool withChildren, int parentLocationId = 0)
+        {
+            var query = context.Locations.AsNoTracking();
+            if (parentLocationId != 0)
+                query = query.Where(w => w.Id == parentLocationId || w.ParentLocationID == parentLocationId);
+            var locations = await query.OrderBy(o => o.LocationName)
+                .Select(s => new TreeViewmodel<int> { id = s.Id, ParentID = s.ParentLocationID, title = s.LocationName })
+                .ToListAsync();
+
+            var roots = locations.Where(w => parentLocationId == 0 ? w.ParentID == null : w.id == parentLocationId).ToList();
+            if (withChildren)
+                foreach (var root in roots)
+                    AddChildren(root, locations);
+            return roots;
+        }
+
+        private static void AddChildren(TreeViewmodel<int> node, List<TreeViewmodel<int>> locations)
+        {
+            node.subs = locations.Where(w => w.ParentID == node.id).ToList();
+            node.IsBranch = node.subs.Count > 0;
+            foreach (var sub in node.subs)
+                AddChildren(sub, locations);
+        }
+
+        public async Task<List<LocationsActivityTypeTreeView>> GetAllLocationsActivityTypeAsync()
+        {
+            var activityTypes = await context.LocationActivityTypes.AsNoTracking().OrderBy(o => o.ActivityName)
+                .Select(s => new LocationsActivityTypeTreeView
+                {
+                    id = s.Id,
+                    ParentLocationID = s.ParentActivityTypeID ?? 0,
+                    title = s.ActivityName
+                }).ToListAsync();
+            foreach (var activityType in activityTypes)
+                activityType.subs = activityTypes.Where(w => w.ParentLocationID == activityType.id).ToList();
+            return activityTypes.Where(w => w.ParentLocationID == 0).ToList();
+        }
+
+        public async Task<bool> IsExistLocations(string locationName, int id, string parentLocationName, int? parentLocationId)
+        {
+            var name = locationName.CleanString();
+            if (name == null)
+                return false;
+            var parent = await FindByLocationNameAsync(parentLocationName);
+            var parentId = parent?.Id ?? parentLocationId;
+            return await context.Locations.AnyAsync(a => a.Id != id && a.ParentLocationID == parentId && a.LocationName.Trim() == name);
+        }
+
+        /// <summary>
+        /// The forms name a location as "name`id", as RenderLocations fills ParentLocationName. Not
+        /// tracked, so an update of another location does not carry it along.
+        /// </summary>
+        public async Task<Locations> FindByLocationNameAsync(string locationName)
+        {
+            if (!locationName.HasValue())
+                return null;
+            var separator = locationName.LastIndexOf('`');
+            if (separator >= 0 && int.TryParse(locationName[(separator + 1)..], out var id))
+                return await context.Locations.AsNoTracking().FirstOrDefaultAsync(f => f.Id == id);
+            var name = locationName.CleanString();
+            return await context.Locations.AsNoTracking().FirstOrDefaultAsync(f => f.LocationName.Trim() == name);
+        }
+
+        private static string GetDisplayName(Enum value)
+        {
+            return value.GetType().GetField(value.ToString())?.GetCustomAttribute<DisplayAttribute>()?.GetName()
+                   ?? value.ToString();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Net.Http.Json;
+using Microsoft.Extensions.Configuration;
+using Service.IhioService.FetchSubPartner;
+
+namespace Service.IhioService.IHIO_hrx
+{
+    /// <summary>
+    /// Calls the insurer's web service at the address of the setting "Ihio:BaseUrl".
+    /// </summary>
+    public class IhioRepository(HttpClient client, IConfiguration configuration) : IIhioRepository
+    {
+        private readonly string _baseUrl = configuration["Ihio:BaseUrl"]?.TrimEnd('/');
+
+        public async Task<SubPartner> FetchSubPartner()
+        {
+            return await client.GetFromJsonAsync<SubPartner>($"{_baseUrl}/FetchSubPartner");
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Service.Contracts;
+using Service.CustomServices;
+using Service.HisRepository;
+using Service.HisRepository.Interfaces;
+
+namespace Service
+{
+    public static class ServiceRegistration
+    {
+        /// <summary>
+        /// The contracts of the managers resolve to the same instance as Identity's UserManager and
+        /// RoleManager when AddIdentity is given AddUserManager/AddRoleManager of these types.
+        /// </summary>
+        public static IServiceCollection AddServiceLayer(this IServiceCollection services)
+        {
+            services.TryAddScoped<ApplicationUserManager>();
+            services.TryAddScoped<ApplicationRoleManager>();
+            services.AddScoped<IApplicationUserManager>(provider => provider.GetRequiredService<ApplicationUserManager>());
+            services.AddScoped<IApplicationRoleManager>(provider => provider.GetRequiredService<ApplicationRoleManager>());
+            services.AddScoped<ILocationsRepository, LocationsRepository>();
+            services.AddScoped<IWorkTableRepository, WorkTableRepository>();
+            return services;
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System.Net;
+using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.Mvc.Testing;
+
+namespace WebAppHis.Tests;
+
+/// <summary>
+/// Drives the program over HTTP as a browser would: keeps the cookies, sends the antiforgery
+/// token of the last page with each form, and doesn't follow redirects.
+/// </summary>
+public class Browser(WebAppFactory factory)
+{
+    public HttpClient Client { get; } = factory.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+
+    public string LastPage { get; private set; } = "";
+
+    public async Task<HttpResponseMessage> Get(string url, bool ajax = false)
+    {
+        var request = new HttpRequestMessage(HttpMethod.Get, url);
+        if (ajax)
+            request.Headers.Add("X-Requested-With", "XMLHttpRequest");
+        var response = await Client.SendAsync(request);
+        LastPage = await response.Content.ReadAsStringAsync();
+        return response;
+    }
+
+    public async Task<HttpResponseMessage> Post(string url, Dictionary<string, string> form)
+    {
+        var token = Regex.Match(LastPage, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+        form["__RequestVerificationToken"] = token;
+        var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form) };
+        request.Headers.Add("X-Requested-With", "XMLHttpRequest");
+        var response = await Client.SendAsync(request);
+        LastPage = await response.Content.ReadAsStringAsync();
+        return response;
+    }
+
+    public async Task<HttpResponseMessage> SignIn(string userName = "admin", string password = "Admin@12345", string code = null)
+    {
+        await Get("/Admin/User/SignIn");
+        code ??= Regex.Match(LastPage, "id=\"captcha-code\"[^>]*>\\s*(\\d{5})").Groups[1].Value;
+        return await Post("/Admin/User/SignIn", new() { ["UserName"] = userName, ["Password"] = password, ["CaptchaCode"] = code });
+    }
+
+    public async Task ChooseWorkPlace(int locationId, string locationName)
+    {
+        await Get("/VELTEVEX/BaseVELTEVEX/ChangeWorkPlace", ajax: true);
+        var response = await Post("/VELTEVEX/BaseVELTEVEX/ChangeWorkPlace", new() { ["LocationID"] = locationId.ToString(), ["LocationName"] = locationName });
+        if (response.StatusCode != HttpStatusCode.Redirect)
+            throw new InvalidOperationException("The work place was not taken: " + LastPage);
+    }
+}
