@@ -15,6 +15,7 @@ using Microsoft.Extensions.Options;
 using Service.Contracts;
 using ViewModels.Location;
 using ViewModels.Settings;
+using ViewModels.UserManager;
 
 namespace Service
 {
@@ -54,6 +55,80 @@ namespace Service
         private ISession Session => _accessor.HttpContext?.Features.Get<ISessionFeature>()?.Session;
 
         private string CurrentUserId => _accessor.HttpContext?.User.Identity?.GetUserId();
+
+        #region claims, roles and locations of a user
+        public async Task<User> FindClaimsInUser(string userId)
+        {
+            return await Users.AsNoTracking().Include(i => i.Claims).FirstOrDefaultAsync(f => f.Id == userId);
+        }
+
+        public async Task<User> FindLocationUsersInUser(string userId)
+        {
+            return await Users.AsNoTracking().Include(i => i.LocationUsers).FirstOrDefaultAsync(f => f.Id == userId);
+        }
+
+        public async Task<User> FindProviderLocationUsersInUser(string userId)
+        {
+            return await Users.AsNoTracking().Include(i => i.ProviderLocationsUsers).FirstOrDefaultAsync(f => f.Id == userId);
+        }
+
+        public async Task<UsersViewModel> FindUserWithRolesByIdAsync(string userId)
+        {
+            return await Users.AsNoTracking().Where(w => w.Id == userId)
+                .Select(s => new UsersViewModel
+                {
+                    Id = s.Id,
+                    UserName = s.UserName,
+                    FirstName = s.FirstName,
+                    LastName = s.LastName,
+                    FullName = s.FirstName + " " + s.LastName,
+                    Roles = s.Roles.Select(r => r.Role.Name).ToList()
+                }).FirstOrDefaultAsync();
+        }
+
+        public async Task<IdentityResult> AddOrUpdateClaimsAsync(string userId, string claimType, IList<string> claimValues)
+        {
+            if (!await _context.Users.AnyAsync(a => a.Id == userId))
+                return UserNotFound();
+            var claims = await _context.UserClaims.Where(w => w.UserId == userId && w.ClaimType == claimType).ToListAsync();
+            _context.UserClaims.ReplaceWith(claims, RowReplacement.CleanValues(claimValues), k => k.ClaimValue,
+                value => new UserClaim { UserId = userId, ClaimType = claimType, ClaimValue = value });
+            return await _context.SaveRowsAsync();
+        }
+
+        public async Task<IdentityResult> AddOrUpdateLocationUsersByUserAsync(string userId, IList<string> locationIds, CancellationToken cancellationToken)
+        {
+            if (!await _context.Users.AnyAsync(a => a.Id == userId, cancellationToken))
+                return UserNotFound();
+            var ids = await ExistingLocationIdsAsync(locationIds, cancellationToken);
+            var locationUsers = await _context.LocationUsers.Where(w => w.UserId == userId).ToListAsync(cancellationToken);
+            _context.LocationUsers.ReplaceWith(locationUsers, ids, k => k.LocationId,
+                id => new LocationUsers { UserId = userId, LocationId = id });
+            return await _context.SaveRowsAsync(cancellationToken);
+        }
+
+        public async Task<IdentityResult> AddOrUpdateProviderLocationUsersByUserAsync(string userId, IList<string> locationIds, CancellationToken cancellationToken)
+        {
+            if (!await _context.Users.AnyAsync(a => a.Id == userId, cancellationToken))
+                return UserNotFound();
+            var ids = await ExistingLocationIdsAsync(locationIds, cancellationToken);
+            var providerLocations = await _context.LocationsProviderUsers.Where(w => w.UserID == userId).ToListAsync(cancellationToken);
+            _context.LocationsProviderUsers.ReplaceWith(providerLocations, ids, k => k.LocationId,
+                id => new LocationsProviderUsers { UserID = userId, LocationId = id });
+            return await _context.SaveRowsAsync(cancellationToken);
+        }
+
+        private async Task<List<int>> ExistingLocationIdsAsync(IList<string> locationIds, CancellationToken cancellationToken)
+        {
+            var ids = RowReplacement.ParseIds(locationIds);
+            return await _context.Locations.Where(w => ids.Contains(w.Id)).Select(s => s.Id).ToListAsync(cancellationToken);
+        }
+
+        private static IdentityResult UserNotFound()
+        {
+            return IdentityResult.Failed(new IdentityError { Code = nameof(UserNotFound), Description = "کاربر یافت نشد." });
+        }
+        #endregion
 
         #region session
         public async Task<SessionViewmodel> GetAndSetSessionParentLocationAsync()

@@ -4,6 +4,8 @@ using Service.Contracts;
 using Service.CustomServices;
 using Service.HisRepository;
 using Service.HisRepository.Interfaces;
+using Services;
+using Services.Contracts;
 
 namespace Service
 {
@@ -21,6 +23,7 @@ namespace Service
             services.AddScoped<IApplicationRoleManager>(provider => provider.GetRequiredService<ApplicationRoleManager>());
             services.AddScoped<ILocationsRepository, LocationsRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();
+            services.AddSingleton<IMvcActionsDiscoveryService, MvcActionsDiscoveryService>();
             return services;
         }
     }

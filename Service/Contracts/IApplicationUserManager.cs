@@ -4,6 +4,7 @@ using Entities.LocationsEntities;
 using Microsoft.AspNetCore.Identity;
 using ViewModels.Location;
 using ViewModels.Settings;
+using ViewModels.UserManager;
 
 namespace Service.Contracts
 {
@@ -19,7 +20,50 @@ namespace Service.Contracts
         Task<IdentityResult> AddToRoleAsync(User user, string role);
         Task<User> FindByNameAsync(string userName);
         Task<User> FindByIdAsync(string userId);
+        Task<IList<string>> GetRolesAsync(User user);
+        Task<IdentityResult> AddToRolesAsync(User user, IEnumerable<string> roles);
+        Task<IdentityResult> RemoveFromRolesAsync(User user, IEnumerable<string> roles);
         #endregion
+
+        /// <summary>
+        /// The user with its Claims; null when there is none.
+        /// </summary>
+        Task<User> FindClaimsInUser(string userId);
+
+        /// <summary>
+        /// The user with its LocationUsers; null when there is none.
+        /// </summary>
+        Task<User> FindLocationUsersInUser(string userId);
+
+        /// <summary>
+        /// The user with the locations where the user serves as a provider
+        /// (ProviderLocationsUsers); null when there is none.
+        /// </summary>
+        Task<User> FindProviderLocationUsersInUser(string userId);
+
+        /// <summary>
+        /// Id, user name, names and the names of the user's roles (Roles); null when there is no
+        /// such user.
+        /// </summary>
+        Task<UsersViewModel> FindUserWithRolesByIdAsync(string userId);
+
+        /// <summary>
+        /// The user's own claims of this type become exactly these values (blank values are
+        /// skipped). Fails when the user does not exist.
+        /// </summary>
+        Task<IdentityResult> AddOrUpdateClaimsAsync(string userId, string claimType, IList<string> claimValues);
+
+        /// <summary>
+        /// The user's locations (LocationUsers) become exactly these location ids; ids that are no
+        /// number or no location are skipped. Fails when the user does not exist.
+        /// </summary>
+        Task<IdentityResult> AddOrUpdateLocationUsersByUserAsync(string userId, IList<string> locationIds, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The locations where the user serves as a provider (LocationsProviderUsers) become
+        /// exactly these location ids, as above.
+        /// </summary>
+        Task<IdentityResult> AddOrUpdateProviderLocationUsersByUserAsync(string userId, IList<string> locationIds, CancellationToken cancellationToken);
 
         /// <summary>
         /// The work place in the session; when absent, the signed-in user's own parent location if

@@ -63,6 +63,20 @@ namespace Service.HisRepository
             return roots;
         }
 
+        public async Task<List<TreeViewmodel<int>>> GetAllLocationsAsync()
+        {
+            var locations = await context.Locations.AsNoTracking()
+                .OrderBy(o => o.ParentLocationID != null).ThenBy(o => o.LocationName)
+                .Select(s => new TreeViewmodel<int> { id = s.Id, ParentID = s.ParentLocationID, title = s.LocationName })
+                .ToListAsync();
+            foreach (var location in locations)
+            {
+                location.subs = locations.Where(w => w.ParentID == location.id).ToList();
+                location.IsBranch = location.subs.Count > 0;
+            }
+            return locations;
+        }
+
         private static void AddChildren(TreeViewmodel<int> node, List<TreeViewmodel<int>> locations)
         {
             node.subs = locations.Where(w => w.ParentID == node.id).ToList();

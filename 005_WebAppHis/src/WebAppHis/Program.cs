@@ -99,7 +99,12 @@ services.AddHttpClient<IIhioRepository, IhioRepository>();
 services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();
 services.AddScoped<IAuthorizationHandler, DynamicPermissionHandler>();
 services.AddAuthorization(options =>
-    options.AddPolicy("DynamicPermission", policy => policy.RequireAuthenticatedUser().AddRequirements(new DynamicPermissionRequirement())));
+{
+    options.AddPolicy("DynamicPermission", policy => policy.RequireAuthenticatedUser().AddRequirements(new DynamicPermissionRequirement()));
+    // The user has chosen a work place (the session's parent location).
+    options.AddPolicy("RequireLocationId", policy => policy.RequireAuthenticatedUser()
+        .RequireAssertion(context => (context.Resource as HttpContext)?.Session.GetInt32("ParentLocationId") > 0));
+});
 
 services.AddSession();
 services.AddMemoryCache();

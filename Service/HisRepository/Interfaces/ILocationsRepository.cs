@@ -18,6 +18,12 @@ namespace Service.HisRepository.Interfaces
         Task<List<TreeViewmodel<int>>> GetAllLocationsAsync(bool withChildren, int parentLocationId = 0);
 
         /// <summary>
+        /// Every location as a tree node (id, ParentID, title = name), centres first; each node's
+        /// subs hold its children, which stand in the list as well.
+        /// </summary>
+        Task<List<TreeViewmodel<int>>> GetAllLocationsAsync();
+
+        /// <summary>
         /// The tree of location activity types.
         /// </summary>
         Task<List<LocationsActivityTypeTreeView>> GetAllLocationsActivityTypeAsync();

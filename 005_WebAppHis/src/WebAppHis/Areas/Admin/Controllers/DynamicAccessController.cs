@@ -12,7 +12,6 @@ using Service.Contracts;
 using Service.CustomServices;
 using Services.Contracts;
 using ViewModels.DynamicAccess;
-using WebAppHis.Models;
 using static Microsoft.EntityFrameworkCore.DbLoggerCategory;
 
 namespace WebAppHis.Areas.Admin.Controllers
@@ -120,7 +119,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             if (!Result.Succeeded)
                 ModelState.AddModelError(string.Empty, "در حین انجام عملیات خطایی رخ داده است.");
 
-            return RedirectToAction("Index", new { userId = ViewModel.UserId });
+            return RedirectToAction("IndexUser", new { userId = ViewModel.UserId });
         }
     }
 }

@@ -71,7 +71,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             var validLocations = await GetPermitListLocationsAsync();
             if (!validLocations.Any())
                 return RedirectToAction("Index", "WorkTable",
-                    new { UserPanel = " شما به این قسمت دسترسی ندارید و یا دسترسی شما خوانده نشده است" });
+                    new { area = "UserPanel", message = " شما به این قسمت دسترسی ندارید و یا دسترسی شما خوانده نشده است" });
 
             var plid = GetParentLocationIdFromSession();
             ViewBag.locationId = new SelectList(validLocations, "Id",
@@ -181,11 +181,6 @@ namespace WebAppHis.Areas.Admin.Controllers
                         IList<string> locationsid = new List<string> { viewModel.LocationId.ToString() };
                         var Result = await _roleManager.AddOrUpdateLocationRolesByRoleAsync(newRole.Id, locationsid);
                     }
-                    else
-                    {
-                        var newRole = await _roleManager.FindByNameAsync(viewModel.Name);
-                        await _roleManager.DeleteAsync(newRole);
-                    }
 
                 }
                 if (result.Succeeded)
@@ -271,7 +266,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
             if (!locationsId.Any())
                 return RedirectToAction("Index", "WorkTable",
-                    new { UserPanel = " شما به این قسمت دسترسی ندارید و یا دسترسی شما خوانده نشده است" });
+                    new { area = "UserPanel", message = " شما به این قسمت دسترسی ندارید و یا دسترسی شما خوانده نشده است" });
 
             var locationRoles = await _context.LocationRoles.Include(i => i.Role).Where(w => locationsId.Contains(w.LocationId))
                 .Select(s => new Role
