@@ -38,24 +38,17 @@ namespace Data
         {
             var properties = typeof(ReportsData).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite).ToList();
             var result = new List<ReportsData>();
-            await using var connection = new SqlConnection(connectionString);
-            await connection.OpenAsync();
-            await using var command = new SqlCommand(sql, connection);
-            foreach (var parameter in parameters)
-                command.Parameters.AddWithValue(parameter.Key, parameter.Value ?? DBNull.Value);
-            await using var reader = await command.ExecuteReaderAsync();
-            while (await reader.ReadAsync())
+            foreach (IDictionary<string, object> columns in await connectionString.CollectionFromSql(sql, parameters))
             {
                 var row = new ReportsData();
-                for (var i = 0; i < reader.FieldCount; i++)
+                foreach (var column in columns)
                 {
-                    var property = properties.FirstOrDefault(p => p.Name == reader.GetName(i))
-                                   ?? properties.FirstOrDefault(p => string.Equals(p.Name, reader.GetName(i), StringComparison.OrdinalIgnoreCase));
-                    if (property == null || reader.IsDBNull(i))
+                    var property = properties.FirstOrDefault(p => p.Name == column.Key)
+                                   ?? properties.FirstOrDefault(p => string.Equals(p.Name, column.Key, StringComparison.OrdinalIgnoreCase));
+                    if (property == null || column.Value == null)
                         continue;
                     var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-                    var value = reader.GetValue(i);
-                    property.SetValue(row, type == typeof(string) ? value.ToString() : Convert.ChangeType(value, type));
+                    property.SetValue(row, type == typeof(string) ? column.Value.ToString() : Convert.ChangeType(column.Value, type));
                 }
                 row.Id = 0;
                 row.LocationID = locId;
