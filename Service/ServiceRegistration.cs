@@ -1,9 +1,11 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Service.Contracts;
 using Service.CustomServices;
 using Service.HisRepository;
 using Service.HisRepository.Interfaces;
+using Service.IhioService.IHIO_hrx;
 using Services;
 using Services.Contracts;
 
@@ -24,6 +26,9 @@ namespace Service
             services.AddScoped<ILocationsRepository, LocationsRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();
             services.AddSingleton<IMvcActionsDiscoveryService, MvcActionsDiscoveryService>();
+            services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();
+            services.AddScoped<IAuthorizationHandler, DynamicPermissionHandler>();
+            services.AddHttpClient<IIhioRepository, IhioRepository>();
             return services;
         }
     }

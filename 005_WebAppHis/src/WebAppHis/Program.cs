@@ -12,9 +12,7 @@ using System.Text.Encodings.Web;
 using System.Text.Unicode;
 using Microsoft.EntityFrameworkCore;
 using Service;
-using Service.IhioService.IHIO_hrx;
 using Services;
-using Services.Contracts;
 using ViewModels.Settings;
 using CookieOptions = ViewModels.Settings.CookieOptions;
 
@@ -95,9 +93,6 @@ foreach (var type in marked)
 
 services.AddServiceLayer();
 services.AddAutoMapper(_ => { }, typeof(Program).Assembly);
-services.AddHttpClient<IIhioRepository, IhioRepository>();
-services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();
-services.AddScoped<IAuthorizationHandler, DynamicPermissionHandler>();
 services.AddAuthorization(options =>
 {
     options.AddPolicy("DynamicPermission", policy => policy.RequireAuthenticatedUser().AddRequirements(new DynamicPermissionRequirement()));
