@@ -24,6 +24,12 @@ namespace Service
             services.AddScoped<IApplicationUserManager>(provider => provider.GetRequiredService<ApplicationUserManager>());
             services.AddScoped<IApplicationRoleManager>(provider => provider.GetRequiredService<ApplicationRoleManager>());
             services.AddScoped<ILocationsRepository, LocationsRepository>();
+            services.AddScoped<IInsurerRepository, InsurerRepository>();
+            services.AddScoped<IDoctorsRepository, DoctorsRepository>();
+            services.AddScoped<IMasterServiceGroupRepository, MasterServiceGroupRepository>();
+            services.AddScoped<IMasterServiceSubGroupRepository, MasterServiceSubGroupRepository>();
+            services.AddScoped<IDiseaseRepository, DiseaseRepository>();
+            services.AddScoped<ISurgeryRepository, SurgeryRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();
             services.AddSingleton<IMvcActionsDiscoveryService, MvcActionsDiscoveryService>();
             services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();

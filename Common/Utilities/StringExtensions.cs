@@ -1,3 +1,7 @@
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Unicode;
+
 namespace Common.Utilities
 {
     public static class StringExtensions
@@ -10,6 +14,19 @@ namespace Common.Utilities
         public static bool IsNullOrEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);
+        }
+
+        public static bool IsNullOrWhitespace(this string value)
+        {
+            return string.IsNullOrWhiteSpace(value);
+        }
+
+        /// <summary>
+        /// The value as JSON, with Persian and other non-ASCII text written as it is.
+        /// </summary>
+        public static string JsonUtf8(this object value)
+        {
+            return JsonSerializer.Serialize(value, new JsonSerializerOptions { Encoder = JavaScriptEncoder.Create(UnicodeRanges.All) });
         }
 
         /// <summary>

@@ -77,6 +77,23 @@ namespace Service.HisRepository
             return locations;
         }
 
+        public async Task<List<TreeViewmodel<int>>> GetAllLocationsAsync(List<LocationNameViewmodel> parentLocations)
+        {
+            var ids = parentLocations.Select(s => s.LocationId).ToList();
+            var locations = await context.Locations.AsNoTracking()
+                .Where(w => ids.Contains(w.Id) || ids.Contains(w.ParentLocationID.Value))
+                .OrderBy(o => o.LocationName)
+                .Select(s => new TreeViewmodel<int> { id = s.Id, ParentID = s.ParentLocationID, title = s.LocationName })
+                .ToListAsync();
+            var roots = locations.Where(w => ids.Contains(w.id)).ToList();
+            foreach (var root in roots)
+            {
+                root.subs = locations.Where(w => w.ParentID == root.id).ToList();
+                root.IsBranch = root.subs.Count > 0;
+            }
+            return roots;
+        }
+
         private static void AddChildren(TreeViewmodel<int> node, List<TreeViewmodel<int>> locations)
         {
             node.subs = locations.Where(w => w.ParentID == node.id).ToList();

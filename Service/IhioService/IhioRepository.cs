@@ -1,5 +1,7 @@
 using System.Net.Http.Json;
 using Microsoft.Extensions.Configuration;
+using Service.IhioService.CreateCPartySession.PartnerInfo;
+using Service.IhioService.FetchCpartyPartners;
 using Service.IhioService.FetchSubPartner;
 
 namespace Service.IhioService.IHIO_hrx
@@ -14,6 +16,17 @@ namespace Service.IhioService.IHIO_hrx
         public async Task<SubPartner> FetchSubPartner()
         {
             return await client.GetFromJsonAsync<SubPartner>($"{_baseUrl}/FetchSubPartner");
+        }
+
+        public async Task<CpartyPartners> FetchCparty(string id)
+        {
+            return await client.GetFromJsonAsync<CpartyPartners>($"{_baseUrl}/FetchCparty?id={Uri.EscapeDataString(id ?? "")}");
+        }
+
+        public async Task<CPartyResponse> CreateCPartySession(string userName, string password)
+        {
+            var response = await client.PostAsJsonAsync($"{_baseUrl}/CreateCPartySession", new { userName, password });
+            return await response.Content.ReadFromJsonAsync<CPartyResponse>();
         }
     }
 }

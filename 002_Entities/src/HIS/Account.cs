@@ -75,6 +75,10 @@ public enum InsurerType
     Secondary = 2,
     [Display(Name = "حمایتی")]
     Charity = 3,
+    [Display(Name = "تعرفه تامین اجتماعی")]
+    SocialInsurerPrice = 4,
+    [Display(Name = "بدون بیمه")]
+    NoneInsurer = 5,
 }
 
 /// <summary>
@@ -98,6 +102,8 @@ public enum InsuranceWebServiceType
     Naft = 5,
     [Display(Name = "مسلح - غیرفعال")]
     Army = 6,
+    [Display(Name = "آسان بیمه")]
+    AsanbimeService = 7,
 }
 
 /// <summary>

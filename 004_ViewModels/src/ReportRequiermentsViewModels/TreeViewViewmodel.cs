@@ -16,7 +16,7 @@ namespace ViewModels.ReportRequiermentsViewModels
         /// This constructor stores the given list and array as they are, so a null Subs leaves subs
         /// null.
         /// </summary>
-        public TreeViewmodel(List<TreeViewmodel<T>> Subs, T[] ids)
+        public TreeViewmodel(List<TreeViewmodel<T>> Subs, T[] ids = null)
         {
             subs = Subs;
             Ids = ids;
@@ -35,7 +35,7 @@ namespace ViewModels.ReportRequiermentsViewModels
         /// <summary>
         /// Pairs a tree with a flat id array in one model; both references are stored as passed.
         /// </summary>
-        public TreeviewWithIdsViewmodel(List<TreeViewmodel<int>> tree, int[] ids)
+        public TreeviewWithIdsViewmodel(List<TreeViewmodel<int>> tree, int[] ids = null)
         {
            Ids = ids;
             Tree = tree;

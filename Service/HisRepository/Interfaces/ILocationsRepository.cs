@@ -24,6 +24,11 @@ namespace Service.HisRepository.Interfaces
         Task<List<TreeViewmodel<int>>> GetAllLocationsAsync();
 
         /// <summary>
+        /// The given centres as tree nodes (id, title = name), each with its wards in subs.
+        /// </summary>
+        Task<List<TreeViewmodel<int>>> GetAllLocationsAsync(List<LocationNameViewmodel> parentLocations);
+
+        /// <summary>
         /// The tree of location activity types.
         /// </summary>
         Task<List<LocationsActivityTypeTreeView>> GetAllLocationsActivityTypeAsync();

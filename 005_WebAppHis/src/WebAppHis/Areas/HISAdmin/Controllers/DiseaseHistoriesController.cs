@@ -12,16 +12,12 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
-using Entities.HTS;
-using Dto.HTS;
-using ScanDoc;
 using Microsoft.AspNetCore.Authorization;
 using ViewModels.HIS.HisAdmin;
 using Service.HisRepository;
 
 using Service.HisRepository.Interfaces;
 using Service.Contracts;
-using Dto.Global;
 using WebAppHis.Areas.Admin.Controllers;
 using WebAppHis.Areas.VELTEVEX.Controllers;
 using ViewModels.ReportRequiermentsViewModels;

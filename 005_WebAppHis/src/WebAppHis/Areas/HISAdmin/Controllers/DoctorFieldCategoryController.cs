@@ -1,4 +1,4 @@
-using Common.ComonEnums;
+using static Common.ComonEnums;
 using Common.Utilities;
 using Data;
 using Entities.HIS;

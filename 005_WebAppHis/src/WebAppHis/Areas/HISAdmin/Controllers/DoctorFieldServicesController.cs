@@ -1,7 +1,6 @@
 using Common.Utilities;
 using Data;
 using Entities.HIS;
-using Entities.Reports;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;

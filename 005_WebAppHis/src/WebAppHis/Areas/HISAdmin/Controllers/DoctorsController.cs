@@ -28,7 +28,6 @@ using Service.IhioService.FetchSubPartner;
 using Service.IhioService.FetchCpartyPartners;
 using System.Threading;
 using Service.IhioService.CreateCPartySession.PartnerInfo;
-using Service.IhioService.FetchPartner;
 
 namespace WebAppHis.Areas.HISAdmin.Controllers
 {
@@ -300,7 +299,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                         InsurerPercentage = vm.InsurerPercentage,
                         MoeenCode = vm.MoeenCode,
                         TafzilCode = vm.TafzilCode,
-                        LicenseValidityDate = vm.PersianLicenseValidityDate?.ConvertShamsiToMiladiNull()
+                        LicenseValidityDate = vm.PersianLicenseValidityDate?.ConvertShamsiToMiladi()
                     };
                     var isExistUsers = await _context.Users.FirstOrDefaultAsync(w => w.UserName == vm.NationalCode);
                     if (isExistUsers == null)
@@ -311,8 +310,8 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                             LastName = vm.LastName,
                             RegisterationNo = vm.RegisterationNo.ToString(),
                             Gender = vm.Gender,
-                            EducationLevel = Entities.Person.EducationLevel.unlisted,
-                            MaritalStatus = Entities.Person.MaritalStatus.unlisted,
+                            EducationLevel = Entities.Person.EducationLevel.Unknown,
+                            MaritalStatus = Entities.Person.MaritalStatus.UnDefine,
                             PhoneNumber = vm.PhoneNumber,
                             Email = vm.Email.IsNullOrWhitespace() ? vm.NationalCode + "@email.com" : vm.Email,
                             NormalizedEmail = vm.Email.IsNullOrWhitespace() ? vm.NationalCode + "@EMAIL.COM" : vm.Email,

@@ -1,6 +1,5 @@
 #region
 
-using Common.ApiResult;
 using Common.Utilities;
 using Data;
 using Entities.BaseEntities;

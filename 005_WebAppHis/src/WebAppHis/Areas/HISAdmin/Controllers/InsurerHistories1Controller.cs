@@ -1,4 +1,3 @@
-using Asp.Versioning;
 using Common;
 using Common.Attributes;
 using Common.Utilities;
@@ -12,7 +11,6 @@ using Service.Contracts;
 using System.ComponentModel;
 using ViewModels.CommonViewModels;
 using ViewModels.HIS.HisAdmin;
-using WebAppHis.ActionFilterAttributes;
 using WebAppHis.Areas.HISAdmin.Controllers;
 using ViewModels.ReportRequiermentsViewModels;
 
@@ -45,7 +43,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 return NotFound();
 
             var tableFieldsView = new TableFieldsViewModel(areaName, controllerName, typeof(InsurerHistory).GetClassDescription(), model.LocationId.GetValueOrDefault(), model.Locations?.LocationName
-            , viewName: "_Table")
+            , tableViewName: "_Table")
             {
                 Field1 = insurerLocationId.ToString(),
                 Field2 = insurerId.ToString(),

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Linq.Dynamic.Core;
 using ViewModels.HIS.HisAdmin;
 using Service.CustomServices;
-using Service.Extensions;
 using Data;
 using Common.Attributes;
 using Common.Utilities;
@@ -270,7 +269,7 @@ public class MasterServicesController : BaseVELTEVEXController
         {
             MasterServiceId = model.Id,
             MasterServiceName = model.ServiceName + " " + model.NationalCode,
-            ServiceResultType = ServiceResultType.None
+            ServiceResultType = ServiceResultType.Text
         };
 
         return PartialView("_RenderResult", vm);

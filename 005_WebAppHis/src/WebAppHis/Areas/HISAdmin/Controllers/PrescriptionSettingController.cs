@@ -12,7 +12,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Service.Contracts;
 using Service.HisRepository.Interfaces;
-using ViewModels.DrugstoreViewModels;
 using ViewModels.HIS.HisAdmin;
 using ViewModels.ReportRequiermentsViewModels;
 

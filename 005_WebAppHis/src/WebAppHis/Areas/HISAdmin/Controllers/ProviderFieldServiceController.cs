@@ -15,7 +15,7 @@ using System.Text.Json;
 using ViewModels.HIS;
 using ViewModels.ReportRequiermentsViewModels;
 using WebAppHis.Areas.VELTEVEX.Controllers;
-using WebAppHis.Utilities;
+using Data;
 
 namespace WebAppHis.Areas.HISAdmin.Controllers
 {

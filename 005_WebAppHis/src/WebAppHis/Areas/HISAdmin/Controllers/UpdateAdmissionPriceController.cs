@@ -288,7 +288,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                             maxCredit2 = item.Admission.MaxCreditInsurer2.GetValueOrDefault() - usedCredit2;
                     }
                     decimal qty = item.Qty;
-                    int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.VisitFamilyNo ? 2 : 1;
+                    int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
                     item.VisitFamilyType = (VisitFamilyType)visitFamily;
                     decimal azadPrice = priceList?.FirstOrDefault(f => f.InsurerId == 1
                                                                             && f.MasterServiceId == item.MasterServiceId
@@ -543,7 +543,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 foreach (var item in serviceEvents)
                 {
                     decimal qty = item.Qty;
-                    int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.VisitFamilyNo ? 2 : 1;
+                    int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
                     item.VisitFamilyType = (VisitFamilyType)visitFamily;
                     decimal azadPrice = priceList?.FirstOrDefault(f => f.InsurerId == 1
                                                                             && f.MasterServiceId == item.MasterServiceId
@@ -760,7 +760,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 foreach (var item in serviceEvents)
                 {
                     decimal qty = item.Qty;
-                    int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.VisitFamilyNo ? 2 : 1;
+                    int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
                     item.VisitFamilyType = (VisitFamilyType)visitFamily;
                     decimal azadPrice = priceList?.FirstOrDefault(f => f.InsurerId == 1
                                                                             && f.MasterServiceId == item.MasterServiceId
@@ -897,7 +897,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 foreach (var item in serviceEvents)
                 {
                     decimal qty = item.Qty;
-                    int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.VisitFamilyNo ? 2 : 1;
+                    int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
                     item.VisitFamilyType = (VisitFamilyType)visitFamily;
                     decimal azadPrice = priceList?.FirstOrDefault(f => f.InsurerId == 1
                                                                             && f.MasterServiceId == item.MasterServiceId
@@ -1013,8 +1013,8 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
 
             vm.LocationsList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location));
             int plid = GetParentLocationIdFromSession();
-            vm.InsurerList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.BaseInsurer, cancellationToken));
-            vm.InsurerList2 = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.SupplementInsurer, cancellationToken));
+            vm.InsurerList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Primary, cancellationToken));
+            vm.InsurerList2 = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Secondary, cancellationToken));
             vm.DoctorsList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _doctors.GetDoctorsByParentLocation(plid));
             vm.GroupCategoriesList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _groups.GetMasterServiceGroupCategoriesAsync());
             vm.SubCategoriesList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _subCategory.GetSubGroupCategoriesAsync());
