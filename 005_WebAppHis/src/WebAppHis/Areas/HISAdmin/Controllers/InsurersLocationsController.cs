@@ -159,6 +159,8 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                     vm.WebServiceUserName = model.WebServiceUserName;
                     vm.InsuranceWebServiceType = model.Insurers?.InsuranceWebServiceType ?? InsuranceWebServiceType.AsanbimeService;
                     vm.BankMelliSenderCode = model.BankMelliSenderCode;
+                    vm.Description = model.Description;
+                    vm.IsRegisteredOnline = model.IsRegisteredOnline;
                 }
 
                 ViewBag.Insurers = new SelectList(await GetNotDefinedInsurerAsync(locationid, model?.InsurerId), "Id", "InsurerName", model?.InsurerId);
@@ -566,8 +568,9 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                       HistoryName = s.InsurerHistory.HistoryName
 
                   }).FirstOrDefaultAsync();
-            if (viewmodel == null)
+            if (viewmodel == null && id != 0)
                 return NotFound();
+            viewmodel ??= new InsurerHistoriesDetailViewModel(id, historyid); // id 0: a new period, maybe the history's first
             var historyDetails = await GetHistoryDetail(historyid);
             if (historyDetails != null)
             {

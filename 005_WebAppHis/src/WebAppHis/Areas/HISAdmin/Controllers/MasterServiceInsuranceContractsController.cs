@@ -119,6 +119,7 @@ public class MasterServiceInsuranceContractsController : BaseVELTEVEXController
             vm = new MasterServiceInsuranceContractViewmodel
             {
                 InsurerHistoryId = model1.Id,
+                InsurerlocationId = insurerlocationid,
                 Description = model1.Description,
                 IsActive = model1.IsActive,
                 InsurerHistoryName = model1.HistoryName,
