@@ -154,6 +154,8 @@ public class MasterServiceInsuranceContractsController : BaseVELTEVEXController
                 vm.IsActive = model.IsActive;
                 vm.InsurerHistoryName = model.InsurerHistory.HistoryName;
                 vm.InsurerName = model.InsurersLocations.Insurers.InsurerName;
+                vm.MoeenCode = model.MoeenCode;
+                vm.TafzilCode = model.TafzilCode;
 
             }
         }
