@@ -249,6 +249,8 @@ namespace Data
             // identical Insert/Update dates. It is server local time, not UTC.
             var time = DateTime.Now;
             var ipAddress = (_accessor.HttpContext.GetRemoteIpAddress()).ToString();
+            // The work place (the session's centre) by which ChangesLog lists the rows; 0 outside a request.
+            var locationId = _accessor.HttpContext?.Features.Get<Microsoft.AspNetCore.Http.Features.ISessionFeature>()?.Session?.GetInt32("ParentLocationId") ?? 0;
             var auditEntries = new List<AuditEntry>();
             // These names are left out of OldValues and NewValues but are still stamped below.
             // Matching is exact and case-sensitive against the CLR property name.
@@ -278,6 +280,7 @@ namespace Data
                 auditEntry.PersianTableName = entry.Entity.GetType().GetClassDescription();
                 auditEntry.UserId = userId;
                 auditEntry.UserName = userName;
+                auditEntry.LocationId = locationId;
                 auditEntries.Add(auditEntry);
                 foreach (var property in entry.Properties)
                 {

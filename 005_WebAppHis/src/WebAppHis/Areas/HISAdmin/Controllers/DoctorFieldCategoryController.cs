@@ -78,6 +78,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             {
                 // Row numbers continue from offset, so the second page of 10 starts at 11.
                 item.Row = ++offset;
+                item.IhioDoctorFieldTypeName = item.IhioDoctorFieldType?.GetEnumDisplayName();
             }
             return Json(new { total = total, rows = list });
 

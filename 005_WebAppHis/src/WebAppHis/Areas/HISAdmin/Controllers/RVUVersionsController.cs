@@ -70,7 +70,7 @@ public class RVUVersionsController : Controller
     // POST: HISAdmin/RVUVersions/Edit/5
     [HttpPost]
     [ValidateAntiForgeryToken]
-    public async Task<IActionResult> Edit(int id, [Bind("RVUVersionID,Title,RVUVersion,Description,InsertBy,InsertDate,UpdateBy,UpdateDate,DeleteBy,DeleteDate,IsActive,RowVersion")] RVUVersions rVUVersions)
+    public async Task<IActionResult> Edit(int id, [Bind("RVUVersionId,Title,RVUVersion,Description,InsertBy,InsertDate,UpdateBy,UpdateDate,DeleteBy,DeleteDate,IsActive,RowVersion")] RVUVersions rVUVersions)
     {
         if (id != rVUVersions.RVUVersionId) return NotFound();
 

@@ -134,11 +134,10 @@ public class SurgeryHistoriesController : BaseVELTEVEXController
                 var model = await _Context.SurgeryHistories.FindAsync(vm.Id);
                 if (model == null)
                     ModelState.AddModelError("", "داده ها معتبر نیستند. مجددا تلاش نمایید");
+                else if (model.SurgeryName != vm.SurgeryName && IsExistDisease(vm.SurgeryName))
+                    ModelState.AddModelError("", "نام وارد شده تکراری است");
                 else
                 {
-                    if (model.SurgeryName != vm.SurgeryName)
-                        if (IsExistDisease(vm.SurgeryName))
-                            ModelState.AddModelError("", "نام وارد شده تکراری است");
                     model.SurgeryName = vm.SurgeryName;
                     model.ParentId = vm.ParentId;
                     await _Context.UpdateAsync(model);
