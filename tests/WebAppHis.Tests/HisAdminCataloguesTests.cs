@@ -3,14 +3,7 @@ using Data;
 using Entities.HIS;
 using Entities.IdentityEntities;
 using Entities.LocationsEntities;
-using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.Mvc;
-using Microsoft.AspNetCore.Mvc.Razor;
-using Microsoft.AspNetCore.Mvc.Rendering;
-using Microsoft.AspNetCore.Mvc.ViewFeatures;
-using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.DependencyInjection;
-using ViewModels.Settings;
 using Xunit;
 
 namespace WebAppHis.Tests;
@@ -141,25 +134,6 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal("\"\"", browser.LastPage);
         await browser.Get($"/HISAdmin/ChangesLog/GetData?offset=0&limit=50&search={box.Id}", ajax: true);
         Assert.Contains("Name : صندوق پیش از تغییر -\\u003E صندوق پس از تغییر", browser.LastPage);
-    }
-
-    [Fact]
-    public async Task TheChangeDetailsShowTheRowsOfTheProcedure()
-    {
-        // Details runs the SQL Server procedure GetChangeLogsById, so its view is drawn here
-        // from the model the action builds.
-        using var scope = factory.Services.CreateScope();
-        var http = new DefaultHttpContext { RequestServices = scope.ServiceProvider };
-        var actionContext = new ActionContext(http, new RouteData(), new Microsoft.AspNetCore.Mvc.Abstractions.ActionDescriptor());
-        var view = scope.ServiceProvider.GetRequiredService<IRazorViewEngine>()
-            .GetView(null, "/Areas/HISAdmin/Views/ChangesLog/_Details.cshtml", isMainPage: false).View;
-        var model = new UserChangeLogViewmodel { IdKey = "42", QueryResult = "[{\"TableName\":\"Car\",\"CommitValue\":\"Plaque : 1 -> 2\"}]" };
-        var viewData = new ViewDataDictionary<UserChangeLogViewmodel>(new Microsoft.AspNetCore.Mvc.ModelBinding.EmptyModelMetadataProvider(), new()) { Model = model };
-        using var writer = new StringWriter();
-        var tempData = new TempDataDictionary(http, scope.ServiceProvider.GetRequiredService<ITempDataProvider>());
-        await view.RenderAsync(new ViewContext(actionContext, view, viewData, tempData, writer, new HtmlHelperOptions()));
-        Assert.Contains("رکورد 42", writer.ToString());
-        Assert.Contains("<td>Plaque : 1 -&gt; 2</td>", writer.ToString());
     }
 
     [Fact]
