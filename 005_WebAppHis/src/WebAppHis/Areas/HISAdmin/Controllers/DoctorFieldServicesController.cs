@@ -252,7 +252,7 @@ public class DoctorFieldServicesController : BaseVELTEVEXController
     [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> Delete(int LocationId, int DoctorFieldId)
     {
-        var vm = new DoctorFieldServiceViewmodel();
+        var vm = new DoctorFieldServiceViewmodel { LocationId = LocationId, DoctorFieldId = DoctorFieldId };
 
         if (LocationId == 0 || DoctorFieldId == 0)
         {

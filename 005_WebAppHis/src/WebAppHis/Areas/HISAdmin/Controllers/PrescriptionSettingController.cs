@@ -138,6 +138,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                     var dfs = new PrescriptionSetting()
                     {
                         LocationId = vm.LocationId,
+                        GroupCategoryId = item,
                     };
                     ps.Add(dfs);
                 }
@@ -159,7 +160,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
         {
             var plid = GetParentLocationIdFromSession();
             PrescriptionSettingViewmodel vm = new PrescriptionSettingViewmodel();
-            if (DoctorFieldId == 0 || DoctorFieldId == null)
+            if (LocationId == 0)
             {
                 ModelState.AddModelError("", "خطا در خواند اطلاعات");
                 return PartialView("_Edit", vm);
@@ -241,7 +242,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
 
         public async Task<IActionResult> Delete(int LocationId)
         {
-            PrescriptionSettingViewmodel vm = new PrescriptionSettingViewmodel();
+            PrescriptionSettingViewmodel vm = new PrescriptionSettingViewmodel { LocationId = LocationId };
             if (LocationId == 0)
             {
                 ModelState.AddModelError("", "خطا در خواند اطلاعات");

@@ -236,10 +236,10 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
         [HttpGet]
         [DisplayName("حذف")]
         [Authorize(Policy = "DynamicPermission")]
-        public async Task<IActionResult> Delete(int LocationId,int DoctorFieldId)
+        public async Task<IActionResult> Delete(int LocationId,string UserId)
         {
-            var vm = new ProviderFieldServiceViewmodel();
-            if (LocationId == 0 || DoctorFieldId == 0)
+            var vm = new ProviderFieldServiceViewmodel { LocationId = LocationId, UserId = UserId };
+            if (LocationId == 0 || UserId.IsNullOrEmpty())
             {
                 ModelState.AddModelError("", "خطا در خواند اطلاعات");
                 return PartialView("_Edit", vm);
