@@ -162,7 +162,13 @@ public class MasterServicesController : BaseVELTEVEXController
                 NationalCode = s.NationalCode,
                 UserCode = s.UserCode,
                 RasaServiceCode = s.RasaServiceCode,
-                BmiServiceCode = s.BmiServiceCode
+                BmiServiceCode = s.BmiServiceCode,
+                LoincCode = s.LoincCode,
+                BehdashtCode = s.BehdashtCode,
+                PersianName = s.PersianName,
+                LatinName = s.LatinName,
+                AbstractName = s.AbstractName,
+                Description = s.Description
             })
             .Where(w => w.Id == id)
             .FirstOrDefaultAsync();
@@ -193,7 +199,10 @@ public class MasterServicesController : BaseVELTEVEXController
                 if (model.ServiceName != vm.ServiceName)
                 {
                     if (MasterServiceExists(vm.ServiceName!))
+                    {
                         ModelState.AddModelError("", "نام تکراری است");
+                        return View("_RenderService", vm);
+                    }
                 }
 
                 model.ServiceName = vm.ServiceName;

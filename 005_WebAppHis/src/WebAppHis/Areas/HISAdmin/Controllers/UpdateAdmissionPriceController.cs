@@ -193,7 +193,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 {
                     groupIds.Add(item);
                 }
-                model = model.Include(i => i.ServiceEvents).ThenInclude(i => groupIds.Contains(i.MasterService.GroupCategoryId));
+                model = model.Where(w => w.ServiceEvents.Any(a => groupIds.Contains(a.MasterService.GroupCategoryId)));
             }
 
             var subCategoryIds = new List<int>();
@@ -203,14 +203,14 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 {
                     subCategoryIds.Add(item);
                 }
-                model = model.Include(i => i.ServiceEvents).ThenInclude(i => subCategoryIds.Contains(i.MasterService.SubCategoryId));
+                model = model.Where(w => w.ServiceEvents.Any(a => subCategoryIds.Contains(a.MasterService.SubCategoryId)));
             }
             var admissions = await model.ToListAsync(cancellationToken);
 
             if (!admissions.Any())
             {
                 ModelState.AddModelError("", "داده ای یافت نشد. ورودی ها را کنترل نمایید");
-                return RedirectToAction("Index");
+                return RedirectToAction("Index", new { msg = "داده ای یافت نشد. ورودی ها را کنترل نمایید" });
             }
             var admissionIds = admissions.Select(s => s.Id).Distinct().ToList();
             var serviceEvents = await _context.ServiceEvents
@@ -220,7 +220,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             if (!serviceEvents.Any())
             {
                 ModelState.AddModelError("", "داده ای یافت نشد. ورودی ها را کنترل نمایید");
-                return RedirectToAction("Index");
+                return RedirectToAction("Index", new { msg = "داده ای یافت نشد. ورودی ها را کنترل نمایید" });
             }
             var serviceIds = serviceEvents.Select(s => s.MasterServiceId).ToList();
             decimal amount = default;
@@ -240,7 +240,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             if (priceList == null || !priceList.Any(w => w.InsurerId == 1))
             {
                 ModelState.AddModelError("", "تعرفه ها به صورت صحیح وارد نشده و یا غیر فعال شده اند");
-                return RedirectToAction("Index");
+                return RedirectToAction("Index", new { msg = "تعرفه ها به صورت صحیح وارد نشده و یا غیر فعال شده اند" });
             }
             int insurer1Percent = 0, insurer2Percent = 0;
             foreach (var item in serviceEvents)
