@@ -198,18 +198,15 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
     }
 
     /// <summary>
-    /// A ward of the first centre, the free insurer (Id 1) and a primary insurer with their
-    /// tariffs for the service (the free one a fixed price, the primary one from RVU
-    /// coefficients), and an admission of the primary insurer with one service event priced
-    /// wrongly. The tariff and admission rows belong to other screens, so they go in directly.
+    /// The free insurer (Id 1) and a primary insurer with their tariffs for the service at the
+    /// first centre: the free one a fixed price, the primary one from RVU coefficients. These rows
+    /// belong to other screens, so they go in directly. Returns the primary insurer's id.
     /// </summary>
-    private (int WardId, long EventId) MakeAdmissionWithTariffs(MasterService service)
+    private int MakeTariffs(MasterService service)
     {
         using var scope = factory.Services.CreateScope();
         var db = scope.ServiceProvider.GetRequiredService<PortalDbContext>();
         var centre = db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName);
-        var ward = new Locations { LocationName = "درمانگاه " + service.NationalCode, ParentLocationID = centre.Id, LocationTypeID = 1, LocationActivityTypeID = 1 };
-        db.Locations.Add(ward);
         if (!db.Insurers.Any(i => i.Id == 1))
         {
             var freeBox = new InsuranceBox { Name = "آزاد", Code = 1, IsActive = true };
@@ -246,18 +243,34 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
             NationalCode = int.Parse(service.NationalCode), ServiceName = service.ServiceName, KProfessional = 2, KTechnical = 3,
             RVUVersionID = db.RVUVersions.Select(v => v.RVUVersionId).First(), IsActive = true
         });
+        db.SaveChanges();
+        return primary.Id;
+    }
 
-        var doctor = new Doctors { FirstName = "علی", LastName = "پزشک", IsActive = true };
-        var patient = new Patient { FirstName = "مریم", LastName = "بیمار", NationalCode = "0012345678", IsActive = true };
+    /// <summary>
+    /// A new ward of the first centre with one admission of today (admissions come from a later
+    /// area, so they go in directly), with two units of the service priced wrongly, if a service
+    /// is given. Returns the ward and the service event.
+    /// </summary>
+    private (int WardId, long EventId) MakeAdmission(string wardName, MasterService service, int? insurerId = null)
+    {
+        using var scope = factory.Services.CreateScope();
+        var db = scope.ServiceProvider.GetRequiredService<PortalDbContext>();
+        var centre = db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName);
+        var ward = new Locations { LocationName = wardName, ParentLocationID = centre.Id, LocationTypeID = 1, LocationActivityTypeID = 1 };
         var admission = new Admission
         {
-            Locations = ward, Doctors = doctor, Patients = patient, InsurerID = primary.Id, VisitDate = DateTime.Today.AddHours(9),
-            DateIn = DateTime.Today.AddHours(9), IsActive = true
+            Locations = ward, Doctors = new Doctors { FirstName = "علی", LastName = "پزشک", IsActive = true },
+            Patients = new Patient { FirstName = "مریم", LastName = "بیمار", NationalCode = "0012345678", IsActive = true },
+            InsurerID = insurerId, VisitDate = DateTime.Today.AddHours(9), DateIn = DateTime.Today.AddHours(9), IsActive = true
         };
-        var serviceEvent = new ServiceEvent { MasterServiceId = service.Id, Admission = admission, Qty = 2, Amount = 1, TotalAmount = 2, PayAmount = 2, Insurer1Percent = 70, IsActive = true };
-        db.ServiceEvents.Add(serviceEvent);
+        db.Admissions.Add(admission);
+        var serviceEvent = service == null ? null
+            : new ServiceEvent { MasterServiceId = service.Id, Admission = admission, Qty = 2, Amount = 1, TotalAmount = 2, PayAmount = 2, Insurer1Percent = 70, IsActive = true };
+        if (serviceEvent != null)
+            db.ServiceEvents.Add(serviceEvent);
         db.SaveChanges();
-        return (ward.Id, serviceEvent.Id);
+        return (ward.Id, serviceEvent?.Id ?? 0);
     }
 
     private static string Persian(DateTime date)
@@ -273,7 +286,8 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         var groupId = await MakeGroup(browser, "خدمات سرپایی");
         var subId = await MakeSubCategory(browser, "پانسمان", groupId);
         var service = await MakeService(browser, "پانسمان ساده", "901001", groupId, subId);
-        var (wardId, eventId) = MakeAdmissionWithTariffs(service);
+        var insurerId = MakeTariffs(service);
+        var (wardId, eventId) = MakeAdmission("درمانگاه پانسمان", service, insurerId);
 
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HISAdmin/UpdateAdmissionPrice")).StatusCode);
         Assert.Contains($"name=\"LocationIds\" id=\"price-loc-{wardId}\"", browser.LastPage);
@@ -310,12 +324,24 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         Assert.Contains("وارد کردن &#x27;پذیرش تا&#x27; الزامی است", browser.LastPage);
         Assert.Contains("انتخاب کردن &#x27;مکان مراجعه&#x27; الزامی است", browser.LastPage);
 
-        var wardId = Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName).Id);
-        var response = await browser.Post("/HISAdmin/UpdateAdmissionPrice/UpdateServicesPrice", new()
+        var groupId = await MakeGroup(browser, "خدمات بی تعرفه");
+        var subId = await MakeSubCategory(browser, "مشاوره تغذیه", groupId);
+        var untariffed = await MakeService(browser, "مشاوره تغذیه", "902001", groupId, subId);
+        var (emptyWardId, _) = MakeAdmission("بخش بی خدمت", null);
+        var (wardId, _) = MakeAdmission("بخش بی تعرفه", untariffed);
+        foreach (var (from, ward, message) in new[]
+                 {
+                     ("1390/01/01", wardId, "داده ای یافت نشد. ورودی ها را کنترل نمایید"),
+                     (Persian(DateTime.Today), emptyWardId, "داده ای یافت نشد. ورودی ها را کنترل نمایید"),
+                     (Persian(DateTime.Today), wardId, "تعرفه ها به صورت صحیح وارد نشده و یا غیر فعال شده اند")
+                 })
         {
-            ["PersianVisitDateFrom"] = "1390/01/01", ["PersianVisitDateTo"] = "1390/01/02", ["LocationIds"] = wardId.ToString()
-        });
-        await browser.Get(response.Headers.Location!.ToString());
-        Assert.Contains("داده ای یافت نشد. ورودی ها را کنترل نمایید", browser.LastPage);
+            var response = await browser.Post("/HISAdmin/UpdateAdmissionPrice/UpdateServicesPrice", new()
+            {
+                ["PersianVisitDateFrom"] = from, ["PersianVisitDateTo"] = from == "1390/01/01" ? "1390/01/02" : from, ["LocationIds"] = ward.ToString()
+            });
+            await browser.Get(response.Headers.Location!.ToString());
+            Assert.Contains(message, browser.LastPage);
+        }
     }
 }
