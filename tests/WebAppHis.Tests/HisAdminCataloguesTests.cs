@@ -14,30 +14,17 @@ namespace WebAppHis.Tests;
 /// </summary>
 public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private T Query<T>(Func<PortalDbContext, T> query)
-    {
-        using var scope = factory.Services.CreateScope();
-        return query(scope.ServiceProvider.GetRequiredService<PortalDbContext>());
-    }
-
     private async Task<(Browser Browser, Locations Centre)> AdminAtWork()
     {
         var browser = new Browser(factory);
         await browser.SignIn();
-        var first = Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
+        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
         await browser.ChooseWorkPlace(first.Id, first.LocationName);
         return (browser, first);
     }
 
-    private async Task<int> AddCar(int locationId, string name)
-    {
-        using var scope = factory.Services.CreateScope();
-        var db = scope.ServiceProvider.GetRequiredService<PortalDbContext>();
-        var car = new Car { Name = name, Plaque = "12ب345", CarTypeId = 1, LocationId = locationId };
-        db.Cars.Add(car);
-        await db.SaveChangesAsync();
-        return car.Id;
-    }
+    private int AddCar(int locationId, string name) =>
+        factory.Add(new Car { Name = name, Plaque = "12ب345", CarTypeId = 1, LocationId = locationId }).Id;
 
     [Fact]
     public async Task AdminAddsACarAndEditsIt()
@@ -48,7 +35,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HISAdmin/Car/Render?id=0", ajax: true)).StatusCode);
         Assert.Contains("آمبولانس", browser.LastPage);
         await browser.Post("/HISAdmin/Car/CreateOrUpdate", new() { ["Name"] = "آمبولانس یک", ["Plaque"] = "11ج111", ["CarTypeId"] = "1" });
-        var car = Query(db => db.Cars.Single(c => c.Name == "آمبولانس یک"));
+        var car = factory.Query(db => db.Cars.Single(c => c.Name == "آمبولانس یک"));
         Assert.Equal(centre.Id, car.LocationId);
         await browser.Get("/HISAdmin/Car/GetData?offset=0&limit=50", ajax: true);
         Assert.Contains("آمبولانس یک", browser.LastPage);
@@ -59,7 +46,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         {
             ["Id"] = car.Id.ToString(), ["Name"] = "آمبولانس یک", ["Plaque"] = "22د222", ["CarTypeId"] = "2", ["IsActive"] = "false"
         });
-        var edited = Query(db => db.Cars.Single(c => c.Id == car.Id));
+        var edited = factory.Query(db => db.Cars.Single(c => c.Id == car.Id));
         Assert.Equal(("22د222", 2, false), (edited.Plaque, edited.CarTypeId, edited.IsActive));
     }
 
@@ -67,7 +54,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
     public async Task AdminAssignsADriverToACar()
     {
         var (browser, centre) = await AdminAtWork();
-        var carId = await AddCar(centre.Id, "ون درمانی");
+        var carId = AddCar(centre.Id, "ون درمانی");
         string driverId;
         using (var scope = factory.Services.CreateScope())
         {
@@ -86,7 +73,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Contains("ون درمانی", browser.LastPage);
         Assert.Contains("کریمی - رضا", browser.LastPage);
         await browser.Post("/HISAdmin/CarDriver/CreateOrUpdate", new() { ["CarId"] = carId.ToString(), ["UserId"] = driverId, ["Description"] = "شیفت صبح" });
-        var assignment = Query(db => db.CarDrivers.Single(d => d.CarId == carId));
+        var assignment = factory.Query(db => db.CarDrivers.Single(d => d.CarId == carId));
         Assert.Equal(driverId, assignment.UserId);
         await browser.Get("/HISAdmin/CarDriver/GetData?offset=0&limit=50", ajax: true);
         Assert.Contains("رضا - کریمی", browser.LastPage);
@@ -94,7 +81,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         await browser.Get($"/HISAdmin/CarDriver/Render?id={assignment.Id}", ajax: true);
         Assert.Contains("شیفت صبح", browser.LastPage);
         await browser.Post("/HISAdmin/CarDriver/CreateOrUpdate", new() { ["Id"] = assignment.Id.ToString(), ["Description"] = "شیفت شب", ["IsActive"] = "false" });
-        var edited = Query(db => db.CarDrivers.Single(d => d.Id == assignment.Id));
+        var edited = factory.Query(db => db.CarDrivers.Single(d => d.Id == assignment.Id));
         Assert.Equal(("شیفت شب", false), (edited.Description, edited.IsActive));
     }
 
@@ -102,21 +89,21 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
     public async Task ADriverOrCarOutsideTheWorkPlaceIsRefused()
     {
         var (browser, centre) = await AdminAtWork();
-        var otherCentre = Query(db =>
+        var otherCentre = factory.Query(db =>
         {
             var other = new Locations { LocationName = "مرکز دیگر خودرو", LocationTypeID = 1, LocationActivityTypeID = 1 };
             db.Add(other);
             db.SaveChanges();
             return other.Id;
         });
-        var foreignCar = await AddCar(otherCentre, "خودروی بیگانه");
+        var foreignCar = AddCar(otherCentre, "خودروی بیگانه");
 
         await browser.Get("/HISAdmin/CarDriver/Render?id=0", ajax: true);
         Assert.DoesNotContain("خودروی بیگانه", browser.LastPage);
         await browser.Post("/HISAdmin/CarDriver/CreateOrUpdate", new() { ["CarId"] = foreignCar.ToString(), ["UserId"] = "no-such-user" });
         Assert.Contains("داده ها معتبر نیستند", browser.LastPage);
         Assert.Contains("name=\"IsValid\" type=\"hidden\" value=\"False\"", browser.LastPage);
-        Assert.False(Query(db => db.CarDrivers.Any(d => d.CarId == foreignCar)));
+        Assert.False(factory.Query(db => db.CarDrivers.Any(d => d.CarId == foreignCar)));
     }
 
     [Fact]
@@ -126,7 +113,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HISAdmin/ChangesLog")).StatusCode);
         await browser.Get("/HISAdmin/InsuranceBox/Render?id=0", ajax: true);
         await browser.Post("/HISAdmin/InsuranceBox/CreateOrUpdate", new() { ["Name"] = "صندوق پیش از تغییر", ["Code"] = "71" });
-        var box = Query(db => db.InsuranceBox.Single(b => b.Name == "صندوق پیش از تغییر"));
+        var box = factory.Query(db => db.InsuranceBox.Single(b => b.Name == "صندوق پیش از تغییر"));
         await browser.Get($"/HISAdmin/InsuranceBox/Render?id={box.Id}", ajax: true);
         await browser.Post("/HISAdmin/InsuranceBox/CreateOrUpdate", new() { ["Id"] = box.Id.ToString(), ["Name"] = "صندوق پس از تغییر", ["Code"] = "71", ["IsActive"] = "true" });
 
@@ -144,11 +131,11 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
 
         await browser.Get("/HISAdmin/DiseaseHistories/Render?id=0", ajax: true);
         await browser.Post("/HISAdmin/DiseaseHistories/CreateOrUpdate", new() { ["DiseaseName"] = "بیماری های قلبی" });
-        var group = Query(db => db.DiseaseHistory.Single(d => d.DiseaseName == "بیماری های قلبی"));
+        var group = factory.Query(db => db.DiseaseHistory.Single(d => d.DiseaseName == "بیماری های قلبی"));
         await browser.Get("/HISAdmin/DiseaseHistories/Render?id=0", ajax: true);
         Assert.Contains($"<option value=\"{group.Id}\">بیماری های قلبی</option>", browser.LastPage);
         await browser.Post("/HISAdmin/DiseaseHistories/CreateOrUpdate", new() { ["DiseaseName"] = "فشار خون", ["ParentId"] = group.Id.ToString() });
-        var child = Query(db => db.DiseaseHistory.Single(d => d.DiseaseName == "فشار خون"));
+        var child = factory.Query(db => db.DiseaseHistory.Single(d => d.DiseaseName == "فشار خون"));
         Assert.Equal(group.Id, child.ParentId);
         await browser.Get("/HISAdmin/DiseaseHistories/GetData?offset=0&limit=50&search=فشار", ajax: true);
         Assert.Contains("\"گروه\":\"بیماری های قلبی\"", browser.LastPage);
@@ -156,7 +143,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         await browser.Get($"/HISAdmin/DiseaseHistories/Render?id={child.Id}", ajax: true);
         Assert.Contains($"<option selected=\"selected\" value=\"{group.Id}\">", browser.LastPage);
         await browser.Post("/HISAdmin/DiseaseHistories/CreateOrUpdate", new() { ["Id"] = child.Id.ToString(), ["DiseaseName"] = "پرفشاری خون" });
-        var edited = Query(db => db.DiseaseHistory.Single(d => d.Id == child.Id));
+        var edited = factory.Query(db => db.DiseaseHistory.Single(d => d.Id == child.Id));
         Assert.Equal(("پرفشاری خون", (int?)null), (edited.DiseaseName, edited.ParentId));
     }
 
@@ -168,16 +155,16 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
 
         await browser.Get("/HISAdmin/SurgeryHistories/Render?id=0", ajax: true);
         await browser.Post("/HISAdmin/SurgeryHistories/CreateOrUpdate", new() { ["SurgeryName"] = "جراحی ارتوپدی" });
-        var group = Query(db => db.SurgeryHistories.Single(s => s.SurgeryName == "جراحی ارتوپدی"));
+        var group = factory.Query(db => db.SurgeryHistories.Single(s => s.SurgeryName == "جراحی ارتوپدی"));
         await browser.Get("/HISAdmin/SurgeryHistories/Render?id=0", ajax: true);
         await browser.Post("/HISAdmin/SurgeryHistories/CreateOrUpdate", new() { ["SurgeryName"] = "تعویض مفصل زانو", ["ParentId"] = group.Id.ToString() });
-        Assert.Equal(group.Id, Query(db => db.SurgeryHistories.Single(s => s.SurgeryName == "تعویض مفصل زانو").ParentId));
+        Assert.Equal(group.Id, factory.Query(db => db.SurgeryHistories.Single(s => s.SurgeryName == "تعویض مفصل زانو").ParentId));
         await browser.Get("/HISAdmin/SurgeryHistories/GetData?offset=0&limit=50&search=زانو", ajax: true);
         Assert.Contains("\"گروه\":\"جراحی ارتوپدی\"", browser.LastPage);
 
         await browser.Get($"/HISAdmin/SurgeryHistories/Render?id={group.Id}", ajax: true);
         await browser.Post("/HISAdmin/SurgeryHistories/CreateOrUpdate", new() { ["Id"] = group.Id.ToString(), ["SurgeryName"] = "جراحی استخوان" });
-        Assert.True(Query(db => db.SurgeryHistories.Any(s => s.Id == group.Id && s.SurgeryName == "جراحی استخوان")));
+        Assert.True(factory.Query(db => db.SurgeryHistories.Any(s => s.Id == group.Id && s.SurgeryName == "جراحی استخوان")));
     }
 
     [Fact]
@@ -190,7 +177,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
             await browser.Post("/HISAdmin/DiseaseHistories/CreateOrUpdate", new() { ["DiseaseName"] = name });
         }
         Assert.Contains("نام وارد شده تکراری است", browser.LastPage);
-        Assert.Equal(1, Query(db => db.DiseaseHistory.Count(d => d.DiseaseName.StartsWith("دیابت"))));
+        Assert.Equal(1, factory.Query(db => db.DiseaseHistory.Count(d => d.DiseaseName.StartsWith("دیابت"))));
 
         await browser.Get("/HISAdmin/DiseaseHistories/Render?id=0", ajax: true);
         await browser.Post("/HISAdmin/DiseaseHistories/CreateOrUpdate", new() { ["DiseaseName"] = "" });
@@ -201,11 +188,11 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
             await browser.Get("/HISAdmin/SurgeryHistories/Render?id=0", ajax: true);
             await browser.Post("/HISAdmin/SurgeryHistories/CreateOrUpdate", new() { ["SurgeryName"] = name });
         }
-        var second = Query(db => db.SurgeryHistories.Single(s => s.SurgeryName == "کله سیستکتومی"));
+        var second = factory.Query(db => db.SurgeryHistories.Single(s => s.SurgeryName == "کله سیستکتومی"));
         await browser.Get($"/HISAdmin/SurgeryHistories/Render?id={second.Id}", ajax: true);
         await browser.Post("/HISAdmin/SurgeryHistories/CreateOrUpdate", new() { ["Id"] = second.Id.ToString(), ["SurgeryName"] = "آپاندکتومی" });
         Assert.Contains("نام وارد شده تکراری است", browser.LastPage);
-        Assert.Equal("کله سیستکتومی", Query(db => db.SurgeryHistories.Single(s => s.Id == second.Id).SurgeryName));
+        Assert.Equal("کله سیستکتومی", factory.Query(db => db.SurgeryHistories.Single(s => s.Id == second.Id).SurgeryName));
     }
 
     [Fact]
@@ -216,7 +203,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
 
         await browser.Get("/HISAdmin/DoctorFieldCategory/Render?id=0", ajax: true);
         await browser.Post("/HISAdmin/DoctorFieldCategory/CreateOrUpdate", new() { ["FieldName"] = "قلب و عروق", ["IhioDoctorFieldType"] = "1" });
-        var field = Query(db => db.DoctorFieldCategories.Single(f => f.FieldName == "قلب و عروق"));
+        var field = factory.Query(db => db.DoctorFieldCategories.Single(f => f.FieldName == "قلب و عروق"));
         Assert.Equal(Common.ComonEnums.IhioDoctorFieldType.بله, field.IhioDoctorFieldType);
         await browser.Get("/HISAdmin/DoctorFieldCategory/GetData?offset=0&limit=50&search=قلب", ajax: true);
         Assert.Contains("\"IhioDoctorFieldTypeName\":\"بله\"", browser.LastPage);
@@ -227,7 +214,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         {
             ["Id"] = field.Id.ToString(), ["FieldName"] = "قلب و عروق", ["IhioDoctorFieldType"] = "0", ["IsActive"] = "false"
         });
-        var edited = Query(db => db.DoctorFieldCategories.Single(f => f.Id == field.Id));
+        var edited = factory.Query(db => db.DoctorFieldCategories.Single(f => f.Id == field.Id));
         Assert.Equal((Common.ComonEnums.IhioDoctorFieldType.خیر, false), (edited.IhioDoctorFieldType.Value, edited.IsActive));
     }
 
@@ -239,7 +226,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
 
         await browser.Get("/HISAdmin/InsuranceBox/Render?id=0", ajax: true);
         await browser.Post("/HISAdmin/InsuranceBox/CreateOrUpdate", new() { ["Name"] = "صندوق بیمه روستایی", ["Code"] = "12", ["Description"] = "روستاییان" });
-        var box = Query(db => db.InsuranceBox.Single(b => b.Name == "صندوق بیمه روستایی"));
+        var box = factory.Query(db => db.InsuranceBox.Single(b => b.Name == "صندوق بیمه روستایی"));
         Assert.Equal(12, box.Code);
         await browser.Get("/HISAdmin/InsuranceBox/GetData?offset=0&limit=50", ajax: true);
         Assert.Contains("صندوق بیمه روستایی", browser.LastPage);
@@ -247,7 +234,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         await browser.Get($"/HISAdmin/InsuranceBox/Render?id={box.Id}", ajax: true);
         Assert.Contains("value=\"12\"", browser.LastPage);
         await browser.Post("/HISAdmin/InsuranceBox/CreateOrUpdate", new() { ["Id"] = box.Id.ToString(), ["Name"] = "صندوق بیمه روستایی", ["Code"] = "13", ["IsActive"] = "false" });
-        var edited = Query(db => db.InsuranceBox.Single(b => b.Id == box.Id));
+        var edited = factory.Query(db => db.InsuranceBox.Single(b => b.Id == box.Id));
         Assert.Equal((13, false), (edited.Code, edited.IsActive));
     }
 
@@ -261,7 +248,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HISAdmin/RVUVersions/Create")).StatusCode);
         var created = await browser.Post("/HISAdmin/RVUVersions/Create", new() { ["Title"] = "ویرایش چهارم", ["RVUVersion"] = "4", ["Description"] = "نسخه سال 1403" });
         Assert.Equal(HttpStatusCode.Redirect, created.StatusCode);
-        var version = Query(db => db.RVUVersions.Single(v => v.Title == "ویرایش چهارم"));
+        var version = factory.Query(db => db.RVUVersions.Single(v => v.Title == "ویرایش چهارم"));
         await browser.Get($"/HISAdmin/RVUVersions/Details/{version.RVUVersionId}");
         Assert.Contains("نسخه سال 1403", browser.LastPage);
 
@@ -273,11 +260,11 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         foreach (System.Text.RegularExpressions.Match hidden in System.Text.RegularExpressions.Regex.Matches(browser.LastPage, "<input[^>]*type=\"hidden\"[^>]*name=\"(\\w+)\" value=\"([^\"]*)\""))
             form.TryAdd(hidden.Groups[1].Value, System.Net.WebUtility.HtmlDecode(hidden.Groups[2].Value));
         Assert.Equal(HttpStatusCode.Redirect, (await browser.Post($"/HISAdmin/RVUVersions/Edit/{version.RVUVersionId}", form)).StatusCode);
-        var edited = Query(db => db.RVUVersions.Single(v => v.RVUVersionId == version.RVUVersionId));
+        var edited = factory.Query(db => db.RVUVersions.Single(v => v.RVUVersionId == version.RVUVersionId));
         Assert.Equal(("4.1", version.InsertDate.ToString("s")), (edited.RVUVersion, edited.InsertDate.ToString("s")));
 
         await browser.Get($"/HISAdmin/RVUVersions/Delete/{version.RVUVersionId}");
         Assert.Equal(HttpStatusCode.Redirect, (await browser.Post($"/HISAdmin/RVUVersions/Delete/{version.RVUVersionId}", new())).StatusCode);
-        Assert.False(Query(db => db.RVUVersions.Any(v => v.RVUVersionId == version.RVUVersionId)));
+        Assert.False(factory.Query(db => db.RVUVersions.Any(v => v.RVUVersionId == version.RVUVersionId)));
     }
 }

@@ -17,32 +17,17 @@ namespace WebAppHis.Tests;
 /// </summary>
 public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private T Query<T>(Func<PortalDbContext, T> query)
-    {
-        using var scope = factory.Services.CreateScope();
-        return query(scope.ServiceProvider.GetRequiredService<PortalDbContext>());
-    }
-
-    private T Add<T>(T entity) where T : class
-    {
-        using var scope = factory.Services.CreateScope();
-        var db = scope.ServiceProvider.GetRequiredService<PortalDbContext>();
-        db.Add(entity);
-        db.SaveChanges();
-        return entity;
-    }
-
     /// <summary>Signed in as the admin, working in the first centre.</summary>
     private async Task<(Browser browser, Locations centre)> SignIn()
     {
         var browser = new Browser(factory);
         await browser.SignIn();
-        var centre = Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
+        var centre = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
         await browser.ChooseWorkPlace(centre.Id, centre.LocationName);
         return (browser, centre);
     }
 
-    private Locations AddWard(Locations centre, string name) => Add(new Locations
+    private Locations AddWard(Locations centre, string name) => factory.Add(new Locations
     {
         LocationName = name, ParentLocationID = centre.Id, LocationTypeID = 1, LocationActivityTypeID = 1,
         LocationReceptionType = LocationReceptionType.Ward
@@ -51,9 +36,9 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
     /// <summary>A service group with two subcategories.</summary>
     private (MasterServiceGroupCategory group, MasterServiceSubCategory first, MasterServiceSubCategory second) AddServiceGroup(string name)
     {
-        var group = Add(new MasterServiceGroupCategory { GroupCategoryName = name });
-        return (group, Add(new MasterServiceSubCategory { SubCategoryName = name + " ۱", GroupCategoryId = group.Id }),
-            Add(new MasterServiceSubCategory { SubCategoryName = name + " ۲", GroupCategoryId = group.Id }));
+        var group = factory.Add(new MasterServiceGroupCategory { GroupCategoryName = name });
+        return (group, factory.Add(new MasterServiceSubCategory { SubCategoryName = name + " ۱", GroupCategoryId = group.Id }),
+            factory.Add(new MasterServiceSubCategory { SubCategoryName = name + " ۲", GroupCategoryId = group.Id }));
     }
 
     private static Dictionary<string, string> DoctorForm(string nationalCode, int registerationNo, params int[] locationIds)
@@ -74,8 +59,8 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
     {
         var (browser, centre) = await SignIn();
         var ward = AddWard(centre, "بخش قلب");
-        var job = Add(new DoctorJobCategory { JobName = "پزشک" });
-        var field = Add(new DoctorFieldCategory { FieldName = "قلب و عروق" });
+        var job = factory.Add(new DoctorJobCategory { JobName = "پزشک" });
+        var field = factory.Add(new DoctorFieldCategory { FieldName = "قلب و عروق" });
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HISAdmin/Doctors")).StatusCode);
 
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HISAdmin/Doctors/Create")).StatusCode);
@@ -85,7 +70,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         form["DoctorFieldCategoryId"] = field.Id.ToString();
         Assert.Equal(HttpStatusCode.Redirect, (await browser.Post("/HISAdmin/Doctors/Create", form)).StatusCode);
 
-        var doctor = Query(db => db.Doctors.Include(d => d.LocationsDoctors).Include(d => d.User).Single(d => d.RegisterationNo == 12345));
+        var doctor = factory.Query(db => db.Doctors.Include(d => d.LocationsDoctors).Include(d => d.User).Single(d => d.RegisterationNo == 12345));
         Assert.Equal(new[] { centre.Id, ward.Id }.Order(), doctor.LocationsDoctors.Select(l => l.LocationId).Order());
         Assert.Equal("0499370899", doctor.User.UserName);
         await browser.Get($"/HISAdmin/Doctors/GetData?offset=0&limit=10&locationId={ward.Id}", ajax: true);
@@ -100,7 +85,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         form["DoctorJobCategoryId"] = job.Id.ToString();
         form["DoctorFieldCategoryId"] = field.Id.ToString();
         Assert.Equal(HttpStatusCode.Redirect, (await browser.Post($"/HISAdmin/Doctors/Edit/{doctor.Id}", form)).StatusCode);
-        doctor = Query(db => db.Doctors.Include(d => d.LocationsDoctors).Single(d => d.Id == doctor.Id));
+        doctor = factory.Query(db => db.Doctors.Include(d => d.LocationsDoctors).Single(d => d.Id == doctor.Id));
         Assert.Equal("کریمی", doctor.LastName);
         Assert.Equal(new[] { centre.Id }, doctor.LocationsDoctors.Select(l => l.LocationId));
     }
@@ -109,7 +94,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
     public async Task ADoctorWithATakenNumberOrAWrongNationalCodeIsRefused()
     {
         var (browser, centre) = await SignIn();
-        Add(new Doctors { FirstName = "علی", LastName = "رضایی", RegisterationNo = 777, NationalCode = "0012345679" });
+        factory.Add(new Doctors { FirstName = "علی", LastName = "رضایی", RegisterationNo = 777, NationalCode = "0012345679" });
 
         await browser.Get("/HISAdmin/Doctors/Create");
         await browser.Post("/HISAdmin/Doctors/Create", DoctorForm("1111111111", 777, centre.Id));
@@ -117,19 +102,19 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
 
         await browser.Post("/HISAdmin/Doctors/Create", DoctorForm("0499370902", 777, centre.Id));
         Assert.Contains("نظام پزشکی / کد ملی تکراری است", browser.LastPage);
-        Assert.Equal(1, Query(db => db.Doctors.Count(d => d.RegisterationNo == 777)));
+        Assert.Equal(1, factory.Query(db => db.Doctors.Count(d => d.RegisterationNo == 777)));
     }
 
     [Fact]
     public async Task ADoctorsIhioSettingsAreSavedPerLocation()
     {
         var (browser, centre) = await SignIn();
-        var doctor = Add(new Doctors
+        var doctor = factory.Add(new Doctors
         {
             FirstName = "حسن", LastName = "موسوی", RegisterationNo = 4321,
             LocationsDoctors = [new LocationsDoctors { LocationId = centre.Id }]
         });
-        var lonely = Add(new Doctors { FirstName = "رضا", LastName = "تنها", RegisterationNo = 4322 });
+        var lonely = factory.Add(new Doctors { FirstName = "رضا", LastName = "تنها", RegisterationNo = 4322 });
 
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HISAdmin/Doctors/RenderDoctorLocationDetails?id={doctor.Id}", ajax: true)).StatusCode);
         Assert.Contains(centre.LocationName, browser.LastPage);
@@ -140,7 +125,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
             ["IhioPasswords[0]"] = "secret", ["IhioPartnerIds[0]"] = "55", ["IhioCPartyIds[0]"] = "66", ["IsIhioSave[0]"] = "1"
         });
         Assert.Contains("name=\"IsValid\" type=\"hidden\" value=\"True\"", browser.LastPage);
-        var saved = Query(db => db.LocationsDoctors.Single(l => l.DoctorId == doctor.Id));
+        var saved = factory.Query(db => db.LocationsDoctors.Single(l => l.DoctorId == doctor.Id));
         Assert.Equal(("P-1", "C-1", "dr4321", "secret", 55, 66, true),
             (saved.IhioPartnerItemId, saved.IhioCpartyItemId, saved.IhioUserName, saved.IhioPassword, saved.IhioPartnerId, saved.IhioCPartyId, saved.IsIhioSaveReception));
 
@@ -153,7 +138,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
     {
         var (browser, centre) = await SignIn();
         var ward = AddWard(centre, "بخش اطفال");
-        var field = Add(new DoctorFieldCategory { FieldName = "کودکان" });
+        var field = factory.Add(new DoctorFieldCategory { FieldName = "کودکان" });
         var (_, first, second) = AddServiceGroup("آزمایش");
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HISAdmin/DoctorFieldServices")).StatusCode);
 
@@ -165,7 +150,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         await browser.Post("/HISAdmin/DoctorFieldServices/Create", new(keys));
         Assert.Contains("دسته خدمات را انتخاب نمایید", browser.LastPage);
         await browser.Post("/HISAdmin/DoctorFieldServices/Create", new(keys) { ["SubCategoryIds[0]"] = first.Id.ToString() });
-        Assert.Equal(new[] { first.Id }, Query(db => db.DoctorFieldServices.Where(d => d.LocationId == ward.Id).Select(d => d.SubCategoryId).ToList()));
+        Assert.Equal(new[] { first.Id }, factory.Query(db => db.DoctorFieldServices.Where(d => d.LocationId == ward.Id).Select(d => d.SubCategoryId).ToList()));
         await browser.Get("/HISAdmin/DoctorFieldServices/GetData?offset=0&limit=50", ajax: true);
         Assert.Contains("\"list\":[", browser.LastPage);
         Assert.Contains("کودکان", browser.LastPage);
@@ -174,12 +159,12 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         await browser.Get("/HISAdmin/DoctorFieldServices/Edit" + query, ajax: true);
         Assert.Contains($"value=\"{first.Id}\" checked=\"checked\"", browser.LastPage);
         await browser.Post("/HISAdmin/DoctorFieldServices/Edit", new(keys) { ["SubCategoryIds[0]"] = second.Id.ToString() });
-        Assert.Equal(new[] { second.Id }, Query(db => db.DoctorFieldServices.Where(d => d.LocationId == ward.Id).Select(d => d.SubCategoryId).ToList()));
+        Assert.Equal(new[] { second.Id }, factory.Query(db => db.DoctorFieldServices.Where(d => d.LocationId == ward.Id).Select(d => d.SubCategoryId).ToList()));
 
         await browser.Get("/HISAdmin/DoctorFieldServices/Delete" + query, ajax: true);
         Assert.Contains($"name=\"DoctorFieldId\" value=\"{field.Id}\"", browser.LastPage);
         await browser.Post("/HISAdmin/DoctorFieldServices/Delete", new(keys));
-        Assert.False(Query(db => db.DoctorFieldServices.Any(d => d.LocationId == ward.Id)));
+        Assert.False(factory.Query(db => db.DoctorFieldServices.Any(d => d.LocationId == ward.Id)));
     }
 
     [Fact]
@@ -187,8 +172,8 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
     {
         var (browser, centre) = await SignIn();
         var ward = AddWard(centre, "بخش فیزیوتراپی");
-        var user = Add(new User { UserName = "therapist", NormalizedUserName = "THERAPIST", FirstName = "نرگس", LastName = "صالحی", IsActive = true });
-        Add(new LocationsProviderUsers { LocationId = ward.Id, UserID = user.Id });
+        var user = factory.Add(new User { UserName = "therapist", NormalizedUserName = "THERAPIST", FirstName = "نرگس", LastName = "صالحی", IsActive = true });
+        factory.Add(new LocationsProviderUsers { LocationId = ward.Id, UserID = user.Id });
         var (_, first, second) = AddServiceGroup("توانبخشی");
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HISAdmin/ProviderFieldService")).StatusCode);
 
@@ -198,7 +183,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         Assert.Contains($"name=\"SubCategoryIds\" id=\"sub-{first.Id}\"", browser.LastPage);
         var keys = new Dictionary<string, string> { ["LocationId"] = ward.Id.ToString(), ["UserId"] = user.Id };
         await browser.Post("/HISAdmin/ProviderFieldService/Create", new(keys) { ["SubCategoryIds[0]"] = first.Id.ToString() });
-        Assert.Equal(new[] { first.Id }, Query(db => db.ProviderFieldService.Where(p => p.LocationId == ward.Id).Select(p => p.SubCategoryId).ToList()));
+        Assert.Equal(new[] { first.Id }, factory.Query(db => db.ProviderFieldService.Where(p => p.LocationId == ward.Id).Select(p => p.SubCategoryId).ToList()));
         await browser.Get("/HISAdmin/ProviderFieldService/GetData?offset=0&limit=50", ajax: true);
         Assert.Contains("نرگس صالحی", browser.LastPage);
 
@@ -206,12 +191,12 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         await browser.Get("/HISAdmin/ProviderFieldService/Edit" + query, ajax: true);
         Assert.Contains($"value=\"{first.Id}\" checked=\"checked\"", browser.LastPage);
         await browser.Post("/HISAdmin/ProviderFieldService/Edit", new(keys) { ["SubCategoryIds[0]"] = second.Id.ToString() });
-        Assert.Equal(new[] { second.Id }, Query(db => db.ProviderFieldService.Where(p => p.LocationId == ward.Id).Select(p => p.SubCategoryId).ToList()));
+        Assert.Equal(new[] { second.Id }, factory.Query(db => db.ProviderFieldService.Where(p => p.LocationId == ward.Id).Select(p => p.SubCategoryId).ToList()));
 
         await browser.Get("/HISAdmin/ProviderFieldService/Delete" + query, ajax: true);
         Assert.Contains($"name=\"UserId\" value=\"{user.Id}\"", browser.LastPage);
         await browser.Post("/HISAdmin/ProviderFieldService/Delete", new(keys));
-        Assert.False(Query(db => db.ProviderFieldService.Any(p => p.LocationId == ward.Id)));
+        Assert.False(factory.Query(db => db.ProviderFieldService.Any(p => p.LocationId == ward.Id)));
     }
 
     [Fact]
@@ -227,7 +212,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         Assert.Contains($"name=\"SubCategoryIds\" id=\"group-{group.Id}\"", browser.LastPage);
         var keys = new Dictionary<string, string> { ["LocationId"] = ward.Id.ToString() };
         await browser.Post("/HISAdmin/PrescriptionSetting/Create", new(keys) { ["SubCategoryIds[0]"] = group.Id.ToString() });
-        Assert.Equal(new[] { group.Id }, Query(db => db.PrescriptionSetting.Where(p => p.LocationId == ward.Id).Select(p => p.GroupCategoryId).ToList()));
+        Assert.Equal(new[] { group.Id }, factory.Query(db => db.PrescriptionSetting.Where(p => p.LocationId == ward.Id).Select(p => p.GroupCategoryId).ToList()));
         await browser.Get($"/HISAdmin/PrescriptionSetting/GetSubCategory/{ward.Id}", ajax: true);
         Assert.Equal($"[{group.Id}]", browser.LastPage);
         await browser.Get("/HISAdmin/PrescriptionSetting/GetData?offset=0&limit=50", ajax: true);
@@ -237,11 +222,11 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         await browser.Get("/HISAdmin/PrescriptionSetting/Edit" + query, ajax: true);
         Assert.Contains($"value=\"{group.Id}\" checked=\"checked\"", browser.LastPage);
         await browser.Post("/HISAdmin/PrescriptionSetting/Edit", new(keys) { ["SubCategoryIds[0]"] = other.Id.ToString() });
-        Assert.Equal(new[] { other.Id }, Query(db => db.PrescriptionSetting.Where(p => p.LocationId == ward.Id).Select(p => p.GroupCategoryId).ToList()));
+        Assert.Equal(new[] { other.Id }, factory.Query(db => db.PrescriptionSetting.Where(p => p.LocationId == ward.Id).Select(p => p.GroupCategoryId).ToList()));
 
         await browser.Get("/HISAdmin/PrescriptionSetting/Delete" + query, ajax: true);
         Assert.Contains($"name=\"LocationId\" value=\"{ward.Id}\"", browser.LastPage);
         await browser.Post("/HISAdmin/PrescriptionSetting/Delete", new(keys));
-        Assert.False(Query(db => db.PrescriptionSetting.Any(p => p.LocationId == ward.Id)));
+        Assert.False(factory.Query(db => db.PrescriptionSetting.Any(p => p.LocationId == ward.Id)));
     }
 }

@@ -16,31 +16,19 @@ namespace WebAppHis.Tests;
 /// </summary>
 public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private T Query<T>(Func<PortalDbContext, T> query)
-    {
-        using var scope = factory.Services.CreateScope();
-        return query(scope.ServiceProvider.GetRequiredService<PortalDbContext>());
-    }
-
-    private T Add<T>(T entity) where T : class
-    {
-        Query(db => { db.Add(entity); return db.SaveChanges(); });
-        return entity;
-    }
-
     private async Task<(Browser Browser, int CentreId)> SignedIn()
     {
         var browser = new Browser(factory);
         await browser.SignIn();
-        var first = Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
+        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
         await browser.ChooseWorkPlace(first.Id, first.LocationName);
         return (browser, first.Id);
     }
 
     private Insurer AddInsurer(string name)
     {
-        var box = Add(new InsuranceBox { Name = "صندوق " + name, Code = 1, IsActive = true });
-        return Add(new Insurer { InsurerName = name, InsuranceBoxId = box.Id, IsActive = true });
+        var box = factory.Add(new InsuranceBox { Name = "صندوق " + name, Code = 1, IsActive = true });
+        return factory.Add(new Insurer { InsurerName = name, InsuranceBoxId = box.Id, IsActive = true });
     }
 
     private async Task<int> LinkInsurer(Browser browser, int centreId, Insurer insurer)
@@ -50,7 +38,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["LocationID"] = centreId.ToString(), ["InsurerID"] = insurer.Id.ToString(), ["Description"] = "قرارداد " + insurer.InsurerName
         });
-        return Query(db => db.InsurersLocations.Single(l => l.LocationId == centreId && l.InsurerId == insurer.Id).Id);
+        return factory.Query(db => db.InsurersLocations.Single(l => l.LocationId == centreId && l.InsurerId == insurer.Id).Id);
     }
 
     private static Dictionary<string, string> Period(int historyId, string start = "1403/01/01") => new()
@@ -66,7 +54,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["InsurersLocationsId"] = insurerLocationId.ToString(), ["InsurerId"] = insurerId.ToString(), ["HistoryName"] = name, ["IsActive"] = "true"
         });
-        return Query(db => db.InsurerHistories.Single(h => h.HistoryName == name).Id);
+        return factory.Query(db => db.InsurerHistories.Single(h => h.HistoryName == name).Id);
     }
 
     [Fact]
@@ -79,7 +67,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         await browser.Get($"/HISAdmin/InsurersLocations/Render?locationid={centreId}", ajax: true);
         Assert.Contains("بیمه سلامت", browser.LastPage);
         var linkId = await LinkInsurer(browser, centreId, insurer);
-        Assert.True(Query(db => db.InsurersLocations.Single(l => l.Id == linkId).IsActive));
+        Assert.True(factory.Query(db => db.InsurersLocations.Single(l => l.Id == linkId).IsActive));
 
         await browser.Get($"/HISAdmin/InsurersLocations/GetData?offset=0&limit=10&locationID={centreId}", ajax: true);
         Assert.Contains("\"inslocid\":" + linkId, browser.LastPage);
@@ -93,7 +81,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
             ["Description"] = "قرارداد بیمه سلامت", ["IsActive"] = "true",
             ["WebServiceUserName"] = "ws-user", ["WebServicePassword"] = "ws-pass", ["WebServiceIsActive"] = "true"
         });
-        var link = Query(db => db.InsurersLocations.Single(l => l.Id == linkId));
+        var link = factory.Query(db => db.InsurersLocations.Single(l => l.Id == linkId));
         Assert.Equal(("ws-user", "ws-pass", true), (link.WebServiceUserName, link.WebServicePassword, link.WebServiceIsActive));
         Assert.Equal("قرارداد بیمه سلامت", link.Description);
     }
@@ -126,7 +114,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         var historyId = await AddHistory(browser, controller, linkId, insurer.Id, "تعرفه " + controller);
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HISAdmin/{controller}/RenderDetails?id=0&historyid={historyId}", ajax: true)).StatusCode);
         await browser.Post($"/HISAdmin/{controller}/CreateDetails", Period(historyId));
-        var detail = Query(db => db.InsurerHistoryDetails.Single(d => d.InsurerHistoryId == historyId));
+        var detail = factory.Query(db => db.InsurerHistoryDetails.Single(d => d.InsurerHistoryId == historyId));
         Assert.Equal("1403/01/01".ConvertShamsiToMiladi(), detail.StartDate);
         Assert.Equal(2000m, detail.TechnicalValue);
 
@@ -140,7 +128,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         edit["InsurerHistoryDetailId"] = detail.Id.ToString();
         edit["IsActive"] = "true";
         await browser.Post($"/HISAdmin/{controller}/UpdateDetails", edit);
-        Assert.Equal("1403/02/01".ConvertShamsiToMiladi(), Query(db => db.InsurerHistoryDetails.Single(d => d.Id == detail.Id).StartDate));
+        Assert.Equal("1403/02/01".ConvertShamsiToMiladi(), factory.Query(db => db.InsurerHistoryDetails.Single(d => d.Id == detail.Id).StartDate));
     }
 
     [Fact]
@@ -162,7 +150,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         percent["DiffrentInsurerPercent"] = "120";
         await browser.Post("/HISAdmin/InsurersLocations/CreateDetails", percent);
         Assert.Contains("name=\"IsValid\" type=\"hidden\" value=\"False\"", browser.LastPage);
-        Assert.False(Query(db => db.InsurerHistoryDetails.Any(d => d.InsurerHistoryId == historyId)));
+        Assert.False(factory.Query(db => db.InsurerHistoryDetails.Any(d => d.InsurerHistoryId == historyId)));
     }
 
     private async Task<(Browser Browser, int LinkId, int HistoryId, MasterServiceSubCategory Sub, MasterService[] Services)> Tariff(string name)
@@ -174,9 +162,9 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         await browser.Get($"/HISAdmin/InsurersLocations/RenderDetails?id=0&historyid={historyId}", ajax: true);
         await browser.Post("/HISAdmin/InsurersLocations/CreateDetails", Period(historyId));
 
-        var group = Add(new MasterServiceGroupCategory { GroupCategoryName = "گروه " + name, IsActive = true });
-        var sub = Add(new MasterServiceSubCategory { SubCategoryName = "دسته " + name, GroupCategoryId = group.Id, IsActive = true });
-        var services = new[] { "ویزیت", "نوار قلب" }.Select((s, i) => Add(new MasterService
+        var group = factory.Add(new MasterServiceGroupCategory { GroupCategoryName = "گروه " + name, IsActive = true });
+        var sub = factory.Add(new MasterServiceSubCategory { SubCategoryName = "دسته " + name, GroupCategoryId = group.Id, IsActive = true });
+        var services = new[] { "ویزیت", "نوار قلب" }.Select((s, i) => factory.Add(new MasterService
         {
             ServiceName = s + " " + name, NationalCode = $"90{i}{sub.Id:000}", GroupCategoryId = group.Id, SubCategoryId = sub.Id, IsActive = true
         })).ToArray();
@@ -213,7 +201,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["InsurerlocationId"] = linkId.ToString(), ["InsurerHistoryId"] = historyId.ToString(), ["SubCategoryId"] = sub.Id.ToString(), ["IsActive"] = "true"
         });
-        Assert.Equal(2, Query(db => db.MasterServiceInsuranceContract.Count(c => c.InsurerHistoryId == historyId)));
+        Assert.Equal(2, factory.Query(db => db.MasterServiceInsuranceContract.Count(c => c.InsurerHistoryId == historyId)));
 
         await browser.Get($"/HISAdmin/MasterServiceInsuranceContracts/Render?id={services[1].Id}&{keys}", ajax: true);
         await browser.Post("/HISAdmin/MasterServiceInsuranceContracts/CreateOrUpdate", new()
@@ -221,7 +209,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
             ["InsurerlocationId"] = linkId.ToString(), ["InsurerHistoryId"] = historyId.ToString(),
             ["MasterServiceId"] = services[1].Id.ToString(), ["Description"] = "بدون سقف", ["IsActive"] = "true"
         });
-        Assert.Equal("بدون سقف", Query(db => db.MasterServiceInsuranceContract.Single(c => c.MasterServiceId == services[1].Id).Description));
+        Assert.Equal("بدون سقف", factory.Query(db => db.MasterServiceInsuranceContract.Single(c => c.MasterServiceId == services[1].Id).Description));
 
         await browser.Get($"/HISAdmin/MasterServiceInsuranceContracts/RemoveService?id={services[1].Id}&InsurerlocationId={linkId}&InsurerHistoryId={historyId}", ajax: true);
         Assert.Contains(services[1].ServiceName, browser.LastPage);
@@ -229,7 +217,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["MasterServiceId"] = services[1].Id.ToString(), ["InsurerlocationId"] = linkId.ToString(), ["InsurerHistoryId"] = historyId.ToString()
         });
-        Assert.False(Query(db => db.MasterServiceInsuranceContract.Any(c => c.MasterServiceId == services[1].Id)));
+        Assert.False(factory.Query(db => db.MasterServiceInsuranceContract.Any(c => c.MasterServiceId == services[1].Id)));
     }
 
     [Fact]
@@ -244,13 +232,13 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         await browser.Post("/HISAdmin/MasterServiceInsuranceContracts/UpdateAllMoeenCode", new(ids) { ["MoeenCode"] = "1101" });
         await browser.Get($"/HISAdmin/MasterServiceInsuranceContracts/UpdateAllTafzilCode?insurerLocationId={linkId}&insurerHistoryId={historyId}", ajax: true);
         await browser.Post("/HISAdmin/MasterServiceInsuranceContracts/UpdateAllTafzilCode", new(ids) { ["TafzilCode"] = "2202" });
-        Assert.All(Query(db => db.MasterServiceInsuranceContract.Where(c => c.InsurerHistoryId == historyId).ToList()),
+        Assert.All(factory.Query(db => db.MasterServiceInsuranceContract.Where(c => c.InsurerHistoryId == historyId).ToList()),
             c => Assert.Equal((1101, 2202), (c.MoeenCode, c.TafzilCode)));
 
         await browser.Get($"/HISAdmin/MasterServiceInsuranceContracts/EditServiceCode?id={services[0].Id}&insurerLocationId={linkId}&insurerHistoryId={historyId}", ajax: true);
         Assert.Contains("value=\"1101\"", browser.LastPage);
         await browser.Post("/HISAdmin/MasterServiceInsuranceContracts/UpdateServiceCode", new(ids) { ["MasterServiceId"] = services[0].Id.ToString(), ["MoeenCode"] = "1102", ["TafzilCode"] = "2203" });
-        var contract = Query(db => db.MasterServiceInsuranceContract.Single(c => c.MasterServiceId == services[0].Id));
+        var contract = factory.Query(db => db.MasterServiceInsuranceContract.Single(c => c.MasterServiceId == services[0].Id));
         Assert.Equal((1102, 2203), (contract.MoeenCode, contract.TafzilCode));
         await browser.Get($"/HISAdmin/MasterServiceInsuranceContracts/GetData?offset=0&limit=10&insurerlocationid={linkId}&insurerhistoryid={historyId}", ajax: true);
         Assert.Contains("\"CodeMoeen\":1102", browser.LastPage);
@@ -269,7 +257,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
         Assert.Contains("لطفا دسته خدمت را مشخص نمایید", browser.LastPage);
         await browser.Post("/HISAdmin/MasterServiceInsuranceContracts/UpdateAllMoeenCode", new(ids) { ["MoeenCode"] = "0" });
         Assert.Contains("کد معین وارد نشده است", browser.LastPage);
-        Assert.False(Query(db => db.MasterServiceInsuranceContract.Any(c => c.InsurerHistoryId == historyId)));
+        Assert.False(factory.Query(db => db.MasterServiceInsuranceContract.Any(c => c.InsurerHistoryId == historyId)));
 
         await browser.Get($"/HISAdmin/MasterServiceInsuranceContracts/RemoveService?id=999999&InsurerlocationId={linkId}&InsurerHistoryId={historyId}", ajax: true);
         Assert.Contains("خدمت معتبر نیست", browser.LastPage);

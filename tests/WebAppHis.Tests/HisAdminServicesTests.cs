@@ -15,17 +15,11 @@ namespace WebAppHis.Tests;
 /// </summary>
 public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private T Query<T>(Func<PortalDbContext, T> query)
-    {
-        using var scope = factory.Services.CreateScope();
-        return query(scope.ServiceProvider.GetRequiredService<PortalDbContext>());
-    }
-
     private async Task<Browser> SignedIn()
     {
         var browser = new Browser(factory);
         await browser.SignIn();
-        var first = Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
+        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
         await browser.ChooseWorkPlace(first.Id, first.LocationName);
         return browser;
     }
@@ -37,7 +31,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["GroupCategoryId"] = "0", ["GroupCategoryName"] = name, ["ServiceType"] = "12", ["IsActive"] = "true", ["IsDrugGroup"] = "false"
         });
-        return Query(db => db.MasterServiceGroupCategory.Single(g => g.GroupCategoryName == name).Id);
+        return factory.Query(db => db.MasterServiceGroupCategory.Single(g => g.GroupCategoryName == name).Id);
     }
 
     private async Task<int> MakeSubCategory(Browser browser, string name, int groupId)
@@ -47,7 +41,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["SubCategoryID"] = "0", ["SubCategoryName"] = name, ["GroupCategoryID"] = groupId.ToString(), ["IsActive"] = "true"
         });
-        return Query(db => db.MasterServiceSubCategory.Single(s => s.SubCategoryName == name).Id);
+        return factory.Query(db => db.MasterServiceSubCategory.Single(s => s.SubCategoryName == name).Id);
     }
 
     private async Task<MasterService> MakeService(Browser browser, string name, string nationalCode, int groupId, int subCategoryId)
@@ -58,7 +52,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
             ["MasterServiceId"] = "0", ["ServiceName"] = name, ["DisplayServiceName"] = name, ["NationalCode"] = nationalCode,
             ["GroupCategoryID"] = groupId.ToString(), ["SubCategoryID"] = subCategoryId.ToString(), ["LoincCode"] = "2345-7", ["IsActive"] = "true"
         });
-        return Query(db => db.MasterServices.Single(s => s.ServiceName == name));
+        return factory.Query(db => db.MasterServices.Single(s => s.ServiceName == name));
     }
 
     [Fact]
@@ -79,7 +73,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["GroupCategoryId"] = id.ToString(), ["GroupCategoryName"] = "گروه نمونه دوم", ["IsActive"] = "true"
         });
-        Assert.Equal("گروه نمونه دوم", Query(db => db.MasterServiceGroupCategory.Single(g => g.Id == id).GroupCategoryName));
+        Assert.Equal("گروه نمونه دوم", factory.Query(db => db.MasterServiceGroupCategory.Single(g => g.Id == id).GroupCategoryName));
     }
 
     [Fact]
@@ -93,7 +87,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
             ["GroupCategoryId"] = groupId.ToString(), ["GroupCategoryName"] = "ویزیت", ["IsActive"] = "true"
         });
         Assert.Contains("نام تکراری است", browser.LastPage);
-        Assert.Equal("گروه تکراری", Query(db => db.MasterServiceGroupCategory.Single(g => g.Id == groupId).GroupCategoryName));
+        Assert.Equal("گروه تکراری", factory.Query(db => db.MasterServiceGroupCategory.Single(g => g.Id == groupId).GroupCategoryName));
 
         var subId = await MakeSubCategory(browser, "دسته تکراری", groupId);
         await browser.Get($"/HISAdmin/MasterServiceSubCategories/Render?id={subId}", ajax: true);
@@ -103,7 +97,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         });
         Assert.Contains("نام تکراری است", browser.LastPage);
         Assert.Contains($"<option selected=\"selected\" value=\"{groupId}\">", browser.LastPage);
-        Assert.Equal("دسته تکراری", Query(db => db.MasterServiceSubCategory.Single(s => s.Id == subId).SubCategoryName));
+        Assert.Equal("دسته تکراری", factory.Query(db => db.MasterServiceSubCategory.Single(s => s.Id == subId).SubCategoryName));
     }
 
     [Fact]
@@ -117,7 +111,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         await browser.Get("/HISAdmin/MasterServiceSubCategories/Render?id=0", ajax: true);
         Assert.Contains($"<option value=\"{groupId}\">گروه دسته ها</option>", browser.LastPage);
         var id = await MakeSubCategory(browser, "دسته نمونه", groupId);
-        Assert.Equal(groupId, Query(db => db.MasterServiceSubCategory.Single(s => s.Id == id).GroupCategoryId));
+        Assert.Equal(groupId, factory.Query(db => db.MasterServiceSubCategory.Single(s => s.Id == id).GroupCategoryId));
         await browser.Get("/HISAdmin/MasterServiceSubCategories/GetData?offset=0&limit=50&search=دسته نمونه", ajax: true);
         Assert.Contains("\"گروه خدمت\":\"گروه دسته ها\"", browser.LastPage);
 
@@ -127,7 +121,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["SubCategoryID"] = id.ToString(), ["SubCategoryName"] = "دسته نمونه دوم", ["GroupCategoryID"] = groupId.ToString(), ["IsActive"] = "true"
         });
-        Assert.Equal("دسته نمونه دوم", Query(db => db.MasterServiceSubCategory.Single(s => s.Id == id).SubCategoryName));
+        Assert.Equal("دسته نمونه دوم", factory.Query(db => db.MasterServiceSubCategory.Single(s => s.Id == id).SubCategoryName));
     }
 
     [Fact]
@@ -156,7 +150,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
             ["MasterServiceId"] = service.Id.ToString(), ["ServiceName"] = "تیروئید TSH", ["GroupCategoryID"] = groupId.ToString(),
             ["SubCategoryID"] = subId.ToString(), ["LoincCode"] = "2345-7", ["IsActive"] = "true"
         });
-        Assert.Equal("تیروئید TSH", Query(db => db.MasterServices.Single(s => s.Id == service.Id).ServiceName));
+        Assert.Equal("تیروئید TSH", factory.Query(db => db.MasterServices.Single(s => s.Id == service.Id).ServiceName));
 
         await browser.Get($"/HISAdmin/MasterServices/RenderResult?id={service.Id}", ajax: true);
         Assert.Contains("فیلد جوابدهی تعریف نشده است.", browser.LastPage);
@@ -194,7 +188,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
             ["SubCategoryID"] = subId.ToString(), ["IsActive"] = "true"
         });
         Assert.Contains("نام تکراری است", browser.LastPage);
-        Assert.Equal("کوله سیستکتومی", Query(db => db.MasterServices.Single(s => s.Id == service.Id).ServiceName));
+        Assert.Equal("کوله سیستکتومی", factory.Query(db => db.MasterServices.Single(s => s.Id == service.Id).ServiceName));
     }
 
     /// <summary>
@@ -305,7 +299,7 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         Assert.Contains("با موفقیت انجام شد", browser.LastPage);
 
         // The primary tariff: 2 × 10000 + 3 × 20000 = 80000 a unit, two units, the insurer pays 70%.
-        var serviceEvent = Query(db => db.ServiceEvents.Single(e => e.Id == eventId));
+        var serviceEvent = factory.Query(db => db.ServiceEvents.Single(e => e.Id == eventId));
         Assert.Equal(80000m, serviceEvent.Amount);
         Assert.Equal(160000m, serviceEvent.TotalAmount);
         Assert.Equal(160000m, serviceEvent.Insurer1TotalAmount);

@@ -7,24 +7,18 @@ namespace WebAppHis.Tests;
 
 public class LocationsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private T Query<T>(Func<PortalDbContext, T> query)
-    {
-        using var scope = factory.Services.CreateScope();
-        return query(scope.ServiceProvider.GetRequiredService<PortalDbContext>());
-    }
-
     [Fact]
     public async Task AdminMakesACentreWithAWardAndWorksThere()
     {
         var browser = new Browser(factory);
         await browser.SignIn();
-        var first = Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
+        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
         await browser.ChooseWorkPlace(first.Id, first.LocationName);
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/Admin/Locations")).StatusCode);
 
         await browser.Get("/Admin/Locations/RenderLocations?locationID=0", ajax: true);
         await browser.Post("/Admin/Locations/CreateOrUpdate", new() { ["LocationName"] = "بیمارستان نمونه" });
-        var centre = Query(db => db.Locations.Single(l => l.LocationName == "بیمارستان نمونه"));
+        var centre = factory.Query(db => db.Locations.Single(l => l.LocationName == "بیمارستان نمونه"));
         Assert.Null(centre.ParentLocationID);
 
         await browser.Get("/Admin/Locations/RenderLocations?locationID=0", ajax: true);
@@ -34,7 +28,7 @@ public class LocationsTests(WebAppFactory factory) : IClassFixture<WebAppFactory
             ["ParentLocationName"] = $"{centre.LocationName}`{centre.Id}",
             ["LocationReceptionType"] = "Ward"
         });
-        var ward = Query(db => db.Locations.Single(l => l.LocationName == "بخش داخلی"));
+        var ward = factory.Query(db => db.Locations.Single(l => l.LocationName == "بخش داخلی"));
         Assert.Equal(centre.Id, ward.ParentLocationID);
 
         await browser.ChooseWorkPlace(centre.Id, centre.LocationName);
@@ -48,11 +42,11 @@ public class LocationsTests(WebAppFactory factory) : IClassFixture<WebAppFactory
             ["LocationName"] = "بخش جراحی",
             ["ParentLocationName"] = $"{centre.LocationName}`{centre.Id}"
         });
-        Assert.Equal("بخش جراحی", Query(db => db.Locations.Single(l => l.Id == ward.Id).LocationName));
+        Assert.Equal("بخش جراحی", factory.Query(db => db.Locations.Single(l => l.Id == ward.Id).LocationName));
 
         await browser.Get($"/Admin/Locations/Delete?categoryId={ward.Id}", ajax: true);
         await browser.Post("/Admin/Locations/Delete", new() { ["Id"] = ward.Id.ToString() });
-        Assert.False(Query(db => db.Locations.Any(l => l.Id == ward.Id)));
+        Assert.False(factory.Query(db => db.Locations.Any(l => l.Id == ward.Id)));
     }
 
     [Fact]
@@ -60,7 +54,7 @@ public class LocationsTests(WebAppFactory factory) : IClassFixture<WebAppFactory
     {
         var browser = new Browser(factory);
         await browser.SignIn();
-        var first = Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
+        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
         await browser.ChooseWorkPlace(first.Id, first.LocationName);
         var parent = $"{first.LocationName}`{first.Id}";
         foreach (var _ in new[] { 1, 2 })
@@ -69,6 +63,6 @@ public class LocationsTests(WebAppFactory factory) : IClassFixture<WebAppFactory
             await browser.Post("/Admin/Locations/CreateOrUpdate", new() { ["LocationName"] = "آزمایشگاه", ["ParentLocationName"] = parent });
         }
         Assert.Contains("نام قسمت تکراری است.", browser.LastPage);
-        Assert.Equal(1, Query(db => db.Locations.Count(l => l.LocationName == "آزمایشگاه")));
+        Assert.Equal(1, factory.Query(db => db.Locations.Count(l => l.LocationName == "آزمایشگاه")));
     }
 }

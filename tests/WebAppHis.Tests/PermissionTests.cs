@@ -10,17 +10,11 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
 {
     private const string GrantedPage = "/HISAdmin/BaseHisAdmin/IndexMenu";
 
-    private T Query<T>(Func<PortalDbContext, T> query)
-    {
-        using var scope = factory.Services.CreateScope();
-        return query(scope.ServiceProvider.GetRequiredService<PortalDbContext>());
-    }
-
     private async Task<Browser> AdminAtWork()
     {
         var admin = new Browser(factory);
         await admin.SignIn();
-        var first = Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
+        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
         await admin.ChooseWorkPlace(first.Id, first.LocationName);
         return admin;
     }
@@ -29,7 +23,7 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
     {
         await admin.Get("/Admin/RoleManager/RenderRole", ajax: true);
         await admin.Post("/Admin/RoleManager/CreateOrUpdate", new() { ["Name"] = roleName, ["Description"] = roleName });
-        var roleId = Query(db => db.Roles.Single(r => r.Name == roleName).Id);
+        var roleId = factory.Query(db => db.Roles.Single(r => r.Name == roleName).Id);
 
         await admin.Get("/Admin/UserManager/RenderUser", ajax: true);
         await admin.Post("/Admin/UserManager/CreateOrUpdate", new()
@@ -37,7 +31,7 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
             ["UserName"] = userName, ["FirstName"] = "سارا", ["LastName"] = "احمدی", ["PhoneNumber"] = "09121234567",
             ["Gender"] = "2", ["PersianBirthDate"] = "1370/01/01", ["Password"] = "Nurse@123", ["ConfirmPassword"] = "Nurse@123", ["IsActive"] = "true"
         });
-        var userId = Query(db => db.Users.Single(u => u.UserName == userName).Id);
+        var userId = factory.Query(db => db.Users.Single(u => u.UserName == userName).Id);
 
         await admin.Get($"/Admin/RoleManager/CreateOrChangeUserRoles?id={userId}");
         var response = await admin.Post("/Admin/RoleManager/CreateOrChangeUserRoles", new()
@@ -92,12 +86,12 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
         var admin = await AdminAtWork();
         await admin.Get("/Admin/Locations/RenderLocations?locationID=0", ajax: true);
         await admin.Post("/Admin/Locations/CreateOrUpdate", new() { ["LocationName"] = "درمانگاه شرق" });
-        var centre = Query(db => db.Locations.Single(l => l.LocationName == "درمانگاه شرق"));
+        var centre = factory.Query(db => db.Locations.Single(l => l.LocationName == "درمانگاه شرق"));
         var (roleId, _) = await RoleWithUser(admin, "پذیرش", "1234567891");
 
         await admin.Get($"/Admin/LocationRoles/Index?id={roleId}");
         await admin.Post("/Admin/LocationRoles/Index", new() { ["RoleID"] = roleId, ["LocationIDs"] = centre.Id.ToString() });
-        Assert.True(Query(db => db.LocationRoles.Any(l => l.RoleID == roleId && l.LocationId == centre.Id)));
+        Assert.True(factory.Query(db => db.LocationRoles.Any(l => l.RoleID == roleId && l.LocationId == centre.Id)));
 
         var clerk = new Browser(factory);
         await clerk.SignIn("1234567891", "Nurse@123");
@@ -108,8 +102,8 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
     public async Task ReportsGivenToARoleAreStored()
     {
         var admin = await AdminAtWork();
-        var roleId = Query(db => db.Roles.Single(r => r.Name == "Admin").Id);
-        var reportId = Query(db =>
+        var roleId = factory.Query(db => db.Roles.Single(r => r.Name == "Admin").Id);
+        var reportId = factory.Query(db =>
         {
             var report = new Entities.ReportsEntities.Reports { ReportNo = "R1", DisplayName = "گزارش روزانه" };
             db.Reports.Add(report);
@@ -119,7 +113,7 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
         await admin.Get($"/Admin/ReportRoles/Index?id={roleId}");
         Assert.Contains("گزارش روزانه", admin.LastPage);
         await admin.Post("/Admin/ReportRoles/Index", new() { ["RoleId"] = roleId, ["ReportIds"] = reportId.ToString() });
-        Assert.True(Query(db => db.ReportAccesses.Any(r => r.RoleId == roleId && r.ReportsId == reportId)));
+        Assert.True(factory.Query(db => db.ReportAccesses.Any(r => r.RoleId == roleId && r.ReportsId == reportId)));
     }
 
     [Fact]
@@ -131,6 +125,6 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
         await admin.Get("/Admin/RoleManager/RenderRole", ajax: true);
         await admin.Post("/Admin/RoleManager/CreateOrUpdate", new() { ["Name"] = "Admin", ["Description"] = "x" });
         Assert.Contains("is already taken", admin.LastPage);
-        Assert.True(Query(db => db.UserRoles.Any(ur => ur.Role.Name == "Admin")));
+        Assert.True(factory.Query(db => db.UserRoles.Any(ur => ur.Role.Name == "Admin")));
     }
 }

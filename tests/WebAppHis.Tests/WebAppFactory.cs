@@ -1,6 +1,8 @@
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Data;
 using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace WebAppHis.Tests;
 
@@ -17,6 +19,27 @@ public class WebAppFactory : WebApplicationFactory<Program>
         builder.UseSetting("ConnectionStrings:ExaminationsDbContext", $"Data Source={Path.Combine(_folder, "portal.db")}");
         foreach (var context in new[] { "PushDataContext", "SyncDbContext", "UserLogDbContext", "MedicalFilesContext" })
             builder.UseSetting($"ConnectionStrings:{context}", $"Data Source={Path.Combine(_folder, context + ".db")}");
+    }
+
+    /// <summary>
+    /// Runs a query on a PortalDbContext of a scope of its own.
+    /// </summary>
+    public T Query<T>(Func<PortalDbContext, T> query)
+    {
+        using var scope = Services.CreateScope();
+        return query(scope.ServiceProvider.GetRequiredService<PortalDbContext>());
+    }
+
+    /// <summary>
+    /// Saves a row that a screen of another job would make.
+    /// </summary>
+    public T Add<T>(T entity) where T : class
+    {
+        using var scope = Services.CreateScope();
+        var db = scope.ServiceProvider.GetRequiredService<PortalDbContext>();
+        db.Add(entity);
+        db.SaveChanges();
+        return entity;
     }
 
     protected override void Dispose(bool disposing)

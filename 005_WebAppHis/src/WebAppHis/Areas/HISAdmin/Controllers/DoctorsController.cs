@@ -148,6 +148,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 .Include(i => i.DoctorFieldCategory)
                 .Include(i => i.LocationsDoctors)
                 .ThenInclude(i => i.Locations)
+                .Where(w => w.LocationsDoctors.Any(a => locIds.Contains(a.LocationId)))
                 .Where(w => w.LastName.Contains(searchText)
                 || w.FirstName.Contains(searchText)
                 || w.RegisterationNo.ToString().Contains(searchText)||w.NationalCode.Contains(searchText))

@@ -309,10 +309,10 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                         historyDetailId1 = priceList?.OrderByDescending(o => o.ApplyDate).FirstOrDefault(f => f.InsurerId == insurerId1
                                                                         && f.MasterServiceId == item.MasterServiceId)?.InsurerHistoryDetailId;
                     }
-                    decimal ins2Price = insurerId1 != 1 ? priceList?.FirstOrDefault(f => f.InsurerId == insurerId2
+                    decimal ins2Price = insurerId2 != 1 ? priceList?.FirstOrDefault(f => f.InsurerId == insurerId2
                                                                         && f.MasterServiceId == item.MasterServiceId
                                                                         && f.ApplyDate <= item.Admission.VisitDate)?.TotalAmount ?? 0 : 0;
-                    historyDetailId2 = insurerId1 != 1 ? priceList?.FirstOrDefault(f => f.InsurerId == insurerId2
+                    historyDetailId2 = insurerId2 != 1 ? priceList?.FirstOrDefault(f => f.InsurerId == insurerId2
                                                                         && f.MasterServiceId == item.MasterServiceId
                                                                         && f.ApplyDate <= item.Admission.VisitDate)?.InsurerHistoryDetailId : 0;
                     if (ins2Price == 0)
