@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
+using Data.UnitOfWork;
 using Service.Contracts;
 using Service.CustomServices;
 using Service.HisRepository;
@@ -31,6 +32,8 @@ namespace Service
             services.AddScoped<IDiseaseRepository, DiseaseRepository>();
             services.AddScoped<ISurgeryRepository, SurgeryRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();
+            services.AddScoped<ISmsSender, SmsSender>();
+            services.AddScoped(typeof(IGUnitOfWork<>), typeof(GUnitOfWork<>));
             services.AddSingleton<IMvcActionsDiscoveryService, MvcActionsDiscoveryService>();
             services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();
             services.AddScoped<IAuthorizationHandler, DynamicPermissionHandler>();

@@ -420,6 +420,8 @@ namespace Data
         #endregion
         #region HIS
         public virtual DbSet<Doctors> Doctors { get; set; }
+        public virtual DbSet<HisServerSender> HisServerSenders { get; set; }
+        public virtual DbSet<Hospital> Hospitals { get; set; }
         public virtual DbSet<DoctorFieldCategory> DoctorFieldCategories { get; set; }
         public virtual DbSet<DoctorJobCategory> DoctorJobCategories { get; set; }
         public virtual DbSet<LocationsDoctors> LocationsDoctors { get; set; }

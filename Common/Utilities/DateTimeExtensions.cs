@@ -50,5 +50,13 @@ namespace Common.Utilities
                 return null;
             }
         }
+
+        /// <summary>
+        /// The date that a search text holds, written as a Persian date; null when it holds none.
+        /// </summary>
+        public static DateTime? GetDateTimeForSearch(this string searchText)
+        {
+            return searchText.ConvertShamsiToMiladi();
+        }
     }
 }

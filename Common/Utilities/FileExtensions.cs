@@ -1,10 +1,13 @@
+using Microsoft.AspNetCore.Http;
+
 namespace Common.Utilities
 {
     public static class FileExtensions
     {
         public enum FileType
         {
-            Image
+            Image,
+            Document
         }
 
         private static readonly Dictionary<string, byte[][]> ImageSignatures = new(StringComparer.OrdinalIgnoreCase)
@@ -25,6 +28,24 @@ namespace Common.Utilities
             var signatures = type == FileType.Image ? ImageSignatures : new();
             return file != null && signatures.TryGetValue(extension?.Trim().TrimStart('.') ?? "", out var starts)
                    && starts.Any(start => file.Length >= start.Length && file.AsSpan(0, start.Length).SequenceEqual(start));
+        }
+
+        /// <summary>
+        /// Saves the uploaded file at filePath, over a file that is there.
+        /// </summary>
+        public static async Task UploadFileAsync(this IFormFile file, string filePath, FileType type)
+        {
+            await using var stream = new FileStream(filePath, FileMode.Create);
+            await file.CopyToAsync(stream);
+        }
+
+        /// <summary>
+        /// Deletes the file at this path, if there is one.
+        /// </summary>
+        public static void DeleteFile(this string filePath)
+        {
+            if (File.Exists(filePath))
+                File.Delete(filePath);
         }
     }
 }

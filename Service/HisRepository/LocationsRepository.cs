@@ -141,6 +141,13 @@ namespace Service.HisRepository
             return await context.Locations.AsNoTracking().FirstOrDefaultAsync(f => f.LocationName.Trim() == name);
         }
 
+        public async Task<List<LocationDashbordSP>> GetStoredProceduresByLocationIDAsync(int locationId, int? reportId = null)
+        {
+            return await context.LocationDashbordSP.AsNoTracking()
+                .Where(w => w.LocationID == locationId && (reportId == null || w.ReportId == reportId))
+                .ToListAsync();
+        }
+
         private static string GetDisplayName(Enum value)
         {
             return value.GetType().GetField(value.ToString())?.GetCustomAttribute<DisplayAttribute>()?.GetName()

@@ -76,6 +76,10 @@ namespace Entities.IdentityEntities
         public int? ParentLocationId { get; set; }
         public Locations Locations { get; set; }
         public string Description { get; set; }
+        /// <summary>
+        /// The kind of user an import made ("Doctor").
+        /// </summary>
+        public string? Type { get; set; }
 
         #region HrAttendance
         public Int32? PCPosId { get; set; }

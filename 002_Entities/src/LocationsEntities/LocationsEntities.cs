@@ -179,6 +179,11 @@ namespace Entities.LocationsEntities
         public string StationId { get; set; }
         #endregion
 
+        /// <summary>
+        /// The code another HIS knows this centre by (its INFOPROV).
+        /// </summary>
+        public string? HISPROV { get; set; }
+
         #region سازمان زیارت
         public QuanoriaLocationType? QuanoriaLocationType { get; set; }
         #endregion

@@ -4,7 +4,7 @@ namespace Entities.LocationsEntities;
 
 /// <summary>
 /// Ranges narrow as the value rises: 1 is this year, 2 is this month, 3 is today. 0 is labelled
-/// empty.
+/// empty. 4 is a clinic's unified service list.
 /// </summary>
 public enum ShowServiceListOnAdmit
 {
@@ -19,6 +19,9 @@ public enum ShowServiceListOnAdmit
     ThisMounth = 2,
 
     [Display(Name = "امروز")]
-    Today = 3
+    Today = 3,
+
+    [Display(Name = "خدمات یکپارچه درمانگاه")]
+    ClinicUnifyService = 4
 
 }

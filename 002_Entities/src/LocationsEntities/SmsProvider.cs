@@ -3,11 +3,13 @@ using System.ComponentModel.DataAnnotations;
 namespace Entities.LocationsEntities;
 
 /// <summary>
-/// Toba is the only member and is 0, so every unset provider field equals Toba.
+/// Toba is 0, so every unset provider field equals Toba.
 /// </summary>
 public enum SmsProvider
 {
     [Display(Name = "طوبی")]
-    Toba = 0
+    Toba = 0,
+    [Display(Name = "کاوه نگار")]
+    Kavenegar = 1
 
 }

@@ -18,7 +18,7 @@ namespace ViewModels.Location
         /// <summary>
         /// LocationId and ParentLocationId are both nullable; the constructor stores them as given.
         /// </summary>
-        public LocationReportsViewModels(int locationid, int? parentLocationID)
+        public LocationReportsViewModels(int locationid, int? parentLocationID = null)
         {
             LocationId = locationid;
             ParentLocationId = parentLocationID;

@@ -34,7 +34,6 @@ namespace AspNetCoreGeneratedDocument
 #nullable disable
 #nullable restore
     #line 4 "D:\TEST\Code-01\ApplicationHis\WebAppHis\Areas\Admin\Views\Shared\MenuPartial.cshtml"
-    using Common.Classes;
 
     #line default
     #line hidden
@@ -53,8 +52,8 @@ namespace AspNetCoreGeneratedDocument
     #line default
     #line hidden
 #nullable disable
-    [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorSourceChecksumAttribute(@"SHA256", @"6d8928d7210e25768aeb42c695e0f81dc25c9118c8abab642b8c3cb50ce18267", @"/Areas/Admin/Views/FinancialYear/_Table.cshtml")]
-    [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorSourceChecksumAttribute(@"SHA256", @"748c808d3ef89db3a5066ed8d895eed2249aed29a4130be4af0ff26818968cd3", @"/Areas/Admin/Views/Shared/Layout.cshtml")]
+    [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"SHA256", @"6d8928d7210e25768aeb42c695e0f81dc25c9118c8abab642b8c3cb50ce18267", @"/Areas/Admin/Views/FinancialYear/_Table.cshtml")]
+    [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"SHA256", @"748c808d3ef89db3a5066ed8d895eed2249aed29a4130be4af0ff26818968cd3", @"/Areas/Admin/Views/Shared/Layout.cshtml")]
     #nullable restore
     internal sealed class Areas_Admin_Views_FinancialYear__Table : global::Microsoft.AspNetCore.Mvc.Razor.RazorPage<dynamic>
     #nullable disable

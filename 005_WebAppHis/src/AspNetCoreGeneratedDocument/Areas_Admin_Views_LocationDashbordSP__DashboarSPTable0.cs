@@ -33,7 +33,6 @@ namespace AspNetCoreGeneratedDocument
     using Service;
     using Common.Utilities;
     using Common;
-    using Entities.User;
     using Services.Contracts;
     using System;
     using Microsoft.AspNetCore.Mvc.TagHelpers;

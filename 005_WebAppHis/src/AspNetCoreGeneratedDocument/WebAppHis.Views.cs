@@ -8,7 +8,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
 #nullable restore
 #line 1 "/Areas/Admin/Views/LocationReports/_Table.cshtml"
-using Entities.InformationProject;
 
 #line default
 #line hidden

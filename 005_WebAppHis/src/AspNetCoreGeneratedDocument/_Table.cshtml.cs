@@ -18,11 +18,7 @@ namespace AspNetCoreGeneratedDocument
     using global::Microsoft.Extensions.Hosting;
     using global::Microsoft.Extensions.Localization;
     using global::Microsoft.Extensions.Logging;
-    using global::Parbad;
     using global::Service;
-    using global::Stimulsoft.Base;
-    using global::Stimulsoft.Report;
-    using global::Stimulsoft.Report.Mvc;
     using global::System;
     using global::System.Collections.Generic;
     using global::System.Linq;

@@ -1,6 +1,8 @@
 // Registers with MVC the first commit's compiled view classes (../AspNetCoreGeneratedDocument):
 // one line a class that this project compiles, with the view path that class renders. A class
-// that is still left out by a <Compile Remove> of WebAppHis.csproj has no line here.
+// that is still left out by a <Compile Remove> of WebAppHis.csproj has no line here. A class whose
+// action asks for another name than its own (LocationDashbordSP's _DashboarSPTable0 is the _Table
+// that Index names) is registered at the path asked for.
 
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Assets_Views__ViewImports), "mvc.1.0.view", "/Areas/Assets/Views/_ViewImports.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HIS_Views_Admissions__ExaminationViewInfo), "mvc.1.0.view", "/Areas/HIS/Views/Admissions/_ExaminationViewInfo.cshtml")]
@@ -11,3 +13,7 @@
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HISAdmin_Views_CarDriver__Table), "mvc.1.0.view", "/Areas/HISAdmin/Views/CarDriver/_Table.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HISAdmin_Views_InsuranceBox__Table), "mvc.1.0.view", "/Areas/HISAdmin/Views/InsuranceBox/_Table.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HISAdmin_Views_MasterServiceGroupCategories__Table), "mvc.1.0.view", "/Areas/HISAdmin/Views/MasterServiceGroupCategories/_Table.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Admin_Views_FinancialYear__Table), "mvc.1.0.view", "/Areas/Admin/Views/FinancialYear/_Table.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Admin_Views_LocationDashbordSP__DashboarSPTable0), "mvc.1.0.view", "/Areas/Admin/Views/LocationDashbordSP/_Table.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Admin_Views_LocationReports__Table), "mvc.1.0.view", "/Areas/Admin/Views/LocationReports/_Table.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.@_Areas_Admin_Views_PaymentDevices__Table), "mvc.1.0.view", "/Areas/Admin/Views/PaymentDevices/_Table.cshtml")]

@@ -43,5 +43,11 @@ namespace Service.HisRepository.Interfaces
         /// The location named "name`id" (by the id), or else by its name; null when none.
         /// </summary>
         Task<Locations> FindByLocationNameAsync(string locationName);
+
+        /// <summary>
+        /// The dashboard procedures of a location, or only those of one report when reportId is
+        /// given.
+        /// </summary>
+        Task<List<LocationDashbordSP>> GetStoredProceduresByLocationIDAsync(int locationId, int? reportId = null);
     }
 }

@@ -1,15 +1,11 @@
 using Data;
-using Entities.SecurityEntities;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http.HttpResults;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using NLog.Layouts;
 using Service.Contracts;
-using Service.Security.Interface;
 using System.ComponentModel;
-using ViewModels.Helpers;
 namespace WebAppHis.Areas.Admin.Controllers
 {
 	[Area("Admin")]

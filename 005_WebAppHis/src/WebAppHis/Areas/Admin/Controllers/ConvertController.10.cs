@@ -1,7 +1,7 @@
 using Common;
 using Entities.HIS;
-using Entities.HIS.ThirdParty;
 using Entities.HIS.ThirdParty.Doctor;
+using Common.Service;
 using Entities.IdentityEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using ViewModels;
-using WebAppHis.Common.Service;
 
 namespace WebAppHis.Areas.Admin.Controllers;
 
@@ -24,7 +23,7 @@ public partial class ConvertController : Controller
     [HttpPost]
     public async Task<IActionResult> CreateFromExamDoctor(HisServerSenderView vm)
     {
-        string url = $"{vm.Ip}api/doctors/list-doctors-by-kind-dep";
+        string url = $"{vm.IPAddress}api/doctors/list-doctors-by-kind-dep";
         doctorRequestDto data = new()
         {
             counts = 1000,
@@ -32,15 +31,15 @@ public partial class ConvertController : Controller
         };
         DoctorResponseDetalDto doctors = await ApiService.GetApiResult<DoctorResponseDetalDto?>(url, vm.UserName, vm.Password, vm.Organization, data);
 
-        var hospital = await _context.Hospitals.FirstOrDefaultAsync(w => w.LocationServiceId == vm.LocationServiceId && w.LocationsId == vm.LocationId);
+        var hospital = await _context.Hospitals.FirstOrDefaultAsync(w => w.LocationServiceId == vm.LocationServiceId && w.LocationsId == vm.LocationID);
         if (hospital == null)
         {
             HisServerSender his_ = new()
             {
                 LocationServiceId = vm.LocationServiceId,
                 INFOPROV = vm.INFOPROV,
-                Ip = vm.Ip,
-                LocationsId = vm.LocationId,
+                Ip = vm.IPAddress,
+                LocationsId = vm.LocationID,
                 UserName = vm.UserName,
                 RegisterDate = DateTime.Now,
                 Password = vm.Password,
@@ -54,8 +53,8 @@ public partial class ConvertController : Controller
                 LocationServiceId = vm.LocationServiceId,
                 Hospitalkind = 1,
                 HISPROV = vm.INFOPROV,
-                IP = vm.Ip,
-                LocationsId = vm.LocationId,
+                IP = vm.IPAddress,
+                LocationsId = vm.LocationID,
                 RegisterDate = DateTime.Now,
                 HisServerSenderId = his_.Id
             };
@@ -110,7 +109,7 @@ public partial class ConvertController : Controller
             }
         }
 
-        var location = await _context.Locations.FindAsync(vm.LocationId);
+        var location = await _context.Locations.FindAsync(vm.LocationID);
         if (location is { HISPROV: null })
         {
             location.HISPROV = vm.INFOPROV;

@@ -31,7 +31,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                 , password: vm.DbPassword
                 , ip: vm.IPAddress);
 
-            var fetchData = await DbContextExtensionsSelnetec.CollectionFromSql(connection,
+            var fetchData = await SqlDataHelper.CollectionFromSql(connection,
                 fetchDataQuery,
                 new Dictionary<string, Object?>()
                 {
@@ -63,7 +63,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                     {
                         FirstName = item.FirstName,
                         LastName = item.LastName,
-                        Gender = GenderType.NotKnown,
+                        Gender = GenderType.UnDefined,
                         PhoneNumber = "09",
                         Email = $"{item.NationalCode}@email.ir",
                         NormalizedEmail = $"{item.NationalCode}@EMAIL.IR",
@@ -75,8 +75,8 @@ namespace WebAppHis.Areas.Admin.Controllers
                         IsActive = true,
                         UserName = RebuildNo(item.NationalCode),
                         NormalizedUserName =RebuildNo( item.NationalCode),
-                        MaritalStatus = MaritalStatus.NotKnown,
-                        EducationLevel = EducationLevel.NotKnown,
+                        MaritalStatus = MaritalStatus.UnDefine,
+                        EducationLevel = EducationLevel.Unknown,
                         IsFirstLogin = false,
                     };
                     newEntity.Add(user);

@@ -1,9 +1,6 @@
-using Common.ConstHelper;
-using Common.Extensions;
 using Data;
 using Entities.IdentityEntities;
 using Entities.LocationsEntities;
-using Entities.ServiceEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
@@ -55,10 +52,10 @@ public partial class ConvertController : Controller
                     Description = item.StationCreatorFullName.ToString(),
                     LocationTypeID = 1, 
                     LocationActivityTypeID = 1,
-                    LocationReceptionType = LocationReceptionType.NoteAble,
-                    baseLocationTypes = BaseLocationType.Ampolatory,
+                    LocationReceptionType = LocationReceptionType.X,
+                    baseLocationTypes = BaseLocationType.Infirmary,
                     SmsProvider = SmsProvider.Kavenegar,
-                    BmiLocationCode = BmiLocationCode.Physiotherapy,
+                    BmiLocationCode = BmiLocationCode.Phis,
                     MaxDayCanGetService = 0,
                     StationId = RebuildNo(item.StationId.ToString()),
 
@@ -91,10 +88,10 @@ public partial class ConvertController : Controller
                 LocationName = "درمانگاه",
                 LocationTypeID = 1,
                 LocationActivityTypeID = 1,
-                LocationReceptionType = LocationReceptionType.NotService,
-                baseLocationTypes = BaseLocationType.Ampolatory,
+                LocationReceptionType = LocationReceptionType.X,
+                baseLocationTypes = BaseLocationType.Infirmary,
                 SmsProvider = SmsProvider.Kavenegar,
-                BmiLocationCode = BmiLocationCode.Physiotherapy,
+                BmiLocationCode = BmiLocationCode.Phis,
                 MaxDayCanGetService = 0,
                 ShowServiceListOnAdmit = ShowServiceListOnAdmit.ClinicUnifyService,
                 OutPatientAdmit = true

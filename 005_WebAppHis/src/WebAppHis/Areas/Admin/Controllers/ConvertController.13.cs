@@ -16,11 +16,8 @@ using System.Text.Json.Serialization;
 
 namespace WebAppHis.Areas.Admin.Controllers
 {
-    [Area("Admin")]
-    [Authorize]
-    public class ConvertController : Controller
+    public partial class ConvertController : Controller
     {
-        private readonly PortalDbContext _context;
 
         [HttpPost]
         public async Task<IActionResult> CreateRoles(HisServerSenderView vm)
@@ -142,6 +139,12 @@ namespace WebAppHis.Areas.Admin.Controllers
             [MaxLength(50)]
             public string DbPassword { get; set; }
             public int LocationID { get; set; }
+            // The login of another HIS's web service and the ids it knows this centre by.
+            public string UserName { get; set; }
+            public string Password { get; set; }
+            public string Organization { get; set; }
+            public int LocationServiceId { get; set; }
+            public string INFOPROV { get; set; }
 
         }
 

@@ -1,5 +1,4 @@
 using AutoMapper;
-using BaseUtilities;
 using Data;
 using Entities.HIS;
 using Entities.IdentityEntities;
@@ -9,7 +8,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using ViewModels;
-using WebAppHis.Services;
 
 namespace WebAppHis.Areas.Admin.Controllers
 {
@@ -19,7 +17,7 @@ namespace WebAppHis.Areas.Admin.Controllers
         /// لیست نوبت ها از سیستم قدیم جهت تبدیل شماره نوبت
         /// </summary>
         /// <returns></returns>
-        public async Task<IActionResult> Index(HisConnectionsModel vm)
+        public async Task<IActionResult> Index(HisServerSenderView vm)
         {
             if (ModelState.IsValid)
             {
@@ -27,7 +25,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 dic.Add("1", "1");
 
-                var res = await DbContextExtensionsSelnetec.CollectionFromSql(SqlDataHelper.CreateConnectionString(vm.DbName, vm.DbUserName, vm.DbPassword, vm.IPAddress), sql, dic);
+                var res = await SqlDataHelper.CollectionFromSql(SqlDataHelper.CreateConnectionString(vm.DbName, vm.DbUserName, vm.DbPassword, vm.IPAddress), sql, dic);
 
                 if (res != null && res.Any())
                 {
@@ -67,7 +65,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                                 NationalCode = RebuildNo(item.NationalCode.ToString()),
                                 IsActive = true,
                                 BirthDate = item.BirthDate.ConvertShamsiToMiladi() ?? DateTime.Now,
-                                EducationLevel = DoctorsEducationLevels.GeneralPractitioner,
+                                EducationLevel = DoctorsEducationLevels.General,
                             };
 
                             string? userId = users.FirstOrDefault(w => w.NationalCode == item.NationalCode)?.Id;
@@ -78,7 +76,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                                 {
                                     FirstName = item.FirstName,
                                     LastName = item.LastName,
-                                    Gender = Entities.Person.GenderType.Applicable,
+                                    Gender = Entities.Person.GenderType.UnDefined,
                                     PhoneNumber = "091",
                                     Email = string.Format("{0}@email.ir", item.NationalCode),
                                     NormalizedEmail = string.Format("{0}@email.ir", item.NationalCode),

@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using System.Linq;
 using System.Text.RegularExpressions;
-using WebAppHis.Areas.Admin.Models.Common;
-using WebAppHis.Areas.Admin.Models.HisConvert;
 
 namespace WebAppHis.Areas.Admin.Controllers;
 
@@ -25,7 +23,7 @@ public partial class ConvertController : Controller
         "  FROM   pt \n" +
         " ";
         string connection = Data.SqlDataHelper.CreateConnectionString(dbName, dbUserName, dbPassword, ipAddress);
-        var validNationalCode =await Data.DbContextExtensionsSelnetec.CollectionFromSql(connection, validNatinalcodeQuery, new Dictionary<string, object>
+        var validNationalCode =await Data.SqlDataHelper.CollectionFromSql(connection, validNatinalcodeQuery, new Dictionary<string, object>
         {
              { "1", "1" }
         });
@@ -35,7 +33,7 @@ public partial class ConvertController : Controller
             return null;
         }
 
-        var getPatientList =await Data.DbContextExtensionsSelnetec.CollectionFromSql(connection, SqlQuery, new Dictionary<string, object>
+        var getPatientList =await Data.SqlDataHelper.CollectionFromSql(connection, SqlQuery, new Dictionary<string, object>
         {
              { "1", "1" }
         });
@@ -82,12 +80,12 @@ public partial class ConvertController : Controller
                     IsActive = true,
                     BirthDate = Common.Utilities.DateTimeExtensions.ConvertShamsiToMiladi(PBirthdate) ?? DateTime.Today,
                     EducationLevel = EducationLevel.Diploma,
-                    MaritalStatus = MaritalStatus.Single,
+                    MaritalStatus = MaritalStatus.UnMarried,
                     HomeTel =data?.HomeTel,
                     TelNo1=data?.TelNo1,
                     BonyadRecordNo = data?.RecordNo,
                     JanbazCode = data?.RecordNo,
-                    VisitFamilyType = data?.VisitFamilyType == 1 ? VisitFamilyType.First : VisitFamilyType.Addition,
+                    VisitFamilyType = data?.VisitFamilyType == 1 ? VisitFamilyType.Odd : VisitFamilyType.Even,
                     JanbazPercent =data?.JanbazPercent,
                     FamillyRelationId=data?.RelationId,
                     Description=data?.Description

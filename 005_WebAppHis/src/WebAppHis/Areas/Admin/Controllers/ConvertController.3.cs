@@ -1,7 +1,6 @@
 using Common;
 using Common.Utilities;
 using Data;
-using Data.Contracts;
 using Entities.HIS;
 using Entities.Person;
 using Microsoft.AspNetCore.Authorization;
@@ -17,10 +16,7 @@ using System.Linq;
 using System.Resources;
 using System.Security.Claims;
 using System.Threading.Tasks;
-using ViewModels.ViewModel;
 using WebAppHis.Controllers;
-using WebAppHis.Helper.Constant;
-using WebAppHis.Helper.Enum;
 
 namespace WebAppHis.Areas.Admin.Controllers
 {
@@ -98,14 +94,14 @@ namespace WebAppHis.Areas.Admin.Controllers
 
             string connection = SqlDataHelper.CreateConnectionString(dbName, dbUserName, dbPassword, ipAddress);
 
-            var validNationalCode = await DbContextExtensionsSelnetec.CollectionFromSql(connection, validNatinalcodeQuery, new Dictionary<string, object>() { { "1", "1" } });
+            var validNationalCode = await SqlDataHelper.CollectionFromSql(connection, validNatinalcodeQuery, new Dictionary<string, object>() { { "1", "1" } });
             
             if (validNationalCode == null || !validNationalCode.Any())
             {
                 return null;
             }
 
-            var getPatientList = await DbContextExtensionsSelnetec.CollectionFromSql(connection, SqlQuery, new Dictionary<string, object>() { { "1", "1" } });
+            var getPatientList = await SqlDataHelper.CollectionFromSql(connection, SqlQuery, new Dictionary<string, object>() { { "1", "1" } });
 
             if (getPatientList == null || !getPatientList.Any())
             {
@@ -152,7 +148,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                         BirthDate = (PBirthdate == null || PBirthdate.Length != 10) ? DateTime.Now : DateTimeExtensions.ConvertShamsiToMiladi(PBirthdate) ?? DateTime.Today,
                         JanbazCode = data?.JanbazCode,
                         EducationLevel = EducationLevel.Post_Diploma,
-                        MaritalStatus = MaritalStatus.Single
+                        MaritalStatus = MaritalStatus.UnMarried
 
                     };
 

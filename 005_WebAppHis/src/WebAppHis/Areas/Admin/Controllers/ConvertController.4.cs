@@ -114,7 +114,7 @@ WHERE LEN(r.NationalNo)= 10 AND dbo.[ValidateNationalCode](r.NationalNo) = 1";
                          : DateTime.Today,
                         JanbazCode = data?.JanbazCode,
                         EducationLevel = Entities.Person.EducationLevel.Unmatriculated,
-                        MaritalStatus = Entities.Person.MaritalStatus.Unmarried,
+                        MaritalStatus = Entities.Person.MaritalStatus.UnMarried,
                         HomeTel = data?.HomeTel.Replace("-_', /", ""),
                     };
                     

@@ -7,12 +7,9 @@ using Entities.Person;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using WebAppHis.Areas.Admin.ViewModels;
 
 namespace WebAppHis.Areas.Admin.Controllers;
 
-[Area("Admin")]
-[Authorize]
 public partial class ConvertController : Controller
 {
    public async Task<IActionResult> GetBulkPatients(string dbName , string dbUserName ,string dbPassword ,string ipAddress , int locationid , string bonyad = "" , string azad = "" , string garanti = "" , string mosalah = "")
@@ -21,7 +18,7 @@ public partial class ConvertController : Controller
 
         var connection =  SqlDataHelper.CreateConnectionString(dbName , dbUserName , dbPassword , ipAddress) ;
 
-        var getPatientList = await DbContextExtensionsSelnetec.CollectionFromSql(connection ,SqlQuery , new Dictionary<string, object>
+        var getPatientList = await SqlDataHelper.CollectionFromSql(connection ,SqlQuery , new Dictionary<string, object>
         {
             {
                 "1", "1"

@@ -1,26 +1,19 @@
-using Asp.Versioning;
 using AutoMapper;
 using Common;
 using Data;
-using Data.Contracts;
 using Entities.HIS;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Service.Contracts;
-using Service.Contracts.His;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using ViewModels.Common;
-using static Common.ApplicationDbContext;
 
 namespace WebAppHis.Areas.Admin.Controllers
 {
-    [Area("Admin")]
-    [Authorize]
     public partial class ConvertController : Controller
     {
 
@@ -45,7 +38,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
             var connection = SqlDataHelper.CreateConnectionString(dbName, dbUserName, dbPassword, ipAddress);
 
-            var getPatientList = await DbContextExtensionsSelnetec.CollectionFromSql(connection, SqlQuery, new Dictionary<string, object>() { { "1", "1" } });
+            var getPatientList = await SqlDataHelper.CollectionFromSql(connection, SqlQuery, new Dictionary<string, object>() { { "1", "1" } });
 
             if (getPatientList == null || getPatientList.Count() == 0)
             {

@@ -7,13 +7,10 @@ using System;
 using System.Threading.Tasks;
 using Entities.BaseEntities;
 using Data;
-using Entities.QuestionsEntities;
-using Service.Etc;
 using Entities.LocationsEntities;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
 using System.Collections.Generic;
-using Entities.AutomationEntities;
 
 namespace WebAppHis.Areas.Admin.Controllers
 {
@@ -34,9 +31,9 @@ namespace WebAppHis.Areas.Admin.Controllers
 
                 string con = SqlDataHelper.CreateConnectionString(vm.DbName, vm.DbUserName, vm.DbPassword, vm.IPAddress);
 
-                var List = await DbContextExtensionsSelnetec.CollectionFromSql(
+                var List = await SqlDataHelper.CollectionFromSql(
                     con,
-                    Query: Query,
+                    sql: Query,
                     new Dictionary<string, object>()
                     {
                        { "1","1" }
@@ -106,8 +103,14 @@ namespace WebAppHis.Areas.Admin.Controllers
             return View(vm);
         }
 
-
-
-
+        /// <summary>
+        /// A column of another database's row as T: its default when the column is empty.
+        /// </summary>
+        private static T ConvertFromDBVal<T>(object value)
+        {
+            if (value == null || value is DBNull)
+                return default;
+            return (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
+        }
     }
 }

@@ -3,40 +3,21 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Principal;
 using AutoMapper;
-using Common.PublicClasses;
 using Common.Utilities;
 using Coravel.Scheduling.Schedule.Interfaces;
 using Data;
-using Entities.Audit;
-using Entities.Core;
-using Entities.Finance;
 using Entities.HIS;
-using Entities.HIS2;
 using Entities.Person;
-using Entities.Statistics;
-using Entities.Statistics.Location;
-using HealthCheck;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
-using Parbad;
 using Service;
 using ViewModels;
-using AppointmentState = Entities.Finance.SheetsAggregator.AppointmentState;
-using ClinicType = Entities.HIS2.ClinicType;
-using HospitalType = Common.PublicClasses.HospitalType;
 using System.Data;
 using Entities.BaseEntities;
-using Entities.Common;
 using RestSharp;
 using Patient = Entities.HIS.Patient;
-using DocumentType = Entities.HIS.DocumentType;
-using Doctor = Entities.HIS.Doctor;
-using DoctorSpecialty = Entities.HIS.DoctorSpecialty;
-using Location = Entities.HIS.Location;
-using Stimulsoft.Base;
-using Service.Core;
 using Microsoft.AspNetCore.SignalR;
 
 namespace WebAppHis.Areas.Admin.Controllers
@@ -79,8 +60,8 @@ namespace WebAppHis.Areas.Admin.Controllers
                         NationalCode = item.NationalCode,
                         IsActive = true,
                         BirthDate = (item.PersianBirthDate as string).ConvertShamsiToMiladi(),
-                        EducationLevel = EducationLevel.None,
-                        MaritalStatus = item.MarriageStatus == 1 ? MaritalStatus.Single : MaritalStatus.Married,
+                        EducationLevel = EducationLevel.Unknown,
+                        MaritalStatus = item.MarriageStatus == 1 ? MaritalStatus.UnMarried : MaritalStatus.Married,
                         HomeTel = item.HomeTel.Replace("-_', /", ""),
                         PersonJob = (PersonJob)item.PersonJob,
                         SHNo = item.idno

@@ -1,6 +1,4 @@
 using AutoMapper.Execution;
-using Entities.ConvertEntities;
-using Entities.StatusEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Mvc;
 using Data;
 using WebAppHis.TagHelpers;
 using System.ComponentModel;
-using ViewModels.Security;
 using Service.Contracts;
 using Entities.LocationsEntities;
 using Service.CustomServices;

@@ -100,10 +100,10 @@ namespace WebAppHis.Areas.Admin.Controllers
                     ReportResultTypes = EnumExtensions.GetEnumDisplayName((Enum)c.ReportResultType),
                     RelatedLink = c.RelatedLink,
                     CanShowInManagementDashboard = c.CanShowInManagmentDashboard ?? false,
-                    ReportCategoryType = c.ReportCategoryType ?? ReportCategoryType.Normal,
+                    ReportCategoryType = c.ReportCategoryType ?? ReportCategoryType.Medical,
                     CanShowInManagement = c.CanShowInManagmentDashboard == true ? "بله" : "خیر",
                     ReportCategoryTypeName = EnumExtensions.GetEnumDisplayName((Enum)(c.ReportCategoryType ??
-                                                                                      ReportCategoryType.Normal))
+                                                                                      ReportCategoryType.Medical))
                 })
                 .ToListAsync();
 
@@ -139,7 +139,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                         CanShowInManagementDashboard = s.CanShowInManagmentDashboard ?? false,
                         CalculatePercent = s.CalculatePercent ?? false,
                         RelatedLink = s.RelatedLink,
-                        ReportCategoryType = s.ReportCategoryType ?? ReportCategoryType.Normal
+                        ReportCategoryType = s.ReportCategoryType ?? ReportCategoryType.Medical
                     }).FirstOrDefaultAsync();
 
             return PartialView("_RenderReportGroup", model ?? new DashboardReportCategoryViewModel());

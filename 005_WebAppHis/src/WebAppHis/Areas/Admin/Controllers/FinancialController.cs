@@ -12,7 +12,6 @@ using Microsoft.Extensions.Options;
 using Service.Contracts;
 using ViewModels.ReportRequiermentsViewModels;
 using WebAppHis.Controllers;
-using WebAppHis.Models;
 
 namespace WebAppHis.Areas.Admin.Controllers
 {

@@ -276,7 +276,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                 _Context.LocalApplications
                     .Remove(localApplications);
                 await _Context.SaveChangesAsync();
-                (_env.WebRootPath + "/CacheFiles/logos/" + localApplications.ImageName)
+                (_env.WebRootPath + "/CacheFiles/localAppLogos/" + localApplications.ImageName)
                     .DeleteFile();
                 TempData["notification"] = "حذف انجام شد";
             }

@@ -10,9 +10,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using NLog;
 using Service.Contracts;
-using ViewModels.AccountOrganizationalChart;
 
 namespace WebAppHis.Areas.Admin.Controllers
 {

@@ -202,7 +202,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                         procedure.IsRequireParam3 = viewModel?.IsRequireParam3 ?? false;
                         procedure.UpdateBy = User.Identity.GetUserId();
                         procedure.UpdateDate = DateTime.Now;
-                        procedure.CalendarType = viewModel?.CalendarType ?? ReportCalendarTypesParameter.Hejri;
+                        procedure.CalendarType = viewModel?.CalendarType ?? ReportCalendarTypesParameter.Persian;
                         procedure.IsActive = viewModel.IsActive;
                         _context.LocationDashbordSP.Update(procedure);
                         try
@@ -266,7 +266,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                                 Param3Title = viewModel?.Param3Title,
                                 Param3Value = viewModel?.Param3Value,
                                 InsertBy = User.Identity.GetUserId(),
-                                CalendarType = viewModel?.CalendarType ?? ReportCalendarTypesParameter.Hejri,
+                                CalendarType = viewModel?.CalendarType ?? ReportCalendarTypesParameter.Persian,
                                 IsActive = true
                             };
                             await _context.LocationDashbordSP.AddAsync(model);

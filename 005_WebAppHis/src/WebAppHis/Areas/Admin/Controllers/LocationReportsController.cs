@@ -2,7 +2,6 @@ using Common;
 using Common.Utilities;
 using Entities.LocationsEntities;
 using Entities.ReportsEntities;
-using Entities.Security;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;

@@ -1,7 +1,6 @@
 using System.Linq;
 using Data;
 using Data.Contexts;
-using Data.Repositories;
 using Entities.HIS;
 using Entities.IdentityEntities;
 using Microsoft.AspNetCore.Mvc;

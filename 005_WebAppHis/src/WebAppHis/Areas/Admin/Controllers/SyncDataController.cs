@@ -191,7 +191,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
                         UserName = item.NationalCode,
                         EducationLevel = EducationLevel.Unknown,
-                        MaritalStatus = MaritalStatus.Unknown,
+                        MaritalStatus = MaritalStatus.UnDefine,
                     };
 
                     newDoctor.User = user;
@@ -302,7 +302,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                     EducationLevel = EducationLevel.Unknown,
                     Gender = (GenderType)item.Gender,
                     IsFirstLogin = false,
-                    MaritalStatus = MaritalStatus.Unknown,
+                    MaritalStatus = MaritalStatus.UnDefine,
                     PasswordHash = "PASSWORD_HASH_PLACEHOLDER"
 
                 };

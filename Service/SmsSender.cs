@@ -1,0 +1,8 @@
+using Service.Contracts;
+
+namespace Service
+{
+    public class SmsSender : ISmsSender
+    {
+    }
+}
