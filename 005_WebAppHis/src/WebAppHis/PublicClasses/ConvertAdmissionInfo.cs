@@ -1,30 +1,44 @@
 using Data;
+using Entities.HIS;
 using Microsoft.EntityFrameworkCore;
 
 namespace WebAppHis.PublicClasses
 {
     /// <summary>
-    /// Brings the admissions' link to their letter information (Admission.AdmissionInfoId) in line
-    /// with the AdmissionInformations rows, which name their admission.
+    /// Brings the letter information of the old table AdmissionInfo, which an admission points to
+    /// through Admission.AdmissionInfoId (one row for many admissions), into AdmissionInformations,
+    /// where each admission has a row of its own naming it (AdmissionId).
     /// </summary>
     public class ConvertAdmissionInfo(PortalDbContext context)
     {
         /// <summary>
-        /// Sets each admission's AdmissionInfoId to its AdmissionInformations row; the number of
-        /// admissions changed.
+        /// Gives each admission that points to an AdmissionInfo row and has no AdmissionInformations
+        /// row a copy of that information; the number of rows made.
         /// </summary>
         public async Task<int> ConvertAdmissionInformations()
         {
-            var informations = await context.AdmissionInformations.AsNoTracking()
-                .Select(s => new { s.Id, s.AdmissionId }).ToListAsync();
-            var byAdmission = informations.GroupBy(g => g.AdmissionId).ToDictionary(g => g.Key, g => g.Max(m => m.Id));
-            var admissionIds = byAdmission.Keys.ToList();
-            var admissions = await context.Admissions.Where(w => admissionIds.Contains(w.Id)).ToListAsync();
-            var changed = admissions.Where(w => w.AdmissionInfoId != byAdmission[w.Id]).ToList();
-            foreach (var admission in changed)
-                admission.AdmissionInfoId = byAdmission[admission.Id];
+            var rows = await context.Admissions
+                .Where(w => w.AdmissionInfoId != null && w.AdmissionInformations == null)
+                .Join(context.Set<AdmissionInfo>(), a => a.AdmissionInfoId, i => i.AdmissionInfoId, (a, i) => new { a.Id, Info = i })
+                .ToListAsync();
+            foreach (var row in rows)
+            {
+                var i = row.Info;
+                context.AdmissionInformations.Add(new AdmissionInformations
+                {
+                    AdmissionId = row.Id,
+                    Recepiant = i.Recepiant, InfoStartDate = i.InfoStartDate, InfoEndDate = i.InfoEndDate,
+                    InfoStartTime = i.InfoStartTime, InfoEndTime = i.InfoEndTime, SessionQty = i.SessionQty,
+                    HasNeedNextVisit = i.HasNeedNextVisit, NextVisitDate = i.NextVisitDate, Title = i.Title,
+                    LetterSigner = i.LetterSigner, SignerTitle = i.SignerTitle, LetterNo = i.LetterNo, LetterDate = i.LetterDate,
+                    CompleteDate = i.CompleteDate, IsComplete = i.IsComplete, BonyadCertNo = i.BonyadCertNo,
+                    JanbazOfficeId = i.JanbazOfficeID, MissionQty = i.MissionQty, StartKM = i.StartKM, EndKM = i.EndKM,
+                    StartPoint = i.StartPoint, EndPoint = i.EndPoint,
+                    Description = i.Description, InsertBy = i.InsertBy, InsertDate = i.InsertDate, IsActive = i.IsActive
+                });
+            }
             await context.SaveChangesAsync();
-            return changed.Count;
+            return rows.Count;
         }
     }
 }

@@ -98,7 +98,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             var insList = new List<InsurersLocations>();
             foreach (var item in locations)
             {
-
+                totalCount += 1;
                 var insLoc = new InsurersLocations
                 {
                     LocationId = item.Id,

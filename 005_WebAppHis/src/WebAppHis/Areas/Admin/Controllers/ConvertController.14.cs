@@ -1,4 +1,5 @@
 using AutoMapper;
+using Common.Utilities;
 using Data;
 using Entities.HIS;
 using Entities.IdentityEntities;
@@ -17,6 +18,7 @@ namespace WebAppHis.Areas.Admin.Controllers
         /// لیست نوبت ها از سیستم قدیم جهت تبدیل شماره نوبت
         /// </summary>
         /// <returns></returns>
+        [HttpPost]
         public async Task<IActionResult> Index(HisServerSenderView vm)
         {
             if (ModelState.IsValid)
@@ -64,7 +66,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                                 PhoneNumber = RebuildNo(item.PhoneNumber.ToString()),
                                 NationalCode = RebuildNo(item.NationalCode.ToString()),
                                 IsActive = true,
-                                BirthDate = item.BirthDate.ConvertShamsiToMiladi() ?? DateTime.Now,
+                                BirthDate = (item.BirthDate as string).ConvertShamsiToMiladi() ?? DateTime.Now,
                                 EducationLevel = DoctorsEducationLevels.General,
                             };
 
@@ -83,7 +85,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                                     PasswordHash = "PASSWORD_HASH_PLACEHOLDER",
                                     ParentLocationId = 1,
                                     Description = item.Description,
-                                    BirthDate = item.BirthDate.ConvertShamsiToMiladi() ?? DateTime.Now,
+                                    BirthDate = (item.BirthDate as string).ConvertShamsiToMiladi() ?? DateTime.Now,
                                     IsActive = true,
                                     NationalCode = item.NationalCode,
                                     UserName = RebuildNo(item.NationalCode.ToString()),

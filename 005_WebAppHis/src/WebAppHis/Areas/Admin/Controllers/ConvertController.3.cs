@@ -70,7 +70,7 @@ namespace WebAppHis.Areas.Admin.Controllers
       ,[PostCode] PostalCode
   FROM [HPInformation].[BaseJanbazInformation]  )x ";
 
-                SqlQuery = @"  SELECT * ,NationalNo NationalCode  FROM ( SELECT ISNULL([Code] , '') AS Code    
+                SqlQuery = @"  SELECT * ,NationalNo NationalCode ,Tell1 HomeTel ,Code JanbazCode  FROM ( SELECT ISNULL([Code] , '') AS Code    
        ,[FirstName]
        ,[LastName]
        ,(SELECT RIGHT('0000000000'+ISNULL([NationalNo],''),10)) NationalNo  

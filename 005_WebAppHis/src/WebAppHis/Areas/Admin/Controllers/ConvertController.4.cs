@@ -1,4 +1,5 @@
 using System;
+using Common.Utilities;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -43,7 +44,7 @@ WHERE LEN(r.NationalNo)= 10 AND dbo.[ValidateNationalCode](r.NationalNo) = 1";
             {
                 validNatinalcodeQuery = @" SELECT DISTINCT x.NationalNo FROM ( SELECT [Code]       ,[FirstName]       ,[LastName]       ,(SELECT RIGHT('0000000000'+ISNULL([NationalNo],''),10)) NationalNo          ,isnull([Percent],0)JanbazPercent      , [IdentifyNo] SHNo      ,[FatherName]      ,[BirthDate]      ,[IdentifyNoSeri] SHSeries      ,[IdentifyNoSerial]  SHSerial      ,[Sex] Gender       ,[Address]       ,[Tell1]        ,(SELECT RIGHT('0000000000'+ISNULL([Tell2],''),11))  PhoneNumber      ,[PostCode] PostalCode  FROM [HPInformation].[BaseJanbazInformation]  )x ";
 
-                SqlQuery = @"  SELECT * ,NationalNo NationalCode  FROM ( SELECT ISNULL([Code] , '') AS Code           ,[FirstName]       ,[LastName]       ,(SELECT RIGHT('0000000000'+ISNULL([NationalNo],''),10)) NationalNo            ,isnull([Percent],0)JanbazPercent      ,  ISNULL([IdentifyNo],'') SHNo      , ISNULL([FatherName] ,'')   FatherName  ,     	   ISNULL([BirthDate]  ,'')   [BirthDate] ,     	    ISNULL([IdentifyNoSeri] ,'') SHSeries      , ISNULL([IdentifyNoSerial] ,'') SHSerial      , ISNULL([Sex],0) Gender           , ISNULL([Address]  ,'')   [Address]  , left(REPLACE( ISNULL([Tell1],''),'-_=+/ .,|\ ',''),11) [Tell1]           ,(SELECT RIGHT('0000000000'+ISNULL([Tell2],''),11))  PhoneNumber           	  ,ISNULL([PostCode],'') PostalCode         FROM [HPInformation].[BaseJanbazInformation]    )x	  WHERE LEN(NationalNo)= 10 AND dbo.ValidateNationalCode(NationalNo) = 1    ";
+                SqlQuery = @"  SELECT * ,NationalNo NationalCode ,Tell1 HomeTel ,Code JanbazCode  FROM ( SELECT ISNULL([Code] , '') AS Code           ,[FirstName]       ,[LastName]       ,(SELECT RIGHT('0000000000'+ISNULL([NationalNo],''),10)) NationalNo            ,isnull([Percent],0)JanbazPercent      ,  ISNULL([IdentifyNo],'') SHNo      , ISNULL([FatherName] ,'')   FatherName  ,     	   ISNULL([BirthDate]  ,'')   [BirthDate] ,     	    ISNULL([IdentifyNoSeri] ,'') SHSeries      , ISNULL([IdentifyNoSerial] ,'') SHSerial      , ISNULL([Sex],0) Gender           , ISNULL([Address]  ,'')   [Address]  , left(REPLACE( ISNULL([Tell1],''),'-_=+/ .,|\ ',''),11) [Tell1]           ,(SELECT RIGHT('0000000000'+ISNULL([Tell2],''),11))  PhoneNumber           	  ,ISNULL([PostCode],'') PostalCode         FROM [HPInformation].[BaseJanbazInformation]    )x	  WHERE LEN(NationalNo)= 10 AND dbo.ValidateNationalCode(NationalNo) = 1    ";
 
             }
             var connection = SqlDataHelper.CreateConnectionString(dbName, dbUserName, dbPassword, ipAddress);
@@ -110,7 +111,7 @@ WHERE LEN(r.NationalNo)= 10 AND dbo.[ValidateNationalCode](r.NationalNo) = 1";
                         IsActive = true ,
                         
                         BirthDate = data?.BirthDate.Length == 10
-                         ? (DateTime?)data.BirthDate.ConvertShamsiToMiladi() ?? DateTime.Today
+                         ? (DateTime?)(data.BirthDate as string).ConvertShamsiToMiladi() ?? DateTime.Today
                          : DateTime.Today,
                         JanbazCode = data?.JanbazCode,
                         EducationLevel = Entities.Person.EducationLevel.Unmatriculated,

@@ -20,6 +20,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             _smdSender = smdSender;
         }
 
+        [HttpGet]
         public IActionResult Index()
         {
             ViewBag.UtcTimeNow = DateTime.UtcNow;
