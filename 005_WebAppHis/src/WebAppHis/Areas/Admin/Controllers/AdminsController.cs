@@ -24,7 +24,8 @@ namespace WebAppHis.Areas.Admin.Controllers
             var coherentState = field.GetValue(_cache)!;
 
             // شناسایی پراکسی داخلی برای دسترسی به کلید کش
-            PropertyInfo prop = coherentState.GetType().GetProperty("EntriesCollection", BindingFlags.NonPublic | BindingFlags.Instance)!;
+            // (.NET 10 keeps the entries of string keys in the dictionary _stringEntries.)
+            FieldInfo prop = coherentState.GetType().GetField("_stringEntries", BindingFlags.NonPublic | BindingFlags.Instance)!;
             // The as-cast yields null for an unexpected collection type, and the action then
             // returns an empty list.
             ICollection entriesCollection = prop.GetValue(coherentState) as ICollection;
@@ -55,9 +56,9 @@ namespace WebAppHis.Areas.Admin.Controllers
         private static readonly FieldInfo cacheEntriesStateDefinition =
             typeof(MemoryCache).GetField("_coherentState", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        private static readonly PropertyInfo? cacheEntriesCollectionDefinition =
-            cacheEntriesStateDefinition?.FieldType.GetProperty(
-                "EntriesCollection",
+        private static readonly FieldInfo? cacheEntriesCollectionDefinition =
+            cacheEntriesStateDefinition?.FieldType.GetField(
+                "_stringEntries",
                 BindingFlags.Instance | BindingFlags.NonPublic);
 
         public static IEnumerable<ICacheEntry> GetKeysAsICacheEntries(IMemoryCache cache)
@@ -66,7 +67,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             // serializes that null.
             if (cacheEntriesStateDefinition == null || cacheEntriesCollectionDefinition == null)
             {
-                // _coherentState or EntriesCollection was not found
+                // _coherentState or _stringEntries (the entries of string keys) was not found
                 return null;
             }
 

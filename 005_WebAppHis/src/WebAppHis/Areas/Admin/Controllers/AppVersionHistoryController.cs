@@ -65,6 +65,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                     MinorVersion = s.MinorVersion,
                     Description = s.Description,
                     PersianInsertDate = s.InsertDate.ConvertMiladiToShamsi(""),
+                    PersianPublishDate = s.PublishDate.ConvertMiladiToShamsi(""),
                     InsertDate = s.InsertDate,
                     UpdateTypeName = s.UpdateType.GetEnumDisplayName(),
                 })
@@ -98,7 +99,8 @@ namespace WebAppHis.Areas.Admin.Controllers
                 MiddleVersion = s.MiddleVersion,
                 MinorVersion = s.MinorVersion,
                 MajorVersion = s.MajorVersion,
-                UpdateType = s.UpdateType
+                UpdateType = s.UpdateType,
+                PersianPublishDate = s.PublishDate.ConvertMiladiToShamsi("")
             }).FirstOrDefaultAsync(w => w.Id == id);
 
             if (model != null)

@@ -167,7 +167,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                         {
                             var parent = new DashboardReportCategory()
                             {
-                                ReportName = vm.ReportName,
+                                ReportName = vm.ParentReportName,
                                 ReportAxis = vm.ReportAxis,
                                 ReportPeriodType = vm.ReportPeriodType,
                                 ReportResultType = vm.ReportResultType,

@@ -98,7 +98,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             {
                 return NotFound();
             }
-            ViewData["ParentActivityTypeID"] = new SelectList(_context.LocationActivityTypes, "Id", "Id", locationActivityType.ParentActivityTypeID);
+            ViewData["ParentActivityTypeID"] = new SelectList(_context.LocationActivityTypes, "Id", "ActivityName", locationActivityType.ParentActivityTypeID);
             return View(locationActivityType);
         }
 
