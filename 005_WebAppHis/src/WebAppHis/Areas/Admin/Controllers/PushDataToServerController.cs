@@ -207,20 +207,25 @@ public class PushDataToServerController : BaseAdminController
         return new SyncResult(false, "Sync doctors complete .... ");
     }
 
+    /// <summary>
+    /// Pushes local doctors missing on the server, matched by RegisterationNo. A doctor whose
+    /// national code has no server user takes a copy of its local user, with the same Id;
+    /// otherwise it is linked to that server user.
+    /// </summary>
     public async Task<SyncResult> PushDoctor1(string clientName)
     {
-        var local = await _context.Doctors.ToListAsync();
+        var local = await _context.Doctors.Include(i => i.User).ToListAsync();
 
         var server = await _pushData.Doctors.ToListAsync();
 
-        var localUser = await _context.Users.ToListAsync();
+        var localUser = await _pushData.Users.ToListAsync();
 
 
         var insertToLocal = new List<Doctors>();
 
         foreach (var item in local)
         {
-            if (local.FirstOrDefault(w => w.RegisterationNo == item.RegisterationNo) == null)
+            if (server.FirstOrDefault(w => w.RegisterationNo == item.RegisterationNo) == null)
             {
                 var newDoctor = new Doctors()
                 {
@@ -298,10 +303,16 @@ public class PushDataToServerController : BaseAdminController
                         MarriageDate = item.User.MarriageDate,
                         PushedDateTime = DateTime.Now,
                     };
+                else
+                    newDoctor.UserID = localUser.FirstOrDefault(f => f.NationalCode == item.NationalCode)?.Id;
 
                 insertToLocal.Add(newDoctor);
             }
         }
+
+        await _pushData.AddRangeAsync(insertToLocal);
+
+        await _pushData.SaveChangesWithoutChangeAuditFiledAsync();
 
         return new SyncResult(false, "Local doctors are not valid or synced .... ");
     }
@@ -994,8 +1005,8 @@ public class PushDataToServerController : BaseAdminController
     }
 
     /// <summary>
-    /// Pushes at most 50 local admissions per call. Any exception is logged and reported as a
-    /// failed result with count 0.
+    /// Pushes at most 50 local admissions per call and marks them pushed. Any exception is logged
+    /// and reported as a failed result with count 0.
     /// </summary>
     public async Task<SyncResult> PushAdmission(string clinetName)
 
@@ -1050,7 +1061,7 @@ public class PushDataToServerController : BaseAdminController
                     UpdateBy = item.UpdateBy,
                     UpdateDate = item.UpdateDate,
                     UpdateIpAddress = item.UpdateIpAddress,
-                    UpdatedBy = item.UpdaterUser.BaseTableTraceId,
+                    UpdatedBy = item.UpdaterUser?.BaseTableTraceId,
                     IsActive = item.IsActive,
                     VisitFamilyType = item.VisitFamilyType,
                     AccountStatusType = item.AccountStatusType,
@@ -1092,6 +1103,7 @@ public class PushDataToServerController : BaseAdminController
                 };
 
                 newToServer.Add(newUser);
+                item.PushedDateTime = DateTime.Now;
             }
 
             // Each chunk of 1000 is saved on its own. A failure in a later chunk leaves earlier
