@@ -219,7 +219,7 @@ public class InsurersController : BaseController
 
     private async Task<bool> RemoveInsurerCache(int id)
     {
-        var parentLocationIds = await _context.InsurersLocations.Include(i => i.Locations).Where(w => w.InsurerId == id).Select(s => s.Locations.ParentLocationID).ToListAsync();
+        var parentLocationIds = await _context.InsurersLocations.Include(i => i.Locations).Where(w => w.InsurerId == id).Select(s => s.Locations.ParentLocationID ?? s.LocationId).ToListAsync(); // a centre's own list is keyed by its id
         foreach (var item in parentLocationIds)
         {
             _cache.Remove($"InsurersLocationList_{item}");

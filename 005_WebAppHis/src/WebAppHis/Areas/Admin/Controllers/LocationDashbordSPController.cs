@@ -58,7 +58,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             TableFieldsViewModel.FieldObject = new LocationDashboardSPViewModels(model.Id, model.ParentLocationID);
             TableFieldsViewModel.Field1 = model.ParentLocationID.ToString();
             ViewBag.TableFieldsViewModel = TableFieldsViewModel;
-            return View("IndexPublic1");
+            return View("IndexPublic1", TableFieldsViewModel.FieldObject);
         }
 
         public async Task<IActionResult> GetSP(int offset, int limit, string sort, string order, string searchText, int locationID)
@@ -153,6 +153,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                     ldps.IsRequireParam3 = model.IsRequireParam3;
                     ldps.Param3Title = model.Param3Title;
                     ldps.Param3Value = model.Param3Value;
+                    ldps.IsActive = model.IsActive;
                     ViewBag.SubReport = new SelectList(await GetNotDefinedReport(locationid, model.ReportId), "ReportID", "ReportName", model.ReportId);
 
                 }

@@ -123,6 +123,8 @@ namespace WebAppHis.Areas.Admin.Controllers
         [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> Render(int locationid, int id)
         {
+            // The list's edit button sends only the report's id: the location is the report's.
+            if (locationid == 0) locationid = await _context.Reports.Where(w => w.Id == id).Select(s => s.LocationId ?? 0).FirstOrDefaultAsync();
             var location = await _context.Locations.FindAsync(locationid);
             if (location == null)
             {
