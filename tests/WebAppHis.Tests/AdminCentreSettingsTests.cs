@@ -25,9 +25,7 @@ public class AdminCentreSettingsTests(WebAppFactory factory) : IClassFixture<Web
     private async Task<(Browser Browser, Locations Centre)> SignedIn()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await browser.SignInAtFirstCentre();
         return (browser, first);
     }
 

@@ -19,9 +19,7 @@ public class AdminImportsTests(WebAppFactory factory) : IClassFixture<WebAppFact
     private async Task<Browser> SignedIn()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await browser.SignInAtFirstCentre();
         return browser;
     }
 

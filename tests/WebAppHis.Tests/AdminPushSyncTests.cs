@@ -22,9 +22,7 @@ public class AdminPushSyncTests(WebAppFactory factory) : IClassFixture<WebAppFac
     private async Task<Browser> SignedIn()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await browser.SignInAtFirstCentre();
         return browser;
     }
 

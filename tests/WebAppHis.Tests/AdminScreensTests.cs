@@ -15,9 +15,7 @@ public class AdminScreensTests(WebAppFactory factory) : IClassFixture<WebAppFact
     private async Task<Browser> AdminAtWork()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await browser.SignInAtFirstCentre();
         return browser;
     }
 

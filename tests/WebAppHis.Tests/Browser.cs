@@ -42,6 +42,17 @@ public class Browser(WebAppFactory factory)
         return await Post("/Admin/User/SignIn", new() { ["UserName"] = userName, ["Password"] = password, ["CaptchaCode"] = code });
     }
 
+    /// <summary>
+    /// Signs in as the seeded admin and works in the first centre, which it returns.
+    /// </summary>
+    public async Task<Entities.LocationsEntities.Locations> SignInAtFirstCentre()
+    {
+        await SignIn();
+        var centre = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
+        await ChooseWorkPlace(centre.Id, centre.LocationName);
+        return centre;
+    }
+
     public async Task ChooseWorkPlace(int locationId, string locationName)
     {
         await Get("/VELTEVEX/BaseVELTEVEX/ChangeWorkPlace", ajax: true);

@@ -17,9 +17,7 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
     private async Task<(Browser Browser, Locations Centre)> AdminAtWork()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await browser.SignInAtFirstCentre();
         return (browser, first);
     }
 

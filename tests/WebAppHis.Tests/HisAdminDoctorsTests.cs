@@ -21,9 +21,7 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
     private async Task<(Browser browser, Locations centre)> SignIn()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var centre = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(centre.Id, centre.LocationName);
+        var centre = await browser.SignInAtFirstCentre();
         return (browser, centre);
     }
 

@@ -19,9 +19,7 @@ public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebApp
     private async Task<(Browser Browser, int CentreId)> SignedIn()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await browser.SignInAtFirstCentre();
         return (browser, first.Id);
     }
 

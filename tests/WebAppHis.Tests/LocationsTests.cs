@@ -11,9 +11,7 @@ public class LocationsTests(WebAppFactory factory) : IClassFixture<WebAppFactory
     public async Task AdminMakesACentreWithAWardAndWorksThere()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await browser.SignInAtFirstCentre();
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/Admin/Locations")).StatusCode);
 
         await browser.Get("/Admin/Locations/RenderLocations?locationID=0", ajax: true);
@@ -53,9 +51,7 @@ public class LocationsTests(WebAppFactory factory) : IClassFixture<WebAppFactory
     public async Task AWardWithTheNameOfASiblingIsRefused()
     {
         var browser = new Browser(factory);
-        await browser.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await browser.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await browser.SignInAtFirstCentre();
         var parent = $"{first.LocationName}`{first.Id}";
         foreach (var _ in new[] { 1, 2 })
         {

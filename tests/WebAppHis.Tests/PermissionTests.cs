@@ -13,9 +13,7 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
     private async Task<Browser> AdminAtWork()
     {
         var admin = new Browser(factory);
-        await admin.SignIn();
-        var first = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName));
-        await admin.ChooseWorkPlace(first.Id, first.LocationName);
+        var first = await admin.SignInAtFirstCentre();
         return admin;
     }
 
