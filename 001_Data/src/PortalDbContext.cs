@@ -108,6 +108,12 @@ namespace Data
                 v.ToView("MasterServicePriceView");
             });
 
+            builder.Entity<View_Doctor>(v =>
+            {
+                v.HasNoKey();
+                v.ToView("View_Doctor");
+            });
+
             builder.Entity<CashTurnOversView>(v =>
             {
                 v.HasNoKey();
@@ -499,6 +505,8 @@ namespace Data
         public virtual DbSet<AdmissionViewWithAmountView> AdmissionViewWithAmount { get; set; }
         [NotMapped]
         public virtual DbSet<MasterServicePriceView> MasterServicePriceView { get; set; }
+        public virtual DbSet<View_Doctor> View_Doctor { get; set; }
+        public virtual DbSet<BaseHealthParameter> BaseHealthParameter { get; set; }
 
         [NotMapped]
         public virtual DbSet<ExamServiceView> ExamServiceView { get; set; }

@@ -112,6 +112,11 @@ INNER JOIN InsuranceBox AS ib ON i.InsuranceBoxId = ib.Id
 INNER JOIN MasterServiceSubCategory AS sc ON ms.SubCategoryId = sc.Id
 LEFT JOIN RVUServices AS r ON ms.NationalCode = r.NationalCode;
 
+-- View_Doctor: no T-SQL in the Migrations; each doctor with the specialty (field) the doctor works in.
+CREATE VIEW IF NOT EXISTS View_Doctor AS
+SELECT Id AS DoctorId, IFNULL(DoctorFieldId, 0) AS DoctorFieldId
+FROM Doctors;
+
 -- MasterServicePriceView: migration prive_view_isDrug (20230607). Total = KP + KT + KA; the insurer
 -- pays nothing on starred services; a fixed-cost tariff replaces the total.
 CREATE VIEW IF NOT EXISTS MasterServicePriceView AS

@@ -52,6 +52,20 @@ namespace Common.Utilities
         }
 
         /// <summary>
+        /// The whole years from a birth date to today, as text; empty when there is no date.
+        /// </summary>
+        public static string GetAge(this DateTime? birthDate)
+        {
+            if (birthDate == null)
+                return "";
+            var today = DateTime.Today;
+            var age = today.Year - birthDate.Value.Year;
+            if (birthDate.Value.Date > today.AddYears(-age))
+                age--;
+            return age.ToString();
+        }
+
+        /// <summary>
         /// The date that a search text holds, written as a Persian date; null when it holds none.
         /// </summary>
         public static DateTime? GetDateTimeForSearch(this string searchText)

@@ -23,7 +23,7 @@ namespace Common.Utilities
         /// Whether the file's extension is one of the type's and its first bytes are that
         /// format's signature.
         /// </summary>
-        public static bool IsValidFile(byte[] file, FileType type, string extension)
+        public static bool IsValidFile(this byte[] file, FileType type, string extension)
         {
             var signatures = type == FileType.Image ? ImageSignatures : new();
             return file != null && signatures.TryGetValue(extension?.Trim().TrimStart('.') ?? "", out var starts)

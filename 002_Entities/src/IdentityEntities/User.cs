@@ -80,6 +80,10 @@ namespace Entities.IdentityEntities
         /// The kind of user an import made ("Doctor").
         /// </summary>
         public string? Type { get; set; }
+        /// <summary>
+        /// The user's account in the accounting system, when the user has one.
+        /// </summary>
+        public Guid? UsreContractorId { get; set; }
 
         #region HrAttendance
         public Int32? PCPosId { get; set; }

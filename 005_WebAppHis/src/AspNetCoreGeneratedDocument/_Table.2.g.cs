@@ -1,5 +1,6 @@
 namespace AspNetCoreGeneratedDocument
 {
+    using global::Microsoft.AspNetCore.Mvc;
     #pragma warning disable 1591
 
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemMetadataAttribute("Identifier", "/Areas/HIS/Views/PatientServiceAnswering/_Table.cshtml")]

@@ -24,7 +24,6 @@ using Microsoft.AspNetCore.Identity;
     #nullable disable
     #nullable restore
 #line 3 "D:\PROGRAMMING\HIS\Server\Website\Client\App\Areas\HIS\Views\AdmissionReasons\_Table.cshtml"
-using App.Helper.Report;
 
 #line default
 #line hidden

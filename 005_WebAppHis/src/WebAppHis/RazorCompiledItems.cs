@@ -17,3 +17,5 @@
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Admin_Views_LocationDashbordSP__DashboarSPTable0), "mvc.1.0.view", "/Areas/Admin/Views/LocationDashbordSP/_Table.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Admin_Views_LocationReports__Table), "mvc.1.0.view", "/Areas/Admin/Views/LocationReports/_Table.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.@_Areas_Admin_Views_PaymentDevices__Table), "mvc.1.0.view", "/Areas/Admin/Views/PaymentDevices/_Table.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HIS_Views_AdmissionReasons__Table), "mvc.1.0.view", "/Areas/HIS/Views/AdmissionReasons/_Table.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HIS_Views_PatientServiceAnswering__Table), "mvc.1.0.view", "/Areas/HIS/Views/PatientServiceAnswering/_Table.cshtml")]

@@ -1,3 +1,5 @@
+using Entities.HIS;
+using ViewModels.HIS.HisAdmin;
 using ViewModels.ReportRequiermentsViewModels;
 
 namespace Service.HisRepository.Interfaces
@@ -14,5 +16,28 @@ namespace Service.HisRepository.Interfaces
         /// The active doctors of the centre or of its wards (id, title = name).
         /// </summary>
         Task<List<TreeViewmodel<int>>> GetDoctorsByParentLocation(int parentLocationId);
+
+        /// <summary>
+        /// The doctors of a location with their IHIO settings there, the active ones only when
+        /// onlyActive; kept in the cache under "DoctorsLocations_{id}".
+        /// </summary>
+        Task<List<DoctorInfo>> GetDoctors(int locationId, bool onlyActive, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// One doctor of a location with the doctor's IHIO settings there; null when the doctor
+        /// isn't the location's.
+        /// </summary>
+        Task<DoctorInfo> GetDoctorInfo(int locationId, int doctorId, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The active doctors of a location of one education level.
+        /// </summary>
+        Task<List<DoctorInfo>> GetDoctorsByEducationLevel(int locationId, DoctorsEducationLevels educationLevel, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The medical council number of a doctor of the location (of that education level, when
+        /// one is given); empty when there is none.
+        /// </summary>
+        Task<string> GetRegistrationNo(int locationId, int doctorId, DoctorsEducationLevels? educationLevel, CancellationToken cancellationToken);
     }
 }

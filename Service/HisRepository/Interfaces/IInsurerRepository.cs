@@ -1,4 +1,5 @@
 using Entities.HIS;
+using ViewModels.HIS.HisAdmin;
 using ViewModels.HIS.Views;
 using ViewModels.ReportRequiermentsViewModels;
 
@@ -28,5 +29,21 @@ namespace Service.HisRepository.Interfaces
         /// As GetMasterServicePriceIntegrated, for one insurer and one supplementary insurer.
         /// </summary>
         Task<List<MasterServicePriceView>> GetMasterServicePrice(List<long> serviceIds, int insurerId1, int insurerId2, int parentLocationId);
+
+        /// <summary>
+        /// The active insurers of the centre with their terms and web-service login, kept in the
+        /// cache under "InsurersLocationList_{id}" until RemoveListInsurerListOfCurrentLocation.
+        /// </summary>
+        Task<List<InsurerInfo>> GetListInsurerListOfCurrentLocation(int parentLocationId, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The centre's terms of the two insurers of an admission (both the same when they are).
+        /// </summary>
+        Task<List<InsurerInfo>> GetInsurersInfoAsync(int parentLocationId, int insurerId1, int insurerId2, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The centre's terms of the insurer when its web service is active there; null else.
+        /// </summary>
+        Task<InsurerInfo> HasActiveWebService(int insurerId, int parentLocationId);
     }
 }

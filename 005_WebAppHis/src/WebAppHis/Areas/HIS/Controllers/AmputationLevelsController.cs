@@ -1,4 +1,3 @@
-using _0_Framework.Application;
 using Common.Attributes;
 using Common.Utilities;
 using Data;
@@ -49,7 +48,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             var action = ControllerContext.RouteData.Values["action"]?.ToString();
             var controller = ControllerContext.RouteData.Values["controller"]?.ToString();
             ViewBag.TableFieldsViewModel = new TableFieldsViewModel(area, controller,
-                GetClassDescription(typeof(AmputationLevel)), 0, "", "", "_Table", "");
+                EnumExtensions.GetClassDescription(typeof(AmputationLevel)), 0, "", "", "_Table", "");
             return View("IndexPublic1");
         }
 

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Asp.Versioning;
 using AutoMapper.QueryableExtensions;
 using Data;
 using Microsoft.AspNetCore.Mvc;

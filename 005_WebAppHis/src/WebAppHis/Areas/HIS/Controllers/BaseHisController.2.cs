@@ -8,26 +8,20 @@ using Data;
 using Entities.HIS;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.EntityFrameworkCore;
-using Service.SignalRHub;
 using System.Data.SqlClient;
 using Microsoft.AspNetCore.Hosting;
 using Entities;
 using WebAppHis.Areas.VELTEVEX.Controllers;
-using Mapping.Resolver;
-using ViewModels.HIS.PostInput;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using ViewModels.HIS.Views;
 using ViewModels.HIS;
 using ViewModels.CommonViewModels;
 using Entities.LocationsEntities;
-using static Common.Utilities.Utilities;
-using WebAppHis.Areas.HIS.Services;
 using Newtonsoft.Json.Linq;
 using Service;
 using Newtonsoft.Json;
 using Common;
-using ViewModels.ITModels;
 using WebAppHis.Areas.HIS.Controllers;
 using Common.Utilities;
 
@@ -121,7 +115,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                .FirstOrDefaultAsync(w => w.Id == providerId);
 
             Guid providerUserId = Guid.Empty;
-            string providerName = "  " + (!String.IsNullOrEmpty(user.FamilyName) ? user.FamilyName : "");
+            string providerName = "  " + (!String.IsNullOrEmpty(user.LastName) ? user.LastName : "");
 
             if (user.UsreContractorId != null)
             {

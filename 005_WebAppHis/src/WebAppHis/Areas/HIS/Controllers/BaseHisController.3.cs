@@ -10,7 +10,6 @@ using ServiceEvent = Entities.HIS.ServiceEvent;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 
-[Area("HIS")]
 public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXController
 {
     #region CreateServiceEventEntityList
@@ -25,9 +24,9 @@ public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXContro
         var insurer1Percent = 0;
         var insurer2Percent = 0;
         var servieIds = vm.MasterServiceIds.ToList();
-        // Divisor applied to every tariff below: a Jooshan visit halves the price, e.g. 150000
+        // Divisor applied to every tariff below: an Even (زوج) visit halves the price, e.g. 150000
         // becomes 75000; any other visit type keeps the full price.
-        var visitFamily = admission.VisitFamilyType == VisitFamilyType.Jooshan ? 2 : 1;
+        var visitFamily = admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
 
         var priceList = await _serviceEvent.GetMasterServicePrice(servieIds, admission.InsurerId, admission.InsurerId2);
 
@@ -193,8 +192,8 @@ public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXContro
             }
             else
             {
-                if (admission.InsurerType1 == InsurerType.انتخاب_نشده ||
-                    admission.InsurerType1 == InsurerType.تکمیلی)
+                if (admission.InsurerType1 == InsurerType.SocialInsurerPrice ||
+                    admission.InsurerType1 == InsurerType.NoneInsurer)
                 {
                     var defaultInsurerPercentage = priceList?.FirstOrDefault(f => f.InsurerId == admission.InsurerId)
                                                    ?.OutPatientPercentage ?? 0;
@@ -285,7 +284,7 @@ public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXContro
                 AdmissionId = vm.AdmissionId,
                 MasterServiceId = item,
                 Qty = qty,
-                VisitFamilyType = admission.VisitFamilyType == VisitFamilyType.Jooshan ? VisitFamilyType.Jooshan : null,
+                VisitFamilyType = admission.VisitFamilyType == VisitFamilyType.Even ? VisitFamilyType.Even : null,
                 IsNotCoverdByInsurer1 = insurerShareAmount1 == 0 ? false : null,
                 IsNotCoverdByInsurer2 = insurerShareAmount2 == 0 ? false : null,
                 Amount = amount,

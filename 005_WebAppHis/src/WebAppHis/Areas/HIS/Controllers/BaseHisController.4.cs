@@ -1,6 +1,5 @@
 #region
 
-using Common.Classes.CustomAttributeClasses.Auth;
 using Entities.HIS;
 using Service.HisRepository.Interfaces;
 using ViewModels.HIS;
@@ -32,11 +31,11 @@ public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXContro
         serviceEvent.MasterServiceId = vm.MasterServiceId;
         serviceEvent.AdmissionId = admission.AdmissionId;
         var qty = vm.Qty;
-        // HAZINE_KHODKAR visits halve every unit price, e.g. 1005 / 2 = 502.5, which rounds to 503
+        // Even (زوج) visits halve every unit price, e.g. 1005 / 2 = 502.5, which rounds to 503
         // where rounding is applied.
-        var visitFamily = admission.VisitFamilyType == VisitFamilyType.HAZINE_KHODKAR ? 2 : 1;
-        serviceEvent.VisitFamilyType = admission.VisitFamilyType == VisitFamilyType.HAZINE_KHODKAR
-            ? VisitFamilyType.HAZINE_KHODKAR
+        var visitFamily = admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
+        serviceEvent.VisitFamilyType = admission.VisitFamilyType == VisitFamilyType.Even
+            ? VisitFamilyType.Even
             : null;
 
         vm.InsurerId = admission.InsurerId;
@@ -186,7 +185,7 @@ public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXContro
         if (priceList
             ?.FirstOrDefault(w => w.InsurerId == vm.InsurerId)?.IsDiffrentInsurerPercent ?? false)
             insurer1Percent = priceList.FirstOrDefault(w => w.InsurerId == vm.InsurerId)?.DiffrentInsurerPercent ?? 0;
-        else if (admission.InsurerType1 == InsurerType.AZAD || admission.InsurerType1 == InsurerType.MODIRIATI)
+        else if (admission.InsurerType1 == InsurerType.SocialInsurerPrice || admission.InsurerType1 == InsurerType.NoneInsurer)
         {
             var defaultInsurerPercentage =
                 priceList?.FirstOrDefault(f => f.InsurerId == vm.InsurerId)?.OutPatientPercentage ?? 0;

@@ -3,7 +3,6 @@ using ViewModels.HIS;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 
-[Area("HIS")]
 public partial class BaseHisController : WebAppHis.Areas.VELTEVEX.Controllers.BaseVELTEVEXController
 {
     /// <summary>
@@ -27,11 +26,11 @@ public partial class BaseHisController : WebAppHis.Areas.VELTEVEX.Controllers.Ba
       serviceEvent.AdmissionId = admission.AdmissionId;
 
       decimal qty = vm.Qty;
-      // A Separate visit halves every unit price. For example, 10,001 / 2 gives 5,000.5, which
+      // An Even (زوج) visit halves every unit price. For example, 10,001 / 2 gives 5,000.5, which
       // rounds away from zero to 5,001.
-      int visitFamily = admission.VisitFamilyType == Entities.HIS.VisitFamilyType.Separate ? 2 : 1;
-      // Stored as Separate or null, never any other value.
-      serviceEvent.VisitFamilyType = admission.VisitFamilyType == Entities.HIS.VisitFamilyType.Separate ? Entities.HIS.VisitFamilyType.Separate : null;
+      int visitFamily = admission.VisitFamilyType == Entities.HIS.VisitFamilyType.Even ? 2 : 1;
+      // Stored as Even or null, never any other value.
+      serviceEvent.VisitFamilyType = admission.VisitFamilyType == Entities.HIS.VisitFamilyType.Even ? Entities.HIS.VisitFamilyType.Even : null;
 
       vm.InsurerId = admission.InsurerId;
       vm.InsurerId2 = admission.InsurerId2;
@@ -133,7 +132,7 @@ public partial class BaseHisController : WebAppHis.Areas.VELTEVEX.Controllers.Ba
       {
         insurer1Percent = priceList?.FirstOrDefault(w => w.InsurerId == vm.InsurerId)?.DiffrentInsurerPercent ?? 0;
       }
-      else if (admission.InsurerType1 == Entities.HIS.InsurerType.Social || admission.InsurerType1 == Entities.HIS.InsurerType.Government)
+      else if (admission.InsurerType1 == Entities.HIS.InsurerType.SocialInsurerPrice || admission.InsurerType1 == Entities.HIS.InsurerType.NoneInsurer)
       {
         int defaultInsurerPercentage = priceList?.FirstOrDefault(w => w.InsurerId == vm.InsurerId)?.OutPatientPercentage ?? 0;
         insurer1Percent = admission.Insurer1Percent != defaultInsurerPercentage ? admission.Insurer1Percent : defaultInsurerPercentage;

@@ -10,13 +10,10 @@ using Microsoft.AspNetCore.Authorization;
 using Data;
 using Service;
 using Service.CustomServices;
-using WebAppHis.Models;
 using Service.HealthCareServices;
 using Services.Contracts;
 using ViewModels.ReportRequiermentsViewModels;
-using ScanDoc;
 using SamanKish;
-using static ScanDoc.Scan;
 namespace WebAppHis.Areas.HIS.Controllers
 {
     [Area("HIS")]

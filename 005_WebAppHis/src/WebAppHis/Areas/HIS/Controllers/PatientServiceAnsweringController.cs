@@ -1,20 +1,10 @@
 using Common;
 using Common.Utilities;
 
-using Entities.Common;
-using Entities.Core;
-using Entities.Dtos;
 
 using Entities.IdentityEntities;
-using Entities.Laboratory;
 using Entities.LocationsEntities;
-using Entities.Products;
-using Entities.Securities;
-using Entities.Galdenor;
 
-using HIS.Infrastructure;
-using Infra.BaseData;
-using Infra.Utilities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -24,20 +14,9 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using OfficeOpenXml;
-using OfficeOpenXml.Table;
 using Service;
 using Service.Contracts;
-using Service.HIS.Contracts;
-using Service.HIS.Plugins.LaboratoryIntegrations;
-using Service.HIS.Services;
-using Service.HisRepository.Interface;
-using Service.Laboratory;
-using Service.Laboratory.Plugins.ParsGenome;
-using Service.Logistics;
-using Service.Security;
 using Services.Contracts;
-using Services.Security;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -50,36 +29,19 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 using Data;
-using WebAppHis.Services.Filters;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
 using System.Net.Http.Json;
 using Microsoft.Extensions.DependencyInjection;
 using ViewModels.ReportRequiermentsViewModels;
 using Service.CustomServices;
-using ViewModels.Laboratory;
 using ViewModels.Location;
-using ViewModels.Lims;
 using Entities.HIS;
-using ViewModels.BaseData;
 using ViewModels.HIS;
-using Service.Migrations;
-using Entities.Migrations;
 using Microsoft.AspNetCore.Components;
-using ViewModels.Klinik;
 using Microsoft.AspNetCore.Components.Web;
-using Data.Migrations;
-using ViewModels.HIS.ServiceResult;
-using WebAppHis.ValidationRules.HIS;
 using Microsoft.EntityFrameworkCore;
-using WebAppHis.Areas.Laboratory.Controllers;
-using Data.Interface;
-using NLog.Filters;
-using ClosedXML.Excel;
-using WebAppHis.Areas.Security.Controllers;
 using Microsoft.AspNetCore.Http.HttpResults;
-using Coravel.Mailer.Mail.Helpers;
-using HIS.Controllers;
 namespace WebAppHis.Areas.HIS.Controllers
 {
     [Area("HIS")]
@@ -106,7 +68,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> Index()
         {
-            var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.ReceptionUnit);
+            var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.ServicesReception);
 
             if (location is null || !location.Any())
                 return RedirectToAction("Index", "WorkTable", new { area = "UserPanel", message = "بخش پذیرش تعریف نشده و یا دسترسی شما خوانده نشده است" });
@@ -254,9 +216,9 @@ namespace WebAppHis.Areas.HIS.Controllers
                         s.Patients.PatientRecords.FirstOrDefault(w => w.LocationID == plid && w.PatientID == s.PatientID).RecordNo ?? "" : ""),
                     IsCompleteAdmission = s.IsComplete ?? false,
                     PayAmounts = s.ServiceEvents.Any() ? s.ServiceEvents.Where(w => w.IsActive).Sum(c => c.PayAmount) : 0,
-                    PaidAmounts = s.BillingAccounts.Any() ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationTypeEnum.Deposit).Sum(c => c.Amount) : 0,
-                    Refund = s.BillingAccounts.Any() ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationTypeEnum.Payments).Sum(c => c.Amount) : 0,
-                    DiscountAmounts = s.BillingAccounts.Any() ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationTypeEnum.Discount).Sum(c => c.Amount) : 0,
+                    PaidAmounts = s.BillingAccounts.Any() ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Income).Sum(c => c.Amount) : 0,
+                    Refund = s.BillingAccounts.Any() ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Refund).Sum(c => c.Amount) : 0,
+                    DiscountAmounts = s.BillingAccounts.Any() ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Discount).Sum(c => c.Amount) : 0,
                     ReasonName = s.AdmissionReason != null ? s.AdmissionReason.ReasonName : "",
                     CancelReasonName = s.AdmissionCancelReason.CancelReaseonName,
                     IsActive = s.IsActive,

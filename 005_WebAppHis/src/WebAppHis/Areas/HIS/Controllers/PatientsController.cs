@@ -144,7 +144,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         {
 
 
-            var locationId = (await GetHasAccessLocationsWithReceptionType(LocationReceptionType.DiseaseWards)).Select(s => s.Id).ToList();
+            var locationId = (await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Ward)).Select(s => s.Id).ToList();
 
 
             string patient = "";
@@ -187,7 +187,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
         private async Task<string> GetAllPatientRecordNo(string nationalCode)
         {
-            var locationId = (await GetHasAccessLocationsWithReceptionType(LocationReceptionType.DiseaseWards)).Select(s => s.Id).ToList();
+            var locationId = (await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Ward)).Select(s => s.Id).ToList();
 
             return string.Join(",", await _Context.PatientRecords
                 .Where(w => w.NationalCode == nationalCode &&

@@ -1,0 +1,6 @@
+namespace Service.HealthCareServices
+{
+    public class HealthCareWebServices : IHealthCareWebServices
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using ViewModels.HIS;
+
+namespace Service.HisRepository.Interfaces
+{
+    public interface IBillingAccountRepository
+    {
+        /// <summary>
+        /// An admission's account: what its active services cost the patient (PayAmounts), what
+        /// the patient paid less the refunds (PaidAmounts), the discounts, and the balance
+        /// (Mandeh); null when there is no such admission.
+        /// </summary>
+        Task<CashierDiscountViewmodel> GetSumBillingAccountByAdmissionId(long admissionId);
+    }
+}

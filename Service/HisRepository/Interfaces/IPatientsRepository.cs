@@ -1,0 +1,25 @@
+using Entities.HIS;
+using ViewModels.HIS;
+
+namespace Service.HisRepository.Interfaces
+{
+    public interface IPatientsRepository
+    {
+        /// <summary>
+        /// A new, unsaved patient from the form; with createRecordNo and a location, the patient's
+        /// record in that location's files (the form's number, else the next one).
+        /// </summary>
+        Task<Patient> CreatePatientEntity(PatientViewModel viewmodel, int parentLocationId, bool createRecordNo);
+
+        /// <summary>
+        /// The next record number in the files of a location: those of its centre, or its own when
+        /// the location keeps separate documents. The numbers are counted from 1.
+        /// </summary>
+        Task<string> GenerateNewPatientRecord(int locationId, int parentLocationId);
+
+        /// <summary>
+        /// Whether a record of this number is in the files of this location.
+        /// </summary>
+        bool PatientRecordExists(string recordNo, int locationId);
+    }
+}
