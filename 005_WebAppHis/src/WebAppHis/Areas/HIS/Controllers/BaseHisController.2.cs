@@ -288,7 +288,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     InsurerId2 = s.InsurerID2 ?? 1,
                     VisitFamilyType = s.VisitFamilyType,
                     InsurerType1 = s.Insurers.InsurerType,
-                    InsurerType2 = s.Insurers2.InsurerType,
+                    InsurerType2 = (InsurerType?)s.Insurers2.InsurerType ?? default,
                     Insurer1Percent = s.Insurer1Percent ?? 0,
                     Insurer2Percent = s.Insurer2Percent ?? 0,
                     VisitDate = s.VisitDate,

@@ -141,6 +141,7 @@ public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXContro
                     InsurerHistoryDetailId1 = insurerHistoryDetailId0
                 };
                 serviceEvent.Add(seAzad);
+                continue;
             }
 
             // The difference flags pick the base price. Both set: base tariff, and the secondary
