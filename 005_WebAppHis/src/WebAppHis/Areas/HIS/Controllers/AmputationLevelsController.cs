@@ -58,6 +58,8 @@ namespace WebAppHis.Areas.HIS.Controllers
             int total = 0;
             if (!string.IsNullOrWhiteSpace(search))
                 search = search.CleanString();
+            else
+                search = "";
 
             if (limit == 0)
                 limit = total;
@@ -75,7 +77,9 @@ namespace WebAppHis.Areas.HIS.Controllers
                 // numbered 21.
                 item.Row = ++offset;
             }
-            return Json(new { total = total, rows = models });
+            // The table reads the columns "نام سطح" and "وضعیت"; the entity itself can't be
+            // serialized (its Patients reach types with clashing JSON names).
+            return Json(new { total = total, rows = models.Select(s => new Dictionary<string, object> { ["Id"] = s.Id, ["ردیف"] = s.Row, ["نام سطح"] = s.LevelName, ["وضعیت"] = s.IsActive ? "فعال" : "غیرفعال" }) });
         }
 
         #endregion
@@ -193,9 +197,9 @@ namespace WebAppHis.Areas.HIS.Controllers
         #region AmputationlevelExists
         bool AmputationlevelExists(string levelName)
         {
-            // The stored names are compared with the submitted name after its spaces are removed,
-            // so "Above knee" is looked up as "Aboveknee".
-            return _Context.AmputationLevel.Any(e => e.LevelName == levelName.Replace(" ",""));
+            // The stored names and the submitted name are compared with their spaces removed, so
+            // "Above knee" matches "Above  knee" and "Aboveknee".
+            return _Context.AmputationLevel.Any(e => e.LevelName.Replace(" ","") == levelName.Replace(" ",""));
         }
         #endregion
 

@@ -315,10 +315,9 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             List<ServiceEventResult> newEntity = new List<ServiceEventResult>();
 
+            // The four arrays run in step, one entry for each result field.
             for (int i = 0; i < vm.ServiceEventIds.Length; i++)
             {
-                for (int j = 0; j < vm.Amounts.Length; j++)
-                {
                     var se = new ServiceEventResult()
                     {
                         ServiceEventId = vm.ServiceEventIds[i],
@@ -328,7 +327,6 @@ namespace WebAppHis.Areas.HIS.Controllers
                         Amount = vm.Amounts[i]
                     };
                     newEntity.Add(se);
-                }
             }
 
             await _context.AddRangeAsync(newEntity);
