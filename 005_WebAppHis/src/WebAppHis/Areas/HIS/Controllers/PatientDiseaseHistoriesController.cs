@@ -10,6 +10,7 @@ using WebAppHis.Areas.VELTEVEX.Controllers;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
+    [Area("HIS")]
     public class PatientDiseaseHistoriesController : BaseVELTEVEXController
     {
         private readonly PortalDbContext _Context;
@@ -26,11 +27,10 @@ namespace WebAppHis.Areas.HIS.Controllers
             // An id of 0 means no patient id was given.
             if (id == 0) return NotFound();
 
-            // SingleOrDefaultAsync gives null when the patient has no history and throws when the
-            // patient has more than one.
+            // FirstOrDefaultAsync gives null when the patient has no history.
             var model = await _Context.PatientDiseaseHistories
                 .Where(w=>w.PatientId == id)
-                .SingleOrDefaultAsync();
+                .FirstOrDefaultAsync();
             
             return View();
         }

@@ -422,7 +422,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (model.IsDead.GetValueOrDefault())
             { 
-                if (_security.CanCurrentUserAccess(ControllerContext.ActionDescriptor.ActionName, ControllerContext.ActionDescriptor.ControllerName, ""))
+                if (!_security.CanCurrentUserAccess("HIS", ControllerContext.ActionDescriptor.ControllerName, nameof(CanEditDeath)))
                 {
                     ModelState.AddModelError("", "دسترسی 'ویرایش بیمار فوت شده' برای شما تعریف نشده است.");
 
@@ -478,7 +478,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (model.IsDead.GetValueOrDefault())
             {
-                if (_security.CanCurrentUserAccess(ControllerContext.ActionDescriptor.ActionName, ControllerContext.ActionDescriptor.ControllerName, ""))
+                if (!_security.CanCurrentUserAccess("HIS", ControllerContext.ActionDescriptor.ControllerName, nameof(CanEditDeath)))
                 {
                     ModelState.AddModelError("", "دسترسی 'ویرایش بیمار فوت شده' برای شما تعریف نشده است.");
 
