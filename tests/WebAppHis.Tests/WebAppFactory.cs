@@ -19,6 +19,12 @@ public class WebAppFactory : WebApplicationFactory<Program>
         builder.UseSetting("ConnectionStrings:ExaminationsDbContext", $"Data Source={Path.Combine(_folder, "portal.db")}");
         foreach (var context in new[] { "PushDataContext", "SyncDbContext", "UserLogDbContext", "MedicalFilesContext" })
             builder.UseSetting($"ConnectionStrings:{context}", $"Data Source={Path.Combine(_folder, context + ".db")}");
+        builder.UseSetting("Ihio:BaseUrl", StandIn.Url + "/ihio");
+        builder.UseSetting("HealthCare:BaseUrl", StandIn.Url + "/healthcare");
+        builder.UseSetting("Bmi:BaseUrl", StandIn.Url + "/bmi");
+        builder.UseSetting("ExternalApiSettings:CarDriverApiUrl", StandIn.Url + "/cars/drivers");
+        builder.UseSetting("SamanKish:IdentityUrl", StandIn.Url + "/seppay/idn");
+        builder.UseSetting("SamanKish:PcPosUrl", StandIn.Url + "/seppay/cpcpos");
     }
 
     /// <summary>
