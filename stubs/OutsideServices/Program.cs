@@ -20,6 +20,7 @@ public static class StandInServer
         var app = WebApplication.CreateBuilder(args).Build();
         app.MapIhio();
         app.MapHealthCare();
+        app.MapRasaApi();
         app.MapBmi();
         app.MapCarDriver();
         app.MapOtherHis();

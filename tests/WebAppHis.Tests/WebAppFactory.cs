@@ -21,6 +21,7 @@ public class WebAppFactory : WebApplicationFactory<Program>
             builder.UseSetting($"ConnectionStrings:{context}", $"Data Source={Path.Combine(_folder, context + ".db")}");
         builder.UseSetting("Ihio:BaseUrl", StandIn.Url + "/ihio");
         builder.UseSetting("HealthCare:BaseUrl", StandIn.Url + "/healthcare");
+        builder.UseSetting("RasaApi:BaseUrl", StandIn.Url + "/rasa-api");
         builder.UseSetting("Bmi:BaseUrl", StandIn.Url + "/bmi");
         builder.UseSetting("ExternalApiSettings:CarDriverApiUrl", StandIn.Url + "/cars/drivers");
         builder.UseSetting("SamanKish:IdentityUrl", StandIn.Url + "/seppay/idn");
