@@ -1,38 +1,24 @@
 using Common;
 using Coravel.Invocable;
 using Data;
-using Entities.APG;
 using Entities.HIS;
-using Entities.Task;
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
-using NLog.Extensions.Logging;
 using Service;
 using Stimulsoft.Report;
 using System.ComponentModel;
 using ViewModels;
- using ViewModels.Common;
- using ViewModels.General;
  using ViewModels.HIS;
  using ViewModels.HIS.Views;
-using ViewModels.Integration.Rasa;
-using ViewModels.Reporting.Stimulsoft;
-using ViewModels.Task;
-using WebAppHis.ApiClient;
-using WebAppHis.Common;
-using ServiceType = Entities.HIS.ServiceType;
 
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
-    public class AdmissionsController : BaseHisController
+    public partial class AdmissionsController : BaseHisController
     {
-        private readonly PortalDbContext _context;
 
         async Task<ServiceEvent> CreateServiceEventEntityChangeByRasa(ServiceEventViewmodel viewmodel ,AdmissionForServiceEventviewmodel admission)
         {

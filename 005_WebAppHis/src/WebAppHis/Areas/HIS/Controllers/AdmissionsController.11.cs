@@ -7,10 +7,8 @@ using Microsoft.AspNetCore.Cors;
 using Microsoft.EntityFrameworkCore;
 using System.Security.Cryptography;
 using Common;
-using Common.ComonEnums;
-using Common.DesktopModels;
+using static Common.ComonEnums;
 using Common.Utilities;
-using Entities.Identity;
 using Microsoft.AspNetCore.Antiforgery;
 using Microsoft.AspNetCore.Session;
 using ViewModels.HIS;
@@ -19,8 +17,6 @@ using Service.IhioService.IHIO_hrx;
 using Service.BmiHealthService;
 using ViewModels.HIS.BmiHealthService;
 using ViewModels.HIS.HisAdmin;
-using ViewModels.HIS.IhioSubscriptionRerv;
-using ViewModels.PortalSettings;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

@@ -17,14 +17,8 @@ using ViewModels.HIS;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
-    public class AdmissionsController : BaseHisController
+    public partial class AdmissionsController : BaseHisController
     {
-        private readonly Data.PortalDbContext _context;
-        private readonly IBillingAccountRepository _billingAccount;
-        private readonly IHealthCareWebServices _healthCare;
-        private readonly IBmiRepository _bmiRepository;
 
         
         [HttpGet]

@@ -1,21 +1,14 @@
-using Asp.Versioning;
 using Common;
-using Common.Infra.HIS;
 using Common.Utilities;
 using Data;
 using Entities.Drugstores;
 using Entities.HIS;
 using Entities.LocationsEntities;
-using Entities.Secretariat;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Routing;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
-using NLog;
-using PersianDate.Standard;
-using Services.HIS;
-using Services.Secretariat;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -24,15 +17,8 @@ using System.Linq;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using ViewModels;
-using ViewModels.CategoryConfig;
-using ViewModels.DrugStore;
-using ViewModels.DrugStore.Drug;
 using ViewModels.HIS;
-using ViewModels.Laboratory;
-using ViewModels.Lab;
 using ViewModels.Location;
-using ViewModels.Payments;
-using ViewModels.Secretariat;
 using ViewModels.Settings;
 
 namespace WebAppHis.Areas.HIS.Controllers

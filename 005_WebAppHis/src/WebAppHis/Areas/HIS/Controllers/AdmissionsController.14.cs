@@ -1,11 +1,8 @@
 using Coravel;
 using Entities.HIS;
 using Entities.LocationsEntities;
-using Entities.Organization;
 using Entities.Person;
-using Entities.PersonnelEntities;
 using Entities.ReportsEntities;
-using Entities.SecurityEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
@@ -26,37 +23,24 @@ using Service.HisRepository.Interfaces;
 using Microsoft.VisualBasic;
 using Common;
 using Common.Attributes;
-using Common.Dto;
 using Common.Utilities;
-using Entities.Admin;
-using Entities.Contracts;
-using Office = Common.Office;
-using Service.ReportsRepository.Interfaces;
-using Service.Scoped;
 using ViewModels.HIS;
 using ViewModels.HIS.Views;
 using ViewModels.HIS.HisAdmin;
-using Service.LocationsRepository.Interfaces;
 using ViewModels.ReportRequiermentsViewModels;
 using Service.IhioService.IHIO_hrx;
 using static System.Net.Mime.MediaTypeNames;
 using Text = System.Text;
-using Service.PersonRules.Interfaces;
 using Service.IhioService.SubscriptionResponse;
 using static Common.ComonEnums;
-using Organ = Entities.Person.Organ;
 using Service.IhioService;
 using Service.IhioService.SamadRequest;
 using Service.IhioService.CpartyRequest;
 using Characters = Service.IhioService.CpartyRequest.Characters;
 using Address = Service.IhioService.CpartyRequest.Address;
 using Entities;
-using ViewModels.HIS.MatabQuanoria;
-using Service.IrMedcIntegration;
-using Service.RasadClientAdapter;
 
 namespace WebAppHis.Areas.HIS.Controllers;
-using Service.CCLServiceClient;
 
 public partial class AdmissionsController: BaseHisController
 {

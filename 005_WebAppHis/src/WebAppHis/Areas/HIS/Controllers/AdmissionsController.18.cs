@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using ScanDoc;
 using Service;
 using System.ComponentModel;
 using System.Text.Json;
@@ -13,21 +12,14 @@ using System.Text.Json.Nodes;
 using Utilities = Common.Utilities;
 using ViewModels.HIS;
 using WebAppHis.Areas.Admin.Controllers;
-using WebAppHis.Areas.Radiology.Controllers;
-using WebAppHis.Hubs;
-using WebAppHis.Models;
-using WebAppHis.QueueJobs;
 
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
     public partial class AdmissionsController : BaseHisController
     {
 
         [HttpPost]
-        [LogProperties]
         [DisplayName("ثبت خدمت داده شده")]
         public async Task<IActionResult> AddService(ViewModels.HIS.ServiceEventViewmodel viewmodel)
         {

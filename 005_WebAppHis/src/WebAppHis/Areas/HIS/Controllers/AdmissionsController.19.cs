@@ -5,9 +5,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using ViewModels.HIS;
-using WebAppHis.Service.HIS;
-using WebAppHis.Services.HIS;
-using WebAppHis.Services.Util;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 

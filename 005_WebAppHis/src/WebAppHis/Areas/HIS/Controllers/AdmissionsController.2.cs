@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Common;
 using Common.Attributes;
 using Data;
-using Entities.Global;
 using Entities.HIS;
 using Entities.LocationsEntities;
 using Entities.Person;
@@ -15,9 +14,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using Service.Common;
-using Service.HIS;
-using Service.Menu;
 using ViewModels.HIS;
 
 namespace WebAppHis.Areas.HIS.Controllers;

@@ -1,19 +1,12 @@
 using AutoMapper;
 using Common.Utilities;
-using Data.Contracts;
-using Data.Repositories;
 using Entities.HIS;
 using Entities.LocationsEntities;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using ScanDoc.QueryResult;
-using Services.HIS.Admissions;
-using Services.Security;
 using System.ComponentModel;
 using ViewModels.HIS;
-using ViewModels.HIS.Admissions;
-using WebAppHis.SignalR;
 namespace WebAppHis.Areas.HIS.Controllers
 {
     public partial class AdmissionsController : BaseHisController

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using RestSharp;
-using Service.Core.HIS;
 using System.ComponentModel;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
@@ -14,14 +13,10 @@ using System.Linq.Expressions;
 using System.Text.Json;
 using ViewModels.HIS;
 using WebAppHis.Areas.HIS.Models;
-using WebAppHis.ExtensionClass;
 using DateTime = System.DateTime;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-	[Area("HIS")]
-	[DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
-
 	public partial class AdmissionsController : BaseHisController
 	{
 

@@ -16,9 +16,7 @@ using ViewModels.HIS;
 using System.ComponentModel;
 using Microsoft.AspNetCore.Components.Routing;
 using Entities.LocationsEntities;
-using static Service.InvoiceService;
 using Microsoft.Extensions.Logging;
-using WebAppHis.ViewModels;
 using Microsoft.AspNetCore.Mvc.Rendering;
 
 // ReSharper disable RedundantIfElseBlock

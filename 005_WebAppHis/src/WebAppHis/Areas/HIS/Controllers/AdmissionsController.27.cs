@@ -10,23 +10,13 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
-using Assets.Area.Kernel;
 using AutoMapper;
 using Common.Attributes;
 using Common.Utilities;
 using Data;
-using Data.Services.HIS;
-using Data.Services.Lab;
-using Entities.Core;
-using Entities.Identity;
 using Entities.LocationsEntities;
-using Entities.Location;
 using Entities.Person;
-using His;
-using ScanDoc;
-using Service.Services.HIS.Lab;
 using ViewModels.HIS;
-using ViewModels.HIS.Prescribe;
 using ViewModels.HIS.Views;
 
 namespace WebAppHis.Areas.HIS.Controllers
@@ -35,7 +25,6 @@ namespace WebAppHis.Areas.HIS.Controllers
 
     public partial class AdmissionsController : BaseHisController
     {
-        [AccessDineen]
         public async Task<IActionResult> ManualInpatientAdmission(int id)
         {
             // Zero means no location was chosen.

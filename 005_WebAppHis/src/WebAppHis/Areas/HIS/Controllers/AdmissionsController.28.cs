@@ -9,7 +9,6 @@ using Common.Utilities;
 using Entities.HIS;
 using Entities.LocationsEntities;
 using Entities.Person;
-using Entities.Report;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
@@ -17,18 +16,9 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using RestSharp;
-using Service.DrugstoreService;
-using Service.GenericService;
-using Service.HIS;
-using Service.HIS.HisAdminServices;
-using Service.HIS.Interface;
-using Service.Interface;
-using SharedModels;
 using ViewModels.HIS;
-using ViewModels.HIS.Helper;
 using ViewModels.HIS.Reports;
 using ViewModels.HIS.Views;
-using static Portal.Utility.Interfaces.HisEnums;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

@@ -4,39 +4,20 @@ using System.ComponentModel;
 using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
-using MiroDor.Service;
-using MiroDor.ServiceLibrary.Services.CashDesk.RestClients;
-using MiroDor.ServiceLibrary.Services.CashDesk.RestClients.InputEntities;
-using MiroDor.ServiceLibrary.Services.CashDesk.RestClients.ViewModels;
 using Common.Utilities;
-using Data.Contracts.Reports.Drugstores;
 using Entities;
 using Entities.Drugstores;
 using Entities.HIS;
-using Entities.HIS.Views;
 using Entities.LocationsEntities;
 using Entities.Person;
-using Entities.Security;
-using ZenviDor.WebApi.Service.HIS.DatabaseQuery;
-using LogService;
-using LogService.TableEntities.HIS;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using WebAppHis.Areas.HIS.Models;
-using WebAppHis.Areas.HIS.Models.Converter.SaleDrug;
-using WebAppHis.Models;
-using WebAppHis.Models.SaleDrug;
-using WebAppHis.Models.ViewModel.HIS;
-using WebAppHis.Service.HIS;
-using ViewModels.ViewModels.HIS.Admission;
-using ViewModels.ViewModels.Locations;
 
 namespace WebAppHis.Areas.HIS.Controllers
     {
-        [Area("HIS")]
-        [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
         public partial class AdmissionsController : BaseHisController
         {
         /// <summary>

@@ -10,26 +10,16 @@ using ViewModels.HIS;
 using Common;
 using Data;
 using Entities;
-using ViewModels.HIS.IndividualPatientSupport;
-using Service.Interface.HIS;
-using Service.Interface.LocationsInterface;
-using ScanDoc;
 using RestSharp;
-using ViewModels.Locations;
 using AutoMapper;
-using Parbad;
-using Entities.Identity;
-using static Common.WebEnumHIS;
 using System.Net.NetworkInformation;
 using Microsoft.AspNetCore.Authorization;
-using static ViewModels.HIS.PatientQuickSearchViewModel;
 using Microsoft.AspNetCore.SignalR;
 using ControllerBase = Microsoft.AspNetCore.Mvc.ControllerBase;
 using Microsoft.AspNetCore.Mvc.Formatters;
 using System.Text.Json;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Configuration;
-using Service.Implementation.HIS;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 

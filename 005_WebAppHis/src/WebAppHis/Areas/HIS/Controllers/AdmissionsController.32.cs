@@ -9,9 +9,7 @@ using ViewModels.HIS.Views;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
-    public class AdmissionsController : BaseHisController
+    public partial class AdmissionsController : BaseHisController
     {
         [HttpGet("get_consumerCarDriverList")]
         public async Task<string> ConsumerCarDriverList()

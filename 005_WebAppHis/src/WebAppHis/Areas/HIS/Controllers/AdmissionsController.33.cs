@@ -1,45 +1,21 @@
 #nullable disable
 using System;
 using System.ComponentModel;
-using Common.ActionResult;
-using Common.ActionResult.Json;
-using Common.Response;
-using Data.Contracts;
 using Entities.HIS;
-using Entities.Media;
-using Entities.Security;
-using Entities.Timing;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using Service.Contracts.HIS;
-using Service.Contracts.HIS.ClinicAdmissions;
 using Common;
 using Common.Utilities;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.EntityFrameworkCore.Query;
-using Service.Contracts.HIS.Laboratory;
-using Service.Contracts.Media;
-using Service.Contracts.Timing;
-using Service.Contracts.Timing.EncounterAdmittingCalendarServices;
-using ViewModels.DataTable;
 using ViewModels.HIS;
 using ViewModels.HIS.Views;
-using ViewModels.Timing;
-using ViewModels.Timing.Views;
-using JqxMvcWeb.ViewModels.HIS.ClinicAdmissions.Admissions;
-using JqxMvcWeb.ViewModels.HIS.ClinicAdmissions.ConsumerServices;
-using JqxMvcWeb.ViewModels.HIS.ClinicAdmissions.Pricing;
-using Data.Migrations;
-using Service.Contracts.HIS.DoHealthServices;
-using Service.Contracts.HIS.DoHealthsServices;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
-    public class AdmissionsController : BaseHisController
+    public partial class AdmissionsController : BaseHisController
     {
         [HttpGet]
         [DisplayName("رکورد های ویزیت")]

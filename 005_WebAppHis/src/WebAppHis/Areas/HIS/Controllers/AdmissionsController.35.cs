@@ -1,26 +1,20 @@
 using System.Collections.Generic;
 using Entities.HIS;
-using Entities.Inventory;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Service;
 using System.ComponentModel;
-using ViewModels.Common;
 using ViewModels.HIS;
 using System.Linq.Expressions;
-using Entities.HUB;
 using System.Data;
 using System.Text.Json;
 using ViewModels.HIS.Views;
 using System;
-using Entities.Security;
 
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
     public partial class AdmissionsController : BaseHisController
     {
         public async Task<string> GetServices(int id)

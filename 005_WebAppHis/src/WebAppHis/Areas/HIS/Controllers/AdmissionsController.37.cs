@@ -1,16 +1,12 @@
 #nullable disable
 using System.Text.Json;
-using Common.BaseEntities;
 using Common.Utilities;
 using Data;
-using Data.Repository.HIS;
 using Entities.HIS;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using Service.Services.API;
 using ViewModels.HIS;
 using AutoMapper;
-using Entities.Common;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 

@@ -15,8 +15,6 @@ using Stimulsoft.Base;
 using Entities.ReportsEntities;
 using ViewModels.ReportRequiermentsViewModels;
 
-[Area("HIS")]
-[DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
 public partial class AdmissionsController : BaseHisController
 {
     #region AdmissionList

@@ -6,12 +6,9 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using Common;
 using Common.Utilities;
-using Data.HIS;
 using Entities.HIS;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
-using Service.Interface.HIS;
-using Service.Service.HIS;
 using Microsoft.EntityFrameworkCore;
 using ViewModels.HIS.Views;
 
@@ -19,9 +16,7 @@ using ViewModels.HIS.Views;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
-    public class AdmissionsController : BaseHisController
+    public partial class AdmissionsController : BaseHisController
     {
         /// <summary>
         /// Returns active services of a subcategory as Id and "NationalCode Name". When ServiceName

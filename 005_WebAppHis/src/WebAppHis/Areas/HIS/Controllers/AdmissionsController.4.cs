@@ -1,37 +1,20 @@
 using Entities.HIS;
 using Microsoft.AspNetCore.Authorization;
-using Service.Utilities;
-using SamanKish.PayWs.Sepas;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
-using WebAppHis.Areas.HIS.ViewModels;
-using Common.Extensions;
-using Common.Application;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
-using Entities.Audit;
 using Common;
 using Common.Attributes;
-using Service.Services.HisServices;
 using Entities.LocationsEntities;
-using Service.Services.PayServices;
 using ViewModels.HIS;
-using ViewModels.HIS.AdmissionViewModels;
-using Service.Services.UtilitiesServices;
-using Service.Services.LocationsServices;
-using Service.Services.PersonServices;
 using ViewModels.HIS.HisAdmin;
 using WebAppHis.Areas.HIS.Controllers;
 using Entities.Person;
-using Service.Services.InsuranceServices;
-using Page = Entities.HIS.Page;
-using Common.Models;
 using Common.Utilities;
-using Service.Services.FormulasCalculatorServices;
 using Entities.BaseEntities;
 using System.Web;
-using ViewModels.HIS.EvacuationViewModel;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 

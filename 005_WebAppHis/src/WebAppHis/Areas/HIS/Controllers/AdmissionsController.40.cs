@@ -20,8 +20,6 @@ using System.Dynamic;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
     public partial class AdmissionsController : BaseHisController
     {
         #region request service

@@ -1,5 +1,4 @@
 using System.Text.Json;
-using Common.AttributeFilter;
 using Entities.HIS;
 using Entities.LocationsEntities;
 using Microsoft.AspNetCore.Mvc;
@@ -15,7 +14,6 @@ public partial class AdmissionsController : BaseHisController
     #region عملیات سرویس رسا
 
     [HttpPost]
-    [ValidateParent]
     public async Task<string> RegisterCostService(long id)
     {
         // Stays 0 unless the final cost registration returns IsSuccess, so every early return

@@ -6,33 +6,19 @@ using System.Threading.Tasks;
 using AutoMapper;
 using Common.Utilities;
 using Data;
-using Data.Contracts;
 using Entities.BaseEntities;
-using Entities.fixedTable;
-using Entities.General;
 using Service.HealthCareServices;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using Service.Services.Admissions;
 using Microsoft.AspNetCore.Authorization;
 using Entities.LocationsEntities;
-using Parbad.Extensions;
-using Service.Services.General;
-using Service.Services.Locations;
-using ViewModels.Common;
-using ViewModels.General;
-using ViewModels.Locations;
 using ViewModels.HIS;
 using ViewModels.Settings;
 using Entities.HIS;
-using Service.Services.HIS;
-using Entities.HealthInsurances;
 using Microsoft.Extensions.Logging;
-using NLog;
-using static Data.ApplicationDbContext;
 using ViewModels.Account;
 using Common;
 using Microsoft.AspNetCore.Identity;
@@ -40,12 +26,9 @@ using System.Net.Http;
 using BaseEntity = Entities.BaseEntities.BaseEntity;
 using Microsoft.EntityFrameworkCore.Query.Internal;
 using ViewModels;
-using Service.SaveFileUtility;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
     public partial class AdmissionsController : BaseHisController
     {
        

@@ -1,25 +1,14 @@
 using AutoMapper.QueryableExtensions;
 using Coravel.Queuing.Interfaces;
-using DNTPersianUtils.Core;
-using Entities.Global;
 using Entities.HIS;
-using Entities.HIS.SP_Views;
-using Entities.HIS.View;
-using Entities.HIS.Views;
-using ExtensionMethod;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Service;
-using Service.Dtos;
-using ViewModels.Common;
 using ViewModels.HIS;
 using ViewModels.HIS.HisAdmin;
 using ViewModels.HIS.Views;
-using DbFunction = Service.DbFunction;
-using Dtos = ViewModels.AccountingSys.Dtos;
-using HIS = Service.HIS;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

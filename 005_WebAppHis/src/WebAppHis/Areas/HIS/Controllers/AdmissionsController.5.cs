@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Globalization;
 using Common.Attributes;
-using Common.Extentions;
 using Common.Utilities;
 using Entities.BaseEntities;
 using Entities.HIS;

@@ -2,7 +2,6 @@ using Common;
 using Common.Utilities;
 using Data;
 using Entities.BaseEntities;
-using Entities.Enums;
 using Entities.HIS;
 using Entities.LocationsEntities;
 using Entities.ReportsEntities;
@@ -22,7 +21,6 @@ using System.Threading.Tasks;
 using ViewModels.HIS;
 using ViewModels.ReportRequiermentsViewModels;
 using WebAppHis.Controllers;
-using WebAppHis.Models;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 

@@ -1,3 +1,12 @@
+using System.ComponentModel;
+using Common.Attributes;
+using Common.Utilities;
+using Entities.HIS;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Rendering;
+using Microsoft.EntityFrameworkCore;
+using ViewModels.HIS;
 namespace WebAppHis.Areas.HIS.Controllers;
 
 public partial class AdmissionsController : BaseHisController

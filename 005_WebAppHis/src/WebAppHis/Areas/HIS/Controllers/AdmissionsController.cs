@@ -21,17 +21,14 @@ using Service.CustomServices;
 using ViewModels.HIS;
 using ViewModels.HIS.HisAdmin;
 using ViewModels.Location;
-using ViewModels.Person;
 using ViewModels.ReportRequiermentsViewModels;
-using ViewModels.Services.ServicesBackup;
 using ViewModels.Settings;
-using ViewModels.Strc;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
     [Area("HIS")]
     [DisplayName("مدیریت بیماران|پذیرش درمانگاه")]
-    public class AdmissionsController : BaseHisController
+    public partial class AdmissionsController : BaseHisController
     {
 
         private readonly PortalDbContext _context;
