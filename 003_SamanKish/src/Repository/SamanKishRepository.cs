@@ -1,4 +1,5 @@
 using Common;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using RestSharp;
@@ -14,10 +15,16 @@ namespace SamanKish.Repository
     {
         public ILogger<SamanKishRepository> _Logger { get; set; }
 
-        public SamanKishRepository(ILogger<SamanKishRepository> Logger)
+        // The service's addresses: the settings SamanKish:IdentityUrl and SamanKish:PcPosUrl, else Saman's own.
+        private readonly string _identityUrl;
+        private readonly string _pcPosUrl;
+
+        public SamanKishRepository(ILogger<SamanKishRepository> Logger, IConfiguration configuration)
         {
 
             _Logger = Logger;
+            _identityUrl = configuration["SamanKish:IdentityUrl"] ?? "https://idn.seppay.ir";
+            _pcPosUrl = configuration["SamanKish:PcPosUrl"] ?? "https://cpcpos.seppay.ir";
 
         }
 
@@ -29,7 +36,7 @@ namespace SamanKish.Repository
         public async Task<SamanKishToken> GetTokenAsync()
         {
 
-            var options = new RestClientOptions("https://idn.seppay.ir");
+            var options = new RestClientOptions(_identityUrl);
             var client = new RestClient(options);
             var request = new RestRequest("/connect/token", Method.Post);
             request.AddHeader("Content-Type", "application/x-www-form-urlencoded");
@@ -57,7 +64,7 @@ namespace SamanKish.Repository
         public async Task<IdentifierResponseModel> ReciveIdentifier(string token)
         {
 
-            var options = new RestClientOptions("https://cpcpos.seppay.ir");
+            var options = new RestClientOptions(_pcPosUrl);
             var client = new RestClient(options);
             var request = new RestRequest("/v1/PcPosTransaction/ReciveIdentifier", Method.Post);
             request.AddHeader("Authorization", "bearer " + token);
@@ -91,7 +98,7 @@ namespace SamanKish.Repository
                 identifierResult = await ReciveIdentifier(tokenResult.access_token);
                 if (identifierResult!=null)
                 {
-                    var options = new RestClientOptions("https://cpcpos.seppay.ir");
+                    var options = new RestClientOptions(_pcPosUrl);
                     var client = new RestClient(options);
                     var request = new RestRequest("/v1/PcPosTransaction/StartPayment", Method.Post);
                     request.AddHeader("Content-Type", "application/json");
@@ -145,7 +152,7 @@ namespace SamanKish.Repository
                 if (identifier!=null)
                 {
 
-                    var options = new RestClientOptions("https://cpcpos.seppay.ir");
+                    var options = new RestClientOptions(_pcPosUrl);
                     var client = new RestClient(options);
                     var request = new RestRequest("/v1/PcPosTransaction/StartPayment", Method.Post);
                     request.AddHeader("Content-Type", "application/json");
@@ -194,7 +201,7 @@ namespace SamanKish.Repository
             SamanKish.Model.SamanKishToken tokenResult = await GetTokenAsync();
 
 
-            var options = new RestClientOptions("https://cpcpos.seppay.ir");
+            var options = new RestClientOptions(_pcPosUrl);
             var client = new RestClient(options);
             var request = new RestRequest("/v1/PcPosTransaction/Inquery", Method.Post);
             request.AddHeader("Content-Type", "application/json");
@@ -224,7 +231,7 @@ namespace SamanKish.Repository
             SamanKish.Model.SamanKishToken tokenResult = await GetTokenAsync();
 
 
-            var options = new RestClientOptions("https://cpcpos.seppay.ir");
+            var options = new RestClientOptions(_pcPosUrl);
             var client = new RestClient(options);
             var request = new RestRequest("/v1/PcPosTransaction/Inquery", Method.Post);
             request.AddHeader("Content-Type", "application/json");
@@ -262,7 +269,7 @@ namespace SamanKish.Repository
             Task<SamanKish.Model.SamanKishToken> tokenResultTask = GetTokenAsync();
 
 
-            var options = new RestClientOptions("https://cpcpos.seppay.ir");
+            var options = new RestClientOptions(_pcPosUrl);
             var client = new RestClient(options);
             var request = new RestRequest("/v1/PcPosTransaction/Inquery", Method.Post);
             request.AddHeader("Content-Type", "application/json");
