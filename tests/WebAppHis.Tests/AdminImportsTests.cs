@@ -9,8 +9,8 @@ namespace WebAppHis.Tests;
 
 /// <summary>
 /// Admin: the imports from a legacy HIS or the "Exam" SQL Server (ADMIN-1..5), whose forms open
-/// and turn back a post without the server's login (no SQL Server can be had here, and the doctor
-/// API is a later issue's stand-in), and the fix-ups on this database after a conversion (ADMIN-6):
+/// and turn back a post without the server's login (no SQL Server can be had here; the doctor API's
+/// import is tested against the stand-in in PaymentAndImportServicesTests), and the fix-ups on this database after a conversion (ADMIN-6):
 /// roles, insurers of the centres and the admissions' letter information. Doctors, users, roles,
 /// insurers and admissions come from other jobs' screens: they are added through PortalDbContext.
 /// </summary>
