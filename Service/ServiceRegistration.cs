@@ -8,6 +8,7 @@ using Service.CustomServices;
 using Service.HisRepository;
 using Service.HisRepository.Interfaces;
 using Service.IhioService.IHIO_hrx;
+using Service.RasaApi;
 using Services;
 using Services.Contracts;
 
@@ -44,6 +45,7 @@ namespace Service
             services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();
             services.AddScoped<IAuthorizationHandler, DynamicPermissionHandler>();
             services.AddHttpClient<IIhioRepository, IhioRepository>();
+            services.AddHttpClient<IRasaApi, RasaApiClient>();
             return services;
         }
     }

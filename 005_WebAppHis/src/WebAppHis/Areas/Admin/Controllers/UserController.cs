@@ -57,6 +57,18 @@ namespace WebAppHis.Areas.Admin.Controllers
             return View();
         }
 
+        /// <summary>
+        /// The least of the profile page: the message of the last step of the IHIO login
+        /// (IhioController.LoginToIhio redirects here) and the form of that login, for the user
+        /// of the id or else the signed-in user.
+        /// </summary>
+        [HttpGet]
+        public IActionResult Profile(string id, string msg)
+        {
+            ViewBag.Message = msg;
+            return View(new UserIhioReturnOtpViewmodel { Id = id ?? signInManager.UserManager.GetUserId(User) });
+        }
+
         private ViewResult SignInPage(SignInViewModel model, string returnUrl)
         {
             var code = RandomNumberGenerator.GetInt32(10000, 100000).ToString();

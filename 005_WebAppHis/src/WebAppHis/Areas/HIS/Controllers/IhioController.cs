@@ -16,15 +16,11 @@ using Service.Contracts;
 using Service.HealthCareServices;
 using Service.HisRepository.Interfaces;
 using Service.IhioService;
-using Service.IhioService.Base;
-using Service.IhioService.IHIO;
 using Service.IhioService.IHIO_hrx;
 using Service.IhioService.IHIO_hrx.Base;
 using Service.RasaApi;
 using ViewModels.Identity.Manage;
-using ViewModels.IhioViewModels;
 using ViewModels.ReportRequiermentsViewModels;
-using ViewModels.ServiceEvents;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 
