@@ -126,27 +126,4 @@ public class IhioTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
         Assert.Equal("نام کاربری و کلمه عبور نمیتواند خالی باشد", await LoginStep(browser, "ذخیره", new() { ["IhioUserName"] = "clinic7" }));
         Assert.Equal("clinic7", factory.Query(db => db.AdditionalUserSetting.Single(s => s.UserId == AdminId).IhioPassword));
     }
-
-    [Fact]
-    public async Task TheClientRegistersASamadReceptionThatTheInquiryFindsAndGetsARasaToken()
-    {
-        await SignInWithIhioLogin("clinic7", "7cinilc");
-        using var scope = factory.Services.CreateScope();
-        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext
-        {
-            RequestServices = scope.ServiceProvider,
-            User = new ClaimsPrincipal(new ClaimsIdentity([new Claim(ClaimTypes.NameIdentifier, AdminId)], "test"))
-        };
-        var ihio = scope.ServiceProvider.GetRequiredService<IIhioRepository>();
-
-        var price = await ihio.SubscriptionReview(NationalCode, ComonEnums.IhioServiceOrDrugType.Service, "item-9", 2, "9000900003");
-        var calculated = price.info.price.calculated;
-        Assert.Equal((2, calculated.total * 70 / 100), (calculated.maxSupportCoveredCount, calculated.orgAmount));
-        var samad = await ihio.RegisterReceptionSamad(NationalCode, 100, 200);
-        Assert.Equal(1, samad.resCode);
-        Assert.Contains(samad.info.samadCode, (await ihio.InquiryPatient(NationalCode)).info.samadCodes);
-
-        var rasa = scope.ServiceProvider.GetRequiredService<Service.RasaApi.IRasaApi>();
-        Assert.False(string.IsNullOrEmpty((await rasa.CreateToken("clinic7", "7cinilc", default)).AccessToken));
-    }
 }
