@@ -4,6 +4,7 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 using Data.UnitOfWork;
 using Service.Contracts;
 using Service.HealthCareServices;
+using Service.BmiHealthService;
 using Service.CustomServices;
 using Service.HisRepository;
 using Service.HisRepository.Interfaces;
@@ -36,7 +37,8 @@ namespace Service
             services.AddScoped<IServiceEventRepository, ServiceEventRepository>();
             services.AddScoped<IBillingAccountRepository, BillingAccountRepository>();
             services.AddScoped<IPatientsRepository, PatientsRepository>();
-            services.AddScoped<IHealthCareWebServices, HealthCareWebServices>();
+            services.AddHttpClient<IHealthCareWebServices, HealthCareWebServices>();
+            services.AddHttpClient<IBmiRepository, BmiRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();
             services.AddScoped<ISmsSender, SmsSender>();
             services.AddScoped(typeof(IGUnitOfWork<>), typeof(GUnitOfWork<>));

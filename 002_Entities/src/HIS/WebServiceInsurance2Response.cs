@@ -88,4 +88,9 @@ public class WebServiceInsurance2Response : BaseEntity
     public string Image { get; set; }
     public long AdmissionId { get; set; }
     public Admission Admission { get; set; } = null!;
+    /// <summary>
+    /// The web service's error text when the inquiry failed, empty when it answered; not stored.
+    /// </summary>
+    [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+    public string? Error { get; set; }
 }
