@@ -1,4 +1,4 @@
-// Stand-in for the Rasa insurer services (inquiry, coverage, claims) and the Rasa API token (see Program.cs): answers computed from the request, not the real service.
+// Stand-in for the Rasa insurer services (inquiry, coverage, claims) (see Program.cs; the Rasa API token is in RasaApiEndpoints.cs): answers computed from the request, not the real service.
 // It knows one account, the settings HealthCare:UserName and HealthCare:Password (stand-in-user /
 // stand-in-password when unset): a request with any other user or password is refused (401). The
 // insured person and their policy are computed from the national code the request names (any 10
