@@ -4,10 +4,12 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 using Data.UnitOfWork;
 using Service.Contracts;
 using Service.HealthCareServices;
+using Service.BmiHealthService;
 using Service.CustomServices;
 using Service.HisRepository;
 using Service.HisRepository.Interfaces;
 using Service.IhioService.IHIO_hrx;
+using Service.RasaApi;
 using Services;
 using Services.Contracts;
 
@@ -36,7 +38,8 @@ namespace Service
             services.AddScoped<IServiceEventRepository, ServiceEventRepository>();
             services.AddScoped<IBillingAccountRepository, BillingAccountRepository>();
             services.AddScoped<IPatientsRepository, PatientsRepository>();
-            services.AddScoped<IHealthCareWebServices, HealthCareWebServices>();
+            services.AddHttpClient<IHealthCareWebServices, HealthCareWebServices>();
+            services.AddHttpClient<IBmiRepository, BmiRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();
             services.AddScoped<ISmsSender, SmsSender>();
             services.AddScoped(typeof(IGUnitOfWork<>), typeof(GUnitOfWork<>));
@@ -44,6 +47,7 @@ namespace Service
             services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();
             services.AddScoped<IAuthorizationHandler, DynamicPermissionHandler>();
             services.AddHttpClient<IIhioRepository, IhioRepository>();
+            services.AddHttpClient<IRasaApi, RasaApiClient>();
             return services;
         }
     }
