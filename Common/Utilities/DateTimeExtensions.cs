@@ -52,6 +52,14 @@ namespace Common.Utilities
         }
 
         /// <summary>
+        /// The Persian month of today.
+        /// </summary>
+        public static DateCoordinatorForReport.PersianMonthEnum GetPersianThisMonthEnum()
+        {
+            return (DateCoordinatorForReport.PersianMonthEnum)Persian.GetMonth(DateTime.Today);
+        }
+
+        /// <summary>
         /// The whole years from a birth date to today, as text; empty when there is no date.
         /// </summary>
         public static string GetAge(this DateTime? birthDate)

@@ -12,6 +12,11 @@ namespace Common.Utilities
             return (identity as ClaimsIdentity)?.FindFirst(ClaimTypes.NameIdentifier)?.Value;
         }
 
+        public static string GetUserName(this IIdentity identity)
+        {
+            return identity?.Name;
+        }
+
         /// <summary>
         /// Each error of an Identity operation becomes a model error of the page.
         /// </summary>

@@ -28,5 +28,18 @@ namespace Service.HisRepository
                 account.Mandeh = account.PayAmounts - account.PaidAmounts - account.DiscountAmounts;
             return account;
         }
+    
+        public async Task<decimal> CheckIndebtedPatientByNationalCode(string nationalCode, int parentLocationId, long admissionId)
+        {
+            var balances = await context.Admissions.AsNoTracking()
+                .Where(w => w.Patients.NationalCode == nationalCode && w.IsActive && w.Id != admissionId
+                            && (w.LocationID == parentLocationId || w.Locations.ParentLocationID == parentLocationId))
+                .Select(s => (s.ServiceEvents.Where(w => w.IsActive).Sum(c => (decimal?)c.PayAmount) ?? 0)
+                             - (s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Income).Sum(c => (decimal?)c.Amount) ?? 0)
+                             + (s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Refund).Sum(c => (decimal?)c.Amount) ?? 0)
+                             - (s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Discount).Sum(c => (decimal?)c.Amount) ?? 0))
+                .ToListAsync();
+            return balances.Where(w => w > 0).Sum();
+        }
     }
 }

@@ -3,6 +3,8 @@ using System.Reflection;
 using Common.Utilities;
 using Data;
 using Entities.LocationsEntities;
+using Entities.ReportsEntities;
+using Microsoft.Extensions.Caching.Memory;
 using Microsoft.EntityFrameworkCore;
 using Service.HisRepository.Interfaces;
 using ViewModels.Location;
@@ -10,7 +12,7 @@ using ViewModels.ReportRequiermentsViewModels;
 
 namespace Service.HisRepository
 {
-    public class LocationsRepository(PortalDbContext context) : ILocationsRepository
+    public class LocationsRepository(PortalDbContext context, IMemoryCache cache) : ILocationsRepository
     {
         public async Task<List<LocationViewModelSmall>> GetAllLocationsAsync(int parentLocationId, string search)
         {
@@ -146,6 +148,24 @@ namespace Service.HisRepository
             return await context.LocationDashbordSP.AsNoTracking()
                 .Where(w => w.LocationID == locationId && (reportId == null || w.ReportId == reportId))
                 .ToListAsync();
+        }
+
+        public async Task<List<LocationReportsViewmodel>> GetLocationReports(int locationId, ReportUsageType usageType, int? reportId = null)
+        {
+            var reports = await cache.GetOrCreateAsync("LocationReports", _ => context.Reports.AsNoTracking().Where(w => w.IsActive)
+                .OrderBy(o => o.ReportNo)
+                .Select(s => new LocationReportsViewmodel
+                {
+                    ReportId = s.Id,
+                    ReportNo = s.ReportNo,
+                    FileName = s.FileName,
+                    LocationId = s.LocationId ?? 0,
+                    ReportUsageType = s.UsageType,
+                    IsUsingStoredProcedure = s.IsUsingStoredProcedure ?? false,
+                    StoredProcedureName = s.StoredProcedureName
+                }).ToListAsync());
+            return reports.Where(w => w.ReportUsageType == usageType && (w.LocationId == locationId || w.LocationId == 0)
+                                      && (reportId is null or 0 || w.ReportId == reportId)).ToList();
         }
 
         private static string GetDisplayName(Enum value)

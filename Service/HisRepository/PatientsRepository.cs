@@ -1,6 +1,7 @@
 using Common.Utilities;
 using Data;
 using Entities.HIS;
+using Entities.Person;
 using Microsoft.EntityFrameworkCore;
 using Service.HisRepository.Interfaces;
 using ViewModels.HIS;
@@ -49,17 +50,62 @@ namespace Service.HisRepository
                 IsActive = true
             };
             if (createRecordNo && viewmodel.LocationID > 0)
-            {
-                var recordLocationId = await RecordLocationId(viewmodel.LocationID.Value, parentLocationId);
-                var recordNo = viewmodel.RecordNo.HasValue() && viewmodel.RecordNo != "00-00-00"
-                    ? viewmodel.RecordNo
-                    : await GenerateNewPatientRecord(viewmodel.LocationID.Value, parentLocationId);
-                patient.PatientRecords = new List<PatientRecords>
-                {
-                    new() { LocationID = recordLocationId, RecordNo = recordNo, NationalCode = viewmodel.NationalCode, IsActive = true }
-                };
-            }
+                await AddRecord(patient, viewmodel.LocationID.Value, parentLocationId, viewmodel.RecordNo);
             return patient;
+        }
+
+        public async Task<Patient> CreatePatientEntity(AdmissionWithPatientViewModel viewmodel, int parentLocationId, bool createRecordNo)
+        {
+            var patient = CreatePatientEntity(viewmodel.NationalCode, viewmodel.FirstName, viewmodel.LastName, viewmodel.PhoneNumber,
+                viewmodel.Gender, viewmodel.PersianBirthDate);
+            patient.FatherName = viewmodel.FatherName;
+            patient.TelNo1 = viewmodel.TelNo1;
+            patient.Address = viewmodel.Address;
+            patient.WorkPlace = viewmodel.WorkPlace;
+            patient.SHIssue = viewmodel.SHIssue;
+            patient.EducationLevel = viewmodel.EducationLevel;
+            patient.PersonJob = viewmodel.PersonJob;
+            patient.MaritalStatus = viewmodel.MaritalStatus;
+            patient.IsIsargar = viewmodel.IsIsargar ? true : null;
+            patient.IsForeigners = viewmodel.IsForeigners ? true : null;
+            patient.VisitFamilyType = viewmodel.JanbazFamilyVisitType;
+            patient.FamillyRelationId = viewmodel.FamilyRelationId > 0 ? viewmodel.FamilyRelationId : null;
+            patient.PersonCode = viewmodel.PersonCode;
+            patient.AlzheimerType = viewmodel.AlzheimerType;
+            patient.Religion = viewmodel.Religion;
+            patient.Cult = viewmodel.Cult;
+            patient.DependenceToHelp = viewmodel.DependenceToHelp;
+            if (createRecordNo && viewmodel.LocationId > 0)
+                await AddRecord(patient, viewmodel.LocationId, parentLocationId, viewmodel.RecordNo);
+            return patient;
+        }
+
+        public Patient CreatePatientEntity(string nationalCode, string firstName, string lastName, string phoneNumber, GenderType gender, string persianBirthDate)
+        {
+            return new Patient
+            {
+                NationalCode = nationalCode,
+                FirstName = firstName,
+                LastName = lastName,
+                PhoneNumber = phoneNumber,
+                Gender = gender,
+                BirthDate = persianBirthDate.ConvertShamsiToMiladi() ?? DateTime.Today,
+                IsActive = true
+            };
+        }
+
+        /// <summary>
+        /// The patient's record in the files of the location: the given number, else the next one.
+        /// </summary>
+        private async Task AddRecord(Patient patient, int locationId, int parentLocationId, string recordNo)
+        {
+            var recordLocationId = await RecordLocationId(locationId, parentLocationId);
+            if (!recordNo.HasValue() || recordNo == "00-00-00")
+                recordNo = await GenerateNewPatientRecord(locationId, parentLocationId);
+            patient.PatientRecords = new List<PatientRecords>
+            {
+                new() { LocationID = recordLocationId, RecordNo = recordNo, NationalCode = patient.NationalCode, IsActive = true }
+            };
         }
 
         public async Task<string> GenerateNewPatientRecord(int locationId, int parentLocationId)

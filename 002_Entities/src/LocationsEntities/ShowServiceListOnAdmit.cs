@@ -4,7 +4,7 @@ namespace Entities.LocationsEntities;
 
 /// <summary>
 /// Ranges narrow as the value rises: 1 is this year, 2 is this month, 3 is today. 0 is labelled
-/// empty. 4 is a clinic's unified service list.
+/// empty. 4 is a clinic's unified service list; 5 is the last two weeks.
 /// </summary>
 public enum ShowServiceListOnAdmit
 {
@@ -22,6 +22,9 @@ public enum ShowServiceListOnAdmit
     Today = 3,
 
     [Display(Name = "خدمات یکپارچه درمانگاه")]
-    ClinicUnifyService = 4
+    ClinicUnifyService = 4,
+
+    [Display(Name = "دو هفته گذشته")]
+    LastWeek = 5
 
 }

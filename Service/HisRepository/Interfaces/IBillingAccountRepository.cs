@@ -10,5 +10,11 @@ namespace Service.HisRepository.Interfaces
         /// (Mandeh); null when there is no such admission.
         /// </summary>
         Task<CashierDiscountViewmodel> GetSumBillingAccountByAdmissionId(long admissionId);
+
+        /// <summary>
+        /// What a patient (by national code) still owes on the other active admissions in the
+        /// centre's wards: their balances added up, 0 when nothing is owed.
+        /// </summary>
+        Task<decimal> CheckIndebtedPatientByNationalCode(string nationalCode, int parentLocationId, long admissionId);
     }
 }

@@ -1,4 +1,5 @@
 using Entities.LocationsEntities;
+using Entities.ReportsEntities;
 using ViewModels.Location;
 using ViewModels.ReportRequiermentsViewModels;
 
@@ -49,5 +50,12 @@ namespace Service.HisRepository.Interfaces
         /// given.
         /// </summary>
         Task<List<LocationDashbordSP>> GetStoredProceduresByLocationIDAsync(int locationId, int? reportId = null);
+
+        /// <summary>
+        /// The active reports of one use that serve a location (its own, and those of no
+        /// location), or only one report when reportId is given; the reports are kept in the cache
+        /// under "LocationReports".
+        /// </summary>
+        Task<List<LocationReportsViewmodel>> GetLocationReports(int locationId, ReportUsageType usageType, int? reportId = null);
     }
 }

@@ -1,4 +1,5 @@
 using Entities.HIS;
+using Entities.Person;
 using ViewModels.HIS;
 
 namespace Service.HisRepository.Interfaces
@@ -10,6 +11,16 @@ namespace Service.HisRepository.Interfaces
         /// record in that location's files (the form's number, else the next one).
         /// </summary>
         Task<Patient> CreatePatientEntity(PatientViewModel viewmodel, int parentLocationId, bool createRecordNo);
+
+        /// <summary>
+        /// As the other overload, from the patient fields of an admission form.
+        /// </summary>
+        Task<Patient> CreatePatientEntity(AdmissionWithPatientViewModel viewmodel, int parentLocationId, bool createRecordNo);
+
+        /// <summary>
+        /// A new, unsaved patient from the few fields of a short reception form.
+        /// </summary>
+        Patient CreatePatientEntity(string nationalCode, string firstName, string lastName, string phoneNumber, GenderType gender, string persianBirthDate);
 
         /// <summary>
         /// The next record number in the files of a location: those of its centre, or its own when

@@ -37,9 +37,9 @@ namespace WebAppHis.Areas.HIS.Controllers
             serviceEvent.MasterServiceId = viewmodel.MasterServiceId;
             serviceEvent.AdmissionId = admission.AdmissionId;
             var qty = viewmodel.Qty;
-            var visitFamily = admission.VisitFamilyType == VisitFamilyType.ContractReferral ? 2 : 1;
+            var visitFamily = admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
 
-            serviceEvent.VisitFamilyType = admission.VisitFamilyType == VisitFamilyType.ContractReferral ? VisitFamilyType.ContractReferral : null;
+            serviceEvent.VisitFamilyType = admission.VisitFamilyType == VisitFamilyType.Even ? VisitFamilyType.Even : null;
             viewmodel.InsurerId = admission.InsurerId;
             viewmodel.InsurerId2 = admission.InsurerId2;
 
@@ -115,7 +115,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (priceList?.FirstOrDefault(w => w.InsurerId == viewmodel.InsurerId)?.IsDiffrentInsurerPercent == true)
                 insurer1Percent = priceList?.FirstOrDefault(w => w.InsurerId == viewmodel.InsurerId).DiffrentInsurerPercent ?? 0;
-            else if (admission.InsurerType1 == InsurerType.ShareBased || admission.InsurerType1 == InsurerType.ServiceAmountFixedPricing)
+            else if (admission.InsurerType1 == InsurerType.SocialInsurerPrice || admission.InsurerType1 == InsurerType.NoneInsurer)
             {
                 var defaultInsurerPercentage = priceList?.FirstOrDefault(f => f.InsurerId == viewmodel.InsurerId)?.OutPatientPercentage ?? 0;
                 insurer1Percent = admission.Insurer1Percent != defaultInsurerPercentage ? admission.Insurer1Percent : defaultInsurerPercentage;
@@ -167,6 +167,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             return false;
         }
       
+#if LEGACY_MODEL
         public async Task<string> RasaRegisterCostServices(long id)
         {
             var model = new ViewModels.HIS.ServiceModel();
@@ -226,5 +227,6 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             return $"پاسخ سامانه راسا ، کد پیگیری : {rasa.code} - {rasa.message}";
         }
+#endif
     }
 }

@@ -43,13 +43,13 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
 
             var educationLevelId = admission.Doctors.DoctorFieldId;
-            var prescriptionType = BmiPrescriptionType.OutPatient;
+            var prescriptionType = BmiPrescriptionType.service_page;
             var client = new ApiClient(bmiService.WebServiceEconomicCode, bmiService.WebServiceUserName, bmiService.WebServicePassword, (int)bmiService.BmiLocationCode);
             var vm = new SubmitPrescriptionViewmodel
             {
                 prescription_code = admission.PrescriptionCode,
                 BmiPrescriptionType = prescriptionType,
-                BmiValidityType = BmiValidityType.System,
+                BmiValidityType = BmiValidityType.Submit,
                 Payment = admission.ServiceEvents.Any() ? Convert.ToInt32(admission.ServiceEvents.Sum(c => c.PayAmount)) : 0,
                 RegistrationNo = (educationLevelId == 1
                  || educationLevelId == 5 ? "*" :
@@ -134,7 +134,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var ihioService = await HasWebService(admission.InsurerID ?? 1);
             if (ihioService == null) return JsonSerializer.Serialize(new RegisterCostService("4", " وب سرویس 'بیمه سلامت' فعال نیست ", 0));
-            if (admission.Insurers.InsuranceWebServiceType != InsuranceWebServiceType.IHIO) return JsonSerializer.Serialize(new RegisterCostService("4", " 'بیمه سلامت' برای این مراجعه کننده تعریف نشده است", 0));
+            if (admission.Insurers.InsuranceWebServiceType != InsuranceWebServiceType.Ihio) return JsonSerializer.Serialize(new RegisterCostService("4", " 'بیمه سلامت' برای این مراجعه کننده تعریف نشده است", 0));
             // All doctor settings come from the doctor's link to the admission's own location.
             // With no such link, the ids are null and the checks below reject the request.
             var ihioCpartyItemId = admission.Doctors.LocationsDoctors.FirstOrDefault(f=>f.LocationId== admission.LocationID)?.IhioCpartyItemId;

@@ -149,7 +149,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 return View("_RasaCancelClaim", new ViewModels.HealthCareServiceViewModels.WebServiceCancelClaimViewmodel());
 
             }
-            if (model.Insurers.InsuranceWebServiceType != InsuranceWebServiceType.Bmi)
+            if (model.Insurers.InsuranceWebServiceType != InsuranceWebServiceType.Jafam)
             {
                 ModelState.AddModelError("", "این مراجعه در سرویس جافام نیست/ امکان لغو وجود ندارد");
                 return View("_RasaCancelClaim", new ViewModels.HealthCareServiceViewModels.WebServiceCancelClaimViewmodel());

@@ -144,7 +144,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         /// No grouping here: one row per service event, carrying ServiceEventId and AdmissionId so
         /// each item of this visit can be addressed on its own.
         /// </summary>
-        async Task<List<ServicesPerformedCount>> GetServicesPerformedListTodayVisit(int patientId, long admissionId, bool showDrug)
+        async Task<List<ServicesPerformedCount>> GetServicesPerformedListTodayVisit(int patientId, long admissionId, bool showDrug = false)
         {
             // In the drug branch the IsDrugGroup filter keeps only drug-group items, and it adds
             // dosage, order and display names. Unlike the non-drug branch, it does not filter out
@@ -224,13 +224,13 @@ namespace WebAppHis.Areas.HIS.Controllers
                 // FromDateToDateForMiladyDate returns a dictionary. Only its "FromDate" entry is
                 // used as the lower bound on VisitDate.
                 var dateCoordinate = DateCoordinatorForReport.FromDateToDateForMiladyDate(13);
-                var fromdate = dateCoordinate["FromDate"];
+                var fromdate = DateTime.Parse(dateCoordinate["FromDate"], System.Globalization.CultureInfo.InvariantCulture);
                 return await GetServicesPerformedFromDate(patientId, locationId, fromdate, showAllLocation);
             }
-            else if (setting.ShowServiceListOnAdmit == ShowServiceListOnAdmit.ThisMonth)
+            else if (setting.ShowServiceListOnAdmit == ShowServiceListOnAdmit.ThisMounth)
             {
                 var dateCoordinate = DateCoordinatorForReport.FromDateToDateForMiladyDate();
-                var fromdate = dateCoordinate["FromDate"];
+                var fromdate = DateTime.Parse(dateCoordinate["FromDate"], System.Globalization.CultureInfo.InvariantCulture);
                 return await GetServicesPerformedFromDate(patientId, locationId, fromdate, showAllLocation);
             }
             return new List<ServicesPerformedCount>();

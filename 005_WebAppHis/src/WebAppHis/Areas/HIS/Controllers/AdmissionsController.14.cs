@@ -34,10 +34,6 @@ using Text = System.Text;
 using Service.IhioService.SubscriptionResponse;
 using static Common.ComonEnums;
 using Service.IhioService;
-using Service.IhioService.SamadRequest;
-using Service.IhioService.CpartyRequest;
-using Characters = Service.IhioService.CpartyRequest.Characters;
-using Address = Service.IhioService.CpartyRequest.Address;
 using Entities;
 
 namespace WebAppHis.Areas.HIS.Controllers;
@@ -73,6 +69,8 @@ public partial class AdmissionsController: BaseHisController
         return await GetCarDriverInfoJson();
     }
 
+
+    private IConfiguration _configuration => HttpContext.RequestServices.GetRequiredService<IConfiguration>();
 
     private async Task<string> GetCarDriverInfoJson()
     {
@@ -174,7 +172,7 @@ public partial class AdmissionsController: BaseHisController
                 bool isIhioSaveReception = doctor.IsIhioSaveReception;
                 if (isIhioSaveReception && ihioCPartyId > 0)
                 {
-                    SamadResponse.Samad samad = await _ihio.RegisterReceptionSamad(nationalCode, ihioPartnerId, ihioCPartyId);
+                    var samad = await _ihio.RegisterReceptionSamad(nationalCode, ihioPartnerId, ihioCPartyId);
                 }
             }
         }
@@ -201,8 +199,8 @@ public partial class AdmissionsController: BaseHisController
             return RedirectToAction(nameof(OutPatientAdmission), new { message = "لطفا مکان مراجعه را انتخاب نمایید" });
 
         var insurer = await GetInsurersAsync();
-        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Main || w.InsurerType == InsurerType.BothMianAndSupplementary), "Id", "InsurerName", 1);
-        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Supplementary || w.InsurerType == InsurerType.BothMianAndSupplementary), "Id", "InsurerName");
+        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
 
         return PartialView();
     }
@@ -230,7 +228,7 @@ public partial class AdmissionsController: BaseHisController
         var model = await GetStoredProcedureDataForAdmission(id, "rpt_MatabDrugList ", cancellationToken);
         var s = JsonSerializer.Serialize(model);
         var data = StiJsonToDataSetConverter.GetDataSet(s);
-        var reportPath = "wwwroot/Reports/GeneralReports/" + ReportUsageType.PatientAdmissionReport + "/MatabDrugList.mrt";
+        var reportPath = "wwwroot/Reports/GeneralReports/" + ReportUsageType.OutPAdmissionDrugFish + "/MatabDrugList.mrt";
         var report = new StiReport();
         report.RegData("dt", data);
         report.Load(StiNetCoreHelper.MapPath(this, reportPath));
@@ -283,6 +281,7 @@ public partial class AdmissionsController: BaseHisController
 
     #region پذیرش متاب درمانگاه هلال
 
+#if QUANORIA_CONSUMER_SERVICES
     [HttpGet]
     [DisplayName("پذیرش مطب هلال")]
     [Authorize(Policy = "DynamicPermission")]
@@ -295,7 +294,7 @@ public partial class AdmissionsController: BaseHisController
         if (location == null)
             return RedirectToAction(nameof(OutPatientAdmission), new { message = "لطفا مکان مراجعه را انتخاب نمایید" });
 
-        if (location.LocationReceptionType != LocationReceptionType.QuanoriaClinics)
+        if (location.LocationReceptionType != LocationReceptionType.Quanoria)
             return RedirectToAction(nameof(OutPatientAdmission), new { message = "لطفا مکان مراجعه را انتخاب نمایید" });
         var providerId = this.User?.Identity?.GetUserId();
         ViewData["MasterServiceId"] = new SelectList(await GetMasterServicesNoDrug(15), "MasterServiceId", "Name", 1);
@@ -308,7 +307,9 @@ public partial class AdmissionsController: BaseHisController
         return PartialView("CreateMatabQuanoria", vm);
 
     }
+#endif
 
+#if LEGACY_MODEL
     [HttpPost]
     [ValidateAntiForgeryToken]
     public async Task<IActionResult> CreateMatabQuanoria(AdmissionQuanoriaViewModel vm, int locationid)
@@ -360,6 +361,7 @@ public partial class AdmissionsController: BaseHisController
                 return Redirect(returnUrl);
         }
     }
+#endif
 
 
     [HttpPost]
@@ -373,15 +375,16 @@ public partial class AdmissionsController: BaseHisController
         if (model == null)
             return false;
 
-        if (model.DrugStatusType.GetValueOrDefault() != DrugStatusType.WaitingForSend)
+        if (model.DrugStatusType.GetValueOrDefault() != DrugStatusType.Open)
             return false;
 
-        model.DoctorVisitType = DoctorVisitType.ToPharmacy;
+        model.DoctorVisitType = DoctorVisitType.Visited;
         model.DoctorID = await GetCurrentDoctorIdByUserId();
         await _context.UpdateAsync(model, CancellationToken.None);
         return true;
     }
 
+#if QUANORIA_CONSUMER_SERVICES
     [HttpGet]
     [DisplayName("پذیرش پرستار هلال")]
     [Authorize(Policy = "DynamicPermission")]
@@ -394,7 +397,7 @@ public partial class AdmissionsController: BaseHisController
         if (location == null)
             return RedirectToAction(nameof(OutPatientAdmission), new { message = "لطفا مکان مراجعه را انتخاب نمایید" });
 
-        if (location.LocationReceptionType != LocationReceptionType.QuanoriaSpecializedOffices)
+        if (location.LocationReceptionType != LocationReceptionType.Quanoria)
             return RedirectToAction(nameof(OutPatientAdmission), new { message = "لطفا مکان مراجعه را انتخاب نمایید" });
         var providerId = this.User?.Identity?.GetUserId();
         ViewData["MasterServiceId"] = new SelectList(await GetMasterServicesNoDrug(15), "MasterServiceId", "Name", 1);
@@ -408,6 +411,7 @@ public partial class AdmissionsController: BaseHisController
         return PartialView("CreateMatabQuanoriaNurse", vm);
 
     }
+#endif
 
     #endregion
 

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Common.Attributes;
 using Common.Utilities;
 using Entities.HIS;
+using Entities.Person;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
@@ -11,6 +12,7 @@ namespace WebAppHis.Areas.HIS.Controllers;
 public partial class AdmissionsController : BaseHisController
 {
     #region پذیرش متاب هلال تغذیه
+#if QUANORIA_CONSUMER_SERVICES
     [HttpPost]
     [ValidateAntiForgeryToken]
     public async Task<IActionResult> CreateMatabQuanoriaNursing(AdmissionQuanoriaNursingViewModel vm, int locationid, long AdmissionId_V)
@@ -85,7 +87,7 @@ public partial class AdmissionsController : BaseHisController
                         LocationID = vm.LocationId,
                         AdmissionReasonID = vm.ReasonId,
                         ProviderID = User?.Identity?.GetUserId(),
-                        DischargeType = DischargeType.OutPatient,
+                        DischargeType = DischargeType.Bedriden,
                         InitialBiography = vm.InitialBiography,
                         PatientID = vm.PatientId
                     };
@@ -147,6 +149,7 @@ public partial class AdmissionsController : BaseHisController
         vm.ConsumerServicesView = await GetConsumerService(1, null, false, 12, 15);
         return PartialView("CreateMatabQuanoriaNursingCommit", vm);
     }
+#endif
     public async Task<IActionResult> CreateQuanoriaClinicModal(int id)
     {
         if (id == 0)
@@ -264,7 +267,7 @@ public partial class AdmissionsController : BaseHisController
                         VisitDate = DateTime.Now,
                         LocationID = vm.LocationId,
                         AdmissionReasonID = vm.ReasonId,
-                        DischargeType = DischargeType.OutPatient,
+                        DischargeType = DischargeType.Bedriden,
                         PatientID = vm.PatientId,
                         TurnNo = await GetTurnNo(vm.LocationId, vm.DoctorId),
                     };
@@ -274,7 +277,7 @@ public partial class AdmissionsController : BaseHisController
                         var pt = await _context.Patients.AsNoTracking().FirstOrDefaultAsync(w => w.NationalCode == vm.NationalCode);
                         if (pt is null)
                         {
-                            admit.Patients = _patients.CreatePatientEntity(vm.NationalCode, vm.FirstName, vm.LastName, vm.PhoneNumber, vm.Gender.GetValueOrDefault(GenderType.Both), vm.PersianBirthDate);
+                            admit.Patients = _patients.CreatePatientEntity(vm.NationalCode, vm.FirstName, vm.LastName, vm.PhoneNumber, vm.Gender.GetValueOrDefault(GenderType.UnkNown), vm.PersianBirthDate);
                         }
                         else
                         {
@@ -464,7 +467,7 @@ public partial class AdmissionsController : BaseHisController
             LocationID = vm.LocationId,
             AdmissionReasonID = vm.ReasonId_V == 0 ? vm.ReasonId : vm.ReasonId_V,
             ProviderID = vm.ProviderId,
-            DischargeType = DischargeType.OutPatient,
+            DischargeType = DischargeType.Bedriden,
             InitialBiography = vm.InitialBiography,
             PatientID = vm.PatientId_V == 0 ? vm.PatientId : vm.PatientId_V,
             Sys = vm.Sys,

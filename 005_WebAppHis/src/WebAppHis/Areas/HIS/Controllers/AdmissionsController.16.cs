@@ -19,7 +19,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                await ChangeServiceEventStatusBySeviceEventId(seId, false);
             if (drug == 1)
             {
-                var modeldrug = (await GetServicesPerformedListTodayVisit(ptId, id, drug:true));
+                var modeldrug = (await GetServicesPerformedListTodayVisit(ptId, id, showDrug: true));
                 return PartialView("_ServicesPerformedQuanoriaDrug", modeldrug);
             }
             var serviceList = (await GetServicesPerformedListTodayVisit(ptId, id));
@@ -42,10 +42,13 @@ namespace WebAppHis.Areas.HIS.Controllers
         }
 
         #region Methods
+        private string GetUserId() => Common.Utilities.IdentityExtensions.GetUserId(User.Identity);
+
         private async Task<int> GetCurrentDoctorIdByUserId()
         {
             return await _context.Doctors.Where(w => w.UserID == GetUserId()).Select(s => s.Id).FirstOrDefaultAsync();
         }
+#if QUANORIA_CONSUMER_SERVICES
         private async Task<List<ConsumerServicesView>> GetConsumerService(int doctorId, int? locationId = null, bool isDrug = true, int retrieveRecord = 12, int categoryId = 15)
         {
             var data = await _context.MasterServices
@@ -59,6 +62,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     retrieveRecord, categoryId)
                 .ToListAsync();
         }
+#endif
 
         private async Task<List<ConsumerAdmissionReason>> GetConsumerAdmissionReason(bool standardReasonType,
             int retrieveRecord = 6, int? doctorId = null)

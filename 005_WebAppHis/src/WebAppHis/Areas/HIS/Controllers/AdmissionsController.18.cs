@@ -128,7 +128,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                 // Providers are attached only for PoliClinicHospitalAdmin admissions that have a
                 // non-zero role and a provider id. Otherwise Providers stays unset.
-                if (admissionForServiceEventviewmodel.AdmissionType == AdmissionType.PoliClinicHospitalAdmin && viewmodel!.RoleId.GetValueOrDefault() != 0 && !string.IsNullOrEmpty(viewmodel!.ServiceEventProviderId))
+                if (admissionForServiceEventviewmodel.AdmissionType == AdmissionType.Emergency && viewmodel!.RoleId.GetValueOrDefault() != 0 && !string.IsNullOrEmpty(viewmodel!.ServiceEventProviderId))
                 {
 
                     List<ServiceEventProvider> Providers = new List<ServiceEventProvider>();
@@ -181,7 +181,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
 
                 // These view flags are set only after a successful save.
-                viewmodel.ShowOnlyTodayService = admissionForServiceEventviewmodel.AdmissionType == AdmissionType.PoliClinicHospitalAdmin;
+                viewmodel.ShowOnlyTodayService = admissionForServiceEventviewmodel.AdmissionType == AdmissionType.Emergency;
                 viewmodel.AdmissionType = admissionForServiceEventviewmodel.AdmissionType;
 
 

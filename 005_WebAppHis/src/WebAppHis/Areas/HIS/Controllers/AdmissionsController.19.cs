@@ -67,14 +67,14 @@ public partial class AdmissionsController : BaseHisController
                     AdmissionReasonID = vm.ReasonID ?? 1,
                     ProviderID = vm.ProviderID,
                     ProviderID2 = vm.ProviderID2,
-                    DischargeType = DischargeType.NotDischarged,
+                    DischargeType = DischargeType.Bedriden,
                     VisitFamilyType = vm.JanbazFamilyVisitType ??
-                                      (vm.JanbazFamilyVisitType == VisitFamilyType.NotJanbaz ? null : vm.JanbazFamilyVisitType)
+                                      (vm.JanbazFamilyVisitType == VisitFamilyType.None ? null : vm.JanbazFamilyVisitType)
                 };
 
                 var primaryInsurer = allInsurers.FirstOrDefault(w => w.Id == vm.InsurerID);
                 var secondaryInsurer = allInsurers.FirstOrDefault(w => w.Id == vm.InsurerID2);
-                var isTamin = primaryInsurer?.InsurerType == InsurerType.Tamin || primaryInsurer?.InsurerType == InsurerType.SoldierSalamat;
+                var isTamin = primaryInsurer?.InsurerType == InsurerType.Both || primaryInsurer?.InsurerType == InsurerType.Secondary;
                 
                 // A form percentage of 0 counts as not entered and falls back to the insurer's
                 // outpatient percentage. For example, 0 against an insurer at 70 stores 70, while
@@ -127,12 +127,12 @@ public partial class AdmissionsController : BaseHisController
         var insurers = await GetInsurersAsync();
         // The primary list offers only Public and Tamin insurers; the secondary list offers only
         // SoldierSalamat and Tamin.
-        ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Public
-                                                                   || w.InsurerType == InsurerType.Tamin), "Id",
+        ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Primary
+                                                                   || w.InsurerType == InsurerType.Both), "Id",
             "InsurerName", vm.InsurerID);
         ViewData["InsurerID2"] = new SelectList(insurers.Where(w =>
-            w.InsurerType == InsurerType.SoldierSalamat
-            || w.InsurerType == InsurerType.Tamin), "Id", "InsurerName", vm.InsurerID2);
+            w.InsurerType == InsurerType.Secondary
+            || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerID2);
         ViewData["ReasonID"] = new SelectList(
             await _context.AdmissionReasons.Where(w => w.LocationID == vm.LocationId)
                 .ToListAsync(cancellationToken),
@@ -151,7 +151,7 @@ public partial class AdmissionsController : BaseHisController
         vm.DisableDoctor = trueLocation?.IsDisableDoctor ?? false;
         vm.EnableSecondProvider = trueLocation?.EnableSecondProvider ?? false;
         vm.ParentLocationID = GetParentLocationIdFromSession();
-        vm.LocationReceptionType = trueLocation?.LocationReceptionType ?? LocationReceptionType.OutPatient;
+        vm.LocationReceptionType = trueLocation?.LocationReceptionType ?? LocationReceptionType.Clinic;
         return PartialView("_Create", vm);
     }
 

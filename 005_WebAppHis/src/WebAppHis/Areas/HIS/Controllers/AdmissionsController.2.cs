@@ -38,8 +38,8 @@ public partial class AdmissionsController : BaseHisController
         var insurer = await GetInsurersAsync();
         // Insurers of type Both appear in both lists. The Id 1 entry is preselected only if it is
         // a main insurer; otherwise nothing starts selected.
-        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Main || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
-        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Complementary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
+        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
         // DoctorID is set only when doctors are enabled, so the view must cope with it being
         // absent.
         if (!location.IsDisableDoctor.GetValueOrDefault())
@@ -58,24 +58,24 @@ public partial class AdmissionsController : BaseHisController
         vm.EnableSaveRelatedAdmissionInfo = location.EnableSaveRelatedAdmissionInfo.GetValueOrDefault();
         // Any setting other than None shows the service list. A null setting reads as the enum's
         // zero value.
-        vm.ShowServiceListOnAdmit = location.ShowServiceListOnAdmit.GetValueOrDefault() != ShowServiceListOnAdmit.None;
+        vm.ShowServiceListOnAdmit = location.ShowServiceListOnAdmit.GetValueOrDefault() != ShowServiceListOnAdmit.Empty;
         vm.DisableDoctor = location.IsDisableDoctor.GetValueOrDefault();
         vm.EnableSecondProvider = location.EnableSecondProvider.GetValueOrDefault();
         // The parent location comes from the session, not from the location row loaded here.
         vm.ParentLocationID = GetParentLocationIdFromSession();
-        ((AdmissionInfoViewModel)vm).LocationReceptionType = location.LocationReceptionType.GetValueOrDefault(LocationReceptionType.UnKnown);
+        ((AdmissionInfoViewModel)vm).LocationReceptionType = location.LocationReceptionType.GetValueOrDefault(LocationReceptionType.X);
         // The switch reads the nullable field directly, so a null reception type falls to default
         // and gives UnKnown, matching the value set just above.
         switch (location.LocationReceptionType)
         {
-            case LocationReceptionType.BedReception:
-                vm.AdmissionType = AdmissionType.Bed;
+            case LocationReceptionType.Ward:
+                vm.AdmissionType = AdmissionType.Inpatient;
                 break;
-            case Entities.LocationsEntities.LocationReceptionType.OutPatientReception:
-                vm.AdmissionType = AdmissionType.OutPatient;
+            case Entities.LocationsEntities.LocationReceptionType.Clinic:
+                vm.AdmissionType = AdmissionType.Clinic;
                 break;
             default:
-                vm.AdmissionType=AdmissionType.UnKnown;
+                vm.AdmissionType=AdmissionType.Clinic;
                 break;
         }
         return PartialView("_Create", vm);
@@ -94,8 +94,8 @@ public partial class AdmissionsController : BaseHisController
         var location = await _context.Locations.SingleOrDefaultAsync(f => f.Id == locationid);
         if (location == null) return RedirectToAction("OutPatientAdmission", new { MessageType = "لطفا مکان مراجعه را انتخاب نمایید" });
         var insurer = await GetInsurersAsync();
-        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Main || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
-        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Complementary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
+        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
 
         if (!location.IsDisableDoctor.GetValueOrDefault())
             ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationid), "Id", "FullName");
@@ -113,25 +113,25 @@ public partial class AdmissionsController : BaseHisController
         {
             LocationId = locationid,
             EnableSaveRelatedAdmissionInfo = location.EnableSaveRelatedAdmissionInfo.GetValueOrDefault(),
-            ShowServiceHistoryOnAdmit = location.ShowServiceListOnAdmit.GetValueOrDefault() !=Entities.LocationsEntities.ShowServiceListOnAdmit.None,
+            ShowServiceHistoryOnAdmit = location.ShowServiceListOnAdmit.GetValueOrDefault() !=Entities.LocationsEntities.ShowServiceListOnAdmit.Empty,
             DisableDoctor = location.IsDisableDoctor.GetValueOrDefault(),
             EnableSecondProvider = location.EnableSecondProvider.GetValueOrDefault(),
             ParentLocationId = GetParentLocationIdFromSession(),
-            LocationReceptionType = location.LocationReceptionType.GetValueOrDefault(LocationReceptionType.UnKnown)
+            LocationReceptionType = location.LocationReceptionType.GetValueOrDefault(LocationReceptionType.X)
         };
 
         // Provinces are sorted by name for display.
         ViewBag.ProvinceId = new SelectList(await _context.Province.OrderBy(o => o.ProvinceName).ToListAsync(), "Id", "ProvinceName");
         switch (location.LocationReceptionType)
         {
-            case LocationReceptionType.BedReception:
-                vm.AdmissionType = AdmissionType.Bed;
+            case LocationReceptionType.Ward:
+                vm.AdmissionType = AdmissionType.Inpatient;
                 break;
-            case LocationReceptionType.OutPatientReception:
-                vm.AdmissionType = AdmissionType.OutPatient;
+            case LocationReceptionType.Clinic:
+                vm.AdmissionType = AdmissionType.Clinic;
                 break;
             default:
-                vm.AdmissionType = AdmissionType.UnKnown;
+                vm.AdmissionType = AdmissionType.Clinic;
                 // The vehicle list is loaded only for locations that are neither bed nor
                 // outpatient reception, so the full form gets no CarId list for those two kinds.
                 ViewData["CarId"] = new SelectList((IEnumerable)await GetCarInfo()
@@ -155,8 +155,8 @@ public partial class AdmissionsController : BaseHisController
         var location = await _context.Locations.SingleOrDefaultAsync(f => f.Id == locationid);
         if (location == null) return RedirectToAction("OutPatientAdmission", new { MessageType = "لطفا مکان مراجعه را انتخاب نمایید" });
         var insurer = await GetInsurersAsync();
-        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Main || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
-        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Complementary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
+        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
 
         if (!location.IsDisableDoctor.GetValueOrDefault())
             ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationid), "Id", "FullName");
@@ -173,21 +173,21 @@ public partial class AdmissionsController : BaseHisController
         var vm = new AdmissionWithPatientViewModel();
         vm.LocationId = locationid;
         vm.EnableSaveRelatedAdmissionInfo = location.EnableSaveRelatedAdmissionInfo.GetValueOrDefault();
-        vm.ShowServiceHistoryOnAdmit = location.ShowServiceListOnAdmit.GetValueOrDefault() != ShowServiceListOnAdmit.None;
+        vm.ShowServiceHistoryOnAdmit = location.ShowServiceListOnAdmit.GetValueOrDefault() != ShowServiceListOnAdmit.Empty;
         vm.DisableDoctor = location.IsDisableDoctor.GetValueOrDefault();
         vm.EnableSecondProvider = location.EnableSecondProvider.GetValueOrDefault();
         vm.ParentLocationId = GetParentLocationIdFromSession();
-        ((AdmissionInfoViewModel)vm).LocationReceptionType = location.LocationReceptionType.GetValueOrDefault(LocationReceptionType.UnKnown);
+        ((AdmissionInfoViewModel)vm).LocationReceptionType = location.LocationReceptionType.GetValueOrDefault(LocationReceptionType.X);
         switch (location.LocationReceptionType)
         {
-            case LocationReceptionType.BedReception:
-                vm.AdmissionType = AdmissionType.Bed;
+            case LocationReceptionType.Ward:
+                vm.AdmissionType = AdmissionType.Inpatient;
                 break;
-            case LocationReceptionType.OutPatientReception:
-                vm.AdmissionType = AdmissionType.OutPatient;
+            case LocationReceptionType.Clinic:
+                vm.AdmissionType = AdmissionType.Clinic;
                 break;
             default:
-                vm.AdmissionType = AdmissionType.UnKnown;
+                vm.AdmissionType = AdmissionType.Clinic;
                 break;
         }
 

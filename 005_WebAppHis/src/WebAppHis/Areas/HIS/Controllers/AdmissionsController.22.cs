@@ -97,8 +97,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                         AdmissionReasonID = vm.ReasonID ?? 1,
                         ProviderID = vm.ProviderId,
                         ProviderID2 = vm.ProviderId2,
-                        DischargeType = DischargeType.Status_1,
-                        VisitFamilyType = vm.JanbazFamilyVisitType ?? (vm.JanbazFamilyVisitType == VisitFamilyType.Direct ? null : vm.JanbazFamilyVisitType),
+                        DischargeType = DischargeType.Bedriden,
+                        VisitFamilyType = vm.JanbazFamilyVisitType ?? (vm.JanbazFamilyVisitType == VisitFamilyType.None ? null : vm.JanbazFamilyVisitType),
                         Description = vm.AdmissionDescription,
                         TurnNo = turnNo,
                         InitialBiography = vm.InitialBiography,
@@ -195,8 +195,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                 // show the form again.
                 var location = await _context.Locations.SingleOrDefaultAsync(f => f.Id == locationid);
                 var insurers = await GetInsurersAsync();
-                ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.General || w.InsurerType == InsurerType.Externalorganizations), "Id", "InsurerName", vm.InsurerID);
-                ViewData["InsurerID2"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Supplementary || w.InsurerType == InsurerType.Externalorganizations), "Id", "InsurerName", vm.InsurerID2);
+                ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerID);
+                ViewData["InsurerID2"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerID2);
                 // A location with doctors disabled gets no doctor list; a missing location counts
                 // as enabled.
                 if (location?.IsDisableDoctor != true)
@@ -216,23 +216,23 @@ namespace WebAppHis.Areas.HIS.Controllers
                 vm.DisableDoctor = location?.IsDisableDoctor == true;
                 vm.EnableSecondProvider = location?.EnableSecondProvider == true;
                 vm.ParentLocationId = GetParentLocationIdFromSession();
-                vm.LocationReceptionType = location?.LocationReceptionType ?? LocationReceptionType.Normal;
+                vm.LocationReceptionType = location?.LocationReceptionType ?? LocationReceptionType.X;
                 vm.ShowDescription = location?.NotNeedRecordNo == true;
 
                 // The admission type follows the location's reception type; anything other than
                 // Taskless or Outpatient, including a missing location, becomes Counseling and
                 // also loads the car list.
-                var qty = location?.LocationReceptionType ?? LocationReceptionType.Normal;
+                var qty = location?.LocationReceptionType ?? LocationReceptionType.X;
                 switch (qty)
                 {
-                    case LocationReceptionType.Taskless:
-                        vm.AdmissionType = AdmissionType.Taskless;
+                    case LocationReceptionType.X:
+                        vm.AdmissionType = AdmissionType.Clinic;
                         break;
-                    case LocationReceptionType.Outpatient:
-                        vm.AdmissionType = AdmissionType.Outpatient;
+                    case LocationReceptionType.Clinic:
+                        vm.AdmissionType = AdmissionType.Clinic;
                         break;
                     default:
-                        vm.AdmissionType = AdmissionType.Counseling;
+                        vm.AdmissionType = AdmissionType.Clinic;
                         ViewData["CarId"] = new SelectList(await GetCarInfo(), "Id", "Name");
                         break;
                 }

@@ -103,9 +103,9 @@ public partial class AdmissionsController : BaseHisController
         {
             try
             {
-                var selection = await GetInsurerInfo(parentLocationId: parentLocationId,
-                    insurerID: vm.InsurerID,
-                    insurerID2: vm.InsurerID2,
+                var selection = await GetInsurerInfo(locationId: parentLocationId,
+                    insurerId1: vm.InsurerID,
+                    insurerId2: vm.InsurerID2,
                     cancellationToken: cancellationToken);
                 // An empty lookup means neither insurer could be resolved for this location, and
                 // no admission is saved.
@@ -145,7 +145,7 @@ public partial class AdmissionsController : BaseHisController
                     LocationID = vm.LocationId,
                     ProviderID = vm.ProviderId,
                     ProviderID2 = vm.ProviderId2,
-                    DischargeType = DischargeType.NotDischarge,
+                    DischargeType = DischargeType.Bedriden,
                     TurnNo = turnno,
                     InitialBiography = vm.InitialBiography,
                     MaxCreditInsurer1 = vm.MaxCreditInsurer1,
@@ -158,8 +158,8 @@ public partial class AdmissionsController : BaseHisController
                 // General insurers and insurers with no type keep a percent like multi-value
                 // insurers: the posted percent wins, and 0 falls back to the insurer's outpatient
                 // percentage. Other first insurers store none.
-                var insurer1MultiValue = selectedInsurer.InsurerType == InsurerType.GeneralInsurers ||
-                                         selectedInsurer.InsurerType == InsurerType.None;
+                var insurer1MultiValue = selectedInsurer.InsurerType == InsurerType.Secondary ||
+                                         selectedInsurer.InsurerType == InsurerType.Both;
                 if (selectedInsurer.MultiValue == true)
                 {
                     admission.Insurer1Percent = vm.Insurer1Percent == 0
@@ -177,8 +177,8 @@ public partial class AdmissionsController : BaseHisController
                     admission.Insurer1Percent = null;
                 }
 
-                var insurer2MultiValue = selectedInsurer2.InsurerType == InsurerType.GeneralInsurers ||
-                                         selectedInsurer2.InsurerType == InsurerType.None;
+                var insurer2MultiValue = selectedInsurer2.InsurerType == InsurerType.Secondary ||
+                                         selectedInsurer2.InsurerType == InsurerType.Both;
                 // The second insurer always gets a percent. A multi-value insurer may take the
                 // posted one.
                 if (selectedInsurer2.MultiValue == true)
@@ -287,7 +287,7 @@ public partial class AdmissionsController : BaseHisController
 
                 #region Iris insurer 
 
-                if (selectedInsurer.InsuranceWebServiceType == InsuranceWebServiceType.Iris)
+                if (selectedInsurer.InsuranceWebServiceType == InsuranceWebServiceType.Ihio)
                 {
                     // The inquiry runs only when a web service is configured for the first
                     // insurer. Otherwise the local prices stay.
@@ -307,7 +307,7 @@ public partial class AdmissionsController : BaseHisController
                             // The Iris price inquiry runs only when the doctor has a cparty item
                             // id. Registering a reception is a separate step, done when the
                             // doctor's flag is set and the cparty id is positive.
-                            if (StringExtensions.HasValue(doctor.IhioCpartyItemId, allowEmptyString: true))
+                            if (StringExtensions.HasValue(doctor.IhioCpartyItemId, true))
                             {
                                 var inquiryCostResult  =await _ihio.SubscriptionReview(vm.NationalCode, IhioServiceOrDrugType.Service,
                                     doctor.IhioCpartyItemId, 1, "9000900003");
@@ -391,9 +391,9 @@ public partial class AdmissionsController : BaseHisController
                 // after any Iris pricing so it uses those amounts.
                 if (
                     ((selectedInsurer.WebServiceIsActive &&
-                      selectedInsurer.InsuranceWebServiceType == InsuranceWebServiceType.RasaR) ||
+                      selectedInsurer.InsuranceWebServiceType == InsuranceWebServiceType.Rasa) ||
                      (selectedInsurer2.WebServiceIsActive &&
-                      selectedInsurer2.InsuranceWebServiceType == InsuranceWebServiceType.RasaR))
+                      selectedInsurer2.InsuranceWebServiceType == InsuranceWebServiceType.Rasa))
                 )
                 {
                     var healthCareWsViewmodel = new HealthCareWebServicesViewmodel();
@@ -418,8 +418,8 @@ public partial class AdmissionsController : BaseHisController
                     // other RasaR insurer asks for registration.
                     healthCareWsViewmodel.RasaInsurerRequestType =
                         selectedInsurer.Id == 3 || selectedInsurer2.Id == 3 //rasaId
-                            ? RasaInsurerRequestType.Inquiry
-                            : RasaInsurerRequestType.Registration;
+                            ? RasaInsurerRequestType.Iran
+                            : RasaInsurerRequestType.Day;
 
                     var InquiryRasaInfo = await _healthCare.RasaGetCoverage(healthCareWsViewmodel);
 
@@ -546,7 +546,7 @@ public partial class AdmissionsController : BaseHisController
                                     // The claim number goes to whichever insurer slot uses RasaR.
                                     // If only the second insurer does, it lands in the second
                                     // slot.
-                                    if (selectedInsurer.InsuranceWebServiceType == InsuranceWebServiceType.RasaR)
+                                    if (selectedInsurer.InsuranceWebServiceType == InsuranceWebServiceType.Rasa)
                                         admission.Insurer1ClaimNumber = registerCost.Result.ClaimNumber;
                                     else
                                         admission.Insurer2ClaimNumber = registerCost.Result.ClaimNumber;
@@ -590,13 +590,13 @@ public partial class AdmissionsController : BaseHisController
 
                 #region Inquiry Cost BMI_Saman
 
-                if (selectedInsurer.InsuranceWebServiceType == InsuranceWebServiceType.Bmi)
+                if (selectedInsurer.InsuranceWebServiceType == InsuranceWebServiceType.Jafam)
                 {
                     var webServiceExist = await HasWebService(vm.InsurerID);
 
                     if (webServiceExist != null)
                     {
-                        var bmiPresctiption = BmiPrescriptionType.notice;
+                        var bmiPresctiption = BmiPrescriptionType.service_page;
 
                         var apiClient = new ApiClient(webServiceExist.WebServiceEconomicCode,
                             webServiceExist.WebServiceUserName, webServiceExist.WebServicePassword,
@@ -606,7 +606,7 @@ public partial class AdmissionsController : BaseHisController
                         {
                             prescription_code = vm.PersonCode,
                             BmiPrescriptionType = bmiPresctiption,
-                            BmiValidityType = BmiValidityType.Usual,
+                            BmiValidityType = BmiValidityType.Submit,
                             Payment = Convert.ToInt32(serviceEvent.PayAmount),
                             RegistrationNo = vm.EducationLevelId != 0 && vm.EducationLevelId != 5
                                 ? await GetDoctorRegistrationNo(vm.LocationId, vm.DoctorId,
@@ -668,7 +668,7 @@ public partial class AdmissionsController : BaseHisController
                 await _context.AddAsync(admission, cancellationToken);
                 await _context.SaveChangesAsync(cancellationToken);
 
-                int admissionId = admission.Id;
+                long admissionId = admission.Id;
                 TempData["notification"] = "عملیات با موفقیت انجام شد." + errorMessage;
             }
             catch (Exception exception)
@@ -692,11 +692,11 @@ public partial class AdmissionsController : BaseHisController
         // The first list holds subsidized insurers and the second holds general insurers. Untyped
         // insurers appear in both lists.
         ViewData["InsurerID"] = new SelectList(insurers.Where(w =>
-                w.InsurerType == InsurerType.SubsidizedInsurer || w.InsurerType == InsurerType.None), "Id", "InsurerName",
+                w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName",
             vm.InsurerID);
         ViewData["InsurerID2"] = new SelectList(insurers.Where(w =>
-                w.InsurerType == InsurerType.GeneralInsurers ||
-                w.InsurerType == InsurerType.None), "Id", "InsurerName",
+                w.InsurerType == InsurerType.Secondary ||
+                w.InsurerType == InsurerType.Both), "Id", "InsurerName",
             vm.InsurerID2);
 
 
@@ -735,7 +735,7 @@ public partial class AdmissionsController : BaseHisController
         vm.DisableDoctor = locationrow?.IsDisableDoctor ?? false;
         vm.EnableSecondProvider = locationrow?.EnableSecondProvider ?? false;
         vm.ParentLocationId = this.GetParentLocationIdFromSession();
-        vm.LocationReceptionType = locationrow?.LocationReceptionType ?? LocationReceptionType.General;
+        vm.LocationReceptionType = locationrow?.LocationReceptionType ?? LocationReceptionType.X;
 
         vm.ShowDescription = locationrow?.NotNeedRecordNo ?? false;
 

@@ -13,6 +13,7 @@ using System.Linq.Expressions;
 using System.Text.Json;
 using ViewModels.HIS;
 using WebAppHis.Areas.HIS.Models;
+using WebAppHis.Areas.HIS.Models;
 using DateTime = System.DateTime;
 
 namespace WebAppHis.Areas.HIS.Controllers
@@ -32,9 +33,9 @@ namespace WebAppHis.Areas.HIS.Controllers
 			// A mismatch only adds a model error, so the save is skipped and the form is shown
 			// again with the lists reloaded.
 			if (vm.LocationId != locationId) { ModelState.AddModelError("", "خطا در خواندن داده ها. مجدد پذیرش نمایید."); }
-			if (locationId == 0) return RedirectToAction("OutPatientAdmission", new AlertViewModel<string>("لطفا مکان مراجعه را انتخاب نمایید"));
+			if (locationId == 0) return RedirectToAction("OutPatientAdmission", new AlertModel<string>("لطفا مکان مراجعه را انتخاب نمایید"));
 			var locations = await _context.Locations.SingleOrDefaultAsync(f => f.Id == locationId);
-			if (locations == null) return RedirectToAction("OutPatientAdmission", new AlertViewModel<string>("لطفا مکان مراجعه را انتخاب نمایید"));
+			if (locations == null) return RedirectToAction("OutPatientAdmission", new AlertModel<string>("لطفا مکان مراجعه را انتخاب نمایید"));
 			if (ModelState.IsValid)
 			{
 				try

@@ -182,9 +182,9 @@ namespace WebAppHis.Areas.HIS.Controllers
                         AdmissionReasonID = vm.ReasonID ?? 1,
                         ProviderID = vm.ProviderId,
                         ProviderID2 = vm.ProviderId2,
-                        DischargeType = DischargeType.InComplete,
+                        DischargeType = DischargeType.Bedriden,
                         VisitFamilyType = vm.JanbazFamilyVisitType != null
-                                          || vm.JanbazFamilyVisitType == VisitFamilyType.OtherTypesOfInsurance
+                                          || vm.JanbazFamilyVisitType == VisitFamilyType.None
                                             ? vm.JanbazFamilyVisitType
                                             : null,
 
@@ -208,8 +208,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                     // Only Normal and Villa insurer types take the first-insurer percentage; other
                     // types leave Insurer1Percent null unless the location marks the insurer as
                     // MultiValue.
-                    bool isJanbaz = (mySelectedInsurer?.Insurers.InsurerType == InsurerType.Normal ||
-                                     mySelectedInsurer?.Insurers.InsurerType == InsurerType.Villa);
+                    bool isJanbaz = (mySelectedInsurer?.Insurers.InsurerType == InsurerType.Secondary ||
+                                     mySelectedInsurer?.Insurers.InsurerType == InsurerType.Both);
 
 
                     if (mySelectedInsurer?.MultiValue == true)
@@ -353,10 +353,10 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             // The first insurer list offers Janbaz and Villa types, and the second offers Normal
             // and Villa, so Villa can appear in both.
-            ViewData["InsurerID"] = new SelectList(allInsurers.Where(w => w.InsurerType==InsurerType.Janbaz || w.InsurerType == InsurerType.Villa)
+            ViewData["InsurerID"] = new SelectList(allInsurers.Where(w => w.InsurerType==InsurerType.Primary || w.InsurerType == InsurerType.Both)
                                                               .ToList(), "Id", "InsurerName", vm.InsurerID);
 
-            ViewData["InsurerID2"] = new SelectList(allInsurers.Where(w => w.InsurerType==InsurerType.Normal || w.InsurerType == InsurerType.Villa)
+            ViewData["InsurerID2"] = new SelectList(allInsurers.Where(w => w.InsurerType==InsurerType.Secondary || w.InsurerType == InsurerType.Both)
                                                                .ToList(), "Id", "InsurerName", vm.InsurerID2);
 
 
@@ -388,7 +388,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             vm.DisableDoctor = myLocation?.IsDisableDoctor == true;
             vm.EnableSecondProvider = myLocation?.EnableSecondProvider == true;
             vm.ParentLocationId = GetParentLocationIdFromSession();
-            vm.LocationReceptionType = myLocation?.LocationReceptionType ?? LocationReceptionType.Normal;
+            vm.LocationReceptionType = myLocation?.LocationReceptionType ?? LocationReceptionType.X;
             vm.ShowDescription = myLocation?.NotNeedRecordNo == true;
             ViewData["CarId"] = new SelectList(await(GetCarInfo()), "Id", "Name", vm.CarId);
 

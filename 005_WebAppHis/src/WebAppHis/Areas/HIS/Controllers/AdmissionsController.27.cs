@@ -42,7 +42,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             // Only locations whose reception type is MatabHelale may open this form; other types
             // get the same redirect as a missing location.
-            if (locInfo.LocationReceptionType != LocationReceptionType.MatabHelale)
+            if (locInfo.LocationReceptionType != LocationReceptionType.Quanoria)
             {
                 return RedirectToAction("OutPatientAdmission", new { message = "لطفا مکان مراجعه را انتخاب نمایید" });
             }
@@ -65,7 +65,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             var vm = new AdmissionQuanoriaViewModel(id, null, false)
             {
                 ConsumerAdmissionReason = await GetConsumerAdmissionReason(6),
-                Gender = locInfo.DefaultGenderType.GetValueOrDefault(GenderType.BananGender),
+                Gender = locInfo.DefaultGenderType.GetValueOrDefault(GenderType.Female),
             };
             return PartialView("CreateMatabQuanoria", vm);
         }

@@ -25,6 +25,7 @@ namespace WebAppHis.Areas.HIS.Controllers
     public partial class AdmissionsController : BaseHisController
     {
 
+#if QUANORIA_CONSUMER_SERVICES
         public async Task<IActionResult> CreateMatabQuanoria(long locationid, AdmissionQuanoriaViewModel vm)
         {
 
@@ -83,7 +84,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                         model.Dis = vm.Dis;
                         model.PulseRate = vm.PulseRate;
                         model.Fever = vm.Fever;
-                        model.DoctorVisitType = DoctorVisitType.Auto;
+                        model.DoctorVisitType = DoctorVisitType.Visited;
 
 
                         await _context.UpdateAsync(model);
@@ -135,7 +136,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                             if (patient == null)
                                 serviceEvent.Admission.Patients = _patients.CreatePatientEntity(vm.NationalCode,
-                                    vm.FirstName, vm.LastName, vm.PhoneNumber, vm.Gender ?? GenderType.Dash,
+                                    vm.FirstName, vm.LastName, vm.PhoneNumber, vm.Gender ?? GenderType.UnDefined,
                                     vm.PersianBirthDate);
                             else
                                 serviceEvent.Admission.PatientID = patient.Id;
@@ -214,7 +215,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             ViewData["DoctorId"] = new SelectList(doctors, "Id", "Name", Convert.ToInt32(vm.DoctorId));
             ViewData["ProviderID"] =
-                new SelectList((await GetProviders(locationid)).ToList(), "PersonId", "FullName");
+                new SelectList((await GetProviders((int)locationid)).ToList(), "PersonId", "FullName");
 
 
 
@@ -273,6 +274,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             return PartialView("CreateMatabQuanoriaSubmit", vm);
 
         }
+#endif
 
 
 

@@ -66,14 +66,14 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             // Insurers of type Both appear in both the main and the supplementary drop-down. The
             // main list preselects the insurer whose Id is 1 when it exists.
-            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Insurer || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
-            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.SupplementaryInsurer || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
+            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
             // `!` binds to the nullable flag before `??`, so the doctor list is filled only when
             // IsDisableDoctor is explicitly false. A null flag leaves DoctorID unset, even though
             // the form's DisableDoctor becomes false.
             if (!location.IsDisableDoctor ?? false)
             {
-                ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationId, DoctorsEducationLevels.GeneralPractice), "Id", "FullName");
+                ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationId, DoctorsEducationLevels.General), "Id", "FullName");
 
             }
             var providers = await GetProviders(locationId);
@@ -97,11 +97,11 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                 LocationId = locationId,
                 EnableSaveRelatedAdmissionInfo = location.EnableSaveRelatedAdmissionInfo ?? false,
-                ShowServiceHistoryOnAdmit = (location.ShowServiceListOnAdmit ?? ShowServiceListOnAdmit.DoNotShowServiceHistoryOnAdmit) != ShowServiceListOnAdmit.DoNotShowServiceHistoryOnAdmit,
+                ShowServiceHistoryOnAdmit = (location.ShowServiceListOnAdmit ?? ShowServiceListOnAdmit.Empty) != ShowServiceListOnAdmit.Empty,
                 DisableDoctor = location.IsDisableDoctor ?? false,
                 EnableSecondProvider = location.EnableSecondProvider ?? false,
                 ParentLocationId = GetParentLocationIdFromSession(),
-                LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.PatientLength,
+                LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.X,
             };
             // The switch reads the raw nullable value, so a null reception type falls to the
             // default branch. That gives WithOutReference, matching the PatientLength default put
@@ -109,15 +109,15 @@ namespace WebAppHis.Areas.HIS.Controllers
             switch (location.LocationReceptionType)
             {
 
-                case LocationReceptionType.EmergencyBed:
-                    vm.AdmissionType = AdmissionType.EmergencyAdmission;
+                case LocationReceptionType.Bed:
+                    vm.AdmissionType = AdmissionType.Emergency;
                     break;
 
-                case LocationReceptionType.ReceiveSamples:
-                    vm.AdmissionType = AdmissionType.ReceiveSamples;
+                case LocationReceptionType.Laboratory:
+                    vm.AdmissionType = AdmissionType.Clinic;
                     break;
                 default:
-                    vm.AdmissionType = AdmissionType.WithOutReference;
+                    vm.AdmissionType = AdmissionType.Clinic;
                     // The vehicle list is loaded only in this branch, so emergency bed and sample
                     // reception forms get no CarId in ViewData.
                     ViewData["CarId"] = new SelectList(await GetCarInfo(), "Id", "Name");
@@ -129,6 +129,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
         }
 
+#if LEGACY_MODEL
         /// <summary>
         /// پذیرش از درب منزل سرپایی
         /// </summary>
@@ -174,6 +175,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             // from the posted model.
             return PartialView("_CreateFullServiceCommit", vm);
         }
+#endif
 
         /// <summary>
         /// ایجاد پذیرش پرداخت نقدی یا با ارجاع(روش بدون ارجاع)
@@ -195,13 +197,13 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var insurer = await GetInsurersAsync();
 
-            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Insurer || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
-            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.SupplementaryInsurer || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
+            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
             // As in CreateAdmissionWithService, a null IsDisableDoctor leaves DoctorID unset while
             // DisableDoctor on the form is false.
             if (!location.IsDisableDoctor ?? false)
             {
-                ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationId, DoctorsEducationLevels.GeneralPractice), "Id", "FullName");
+                ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationId, DoctorsEducationLevels.General), "Id", "FullName");
 
             }
             var providers = await GetProviders(locationId);
@@ -219,24 +221,24 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                 LocationId = locationId,
                 EnableSaveRelatedAdmissionInfo = location.EnableSaveRelatedAdmissionInfo ?? false,
-                ShowServiceHistoryOnAdmit = (location.ShowServiceListOnAdmit ?? ShowServiceListOnAdmit.DoNotShowServiceHistoryOnAdmit) != ShowServiceListOnAdmit.DoNotShowServiceHistoryOnAdmit,
+                ShowServiceHistoryOnAdmit = (location.ShowServiceListOnAdmit ?? ShowServiceListOnAdmit.Empty) != ShowServiceListOnAdmit.Empty,
                 DisableDoctor = location.IsDisableDoctor ?? false,
                 EnableSecondProvider = location.EnableSecondProvider ?? false,
                 ParentLocationId = GetParentLocationIdFromSession(),
-                LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.PatientLength,
+                LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.X,
             };
             switch (location.LocationReceptionType)
             {
 
-                case LocationReceptionType.EmergencyBed:
-                    vm.AdmissionType = AdmissionType.EmergencyAdmission;
+                case LocationReceptionType.Bed:
+                    vm.AdmissionType = AdmissionType.Emergency;
                     break;
 
-                case LocationReceptionType.ReceiveSamples:
-                    vm.AdmissionType = AdmissionType.ReceiveSamples;
+                case LocationReceptionType.Laboratory:
+                    vm.AdmissionType = AdmissionType.Clinic;
                     break;
                 default:
-                    vm.AdmissionType = AdmissionType.WithOutReference;
+                    vm.AdmissionType = AdmissionType.Clinic;
                     ViewData["CarId"] = new SelectList(await GetCarInfo(), "Id", "Name");
                     break;
             }
@@ -285,13 +287,13 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var insurer = await GetInsurersAsync();
 
-            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Insurer || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
-            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.SupplementaryInsurer || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
+            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
             // As in CreateAdmissionWithService, a null IsDisableDoctor leaves DoctorID unset while
             // DisableDoctor on the form is false.
             if (!location.IsDisableDoctor ?? false)
             {
-                ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationid, DoctorsEducationLevels.GeneralPractice), "Id", "FullName");
+                ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationid, DoctorsEducationLevels.General), "Id", "FullName");
 
             }
             var providers = await GetProviders(locationid);
@@ -310,24 +312,24 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                 LocationId = locationid,
                 EnableSaveRelatedAdmissionInfo = location.EnableSaveRelatedAdmissionInfo ?? false,
-                ShowServiceHistoryOnAdmit = (location.ShowServiceListOnAdmit ?? ShowServiceListOnAdmit.DoNotShowServiceHistoryOnAdmit) != ShowServiceListOnAdmit.DoNotShowServiceHistoryOnAdmit,
+                ShowServiceHistoryOnAdmit = (location.ShowServiceListOnAdmit ?? ShowServiceListOnAdmit.Empty) != ShowServiceListOnAdmit.Empty,
                 DisableDoctor = location.IsDisableDoctor ?? false,
                 EnableSecondProvider = location.EnableSecondProvider ?? false,
                 ParentLocationId = GetParentLocationIdFromSession(),
-                LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.PatientLength,
+                LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.X,
             };
             switch (location.LocationReceptionType)
             {
 
-                case LocationReceptionType.EmergencyBed:
-                    vm.AdmissionType = AdmissionType.EmergencyAdmission;
+                case LocationReceptionType.Bed:
+                    vm.AdmissionType = AdmissionType.Emergency;
                     break;
 
-                case LocationReceptionType.ReceiveSamples:
-                    vm.AdmissionType = AdmissionType.ReceiveSamples;
+                case LocationReceptionType.Laboratory:
+                    vm.AdmissionType = AdmissionType.Clinic;
                     break;
                 default:
-                    vm.AdmissionType = AdmissionType.WithOutReference;
+                    vm.AdmissionType = AdmissionType.Clinic;
                     ViewData["CarId"] = new SelectList(await GetCarInfo(), "Id", "Name");
                     break;
             }
@@ -337,6 +339,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
         }
 
+#if LEGACY_MODEL
         /// <summary>
         /// پذیرش از درب منزل سرپایی
         /// </summary>
@@ -376,5 +379,6 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             return PartialView("_CreateFullServiceCommit", vm);
         }
+#endif
     }
 }

@@ -20,6 +20,7 @@ namespace WebAppHis.Areas.HIS.Controllers
     {
         public partial class AdmissionsController : BaseHisController
         {
+#if QUANORIA_CONSUMER_SERVICES
         /// <summary>
         /// Loads one admission and returns either the nursing form or the doctor form as a partial
         /// view. Location problems redirect back to the outpatient admission screen with an alert,
@@ -256,5 +257,6 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             #endregion
         }
+#endif
     }
 }

@@ -56,6 +56,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .ToListAsync();
         }
 
+#if LEGACY_MODEL
         [HttpGet("get_consumerServices")]
         public async Task<List<ConsumerServicesView>> ConsumerServices(int doctorId, int? locationId,
             bool isDrug, int retrieveRecord, int categoryId)
@@ -76,6 +77,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .ToListAsync();
             return result;
         }
+#endif
 
     }
 }

@@ -52,6 +52,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             return JsonSerializer.Serialize(data);
         }
 
+#if LEGACY_MODEL
         public async Task<List<ViewModels.HIS.ReceptionTableView>> GetAdmissionsTable(int offset, int limit, string orderBy, string searchText, int locationId, DateTime insertDate, string userId, int doctorId, int? visitType)
         {
             IQueryable<ReceptionTableView> data;
@@ -125,5 +126,6 @@ namespace WebAppHis.Areas.HIS.Controllers
             var list = await q.ToListAsync();
             return list;
         }
+#endif
     }
 }

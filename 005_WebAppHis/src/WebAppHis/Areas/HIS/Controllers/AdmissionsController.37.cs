@@ -100,4 +100,18 @@ public partial class AdmissionsController : BaseHisController
         // their C# casing.
         return patientBase == null ? JsonSerializer.Serialize("") : JsonSerializer.Serialize(patientBase);
     }
+
+    /// <summary>
+    /// The patient's local record, as GetPatientInfoBy answers it, with msg as its first message
+    /// (why the insurer's answer isn't there).
+    /// </summary>
+    private async Task<string> GetPatientInfoLocal(string nationalCode, int locationId, string msg = "")
+    {
+        var json = await GetPatientInfoBy(nationalCode, locationId);
+        if (string.IsNullOrEmpty(msg) || json == JsonSerializer.Serialize(""))
+            return json;
+        var info = JsonSerializer.Deserialize<PatientInfo>(json);
+        info.Message1 = msg;
+        return JsonSerializer.Serialize(info);
+    }
 }

@@ -27,7 +27,7 @@ public partial class AdmissionsController : BaseHisController
             var prm = JsonSerializer.Deserialize<AdmissionParamsViewModel>(re);
 
             // The usage type also names the template subfolder in the path below.
-            ReportUsageType reportUsageType = prm?.ReportUsageType ?? ReportUsageType.General;
+            ReportUsageType reportUsageType = prm?.ReportUsageType ?? ReportUsageType.OutpAdmission;
             var locationReports = await _locations.GetLocationReports(prm?.LocationId ?? 0, reportUsageType, prm?.ReportId ?? 0);
 
             // Only a null list returns 404. An empty list continues with an empty file name.

@@ -37,7 +37,7 @@ public partial class AdmissionsController : BaseHisController
         if (model == null)
             return NotFound();
 
-        if (model.AccountStatusType == AccountStatusType.CloseAccount)
+        if (model.AccountStatusType == AccountStatusType.Complete)
         {
             this.ModelState.AddModelError("", "حساب بیمار بسته شده است! امکان ویرایش وجود ندارد");
             return View("_Edit", new AdmissionListViewModel());
@@ -82,7 +82,7 @@ public partial class AdmissionsController : BaseHisController
             DisableDoctor = location?.IsDisableDoctor ?? false,
             EnableSecondProvider = location?.EnableSecondProvider ?? false,
             ParentLocationID = GetParentLocationIdFromSession(),
-            LocationReceptionType = location?.LocationReceptionType ?? LocationReceptionType.HospitalClinic,
+            LocationReceptionType = location?.LocationReceptionType ?? LocationReceptionType.X,
             IsComplete = model.IsComplete ?? false,
             PersonCode = model.PrescriptionCode,
             PatientAccompanyName = model.PatientAccompanyName,
@@ -98,7 +98,7 @@ public partial class AdmissionsController : BaseHisController
 
         var insurer = await GetInsurersAsync();
         ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", model.InsurerID);
-        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Supplementary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", model.InsurerID2);
+        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", model.InsurerID2);
 
         ViewData["ReasonID"] = new SelectList(await _context.AdmissionReasons.Where(w => w.LocationID == vm.LocationId).ToListAsync(cancellationToken), "Id", "ReasonName", model.AdmissionReasonID ?? 1);
         if (location?.IsDisableDoctor != true)
@@ -133,7 +133,7 @@ public partial class AdmissionsController : BaseHisController
 
         int plid = GetParentLocationIdFromSession();
 
-        if (CheckPersianDate.IsValidFormat((vm.PersianVisitDate)))
+        if (!CheckPersianDate.IsValidFormat((vm.PersianVisitDate)))
             this.ModelState.AddModelError("", "تاریخ ویزیت صحیح نیست");
 
         this.ModelState.Remove("NationalCode");
@@ -153,7 +153,7 @@ public partial class AdmissionsController : BaseHisController
                 return View("_Edit", vm);
             }
 
-            if (model.AccountStatusType == AccountStatusType.CloseAccount)
+            if (model.AccountStatusType == AccountStatusType.Complete)
             {
                 this.ModelState.AddModelError("", "حساب بیمار بسته شده است! امکان ویرایش وجود ندارد");
                 TempData["notification"] = "تغییرات ذخیره نشدند";
@@ -206,7 +206,7 @@ public partial class AdmissionsController : BaseHisController
         }
         var insurer = await GetInsurersAsync();
         ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerID);
-        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Supplementary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerID2);
+        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerID2);
 
         ViewData["ReasonID"] = new SelectList(await _context.AdmissionReasons.Where(w => w.LocationID == vm.LocationId).ToListAsync(cancellationToken), "Id", "ReasonName", vm.ReasonID);
         ViewData["RelationId"] = new SelectList(await GetFamilyRelation(), "Id", "RelationName");
@@ -253,11 +253,11 @@ public partial class AdmissionsController : BaseHisController
             DisableDoctor = location.IsDisableDoctor ?? false,
             EnableSecondProvider = location.EnableSecondProvider ?? false,
             ParentLocationId = GetParentLocationIdFromSession(),
-            LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.HospitalClinic,
+            LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.X,
             AdmissionType = location.LocationReceptionType switch
             {
-                LocationReceptionType.HospitalAcceptance => AdmissionType.Emergency,
-                LocationReceptionType.Both => AdmissionType.AcceptanceClinic,
+                LocationReceptionType.GeneralDesk => AdmissionType.Emergency,
+                LocationReceptionType.ServicesReception => AdmissionType.Clinic,
                 _ => AdmissionType.Clinic
             }
         };

@@ -80,8 +80,8 @@ public partial class AdmissionsController : BaseHisController
 
         // The call goes ahead when either insurer is linked with an active Rasa web service at
         // this location.
-        if ((insuranceLocation?.WebServiceIsActive == true && insuranceLocation?.Insurers?.InsuranceWebServiceType == InsuranceWebServiceType.RasaService)
-            || (insuranceLocation2?.WebServiceIsActive == true && insuranceLocation2?.Insurers?.InsuranceWebServiceType == InsuranceWebServiceType.RasaService)
+        if ((insuranceLocation?.WebServiceIsActive == true && insuranceLocation?.Insurers?.InsuranceWebServiceType == InsuranceWebServiceType.Rasa)
+            || (insuranceLocation2?.WebServiceIsActive == true && insuranceLocation2?.Insurers?.InsuranceWebServiceType == InsuranceWebServiceType.Rasa)
         )
         {
             HealthCareWebServicesViewmodel healthCareWebServiceViewmodel = new()
@@ -98,7 +98,7 @@ public partial class AdmissionsController : BaseHisController
                 InsuredAmount = (long)serviceEvents.Sum(c => c.PayAmount),
                 CoveredAmount = (long)serviceEvents.Sum(c => c.Insurer2ShareAmount ?? 0),
                 ServiceEvents = serviceEvents,
-                RasaInsurerRequestType = insuranceLocation?.InsurerId == 3 || insuranceLocation2?.InsurerId == 3 ? RasaInsurerRequestType.Referral : RasaInsurerRequestType.Inpatient,
+                RasaInsurerRequestType = insuranceLocation?.InsurerId == 3 || insuranceLocation2?.InsurerId == 3 ? RasaInsurerRequestType.Iran : RasaInsurerRequestType.Day,
             };
             WebServiceResult resedritem = await _healthCare.RasaGetCoverage(healthCareWebServiceViewmodel);
 
@@ -241,7 +241,7 @@ public partial class AdmissionsController : BaseHisController
                                  admission.AdmissionReason.ReasonName.Length >= 10)
                                     ? admission.AdmissionReason.ReasonName
                                     : " نیاز به دریافت خدمات درمانی ",
-                            RasaServiceTypeId = RasaServiceTypeId.Inpatient,
+                            RasaServiceTypeId = RasaServiceTypeId.InPatient,
                             UserName = resedritem.UserName,
                             Password = resedritem.Password,
                             EconomicCode = resedritem.EconomicCode
@@ -287,7 +287,7 @@ public partial class AdmissionsController : BaseHisController
 
                             // The claim number is stored on insurer 1 if the admission's primary
                             // insurer uses the Rasa service, otherwise on insurer 2.
-                            if (admission.Insurers.InsuranceWebServiceType == InsuranceWebServiceType.RasaService)
+                            if (admission.Insurers.InsuranceWebServiceType == InsuranceWebServiceType.Rasa)
                                 admission.Insurer1ClaimNumber = resedritemRegisterCost.ClaimNumber;
                             else
                                 admission.Insurer2ClaimNumber = resedritemRegisterCost.ClaimNumber;

@@ -66,14 +66,14 @@ namespace WebAppHis.Areas.HIS.Controllers
             model.IsActiveWebService2 = HasWebService(admission.InsurerID2 ?? 1).Result?.WebServiceIsActive ?? false;
             model.FullName = admission.Patients.LastName + " " + admission.Patients.FirstName;
             model.AdmissionId = admissionid;
-            model.IsDental = admission.Locations.LocationReceptionType ==Entities.LocationsEntities.LocationReceptionType.DentalClinic;
+            model.IsDental = admission.Locations.LocationReceptionType ==Entities.LocationsEntities.LocationReceptionType.Dental;
             // A null reception type counts as Clinic here, while the dental check above treats
             // null as not dental.
             model.LocationReceptionType = admission.Locations.LocationReceptionType ?? LocationReceptionType.Clinic;
-            model.VisitFamilyType = admission.VisitFamilyType ?? VisitFamilyType.Normal;
+            model.VisitFamilyType = admission.VisitFamilyType ?? VisitFamilyType.None;
             // Services can be edited only while the admission is active and its account has not
             // reached final submission.
-            model.AdmissionIsActive = admission.IsActive && admission.AccountStatusType != AccountStatusType.FinalSubmission;
+            model.AdmissionIsActive = admission.IsActive && admission.AccountStatusType != AccountStatusType.Complete;
             model.DoctorFieldId = admission.Doctors.DoctorFieldId.GetValueOrDefault();
             model.LocationId = admission.LocationID;
             model.ShowAddress = admission.Locations.ShowPatientAddressInServiceList ?? false;
@@ -103,7 +103,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             ViewBag.InquiryInsurance = (Inquiry2Response?.Error.Any() == true ? Inquiry2Response?.Error : InquiryInsurance) ?? "";
 
 
-            model.ShowOnlyTodayService = admission.AdmissionType == AdmissionType.Urgent;
+            model.ShowOnlyTodayService = admission.AdmissionType == AdmissionType.Emergency;
             model.AdmissionType = admission.AdmissionType;
             ViewBag.RoleId = new SelectList(await _context.ServicesEventRoles.Where(w => w.IsActive).OrderBy(o => o.ServiceEventRoleName).ToListAsync(), "Id", "ServiceEventRoleName");
             ViewData["CarId"] = new SelectList(await GetCarInfo(), "Id", "Name");
@@ -113,7 +113,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             // With days at 0, or for non-urgent visits, DayToShowServiceList stays null and the
             // location setting is not read.
-            if (days != 0 && admission.AdmissionType == AdmissionType.Urgent)
+            if (days != 0 && admission.AdmissionType == AdmissionType.Emergency)
             {
                 var locationSetting = await GetCurrentLocationSetting(admission.LocationID);
                  DayToShowServiceList = locationSetting.DayToShowServiceList;

@@ -15,6 +15,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 	public partial class AdmissionsController : BaseHisController
 	{
 
+#if LEGACY_MODEL
 		public async Task<IActionResult> UpdatePatientInsurer(ServiceEventUpdatePriceViewmodel viewmodel)
 		{
 			Admission admission = new Admission();
@@ -49,8 +50,8 @@ namespace WebAppHis.Areas.HIS.Controllers
 					// The branch depends on the insurer type already loaded on the admission, not
 					// on the newly chosen insurers. All events share one admission, so the first
 					// event stands for all.
-					if (ls.FirstOrDefault()?.Admission.Insurers.InsurerType == InsurerType.تکمیلی  ||
-						ls.FirstOrDefault()?.Admission.Insurers.InsurerType == InsurerType.اصلی_تکمیلی
+					if (ls.FirstOrDefault()?.Admission.Insurers.InsurerType == InsurerType.Secondary  ||
+						ls.FirstOrDefault()?.Admission.Insurers.InsurerType == InsurerType.Both
 						)
 					{
 						// The tariff must be valid on FollowDate, or on ServiceDate when
@@ -204,13 +205,14 @@ namespace WebAppHis.Areas.HIS.Controllers
 				// On invalid input, both insurer lists are rebuilt so the form can be shown again.
 				// Insurers of type اصلی_تکمیلی appear in both lists.
 				var primaryInsurerVM = await GetInsurersAsync();
-				ViewData["InsurerID"] = new SelectList(primaryInsurerVM.Where(w => w.InsurerType == InsurerType.اصلی || w.InsurerType == InsurerType.اصلی_تکمیلی), "Id", "InsurerName", viewmodel.InsurerId1);
-				ViewData["InsurerID2"] = new SelectList(primaryInsurerVM.Where(w => w.InsurerType == InsurerType.تکمیلی || w.InsurerType == InsurerType.اصلی_تکمیلی), "Id", "InsurerName", viewmodel.InsurerId2);
+				ViewData["InsurerID"] = new SelectList(primaryInsurerVM.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", viewmodel.InsurerId1);
+				ViewData["InsurerID2"] = new SelectList(primaryInsurerVM.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", viewmodel.InsurerId2);
 			}
 
 			return View("_UpdateInsurerAndServiceEventPrice", viewmodel);
 
 		}
+#endif
 
 	}
 }

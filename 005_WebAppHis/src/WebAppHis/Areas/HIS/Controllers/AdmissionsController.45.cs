@@ -184,7 +184,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                                     insurer1Percent = 0;
                                 else if (Prices.FirstOrDefault(w => w.MasterServiceId == item.MasterServiceId)?.IsDiffrentInsurerPercent ?? false)
                                     insurer1Percent = Prices.FirstOrDefault(w => w.MasterServiceId == item.MasterServiceId)?.DiffrentInsurerPercent ?? 0;
-                                else if (item.Admission.Insurers.InsurerType == InsurerType.Supplementary || item.Admission.Insurers.InsurerType == InsurerType.All)
+                                else if (item.Admission.Insurers.InsurerType == InsurerType.Secondary || item.Admission.Insurers.InsurerType == InsurerType.All)
                                     insurer1Percent = vm.Insurer1Percent;
                                 else
                                     insurer1Percent = Prices.FirstOrDefault(w => w.MasterServiceId == item.MasterServiceId)?.OutPatientPercentage ?? 0;
@@ -296,7 +296,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             {
                 var insurers = await GetInsurersAsync();
                 ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Normal || w.InsurerType == InsurerType.All), "Id", "InsurerName", vm.InsurerId1);
-                ViewData["InsurerID2"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Supplementary || w.InsurerType == InsurerType.All), "Id", "InsurerName", vm.InsurerId2);
+                ViewData["InsurerID2"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.All), "Id", "InsurerName", vm.InsurerId2);
             }
 
             return View("_UpdateInsurerAndServiceEventPrice", vm);

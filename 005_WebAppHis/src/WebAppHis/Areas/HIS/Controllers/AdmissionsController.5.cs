@@ -85,7 +85,7 @@ public partial class AdmissionsController : BaseHisController
                     AdmissionReasonID = vm.ReasonID ?? 1,
                     ProviderID = vm.ProviderId,
                     ProviderID2 = vm.ProviderId2,
-                    DischargeType = DischargeType.Hospitalization,
+                    DischargeType = DischargeType.Bedriden,
                     Description = vm.AdmissionDescription,
                     InitialBiography = vm.InitialBiography,
                     PrescriptionCode = vm.PersonCode
@@ -142,8 +142,8 @@ public partial class AdmissionsController : BaseHisController
         {
             var location = await _context.Locations.SingleOrDefaultAsync(f => f.Id == locationid);
             var insurer = await GetInsurersAsync();
-            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Insurer || w.InsurerType == InsurerType.Unknown), "Id", "InsurerName", vm.InsurerID);
-            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Insurer2 || w.InsurerType == InsurerType.Unknown), "Id", "InsurerName", vm.InsurerID2);
+            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerID);
+            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerID2);
             
             if (location?.IsDisableDoctor != true)
             {
@@ -168,6 +168,7 @@ public partial class AdmissionsController : BaseHisController
         return PartialView("_CreateFree", vm);
     }
 
+#if LEGACY_MODEL
     [HttpGet]
     public async Task<IActionResult> RenderService(int admissionid, int locationid, int insurerid, int insurerid2, int days)
     {
@@ -238,7 +239,9 @@ public partial class AdmissionsController : BaseHisController
         await GetTemplates();
         return PartialView("_RoutineService", viewmodel);
     }
+#endif
 
+#if LEGACY_MODEL
     public async Task<IActionResult> CommitService(ServiceEventViewmodel viewmodel)
     {
         if (viewmodel.SelectedItem[0] == 0)
@@ -258,7 +261,7 @@ public partial class AdmissionsController : BaseHisController
             return PartialView("_RoutineService", viewmodel);
         }
 
-        if (admission.AccountStatusType == AccountStatusType.Locked)
+        if (admission.AccountStatusType == AccountStatusType.Complete)
         {
             ModelState.AddModelError("", "پذیرش قفل شده است");
             TempData["notification"] = "خدماتی ثبت نشدند";
@@ -427,6 +430,7 @@ public partial class AdmissionsController : BaseHisController
         await GetViewBags(viewmodel.AdmissionId);
         return PartialView("_RoutineService", viewmodel);
     }
+#endif
 
     [HttpGet]
     [DisplayName("ثبت خدمات روتین / الگو")]
@@ -441,7 +445,7 @@ public partial class AdmissionsController : BaseHisController
     [Authorize(Policy = "DynamicPermission")]
     public bool CanChangeDataBeforeToday(DateTime date, AdmissionType admissionType, DischargeType dischargeType)
     {
-        if (admissionType == AdmissionType.Outpatient && dischargeType == DischargeType.Clinic)
+        if (admissionType == AdmissionType.Inpatient && dischargeType == DischargeType.Bedriden)
             return true; //بستری ترخیص نشده
 
         var areaName = ControllerContext.RouteData.Values["area"]?.ToString();
@@ -461,7 +465,7 @@ public partial class AdmissionsController : BaseHisController
     [DisplayName("تغییر اطلاعات گذشته بیمار / تغییر بیمه بیمار بدون کد ملی")]
     public bool CanChangeNoIns(DateTime date, AdmissionType admissionType, DischargeType dischargeType)
     {
-        if (admissionType == AdmissionType.Outpatient && dischargeType == DischargeType.Clinic)
+        if (admissionType == AdmissionType.Inpatient && dischargeType == DischargeType.Bedriden)
             return true; //بستری ترخیص نشده
 
         var areaName = ControllerContext.RouteData.Values["area"]?.ToString();
@@ -507,7 +511,7 @@ public partial class AdmissionsController : BaseHisController
         var model = await _context.ServiceEvents.Include(i => i.Admission).FirstOrDefaultAsync(f => f.Id == serviceevnetid);
         if (model == null)
             return false;
-        if (model.Admission.AccountStatusType == AccountStatusType.Locked)
+        if (model.Admission.AccountStatusType == AccountStatusType.Complete)
         {
             return false;
         }
@@ -547,7 +551,7 @@ public partial class AdmissionsController : BaseHisController
         var service = model.FirstOrDefault(w => w.Id == serviceEventId);
         if (service == null)
             return false;
-        if (service.Admission.AccountStatusType == AccountStatusType.Locked)
+        if (service.Admission.AccountStatusType == AccountStatusType.Complete)
         {
             return false;
         }

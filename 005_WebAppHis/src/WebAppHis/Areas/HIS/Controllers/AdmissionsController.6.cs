@@ -115,7 +115,7 @@ public partial class AdmissionsController : BaseHisController
         var model = await _context.AutomaticServiceDetail
             .Include(i => i.AutomaticService)
             .Include(i => i.MasterService)
-            .Where(w => w.AutomaticService.AutomaticServicePeriod == AutomaticServicePeriodEnum.Reception)
+            .Where(w => w.AutomaticService.AutomaticServicePeriod == AutomaticServicePeriod.OnReception)
             .Where(w => w.AutomaticService.LocationId == locationId)
             .Select(s => new AutomaticServiceOnReceptionViewmodel
             {
@@ -183,7 +183,7 @@ public partial class AdmissionsController : BaseHisController
     {
         // With no usage type, Hospital is assumed, the same default PrintMenu uses. The values
         // travel in TempData so the print view can read them on its next request.
-        var VM = new { AdmissionID = viewmodel.AdmissionID, LocationId = viewmodel.LocationId, ReportId = viewmodel.ReportId, ReportUsageType = viewmodel.ReportUsageType ?? ReportUsageType.Hospital };
+        var VM = new { AdmissionID = viewmodel.AdmissionID, LocationId = viewmodel.LocationId, ReportId = viewmodel.ReportId, ReportUsageType = viewmodel.ReportUsageType ?? ReportUsageType.OutpAdmission };
         TempData["outpReport"] = JsonSerializer.Serialize(VM);
         return View("PrintPage");
 
@@ -207,7 +207,7 @@ public partial class AdmissionsController : BaseHisController
             return PartialView("_PrintMenu");
         }
 
-        var usageType = reportUsageType ?? ReportUsageType.Hospital;
+        var usageType = reportUsageType ?? ReportUsageType.OutpAdmission;
 
         // Reports are filtered by both location and usage type. The same location can have
         // different menus per usage type.
@@ -255,7 +255,7 @@ public partial class AdmissionsController : BaseHisController
         {
             vm.AdmissionInfoId = model.Id;
             // A location with no reception type is shown as Other.
-            vm.LocationReceptionType = model.Admissions.Locations.LocationReceptionType ?? LocationReceptionType.Other;
+            vm.LocationReceptionType = model.Admissions.Locations.LocationReceptionType ?? LocationReceptionType.X;
             vm.PersianInfoEndDate = model.InfoEndDate.ConvertMiladiToShamsi();
             vm.PersianInfoStartDate = model.InfoStartDate.ConvertMiladiToShamsi();
             vm.PersianLetterDate = model.LetterDate.ConvertMiladiToShamsi();
@@ -300,7 +300,7 @@ public partial class AdmissionsController : BaseHisController
             if (admission == null)
                 ModelState.AddModelError("", "اطلاعات مراجعه معتبر نیست");
             vm.AdmissionInfoId = 0;
-            vm.LocationReceptionType = admission?.Locations.LocationReceptionType ?? LocationReceptionType.Other;
+            vm.LocationReceptionType = admission?.Locations.LocationReceptionType ?? LocationReceptionType.X;
             ViewBag.JanbazOffice = new SelectList(await GetJanbazOfficeAsync(), "Id", "JanbazOfficeName", vm.JanbazOfficeID);
             ViewData["CarId"] = new SelectList(await GetCarInfo(), "Id", "Name", vm.CarId);
         }

@@ -19,7 +19,7 @@ public partial class AdmissionsController : BaseHisController
         if (vm.AdmissionId == 0)
             return NotFound();
 
-        if (Common.Attributes.CheckPersianDate.IsValidFormat(vm.PersianCompleteDate))
+        if (!Common.Attributes.CheckPersianDate.IsValidFormat(vm.PersianCompleteDate))
             ModelState.AddModelError("", "تاریخ تکمیل صحیح نیست");
 
         if (ModelState.IsValid)
@@ -133,6 +133,7 @@ public partial class AdmissionsController : BaseHisController
     #endregion
 
     #region ServiceEventList
+#if LEGACY_MODEL
     [HttpGet]
     public async Task<IActionResult> RenderServiceV2(int admissionid, int locationid, int insurerid, int insurerid2, int? days)
     {
@@ -147,6 +148,7 @@ public partial class AdmissionsController : BaseHisController
 
         return ViewComponent("ServiceEventList", (ViewModels.HIS.ServiceEventInput)vm);
     }
+#endif
     public async Task<JsonResult> GetPatientServiceList(int admissionId)
     {
         if (admissionId == 0)
@@ -233,6 +235,7 @@ public partial class AdmissionsController : BaseHisController
         return model;
     }
 
+#if LEGACY_MODEL
     public async Task<string> GetSubCategory(int doctorFieldId, long admissionId, int id)
     {
         if (id == 0)
@@ -278,6 +281,7 @@ public partial class AdmissionsController : BaseHisController
 
         return "[]";
     }
+#endif
 
     public async Task<List<MasterService>> GetMasterService(List<int> subCategoriesId)
     {
@@ -303,6 +307,7 @@ public partial class AdmissionsController : BaseHisController
         return model;
     }
 
+#if LEGACY_MODEL
     public async Task<string> GetMasterServiceJson(int id)
     {
         if (id == 0)
@@ -342,7 +347,9 @@ public partial class AdmissionsController : BaseHisController
         return model.ToJson();
 
     }
+#endif
 
+#if LEGACY_MODEL
     public async Task<string> GetMasterServiceDrugJson(int id)
     {
         if (id == 0)
@@ -386,13 +393,14 @@ public partial class AdmissionsController : BaseHisController
         return model.ToJson();
 
     }
+#endif
 
     public async Task<string> GetServiceName(int id, bool ignoreContract = false)
     {
         int plid = GetParentLocationIdFromSession();
         if (ignoreContract)
         {
-            var q2 = await _context.MasterService
+            var q2 = await _context.MasterServices
                     .AsNoTracking()
                     .Where(w => w.Id == id)
                     .Select(s => (s.NationalCode + " " + s.ServiceName))
@@ -403,12 +411,13 @@ public partial class AdmissionsController : BaseHisController
 
         string Service = await _context.MasterServicePriceView
                .AsNoTracking()
-               .Where(w => w.msId == id && w.LocationId == plid)
+               .Where(w => w.MasterServiceId == id && w.LocationId == plid)
                .Select(s => s.NationalCode + " " + s.ServiceName).FirstOrDefaultAsync();
 
         return Service.ToString();
     }
 
+#if LEGACY_MODEL
     public async Task<object> GetServiceNameAjax(string id)
     {
 
@@ -437,6 +446,7 @@ public partial class AdmissionsController : BaseHisController
 
         return q.Value;
     }
+#endif
 
     #endregion
 
@@ -454,6 +464,7 @@ public partial class AdmissionsController : BaseHisController
     #endregion
 
     #region GetMandeh
+#if LEGACY_MODEL
     public async Task<decimal> GetMandeh(long admissionid)
     {
         string param = "admissionid:" + admissionid.ToString();
@@ -464,6 +475,7 @@ public partial class AdmissionsController : BaseHisController
 
         return (decimal)pResult;
     }
+#endif
 
     #endregion
 }

@@ -19,20 +19,20 @@ namespace WebAppHis.Areas.HIS.Controllers
                 return View("_UpdateInsurerAndServiceEventPrice", vm);
             }
             List<ViewModels.HIS.HisAdmin.InsurerInfo> insurer = await GetInsurersAsync();
-            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == Entities.HIS.InsurerType.Dentist || w.InsurerType == Entities.HIS.InsurerType.Both), nameof(insurer.First().Id), nameof(insurer.First().InsurerName), 1);
-            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == Entities.HIS.InsurerType.Medical || w.InsurerType == Entities.HIS.InsurerType.Both), nameof(insurer.First().Id), nameof(insurer.First().InsurerName));
+            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == Entities.HIS.InsurerType.Primary || w.InsurerType == Entities.HIS.InsurerType.Both), nameof(ViewModels.HIS.HisAdmin.InsurerInfo.Id), nameof(ViewModels.HIS.HisAdmin.InsurerInfo.InsurerName), 1);
+            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == Entities.HIS.InsurerType.Secondary || w.InsurerType == Entities.HIS.InsurerType.Both), nameof(ViewModels.HIS.HisAdmin.InsurerInfo.Id), nameof(ViewModels.HIS.HisAdmin.InsurerInfo.InsurerName));
             var model = await _context.Admissions.Include(i => i.Patients).Include(i => i.Insurers).Where(w => w.Id == id).SingleOrDefaultAsync();
             if (model == null)
             {
                 ModelState.AddModelError("", "خطا در خواندن داده های بیمار");
                 return View("_UpdateInsurerAndServiceEventPrice", vm);
             }
-            if (model.AccountStatusType == Entities.HIS.AccountStatusType.Closed)
+            if (model.AccountStatusType == Entities.HIS.AccountStatusType.Complete)
             {
                 ModelState.AddModelError("", "این مراجعه تکمیل شده است . امکان تغییر بیمه وجود ندارد");
                 return View("_UpdateInsurerAndServiceEventPrice", vm);
             }
-            if (!model.Insurer1ClaimNumber.IsNullOrEmpty() && model.Insurers.InsuranceWebServiceType == Entities.HIS.InsuranceWebServiceType.SalamatServices)
+            if (!model.Insurer1ClaimNumber.IsNullOrEmpty() && model.Insurers.InsuranceWebServiceType == Entities.HIS.InsuranceWebServiceType.Ihio)
             {
                 ModelState.AddModelError("", "هشدار : تعرفه این سرویس از 'سرویس سلامت' دریافت شده است . ویرایش این خدمت باعث تداخل از اسناد مالی خواهد شد");
             }
@@ -59,6 +59,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             return View("_UpdateInsurerAndServiceEventPrice", vm);
         }
 
+#if LEGACY_MODEL
         [AjaxOnly, HttpPost]
         [ValidateAntiForgeryToken]
         public async Task<IActionResult> UpdateInsurerAndServiceEventPrice_old(ViewModels.HIS.ServiceEventUpdatePriceViewmodel vm)
@@ -74,7 +75,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             {
                 var admission = await _context.Admissions.Include(i => i.Patients)
                     .Include(i => i.Insurers).FirstOrDefaultAsync(w => w.Id == vm.AdmissionId);
-                if (admission!.Insurers.InsuranceWebServiceType == Entities.HIS.InsuranceWebServiceType.SalamatServices)
+                if (admission!.Insurers.InsuranceWebServiceType == Entities.HIS.InsuranceWebServiceType.Ihio)
                 {
                     ModelState.AddModelError("", "تعرفه این بیمه از سرویس سلامت دریافت شده است. ویرایش تعرفه امکان پذیر نیست");
                     return View("_UpdateInsurerAndServiceEventPrice", vm);
@@ -88,7 +89,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     ModelState.AddModelError("", "بیمار آزاد قابل ویرایش نیست");
                     return View("_UpdateInsurerAndServiceEventPrice", vm);
                 }
-                if (admission.AccountStatusType == Entities.HIS.AccountStatusType.Closed)
+                if (admission.AccountStatusType == Entities.HIS.AccountStatusType.Complete)
                 {
                     ModelState.AddModelError("", "این مراجعه تکمیل شده است . امکان تغییر بیمه وجود ندارد");
                     return View("_UpdateInsurerAndServiceEventPrice", vm);
@@ -237,7 +238,9 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             return View("_UpdateInsurerAndServiceEventPrice", vm);
         }
+#endif
 
+#if LEGACY_MODEL
         [AjaxOnly, HttpPost]
         [ValidateAntiForgeryToken]
         public async Task<IActionResult> UpdateInsurerAndServiceEventPrice_old1(ViewModels.HIS.ServiceEventUpdatePriceViewmodel viewmodel)
@@ -248,7 +251,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             {
                 var admission = await _context.Admissions.Include(i => i.Patients)
                     .Include(i => i.Insurers).FirstOrDefaultAsync(w => w.Id == viewmodel.AdmissionId);
-                if (admission!.Insurers.InsuranceWebServiceType == Entities.HIS.InsuranceWebServiceType.SalamatServices)
+                if (admission!.Insurers.InsuranceWebServiceType == Entities.HIS.InsuranceWebServiceType.Ihio)
                 {
                     ModelState.AddModelError("", "تعرفه این بیمه از سرویس سلامت دریافت شده است. ویرایش تعرفه امکان پذیر نیست");
                     return View("_UpdateInsurerAndServiceEventPrice", viewmodel);
@@ -262,7 +265,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     ModelState.AddModelError("", "بیمار آزاد قابل ویرایش نیست");
                     return View("_UpdateInsurerAndServiceEventPrice", viewmodel);
                 }
-                if (admission.AccountStatusType == Entities.HIS.AccountStatusType.Closed)
+                if (admission.AccountStatusType == Entities.HIS.AccountStatusType.Complete)
                 {
                     ModelState.AddModelError("", "این مراجعه تکمیل شده است . امکان تغییر بیمه وجود ندارد");
                     return View("_UpdateInsurerAndServiceEventPrice", viewmodel);
@@ -418,6 +421,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             return View("_UpdateInsurerAndServiceEventPrice", viewmodel);
         }
+#endif
 
         [HttpGet]
         [DisplayName("باز کردن حساب بیمار")]
@@ -516,7 +520,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             }
 
-            if (model.AccountStatusType == Entities.HIS.AccountStatusType.Closed)
+            if (model.AccountStatusType == Entities.HIS.AccountStatusType.Complete)
             {
                 ModelState.AddModelError("", "حساب بیمار قبلا بسته شده است");
                 return View("_ClosePatientAccountStatus", vm);
@@ -560,7 +564,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     ModelState.AddModelError("", "مراجعه بیمار لغو شده است. ابتدا وضعیت حساب را اصلاح فرمایید");
                     return View("_ClosePatientAccountStatus", viewmodel);
                 }
-                model.AccountStatusType = Entities.HIS.AccountStatusType.Closed;
+                model.AccountStatusType = Entities.HIS.AccountStatusType.Complete;
                 model.InsuranceSectionComment = viewmodel.InsuranceSectionComment;
                 model.InsuranceSectionMonthEnum = viewmodel.InsuranceSectionMonthEnum;
                 await _context.UpdateAsync(model);
@@ -601,7 +605,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 return Json("Ok");
             }
             model.IsComplete = true;
-            model.AccountStatusType = Entities.HIS.AccountStatusType.Closed;
+            model.AccountStatusType = Entities.HIS.AccountStatusType.Complete;
             model.DateOut = DateTime.Now;
             await _context.UpdateAsync(model);
             return Json("Ok");

@@ -12,8 +12,6 @@ using Microsoft.Extensions.Options;
 using Microsoft.VisualBasic;
 using Service;
 using Service.HealthCareServices;
-using Service.HealthCareServices.MedsInfoService;
-using Service.HealthCareServices.PatientHealthCareService;
 using Services.Contracts;
 using System.ComponentModel;
 using System.Data.Common;
@@ -63,11 +61,11 @@ public partial class AdmissionsController : BaseHisController
                 return View("_Disable", vm);
             }
 
-            var patientDebt = admission.BillingAccounts.Where(w => w.CashOperationType == CashOperationType.BEST)
+            var patientDebt = admission.BillingAccounts.Where(w => w.CashOperationType == CashOperationType.Income)
                 .Sum(c => c.Amount);
-            var refuntAmount = admission.BillingAccounts.Where(w => w.CashOperationType == CashOperationType.PRDCT)
+            var refuntAmount = admission.BillingAccounts.Where(w => w.CashOperationType == CashOperationType.Refund)
                 .Sum(c => c.Amount);
-            var discountAmount = admission.BillingAccounts.Where(w => w.CashOperationType == CashOperationType.DSCNT)
+            var discountAmount = admission.BillingAccounts.Where(w => w.CashOperationType == CashOperationType.Discount)
                 .Sum(c => c.Amount);
             var payAmount = admission.ServiceEvents.Where(w => w.IsActive).Sum(c => c.PayAmount);
             var mandeh = payAmount - patientDebt - discountAmount - refuntAmount;

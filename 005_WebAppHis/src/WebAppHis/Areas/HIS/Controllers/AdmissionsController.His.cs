@@ -173,7 +173,7 @@ public partial class AdmissionsController : BaseHisController
                         var itemQty = item.Qty;
                         // A nurse visit halves every price, since visitType is 2. Example: 10001 /
                         // 2 = 5000.5, which rounds away from zero to 5001.
-                        var visitType = item.Admission.VisitFamilyType == VisitFamilyType.Nurse ? 2 : 1;
+                        var visitType = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
                         item.VisitFamilyType = (VisitFamilyType)visitType;
 
                         var masterServicePrice = masterServicePrices.FirstOrDefault(f =>
@@ -249,7 +249,7 @@ public partial class AdmissionsController : BaseHisController
                         }
 
                         var hasDiffrence =  masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.HasDiffrence ?? false;
-                        var hasDiffrence1 = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.HasDiffrence1 ?? false;
+                        var hasDiffrence1 = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.HasDiffrence ?? false;
 
 
                         // Both insurers are id 1, so the patient pays the full repriced amount and
@@ -337,7 +337,7 @@ public partial class AdmissionsController : BaseHisController
                                     // dereference fails.
                                     if (masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.IsDiffrentInsurerPercent ?? false)
                                         insurer1Percent = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.DiffrentInsurerPercent ?? 0;
-                                    else if (insurerId1.Insurers.InsurerType == InsurerType.Treatment1 || insurerId1.Insurers.InsurerType == InsurerType.UnderSupportService)
+                                    else if (insurerId1.Insurers.InsurerType == InsurerType.Both || insurerId1.Insurers.InsurerType == InsurerType.Secondary)
                                         insurer1Percent = vm.Insurer1Percent;
                                     else
                                         insurer1Percent = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.OutPatientPercentage ?? 0;
@@ -375,7 +375,7 @@ public partial class AdmissionsController : BaseHisController
                             insurer2Amount = Math.Round(insurer2Amount / visitType, MidpointRounding.AwayFromZero);
                             insurer2TotalAmount = Math.Round(insurer2Amount * itemQty, MidpointRounding.AwayFromZero);
 
-                            var isInsurer2SupportType = insurerId2?.Insurers?.InsurerType == InsurerType.UnderSupportService || insurerId2?.Insurers?.InsurerType == InsurerType.Treatment1;
+                            var isInsurer2SupportType = insurerId2?.Insurers?.InsurerType == InsurerType.Secondary || insurerId2?.Insurers?.InsurerType == InsurerType.Both;
 
                             if (vm.InsurerId2 == 1)
                                 insurer2Percent = 0;
@@ -496,10 +496,10 @@ public partial class AdmissionsController : BaseHisController
             // UnderSupportService and Treatment1.
             var insurers = await GetInsurersAsync();
 
-            ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Treatment || w.InsurerType == InsurerType.Treatment1), "Id",
+            ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id",
                 "InsurerName", vm.InsurerId1);
 
-            ViewData["InsurerID2"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.UnderSupportService || w.InsurerType == InsurerType.Treatment1), "Id",
+            ViewData["InsurerID2"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id",
                 "InsurerName", vm.InsurerId2);
         }
 

@@ -102,11 +102,11 @@ namespace WebAppHis.Areas.HIS.Controllers
 
 
             var dayToShowServiceList = currentLocation?.DayToShowServiceList ?? 0;
-            if (currentLocation.LocationReceptionType == LocationReceptionType.Cashier)
+            if (currentLocation.LocationReceptionType == LocationReceptionType.Cash)
             {
                 return RedirectToAction("Reception", "Cashier", new { thisLid = id });
             }
-            if (currentLocation.LocationReceptionType == LocationReceptionType.Discharge)
+            if (currentLocation.LocationReceptionType == LocationReceptionType.Quota)
             {
                 return RedirectToAction("Index", "TurnRatingReception", new { area = "TurnRatings", id = id });
             }
@@ -114,7 +114,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             {
                 AdmissionLocationID = currentLocation.LocationId,
                 LocationName = currentLocation.LocationName + " : " + currentLocation.ParentLocationName,
-                LocationReceptionType = currentLocation.LocationReceptionType ?? LocationReceptionType.Location,
+                LocationReceptionType = currentLocation.LocationReceptionType ?? LocationReceptionType.Clinic,
                 InsurersViewModels = await InsuranceContractList()
             };
 
@@ -125,13 +125,13 @@ namespace WebAppHis.Areas.HIS.Controllers
             ViewData["AdmissionUsers"] = new SelectList(await AdmissionUsers(thisLocationId, "Admissions"), nameof(Entities.Person.PersonFullName.PersonId), nameof(Entities.Person.PersonFullName.FullName), User.Identity?.GetUserId());
             var work = await _workTable.CreateUserPageHistory(vm.LocationName ?? "",
                               areaName, controllerName, $"{actionName}/{id}");
-            if (currentLocation.LocationReceptionType.Value < LocationReceptionType.Location || currentLocation.LocationReceptionType.Value >= LocationReceptionType.Cashier)
+            if (currentLocation.LocationReceptionType.Value < LocationReceptionType.Clinic || currentLocation.LocationReceptionType.Value >= LocationReceptionType.Cash)
             {
                 return RedirectToAction("Index", "WorkTable", new { UserPanel = "بخش تعریف نشده و یا دسترسی شما خوانده نشده است !!" });
             }
             var tableFieldsViewModel = new TableFieldsViewModel(areaName, controllerName, typeof(Admission).GetClassDescription(),
-                                   id, vm.LocationName ?? "", "", TableViewName: "_Table") { FieldObject = vm };
-            if (currentLocation.LocationReceptionType == LocationReceptionType.Doctor)
+                                   id, vm.LocationName ?? "", "", tableViewName: "_Table") { FieldObject = vm };
+            if (currentLocation.LocationReceptionType == LocationReceptionType.Matab)
             {
                 if (doctorVisit)
                 {
@@ -249,57 +249,32 @@ namespace WebAppHis.Areas.HIS.Controllers
             string userId, int doctorId, int? visitType
         )
         {
-            var model = await _context.Set<Admission>().AsNoTracking()
+            var model = await _context.ReceptionTable.AsNoTracking()
                 .Where(w => w.LocationID == locationId).Where(w => w.InsertDate.Date == insertDate.Date)
                 .WhereIf(visitType != null, w => (int)(w.DoctorVisitType ?? 0) == visitType)
                 .WhereIf(userId is not null, w => w.InsertedBy == userId)
                 .WhereIf(doctorId > 0, w => w.DoctorID == doctorId || w.DoctorID == 1)
                 .Where(w => (w.FullName.Contains(searchText))
                             || (w.LastName.Contains(searchText))
-                            || (w.PersonnelNo.Contains(searchText))
                             || (w.NationalCode.Contains(searchText))
-                            || (w.MobileNo.Contains(searchText))
                             || (w.InsurerName1.Contains(searchText))
                             || (w.InsurerName2.Contains(searchText))
-                            || (w.Provider.Contains(searchText))
+                            || (w.Provider1.Contains(searchText))
                             || (w.PersianVisitDate.Contains(searchText))
                       )
                 .OrderByDes(orderBy).Skip(offset).Take(limit).Select(w => new ReceptionTableView
                 {
                     Id = w.Id,
                     PersianDateIn = w.PersianDateIn,
-                    PersonnelNo = w.PersonnelNo,
                     FullName = w.FullName,
                     DoctorName = w.DoctorName,
                     Provider1 = w.Provider1,
                     Provider2 = w.Provider2,
-                    DiagnosisTitle1 = w.DiagnosisTitle1,
-                    DiagnosisTitle2 = w.DiagnosisTitle2,
-                    IsFinalized = w.IsFinalized,
                     InsurerName1 = w.InsurerName1,
-                    Payable1 = w.Payable1,
-                    Payable2 = w.Payable2,
-                    ExtraPayment = w.ExtraPayment,
                     InsertDate = w.InsertDate,
                     InsurerName2 = w.InsurerName2,
-                    InsurerType = w.InsurerType,
-                    IsInsure1 = w.IsInsure1,
-                    IsInsure2 = w.IsInsure2,
                     NationalCode = w.NationalCode,
-                    DueAmount1 = w.DueAmount1,
-                    PatientPayment1 = w.PatientPayment1,
-                    InsurerPayment1 = w.InsurerPayment1,
-                    DueAmountWithTax1 = w.DueAmountWithTax1,
-                    TaxAmount1 = w.TaxAmount1,
-                    Discount1 = w.Discount1,
-                    DueAmount2 = w.DueAmount2,
-                    PatientPayment2 = w.PatientPayment2,
-                    InsurerPayment2 = w.InsurerPayment2,
-                    DueAmountWithTax2 = w.DueAmountWithTax2,
-                    TaxAmount2 = w.TaxAmount2,
-                    Discount2 = w.Discount2,
                     PersianVisitDate = w.PersianVisitDate,
-                    ReferralCode = w.ReferralCode,
                     DoctorVisitType = w.DoctorVisitType
                 }).ToListAsync();
             return model;

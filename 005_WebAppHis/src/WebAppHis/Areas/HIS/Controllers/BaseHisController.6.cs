@@ -15,7 +15,7 @@ public partial class BaseHisController : BaseVELTEVEXController
     /// <summary>
     /// گرفتن اطلاعات خودروی مورد نظر جهت نمایش در زمان تسویه دستی
     /// </summary>
-    internal async Task<object> GetCarInfo()
+    internal async Task<System.Collections.IEnumerable> GetCarInfo()
     {
         var plId = GetParentLocationIdFromSession();
 

@@ -80,7 +80,7 @@ public partial class BaseHisController : BaseVELTEVEXController
         return doctor;
     }
 
-    public async Task<List<DoctorInfo>> GetDoctorsByEducationLevel(int locationId, DoctorsEducationLevels educationLevel, CancellationToken cancellationToken = default)
+    public async Task<List<DoctorInfo>> GetDoctorsByEducationLevel(int locationId, DoctorsEducationLevels educationLevel = DoctorsEducationLevels.General, CancellationToken cancellationToken = default)
     {
         return await _doctors.GetDoctorsByEducationLevel(locationId, educationLevel, cancellationToken);
     }
@@ -217,7 +217,7 @@ public partial class BaseHisController : BaseVELTEVEXController
         return model;
     }
 
-    public async Task<List<MasterServiceSubCategory>> GetSubCategoriesWithOutSelectGroups(int locationId, int doctorFieldId, string providerId, bool isDrug = false)
+    public async Task<List<MasterServiceSubCategory>> GetSubCategoriesWithOutSelectGroups(int locationId, int doctorFieldId, string providerId = null, bool isDrug = false)
     {
         // Doctor-field links are matched on the locationId argument, but prices are matched on the
         // parent location from the session. The two can differ.

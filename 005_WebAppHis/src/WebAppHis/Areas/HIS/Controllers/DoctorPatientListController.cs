@@ -61,7 +61,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var locations = await _context.Locations
                 .Where(w => w.IsActive &&
-                (w.LocationReceptionType != LocationReceptionType.Pharmacy) &&
+                (w.LocationReceptionType != LocationReceptionType.DrugstoreWard) &&
                  (w.ParentLocationID == plid)
                  ).ToListAsync();
 
