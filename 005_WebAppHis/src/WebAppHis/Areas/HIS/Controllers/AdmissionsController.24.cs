@@ -48,7 +48,7 @@ using Service.HealthCareServices.WsResultModels;
 namespace WebAppHis.Areas.HIS.Controllers;
 public partial class AdmissionsController : BaseHisController
 {
-    [HttpPost]
+    [HttpPost, ActionName("CreateAdmissionWithService")]
     public async Task<IActionResult> Create(AdmissionWithPatientViewModel vm, int locationid,
         CancellationToken cancellationToken)
     {

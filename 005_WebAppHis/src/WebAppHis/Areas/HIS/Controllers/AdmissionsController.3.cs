@@ -181,6 +181,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         /// ایجاد پذیرش پرداخت نقدی یا با ارجاع(روش بدون ارجاع)
         /// </summary>
         /// <returns></returns>
+        [HttpGet]
         public async Task<IActionResult> CreateFullService(int locationId)
         {
 

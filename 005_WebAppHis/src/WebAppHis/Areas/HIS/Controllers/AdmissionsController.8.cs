@@ -10,6 +10,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 {
     public partial class AdmissionsController : BaseHisController
     {
+        [HttpGet]
         public async Task<IActionResult> UpdateInsurerAndServiceEventPrice(long id)
         {
             ViewModels.HIS.ServiceEventUpdatePriceViewmodel vm = new();

@@ -11,6 +11,7 @@ public partial class AdmissionsController : BaseHisController
 {
     #region changeInsurer
 
+    [HttpPost]
     public async Task<IActionResult> UpdateInsurerAndServiceEventPrice(ServiceEventUpdatePriceViewmodel vm)
     {
         // The same insurer cannot be both primary and supplementary. Id 1 is the exception, so
