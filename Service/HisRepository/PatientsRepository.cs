@@ -60,6 +60,11 @@ namespace Service.HisRepository
                 viewmodel.Gender, viewmodel.PersianBirthDate);
             patient.FatherName = viewmodel.FatherName;
             patient.TelNo1 = viewmodel.TelNo1;
+            patient.HomeTel = viewmodel.HomeTel;
+            patient.ProvinceId = viewmodel.ProvinceId;
+            patient.CityId = viewmodel.CityId;
+            patient.JanbazCode = viewmodel.JanbazCode;
+            patient.JanbazPercent = viewmodel.JanbazPercent;
             patient.Address = viewmodel.Address;
             patient.WorkPlace = viewmodel.WorkPlace;
             patient.SHIssue = viewmodel.SHIssue;
