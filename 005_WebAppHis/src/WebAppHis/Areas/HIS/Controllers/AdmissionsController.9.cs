@@ -140,6 +140,7 @@ public partial class AdmissionsController : BaseHisController
             FullName = $"{model.Patients.FirstName} - {model.Patients.LastName}",
             NationalCode = model.Patients.NationalCode,
             DoctorID = model.DoctorID,
+            EducationLevelId = (int)model.Doctors.EducationLevel,
             UnknownPatientName = model.UnknownPatientName,
             LocationId = model.LocationID,
             CanChageDoctorFields = CanChangeDoctorFields()
