@@ -68,10 +68,9 @@ namespace WebAppHis.Areas.HIS.Controllers
             // main list preselects the insurer whose Id is 1 when it exists.
             ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
             ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
-            // `!` binds to the nullable flag before `??`, so the doctor list is filled only when
-            // IsDisableDoctor is explicitly false. A null flag leaves DoctorID unset, even though
-            // the form's DisableDoctor becomes false.
-            if (!location.IsDisableDoctor ?? false)
+            // The doctor list is filled unless the location disables doctors; a null flag (as the
+            // Locations screen stores "doctors enabled") counts as false, as DisableDoctor does.
+            if (!(location.IsDisableDoctor ?? false))
             {
                 ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationId, DoctorsEducationLevels.General), "Id", "FullName");
 
@@ -200,9 +199,8 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
             ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
-            // As in CreateAdmissionWithService, a null IsDisableDoctor leaves DoctorID unset while
-            // DisableDoctor on the form is false.
-            if (!location.IsDisableDoctor ?? false)
+            // As in CreateAdmissionWithService, a null IsDisableDoctor fills the doctor list.
+            if (!(location.IsDisableDoctor ?? false))
             {
                 ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationId, DoctorsEducationLevels.General), "Id", "FullName");
 
@@ -290,9 +288,8 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
             ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
-            // As in CreateAdmissionWithService, a null IsDisableDoctor leaves DoctorID unset while
-            // DisableDoctor on the form is false.
-            if (!location.IsDisableDoctor ?? false)
+            // As in CreateAdmissionWithService, a null IsDisableDoctor fills the doctor list.
+            if (!(location.IsDisableDoctor ?? false))
             {
                 ViewData["DoctorID"] = new SelectList(await GetDoctorsByEducationLevel(locationid, DoctorsEducationLevels.General), "Id", "FullName");
 
