@@ -177,8 +177,10 @@ public partial class AdmissionsController : BaseHisController
                         var visitType = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
                         item.VisitFamilyType = (VisitFamilyType)visitType;
 
+                        // The price list has one row per insurer (the free id 1 and the two of the form),
+                        // so each look-up below takes its own insurer's row.
                         var masterServicePrice = masterServicePrices.FirstOrDefault(f =>
-                            f.MasterServiceId == item.MasterServiceId)?.TotalAmount ?? 0;
+                            f.MasterServiceId == item.MasterServiceId && f.InsurerId == 1)?.TotalAmount ?? 0;
 
                         // No positive tariff from the first match, so fall back to the entry with
                         // the latest ApplyDate for this service.
@@ -186,12 +188,12 @@ public partial class AdmissionsController : BaseHisController
                         {
                             masterServicePrice = masterServicePrices
                                 .OrderByDescending(o => o.ApplyDate)
-                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.TotalAmount ?? 0;
+                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == 1)?.TotalAmount ?? 0;
 
 
                             insurerHistoryDetail1Default = masterServicePrices
                                 .OrderByDescending(o => o.ApplyDate)
-                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)
+                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == 1)
                                 ?.InsurerHistoryDetailId;
                         }
 
@@ -204,21 +206,21 @@ public partial class AdmissionsController : BaseHisController
                         if (vm.IsChangedInsurer1)
                         {
                             insurer1TotalAmount_ = masterServicePrices
-                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.TotalAmount ?? 0;
+                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)?.TotalAmount ?? 0;
 
                             insurerHistoryDetail1 = masterServicePrices.FirstOrDefault(f =>
-                                    f.MasterServiceId == item.MasterServiceId)
+                                    f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)
                                 ?.InsurerHistoryDetailId;
 
                             if (insurer1TotalAmount_ == 0)
                             {
                                 insurer1TotalAmount_ = masterServicePrices
                                     .OrderByDescending(o => o.ApplyDate)
-                                    .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.TotalAmount ?? 0;
+                                    .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)?.TotalAmount ?? 0;
 
                                 insurerHistoryDetail1 = masterServicePrices
                                     .OrderByDescending(o => o.ApplyDate)
-                                    .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)
+                                    .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)
                                     ?.InsurerHistoryDetailId;
 
 
@@ -233,24 +235,24 @@ public partial class AdmissionsController : BaseHisController
                         // The supplementary tariff is looked up only when the primary is not id 1.
                         // The fallback at 216 checks the supplementary id instead.
                         insurer2TotalAmount_ = vm.InsurerId1 != 1 ? masterServicePrices
-                            .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.TotalAmount ?? 0 : 0;
+                            .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId2)?.TotalAmount ?? 0 : 0;
 
                         insurerHistoryDetail2 = vm.InsurerId1 != 1 ? masterServicePrices
-                            .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.InsurerHistoryDetailId : 0;
+                            .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId2)?.InsurerHistoryDetailId : 0;
 
                         if (insurer2TotalAmount_ == 0)
                         {
                             insurer2TotalAmount_ = vm.InsurerId2 != 1 ? masterServicePrices
                                 .OrderByDescending(o => o.ApplyDate)
-                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.TotalAmount ?? 0 : 0;
+                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId2)?.TotalAmount ?? 0 : 0;
 
                             insurerHistoryDetail2 = vm.InsurerId2 != 1 ? masterServicePrices
                                 .OrderByDescending(o => o.ApplyDate)
-                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.InsurerHistoryDetailId : 0;
+                                .FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId2)?.InsurerHistoryDetailId : 0;
                         }
 
-                        var hasDiffrence =  masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.HasDiffrence ?? false;
-                        var hasDiffrence1 = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.HasDiffrence ?? false;
+                        var hasDiffrence =  masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)?.HasDiffrence ?? false;
+                        var hasDiffrence1 = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId2)?.HasDiffrence ?? false;
 
 
                         // Both insurers are id 1, so the patient pays the full repriced amount and
@@ -306,8 +308,8 @@ public partial class AdmissionsController : BaseHisController
 
 
                             var canUseSpecialDiscount = new[] { 3, 4, 5 };
-                            var hasStar = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.HasStar ?? false;
-                            var insuranceBoxId = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.InsuranceBoxId ?? 1;
+                            var hasStar = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)?.HasStar ?? false;
+                            var insuranceBoxId = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)?.InsuranceBoxId ?? 1;
 
                             // A starred service in insurance box 3, 4 or 5 gets no insurer 1
                             // amount, so insurer 1's total and share become 0 when insurer 1 is
@@ -336,12 +338,12 @@ public partial class AdmissionsController : BaseHisController
                                     // Treatment1 and UnderSupportService take the percent typed in
                                     // the form. insurerId1 must have a location row here, or this
                                     // dereference fails.
-                                    if (masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.IsDiffrentInsurerPercent ?? false)
-                                        insurer1Percent = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.DiffrentInsurerPercent ?? 0;
+                                    if (masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)?.IsDiffrentInsurerPercent ?? false)
+                                        insurer1Percent = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)?.DiffrentInsurerPercent ?? 0;
                                     else if (insurerId1.Insurers.InsurerType == InsurerType.Both || insurerId1.Insurers.InsurerType == InsurerType.Secondary)
                                         insurer1Percent = vm.Insurer1Percent;
                                     else
-                                        insurer1Percent = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.OutPatientPercentage ?? 0;
+                                        insurer1Percent = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId1)?.OutPatientPercentage ?? 0;
                                 }
 
                             }
@@ -385,8 +387,8 @@ public partial class AdmissionsController : BaseHisController
                                 // A per-service percent also overrides insurer 2's percent. After
                                 // that come the multi-value rule and then the insurer's outpatient
                                 // percentage.
-                                if (masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.IsDiffrentInsurerPercent ?? false)
-                                    insurer2Percent = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId)?.DiffrentInsurerPercent ?? 0;
+                                if (masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId2)?.IsDiffrentInsurerPercent ?? false)
+                                    insurer2Percent = masterServicePrices?.FirstOrDefault(f => f.MasterServiceId == item.MasterServiceId && f.InsurerId == vm.InsurerId2)?.DiffrentInsurerPercent ?? 0;
                                 else if (insurerId2?.MultiValue ?? false)
                                     insurer2Percent = vm.Insurer2Percent == 0
                                         ? insurerId2?.Insurers?.OutPatientPercentage ?? 0
