@@ -35,6 +35,8 @@ namespace Service
             services.AddScoped<IDiseaseRepository, DiseaseRepository>();
             services.AddScoped<ISurgeryRepository, SurgeryRepository>();
             services.AddScoped<IExpertProviderServiceRepository, ExpertProviderServiceRepository>();
+            services.AddScoped<IAdmissionReasonRepository, AdmissionReasonRepository>();
+            services.AddScoped<IJanbazOfficesRepository, JanbazOfficesRepository>();
             services.AddScoped<IServiceEventRepository, ServiceEventRepository>();
             services.AddScoped<IBillingAccountRepository, BillingAccountRepository>();
             services.AddScoped<IPatientsRepository, PatientsRepository>();

@@ -1,4 +1,5 @@
 using Entities.Person;
+using ViewModels.ReportRequiermentsViewModels;
 
 namespace Service.HisRepository.Interfaces
 {
@@ -9,5 +10,11 @@ namespace Service.HisRepository.Interfaces
         /// last name then first name).
         /// </summary>
         Task<List<PersonFullName>> GetProviders(int locationId);
+
+        /// <summary>
+        /// The active users who provide services in a centre or its wards (id = user id, title =
+        /// last name then first name).
+        /// </summary>
+        Task<List<TreeViewmodel<string>>> GetProvidersByParentLocationId(int parentLocationId);
     }
 }

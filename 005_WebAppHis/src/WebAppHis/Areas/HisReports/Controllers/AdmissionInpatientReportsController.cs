@@ -55,11 +55,11 @@ namespace WebAppHis.Areas.HisReports.Controllers
         {
             var currenytAction = ControllerContext?.RouteData?.Values["action"]?.ToString();
 
-            var viewmodel = await GetReportFormDataAsync(currenytAction, ReportUsageType.ExpertPortal, AdmissionType.Inpatient);
+            var viewmodel = await GetReportFormDataAsync(currenytAction, ReportUsageType.DischargeList, AdmissionType.Inpatient);
             if (viewmodel is null) return RedirectToAction("Index", "WorkTable", new { UserPanel = " دسترسی به گزارش بیمه برای شما تعریف نشده و یا دسترسی های شما خوانده نشده است" });
 
 
-            ViewBag.DischargeTypeId = new SelectList(EnumExtensions.GetValues<DischargeType>().Where(w => w != DischargeType.All).Select(s => new { Id = (int)s, Name = s.GetEnumDisplayName() }), "Id", "Name");
+            ViewBag.DischargeTypeId = new SelectList(EnumExtensions.GetValues<DischargeType>().Where(w => w != DischargeType.Bedriden).Select(s => new { Id = (int)s, Name = s.GetEnumDisplayName() }), "Id", "Name");
 
 
             // اوبجکت اول====================================
@@ -150,7 +150,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
             if (!ModelState.IsValid)
             {
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
-                var outputViemModel_ = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.ExpertPortal,
+                var outputViemModel_ = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.DischargeList,
                      AdmissionType.Inpatient, cancellationToken);
                 viewmodel = outputViemModel_;
                 return View("IndexPublic1");
@@ -162,7 +162,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
             if (submitButton != "چاپ")
             {
                 // گرفتن آدرس فایل گزارش
-                var locationReports = await _locations.GetLocationReports(parentLocationId, ReportUsageType.ExpertPortal, viewmodel.ReportId);
+                var locationReports = await _locations.GetLocationReports(parentLocationId, ReportUsageType.DischargeList, viewmodel.ReportId);
 
                 if (locationReports is null || !locationReports.Any())
                 {
@@ -234,7 +234,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
         [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> InsuranceFloppy()
         {
-            var viewmodel = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.ExpertPortal, AdmissionType.Inpatient);
+            var viewmodel = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.DischargeList, AdmissionType.Inpatient);
             if (viewmodel is null) return RedirectToAction("Index", "WorkTable", new { UserPanel = " دسترسی به گزارش بیمه برای شما تعریف نشده و یا دسترسی های شما خوانده نشده است" });
 
             return View(viewmodel);
@@ -245,7 +245,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
         {
             if (!ModelState.IsValid)
             {
-                viewmodel = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.ExpertPortal, AdmissionType.Inpatient);
+                viewmodel = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.DischargeList, AdmissionType.Inpatient);
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
                 if (viewmodel is null) return RedirectToAction("Index", "WorkTable", new { UserPanel = " دسترسی به گزارش بیمه برای شما تعریف نشده و یا دسترسی های شما خوانده نشده است" });
                 return View(viewmodel);
@@ -296,7 +296,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
             string userId = User?.Identity?.Name;
             var paramdata = _cache.Get<AdmissionParamsViewModel>("paramdata" + userId);
             if (paramdata == null) return RedirectToAction(nameof(Index));
-            var reports = await _locations.GetLocationReports(paramdata.LocationId, ReportUsageType.ExpertPortal, paramdata.ReportId);
+            var reports = await _locations.GetLocationReports(paramdata.LocationId, ReportUsageType.DischargeList, paramdata.ReportId);
             if (reports is null) return NotFound();
             paramdata.StoredProcedureName = reports?.FirstOrDefault(f => f.ReportId == paramdata.ReportId)?.StoredProcedureName;
             paramdata.IsUsingStoredProcedure = reports?.FirstOrDefault(f => f.ReportId == paramdata.ReportId)?.IsUsingStoredProcedure ?? false;

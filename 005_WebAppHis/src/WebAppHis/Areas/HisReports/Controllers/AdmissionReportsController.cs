@@ -52,10 +52,10 @@ namespace WebAppHis.Areas.HisReports.Controllers
             string actionName = ControllerContext.RouteData.Values["action"]?.ToString();
             string controllerName = ControllerContext.RouteData.Values["controller"]?.ToString();
             var work = await _workTable.CreateUserPageHistory("گزارشهای سرپایی", areaName, controllerName, actionName);
-            AdmissionParamsViewModel viewmodel = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.HisReport, AdmissionType.ClinicVisit, new CancellationToken());
+            AdmissionParamsViewModel viewmodel = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.AdmissionList, AdmissionType.Clinic, new CancellationToken());
             if (viewmodel == null) { return RedirectToAction("Index", "WorkTable", new { message = "UserPanel", returnMsg = " دسترسی به گزارش بیمه برای شما تعریف نشده و یا دسترسی های شما خوانده نشده است" }); }
 
-            TableFieldsViewModel tableFieldsViewModel = new(areaName, controllerName, "گزارش پذیرش / مراجعین", (int)ReportUsageType.HisReport, "", "", "AdmissionsList","");
+            TableFieldsViewModel tableFieldsViewModel = new(areaName, controllerName, "گزارش پذیرش / مراجعین", (int)ReportUsageType.AdmissionList, "", "", "AdmissionsList","");
 
             tableFieldsViewModel.FieldObject = viewmodel;
 
@@ -71,7 +71,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
             string areaName = ControllerContext.RouteData.Values["area"]?.ToString();
             string actionName = ControllerContext.RouteData.Values["action"]?.ToString();
             string controllerName = ControllerContext.RouteData.Values["controller"]?.ToString();
-            TableFieldsViewModel tableFieldsViewModel = new(areaName, controllerName, "گزارش پذیرش / مراجعین", (int)ReportUsageType.HisReport, "", "", "AdmissionsList", "گزارش پذیرش / مراجعین") { FieldObject = viewmodel };
+            TableFieldsViewModel tableFieldsViewModel = new(areaName, controllerName, "گزارش پذیرش / مراجعین", (int)ReportUsageType.AdmissionList, "", "", "AdmissionsList", "گزارش پذیرش / مراجعین") { FieldObject = viewmodel };
 
             ViewBag.TableFieldsViewModel = tableFieldsViewModel;
 
@@ -97,13 +97,13 @@ namespace WebAppHis.Areas.HisReports.Controllers
             if (!ModelState.IsValid)
             {
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
-                AdmissionParamsViewModel viewClone = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.HisReport, AdmissionType.ClinicVisit, cancellationToken);
+                AdmissionParamsViewModel viewClone = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.AdmissionList, AdmissionType.Clinic, cancellationToken);
                 viewmodel = viewClone;
                 return View("IndexPublic1");
             }
             if (submitButton != "چاپ")
             {
-                List<LocationReportsViewmodel> reports = await _locations.GetLocationReports(plid, ReportUsageType.HisReport, viewmodel.ReportId);
+                List<LocationReportsViewmodel> reports = await _locations.GetLocationReports(plid, ReportUsageType.AdmissionList, viewmodel.ReportId);
                 if (reports == null || !reports.Any()) { ModelState.AddModelError("", "گزارش تعریف نشده است"); return View("IndexPublic1"); }
                 vm.StoredProcedureName = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.StoredProcedureName;
                 vm.IsUsingStoredProcedure = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.IsUsingStoredProcedure ?? false;
@@ -145,7 +145,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
             var paramdata = _cache.Get<AdmissionParamsViewModel>("paramdata" + userId);
             if (paramdata == null)
                 return RedirectToAction("Index");
-            List<LocationReportsViewmodel> reports = await _locations.GetLocationReports(paramdata.LocationId, ReportUsageType.HisReport, paramdata.ReportId);
+            List<LocationReportsViewmodel> reports = await _locations.GetLocationReports(paramdata.LocationId, ReportUsageType.AdmissionList, paramdata.ReportId);
             if (reports == null) return NotFound();
             paramdata.StoredProcedureName = reports?.FirstOrDefault(f => f.ReportId == paramdata.ReportId)?.StoredProcedureName;
             paramdata.IsUsingStoredProcedure = reports?.FirstOrDefault(f => f.ReportId == paramdata.ReportId)?.IsUsingStoredProcedure ?? false;

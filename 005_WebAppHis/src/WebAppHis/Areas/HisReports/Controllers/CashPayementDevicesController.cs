@@ -1,14 +1,11 @@
 using Common.Utilities;
-using Common.Utilities.Locations;
 using Data;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Service.Contracts;
-using Service.ReportRequirements;
 using System.ComponentModel;
-using ViewModels.LocationsViewModels;
 using ViewModels.ReportRequiermentsViewModels;
 using WebAppHis.Areas.VELTEVEX.Controllers;
 using Entities.HIS;

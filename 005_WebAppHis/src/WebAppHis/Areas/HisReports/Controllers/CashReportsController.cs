@@ -60,7 +60,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
         public async Task<IActionResult> Index(CancellationToken cancellationToken)
         {
             var plid = GetParentLocationIdFromSession();
-            var viewmodel = await GetReportFormDataCashierAsync(ControllerContext.RouteData.Values["action"]?.ToString(), ReportUsageType.HisReport, cancellationToken);
+            var viewmodel = await GetReportFormDataCashierAsync(ControllerContext.RouteData.Values["action"]?.ToString(), ReportUsageType.CashierList, cancellationToken);
             if (viewmodel == null)
                 return RedirectToAction("Index", "WorkTable", new { UserPanel = " دسترسی به گزارش بیمه برای شما تعریف نشده و یا دسترسی های شما خوانده نشده است" });
             string areaName = ControllerContext.RouteData.Values["area"]?.ToString();
@@ -103,13 +103,13 @@ namespace WebAppHis.Areas.HisReports.Controllers
 
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
                 viewmodel = await GetReportFormDataCashierAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(),
-                   ReportUsageType.HisReport, cancellationToken);
+                   ReportUsageType.CashierList, cancellationToken);
                 return View("IndexPublic1");
             }
 
             if (submitButton != "چاپ")
             {
-                var reports = await _locations.GetLocationReports(plid, ReportUsageType.HisReport, viewmodel.ReportId);
+                var reports = await _locations.GetLocationReports(plid, ReportUsageType.CashierList, viewmodel.ReportId);
                 if (reports == null || !reports.Any())
                 {
                     ModelState.AddModelError("", "گزارش تعریف نشده است");
@@ -260,7 +260,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
             var paramdata = _cache.Get<CashierParamsViewmodel>("cashparamdata" + userId);
             if (paramdata == null)
                 return await StiNetCoreViewer.GetReportResultAsync(this, null);
-            var reports = await _locations.GetLocationReports(paramdata?.LocationId ?? 0, ReportUsageType.HisReport, paramdata.ReportId);
+            var reports = await _locations.GetLocationReports(paramdata?.LocationId ?? 0, ReportUsageType.CashierList, paramdata.ReportId);
 
             if (reports == null)
                 return NotFound();

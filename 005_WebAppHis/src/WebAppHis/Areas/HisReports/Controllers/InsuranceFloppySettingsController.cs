@@ -1,8 +1,6 @@
 using Common.Attributes;
-using Common.Extensions;
 using Common.Utilities;
 using Data;
-using DNTPersianUtils.Core;
 using Entities.HIS;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
@@ -10,7 +8,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Caching.Memory;
 using Service.Contracts;
-using Service.Contracts.Shared;
 using Service.HisRepository.Interfaces;
 using System.ComponentModel;
 using System.Linq.Expressions;
@@ -18,8 +15,6 @@ using System.Text.Json.Serialization;
 using ViewModels.CommonViewModels;
 using ViewModels.HisViewModels.InsuranceViewModels;
 using ViewModels.ReportRequiermentsViewModels;
-using WebAppHis.Areas.HisReports.Codes;
-using MessageKind = Common.Models.MessageKind;
 
 namespace WebAppHis.Areas.HisReports.Controllers
 {

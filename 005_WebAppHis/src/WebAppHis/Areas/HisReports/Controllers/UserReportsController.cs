@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.FileProviders;
-using NLog;
 using Service.Contracts;
 using Service.CustomServices;
 using Service.HisRepository.Interfaces;
@@ -20,10 +19,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using Common.Utilities;
 using ViewModels.HIS.Reports;
-using ViewModels.HIS.Reports.ReportFormData;
-using ViewModels.HIS.Reports.ReportFormData.Cashier;
 using ViewModels.ReportRequiermentsViewModels;
-using WebAppHis.Utilities;
 using ViewModels.HIS.Views;
 using Common;
 using Service.HisRepository;
@@ -76,7 +72,7 @@ public class UserReportsController : BaseHisReportDataController
     public async Task<IActionResult> Index(CancellationToken cancellationToken)
     {
         var plid = GetParentLocationIdFromSession();
-        var viewmodel =await GetReportFormDataCashierAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.HIS, cancellationToken);
+        var viewmodel =await GetReportFormDataCashierAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.Users, cancellationToken);
         if (viewmodel is null)
             return RedirectToAction("Index", "WorkTable", new { UserPanel = " دسترسی به گزارش بیمه برای شما تعریف نشده و یا دسترسی های شما خوانده نشده است" });
         string areaName = ControllerContext.RouteData.Values["area"]?.ToString();
@@ -256,13 +252,13 @@ public class UserReportsController : BaseHisReportDataController
         if (!ModelState.IsValid)
         {
             ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
-            var res = await GetReportFormDataCashierAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.HIS, cancellationToken);
+            var res = await GetReportFormDataCashierAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.Users, cancellationToken);
             viewmodel = res;
             return View("IndexPublic1");
         }
         if (submitButton != "چاپ")
         {
-            var reports = await _locations.GetLocationReports(plid, ReportUsageType.HIS, viewmodel.ReportId);
+            var reports = await _locations.GetLocationReports(plid, ReportUsageType.Users, viewmodel.ReportId);
             if (reports == null || !reports.Any())
             {
                 ModelState.AddModelError("", "گزارش تعریف نشده است");
@@ -271,7 +267,7 @@ public class UserReportsController : BaseHisReportDataController
             vm.StoredProcedureName = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.StoredProcedureName;
             vm.IsUsingStoredProcedure = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.IsUsingStoredProcedure ?? false;
             vm.ReportFileName = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.FileName;
-            reportPath = "wwwroot/" + "Reports/GeneralReports/" + ReportUsageType.HIS.ToString() + "/" + vm.ReportFileName;
+            reportPath = "wwwroot/" + "Reports/GeneralReports/" + ReportUsageType.Users.ToString() + "/" + vm.ReportFileName;
 
             report.Load(StiNetCoreHelper.MapPath(this, reportPath));
             dynamic data;
@@ -350,7 +346,7 @@ public class UserReportsController : BaseHisReportDataController
         var userId = this.User?.Identity?.Name;
         var paramdata = _cache.Get<CashierParamsViewmodel>("cashparamdata" + userId);
 
-        var reports = await _locations.GetLocationReports(paramdata?.LocationId ?? 0, ReportUsageType.HIS, paramdata?.ReportId);
+        var reports = await _locations.GetLocationReports(paramdata?.LocationId ?? 0, ReportUsageType.Users, paramdata?.ReportId);
         if (reports == null)
             return NotFound();
 
@@ -359,7 +355,7 @@ public class UserReportsController : BaseHisReportDataController
         paramdata.ReportFileName = reports?.FirstOrDefault(f => f.ReportId == paramdata.ReportId)?.FileName;
 
         Stimulsoft.Report.StiReport report = new Stimulsoft.Report.StiReport();
-        string reportPath = "wwwroot/" + "Reports/GeneralReports/" + ReportUsageType.HIS.ToString() + "/" + paramdata.ReportFileName;
+        string reportPath = "wwwroot/" + "Reports/GeneralReports/" + ReportUsageType.Users.ToString() + "/" + paramdata.ReportFileName;
 
         report.Load(StiNetCoreHelper.MapPath(this, reportPath));
         object data;
