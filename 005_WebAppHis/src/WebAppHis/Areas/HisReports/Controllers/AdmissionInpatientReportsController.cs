@@ -110,7 +110,8 @@ namespace WebAppHis.Areas.HisReports.Controllers
                 ReportId = viewmodel.ReportId,
                 PersianDateOutFrom=viewmodel.PersianDateOutFrom,
                 PersianDateOutTo=viewmodel.PersianDateOutTo,
-                DischargeType=viewmodel.DischargeType
+                DischargeType=viewmodel.DischargeType,
+                LocationId = parentLocationId
             };
 
             // بررسی‌های شرطی=====================
@@ -152,7 +153,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
                 var outputViemModel_ = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.DischargeList,
                      AdmissionType.Inpatient, cancellationToken);
-                viewmodel = outputViemModel_;
+                tableFieldsViewModel.FieldObject = outputViemModel_;
                 return View("IndexPublic1");
             }
 
@@ -280,10 +281,11 @@ namespace WebAppHis.Areas.HisReports.Controllers
                 ReportId = viewmodel.ReportId,
                 PersianDateOutFrom = viewmodel.PersianDateOutFrom,
                 PersianDateOutTo = viewmodel.PersianDateOutTo,
-                DischargeType = viewmodel.DischargeType
+                DischargeType = viewmodel.DischargeType,
+                LocationId = GetParentLocationIdFromSession()
             };
 
-            var param = await _cache.GetOrCreateAsync("paramdata", entry =>
+            var param = await _cache.GetOrCreateAsync("paramdata" + User?.Identity?.Name, entry =>
             {
                 entry.AbsoluteExpiration = DateTime.UtcNow.AddMinutes(1);
                 return Task.FromResult(vm);

@@ -92,13 +92,14 @@ namespace WebAppHis.Areas.HisReports.Controllers
                 PersianVisitDateTo = viewmodel.PersianVisitDateTo,
                 ProviderIds = viewmodel.ProviderIds,
                 ReasonIds = viewmodel.ReasonIds,
-                ReportId = viewmodel.ReportId
+                ReportId = viewmodel.ReportId,
+                LocationId = plid
             };
             if (!ModelState.IsValid)
             {
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
                 AdmissionParamsViewModel viewClone = await GetReportFormDataAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.AdmissionList, AdmissionType.Clinic, cancellationToken);
-                viewmodel = viewClone;
+                tableFieldsViewModel.FieldObject = viewClone;
                 return View("IndexPublic1");
             }
             if (submitButton != "چاپ")
