@@ -73,6 +73,7 @@ namespace Data.HISMappings
             modelBuilder.ApplyConfiguration(new ApplyCashDiscountTypeMapping());
             modelBuilder.ApplyConfiguration(new ApplyCashPaymentDeviceMapping());
             modelBuilder.ApplyConfiguration(new ApplyCashPaymentDetailsMapping());
+            modelBuilder.ApplyConfiguration(new ApplyInsuranceFloppySettingMapping());
             modelBuilder.ApplyConfiguration(new ApplyProvinceMapping());
             modelBuilder.ApplyConfiguration(new ApplyCityMapping());
             modelBuilder.ApplyConfiguration(new ApplyCityDistrictMapping());

@@ -79,10 +79,12 @@ public class CashPayementDevicesController : BaseVELTEVEXController
 
         if (search != "")
              total = model.Count();
+        // The rows are the payment's own fields: the entity itself can't be serialized (its
+        // Admission and Cash reach types with clashing JSON names).
         return Json(new
         {
             total = total,
-            rows = response
+            rows = response.Select(s => new { s.Id, s.AdmissionId, s.NationalCode, s.TerminalID, s.TransactionType, s.Amount, s.RRN, s.TraceNumber, s.ResNum, s.CardMaskNumber, s.ResponseCode, s.ResponseDescription, s.State, s.StateDescription, s.CreateOn, s.CashId, s.LocationId })
         });
     }
     private async Task<List<Entities.Person.PersonFullName>?> AdmissionUsers(int? locationId)

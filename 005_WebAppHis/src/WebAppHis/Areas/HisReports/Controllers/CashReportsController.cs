@@ -94,6 +94,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
                 PersianDateInFrom = viewmodel.PersianDateInFrom,
                 PersianDateInTo = viewmodel.PersianDateInTo,
                 UserIds = viewmodel.UserIds,
+                LocationId = plid,
                 ReportId = viewmodel.ReportId
             };
 
@@ -102,7 +103,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
 
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
-                viewmodel = await GetReportFormDataCashierAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(),
+                ViewBag.TableFieldsViewModel.FieldObject = await GetReportFormDataCashierAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(),
                    ReportUsageType.CashierList, cancellationToken);
                 return View("IndexPublic1");
             }

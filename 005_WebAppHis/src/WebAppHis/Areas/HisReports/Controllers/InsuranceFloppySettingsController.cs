@@ -64,7 +64,8 @@ namespace WebAppHis.Areas.HisReports.Controllers
             if (plid == 0) return null;
              
 
-            var datas = new List<InsuranceFloppySettingViewmodel>();
+            var datas = await _context.Set<InsuranceFloppySetting>().AsNoTracking().Where(w => w.ParentLocationId == plid).WhereIf(search != "", w => w.Title.Contains(search) || w.Code.Contains(search) || w.FileName.Contains(search))
+                .Select(s => new InsuranceFloppySettingViewmodel { Id = s.Id, Title = s.Title, Code = s.Code, FileName = s.FileName, IsActive = s.IsActive, AdmitFloppyType = s.AdmitFloppyType, AdmitFloppyTypeName = s.AdmitFloppyType.GetEnumDisplayName() }).ToListAsync();
 
             // Row numbers continue from the paging offset: with offset 20, rows are numbered 21,
             // 22, 23 and so on.
@@ -87,7 +88,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
             if (id == 0)
                 return View("_Render", new InsuranceFloppySettingViewmodel());
 
-            var model = new InsuranceFloppySettingViewmodel();
+            var model = await _context.Set<InsuranceFloppySetting>().FindAsync(id);
              
             if (model == null)
                 return NotFound();
@@ -119,7 +120,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
                 if (vm.Id != 0)
                 {
                      
-                    var model = new InsuranceFloppySettingViewmodel();
+                    var model = await _context.Set<InsuranceFloppySetting>().FindAsync(vm.Id);
 
                     if (model == null)
                         return NotFound();
@@ -140,6 +141,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
                         Title = vm.Title,
                         FileName = vm.FileName,
                         Code = vm.Code,
+                        ParentLocationId = GetParentLocationIdFromSession(),
                         AdmitFloppyType=vm.AdmitFloppyType
                     };
 

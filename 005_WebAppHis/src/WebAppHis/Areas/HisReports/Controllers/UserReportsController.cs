@@ -232,7 +232,7 @@ public class UserReportsController : BaseHisReportDataController
         string actionName = ControllerContext.RouteData.Values["action"]?.ToString();
         string controllerName = ControllerContext.RouteData.Values["controller"]?.ToString();
         ViewBag.TableFieldsViewModel = new TableFieldsViewModel(areaName, controllerName, "گزارش عملکرد صندوق", 0,
-      "", "", "CashierList", "گزارش های صندوق")
+      "", "", "_List", "گزارش های صندوق")
         {
           
             FieldObject = viewmodel
@@ -247,13 +247,14 @@ public class UserReportsController : BaseHisReportDataController
             PersianDateInTo = viewmodel.PersianDateInTo,
             UserIds = viewmodel.UserIds,
             DoctorIds = viewmodel.DoctorIds,
+            LocationId = plid,
             ReportId = viewmodel.ReportId
         };
         if (!ModelState.IsValid)
         {
             ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
             var res = await GetReportFormDataCashierAsync(ControllerContext?.RouteData?.Values["action"]?.ToString(), ReportUsageType.Users, cancellationToken);
-            viewmodel = res;
+            ViewBag.TableFieldsViewModel.FieldObject = res;
             return View("IndexPublic1");
         }
         if (submitButton != "چاپ")
