@@ -37,6 +37,8 @@ namespace Service
             services.AddScoped<IExpertProviderServiceRepository, ExpertProviderServiceRepository>();
             services.AddScoped<IAdmissionReasonRepository, AdmissionReasonRepository>();
             services.AddScoped<IJanbazOfficesRepository, JanbazOfficesRepository>();
+            services.AddScoped<IMasterServiceRepository, MasterServiceRepository>();
+            services.AddScoped<IServiceWrapper, ServiceWrapper>();
             services.AddScoped<IServiceEventRepository, ServiceEventRepository>();
             services.AddScoped<IBillingAccountRepository, BillingAccountRepository>();
             services.AddScoped<IPatientsRepository, PatientsRepository>();

@@ -259,6 +259,8 @@ namespace ViewModels.HIS
         public List<ConsumerAdmissionReason> ConsumerAdmissionReason { get; set; }
 
         public List<ConsumerServicesView> ConsumerDrugView { get; set; }
+
+        public List<ConsumerServicesView> ConsumerServicesView { get; set; }
     }
 
     /// <summary>

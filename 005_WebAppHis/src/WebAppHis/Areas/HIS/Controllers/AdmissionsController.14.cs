@@ -281,7 +281,6 @@ public partial class AdmissionsController: BaseHisController
 
     #region پذیرش متاب درمانگاه هلال
 
-#if QUANORIA_CONSUMER_SERVICES
     [HttpGet]
     [DisplayName("پذیرش مطب هلال")]
     [Authorize(Policy = "DynamicPermission")]
@@ -307,7 +306,6 @@ public partial class AdmissionsController: BaseHisController
         return PartialView("CreateMatabQuanoria", vm);
 
     }
-#endif
 
 #if LEGACY_MODEL
     [HttpPost]
@@ -384,7 +382,6 @@ public partial class AdmissionsController: BaseHisController
         return true;
     }
 
-#if QUANORIA_CONSUMER_SERVICES
     [HttpGet]
     [DisplayName("پذیرش پرستار هلال")]
     [Authorize(Policy = "DynamicPermission")]
@@ -411,7 +408,6 @@ public partial class AdmissionsController: BaseHisController
         return PartialView("CreateMatabQuanoriaNurse", vm);
 
     }
-#endif
 
     #endregion
 

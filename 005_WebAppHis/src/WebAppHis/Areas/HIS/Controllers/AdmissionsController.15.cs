@@ -12,7 +12,6 @@ namespace WebAppHis.Areas.HIS.Controllers;
 public partial class AdmissionsController : BaseHisController
 {
     #region پذیرش متاب هلال تغذیه
-#if QUANORIA_CONSUMER_SERVICES
     [HttpPost]
     [ValidateAntiForgeryToken]
     public async Task<IActionResult> CreateMatabQuanoriaNursing(AdmissionQuanoriaNursingViewModel vm, int locationid, long AdmissionId_V)
@@ -149,7 +148,6 @@ public partial class AdmissionsController : BaseHisController
         vm.ConsumerServicesView = await GetConsumerService(1, null, false, 12, 15);
         return PartialView("CreateMatabQuanoriaNursingCommit", vm);
     }
-#endif
     public async Task<IActionResult> CreateQuanoriaClinicModal(int id)
     {
         if (id == 0)

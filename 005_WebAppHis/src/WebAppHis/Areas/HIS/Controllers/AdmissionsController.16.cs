@@ -43,26 +43,27 @@ namespace WebAppHis.Areas.HIS.Controllers
 
         #region Methods
         private string GetUserId() => Common.Utilities.IdentityExtensions.GetUserId(User.Identity);
+        private Service.IServiceWrapper _service => HttpContext.RequestServices.GetRequiredService<Service.IServiceWrapper>();
 
         private async Task<int> GetCurrentDoctorIdByUserId()
         {
             return await _context.Doctors.Where(w => w.UserID == GetUserId()).Select(s => s.Id).FirstOrDefaultAsync();
         }
-#if QUANORIA_CONSUMER_SERVICES
         private async Task<List<ConsumerServicesView>> GetConsumerService(int doctorId, int? locationId = null, bool isDrug = true, int retrieveRecord = 12, int categoryId = 15)
         {
+#if LEGACY_MODEL
             var data = await _context.MasterServices
                 .AsNoTracking()
                 .Include(i => i.Service)
                 .ThenInclude(i => i.SourceAccounts)
                 .ThenInclude(i => i.Account)
                 .Where(w => !w.Service.SourceAccounts.Any(a => a.Account.DoctorId == doctorId)).ToListAsync();
+#endif
 
             return await _service.MasterService.GetMasterServiceByCategoryIdForConsumerView(doctorId, isDrug, locationId,
                     retrieveRecord, categoryId)
                 .ToListAsync();
         }
-#endif
 
         private async Task<List<ConsumerAdmissionReason>> GetConsumerAdmissionReason(bool standardReasonType,
             int retrieveRecord = 6, int? doctorId = null)

@@ -25,7 +25,7 @@ namespace WebAppHis.Areas.HIS.Controllers
     public partial class AdmissionsController : BaseHisController
     {
 
-#if QUANORIA_CONSUMER_SERVICES
+        [HttpPost]
         public async Task<IActionResult> CreateMatabQuanoria(long locationid, AdmissionQuanoriaViewModel vm)
         {
 
@@ -274,7 +274,6 @@ namespace WebAppHis.Areas.HIS.Controllers
             return PartialView("CreateMatabQuanoriaSubmit", vm);
 
         }
-#endif
 
 
 

@@ -20,13 +20,12 @@ namespace WebAppHis.Areas.HIS.Controllers
     {
         public partial class AdmissionsController : BaseHisController
         {
-#if QUANORIA_CONSUMER_SERVICES
         /// <summary>
         /// Loads one admission and returns either the nursing form or the doctor form as a partial
         /// view. Location problems redirect back to the outpatient admission screen with an alert,
         /// and an unknown admission returns 404.
         /// </summary>
-        [HttpGet]
+        [HttpGet, ActionName("MatabQuanoriaVisit")]
         public async Task<IActionResult> CreateMatabQuanoria(long id, int locationId,bool doctorVisit=false)
         {
             #region Validation
@@ -245,7 +244,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
 
                     // Frequently used drugs for this admission's doctor, limited to 12 entries.
-                    viewModel.ConsumerDrugView = await GetConsumerService(viewModel.DoctorId, pageSize: 12);
+                    viewModel.ConsumerDrugView = await GetConsumerService(viewModel.DoctorId, retrieveRecord: 12);
 
 
 
@@ -257,6 +256,5 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             #endregion
         }
-#endif
     }
 }
