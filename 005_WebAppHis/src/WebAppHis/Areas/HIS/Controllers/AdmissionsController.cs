@@ -131,7 +131,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             var tableFieldsViewModel = new TableFieldsViewModel(areaName, controllerName, typeof(Admission).GetClassDescription(),
                                    id, vm.LocationName ?? "", "", tableViewName: "_Table") { FieldObject = vm };
-            if (currentLocation.LocationReceptionType == LocationReceptionType.Matab)
+            if (currentLocation.LocationReceptionType == LocationReceptionType.Quanoria)
             {
                 if (doctorVisit)
                 {
