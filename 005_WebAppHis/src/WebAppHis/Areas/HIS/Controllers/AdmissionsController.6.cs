@@ -181,7 +181,7 @@ public partial class AdmissionsController : BaseHisController
 
     public IActionResult PrintPage(ReceptionReportSelectViewModel viewmodel)
     {
-        // With no usage type, Hospital is assumed, the same default PrintMenu uses. The values
+        // With no usage type, OutpAdmission is assumed, the same default PrintMenu uses. The values
         // travel in TempData so the print view can read them on its next request.
         var VM = new { AdmissionID = viewmodel.AdmissionID, LocationId = viewmodel.LocationId, ReportId = viewmodel.ReportId, ReportUsageType = viewmodel.ReportUsageType ?? ReportUsageType.OutpAdmission };
         TempData["outpReport"] = JsonSerializer.Serialize(VM);
@@ -226,7 +226,7 @@ public partial class AdmissionsController : BaseHisController
         // The partial view reads the list under the key "Reposts".
         ViewBag.Reposts = new SelectList(reportList, "Id", "DisplayName");
 
-        var vm = new ReceptionReportSelectViewModel(admissionId, 0, usageType);
+        var vm = new ReceptionReportSelectViewModel(admissionId, 0, usageType) { LocationId = locationId };
 
         return PartialView("_PrintMenu", vm);
     }
