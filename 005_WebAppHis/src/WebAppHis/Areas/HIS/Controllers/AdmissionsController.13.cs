@@ -91,7 +91,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         /// </summary>
         async Task<List<ServicesPerformedCount>> GetServicesPerformedListToday(int patientId, int locationId, string performedType = "", bool showAllLocation = false, bool showDrug = false)
         {
-            // In the all-clinic branch the Persian insert date is part of the key, so the same
+            // In the all-clinic branch the insert day is part of the key, so the same
             // service given on two days gives two rows. The per-clinic branch below sums it into
             // one row.
             if (showAllLocation)
@@ -107,14 +107,14 @@ namespace WebAppHis.Areas.HIS.Controllers
                {
                    ServiceName = g.MasterService.ServiceName,
                    IsDrug = g.MasterService.GroupCategory.IsDrugGroup ?? false,
-                   PersianServiceDate = g.InsertDate.ConvertMiladiToShamsi("yyyy/MM/dd")
+                   ServiceInsertDate = g.InsertDate.Date
                })
                .Select(s => new ServicesPerformedCount
                {
                    Qty = s.Sum(c => c.Qty),
                    ServiceName = s.Key.ServiceName,
                    PerformedType = performedType,
-                   PersianServiceDate= s.Key.PersianServiceDate,
+                   PersianServiceDate= s.Key.ServiceInsertDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
                    IsDrug= s.Key.IsDrug
                })
                .ToListAsync();

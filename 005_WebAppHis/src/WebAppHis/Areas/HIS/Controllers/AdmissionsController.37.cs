@@ -94,7 +94,7 @@ public partial class AdmissionsController : BaseHisController
         // The debt check runs only for a found patient. It counts as owing when
         // CheckIndebtedPatient returns a value above zero.
         if(patientBase != null)
-            patientBase.IsIndebt = await CheckIndebtedPatient(nationalcode,GetParentLocationIdFromSession()) > 0;
+            patientBase.IsIndebt = await CheckIndebtedPatient(nationalcode, 0) > 0;
 
         // A found patient is serialized with System.Text.Json defaults, so property names keep
         // their C# casing.

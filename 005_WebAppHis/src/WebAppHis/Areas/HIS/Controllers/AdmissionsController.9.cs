@@ -292,7 +292,7 @@ public partial class AdmissionsController : BaseHisController
         try
         {
             var info = await _healthCare.GetPatientInfoFromWebService(nationalCode, plId, locationId, insurerId, personCode, educationLevel);
-            var indebted = await CheckIndebtedPatient(nationalCode, plId);
+            var indebted = await CheckIndebtedPatient(nationalCode, 0);
             if (info != null)
             {
                 info.IsIndebt = indebted > 0;
