@@ -106,7 +106,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
 
             var dayModel = new ViewModels.HealthCareServiceViewModels.WebServiceCancelClaimViewmodel(rasaClaimNumber,
-               vm.CancelCauseId, vm.Description, "ابطال پرونده رسا", insurerId);
+               vm.CancelCauseId, vm.CancelCauseDescription, "ابطال پرونده رسا", insurerId);
             dayModel.ParentLocationId = plid;
 
             var rasa = await _healthCare.RasaCancelClaim(dayModel);
@@ -143,7 +143,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 return View("_RasaCancelClaim", new ViewModels.HealthCareServiceViewModels.WebServiceCancelClaimViewmodel());
             }
 
-            if (model.Insurer2ClaimNumber == null)
+            if (model.Insurer1ClaimNumber == null)
             {
                 ModelState.AddModelError("", "شماره پرونده 'جافام' برای بیمار ثبت نشده است / امکان لغو وجود ندارد");
                 return View("_RasaCancelClaim", new ViewModels.HealthCareServiceViewModels.WebServiceCancelClaimViewmodel());
@@ -199,11 +199,11 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             var apiClient = new ApiClient(bmiService.WebServiceEconomicCode, bmiService.WebServiceUserName, bmiService.WebServicePassword, (int)bmiService.BmiLocationCode, 0);
 
-            var webService = _bmiRepository.DeletePrescription(apiClient, model.PrescriptionCode, model.Insurer2ClaimNumber);
+            var webService = _bmiRepository.DeletePrescription(apiClient, model.PrescriptionCode, model.Insurer1ClaimNumber?.Replace("جافام : ", ""));
             if (webService.IsSuccess != 0) ModelState.AddModelError("", webService.Message);
             else
             {
-                model.Insurer2ClaimNumber = null;
+                model.Insurer1ClaimNumber = null;
                 model.IsActive = false;
                 await _context.UpdateAsync(model);
             }
