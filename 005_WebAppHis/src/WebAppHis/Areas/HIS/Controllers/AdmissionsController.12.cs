@@ -106,7 +106,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
 
             var dayModel = new ViewModels.HealthCareServiceViewModels.WebServiceCancelClaimViewmodel(rasaClaimNumber,
-               vm.CancelCauseId, vm.CancelCauseDescription, "ابطال پرونده رسا", insurerId);
+               vm.CancelCauseId, vm.Description, "ابطال پرونده رسا", insurerId);
             dayModel.ParentLocationId = plid;
 
             var rasa = await _healthCare.RasaCancelClaim(dayModel);
