@@ -48,6 +48,7 @@ public partial class AdmissionsController : BaseHisController
                     AdmissionId = s.Id,
                     FullName = s.Patients.LastName + " - " + s.Patients.FirstName,
                     LocationId = s.LocationID,
+                    DoctorId = s.DoctorID,
                     ReasonId = s.AdmissionReasonID,
                 }).FirstOrDefaultAsync();
         if (model == null)
