@@ -297,6 +297,8 @@ public partial class AdmissionsController: BaseHisController
             return RedirectToAction(nameof(OutPatientAdmission), new { message = "لطفا مکان مراجعه را انتخاب نمایید" });
         var providerId = this.User?.Identity?.GetUserId();
         ViewData["MasterServiceId"] = new SelectList(await GetMasterServicesNoDrug(15), "MasterServiceId", "Name", 1);
+        ViewData["DoctorId"] = new SelectList(await _context.Doctors.Where(w => w.UserID == providerId)
+            .Select(s => new { s.Id, Name = s.LastName + " " + s.FirstName + " " + s.RegisterationNo }).ToListAsync(), "Id", "Name");
 
         var vm = new AdmissionQuanoriaViewModel(id)
         {

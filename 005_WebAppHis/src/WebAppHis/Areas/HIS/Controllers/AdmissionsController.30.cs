@@ -95,6 +95,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 {
                     AdmissionId = model.Id,
                     PatientId=model.PatientID,
+                    FullName = model.Patients.LastName + " - " + model.Patients.FirstName,
                     FirstName=model.Patients.LastName,
                     LastName=model.Patients.FirstName,
                     PersianBirthDate=model.Patients.BirthDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
