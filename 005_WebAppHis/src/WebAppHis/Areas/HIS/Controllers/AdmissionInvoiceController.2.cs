@@ -7,21 +7,11 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using Service.HIS;
-using Service.HIS.HisAdmin;
-using Service.HIS.PatientIllnesses;
-using Service.HIS.VisitDto;
 using ViewModels.HIS.HisAdmin;
 using WebAppHis.Areas.VELTEVEX.Controllers;
-using static ViewModels.HIS.HisAdmin.ReportViewModel;
 using Entities.LocationsEntities;
-using Entities.HIS.Referrals;
-using ViewModels.HIS.VisitDto;
 using ViewModels.HIS;
-using WAHCommon.Utilities;
 using Common.Attributes;
-using Entities.HIS.MedicalRecords;
-using Service.HIS.MedicalRecordsServices;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

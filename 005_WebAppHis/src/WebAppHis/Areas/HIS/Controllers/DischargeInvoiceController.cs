@@ -3,7 +3,6 @@ using Microsoft.Extensions.Logging;
 
 using Entities.HIS;
 using Service.HisRepository.Interfaces;
-using Common.Common.Exceptions;
 using System.ComponentModel;
 using Microsoft.AspNetCore.Authorization;
 using Entities.IdentityEntities;

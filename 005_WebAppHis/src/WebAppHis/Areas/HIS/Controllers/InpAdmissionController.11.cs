@@ -2,22 +2,15 @@ using AspNetCoreGeneratedDocument;
 using Common.Utilities;
 using Entities.HIS;
 using Entities.LocationsEntities;
-using Entities.PreRegistration;
-using Entities.ServicesEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using ScanDoc;
 using Service;
 using System.ComponentModel;
 using System.Transactions;
 using ViewModels;
-using ViewModels.Common;
 using ViewModels.HIS;
-using ViewModels.PreRegistration;
-using ViewModels.Report;
-using ViewModels.Reports.Dashboards;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

@@ -1,30 +1,18 @@
 using Entities;
-using Entities.Global;
 using Entities.HIS;
 using Entities.LocationsEntities;
-using Entities.Security;
-using Entities.Wallet;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Query;
-using Service.Facilities;
-using Service.Facilities.AccImp;
-using Service.Global;
-using Service.ViewModel.Hospital;
-using Service.ViewModel.Insurance;
 using System;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
-using ViewModels.Admission;
-using ViewModels.Facility;
-using ViewModels.Facility.Insurance;
 using ViewModels.HIS;
-using WebAppHis.Classes;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

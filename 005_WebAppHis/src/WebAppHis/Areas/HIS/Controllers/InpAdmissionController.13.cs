@@ -7,11 +7,7 @@ using Microsoft.AspNetCore.Mvc;
 using Data;
 using WebAppHis.Controllers;
 using ViewModels;
-using Services.Services.HIS;
-using Services.Contexts;
-using ViewModels.Domain;
 using ViewModels.HIS;
-using Services.Services.PRS;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using ViewModels.HIS;
-using WebAppHis.Helper;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

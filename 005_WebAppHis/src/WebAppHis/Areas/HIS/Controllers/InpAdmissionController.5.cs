@@ -1,7 +1,6 @@
 #nullable enable
 using System.ComponentModel;
 using Common.Attributes;
-using Common.Extentions;
 using Common.Utilities;
 using Data;
 using Entities.HIS;

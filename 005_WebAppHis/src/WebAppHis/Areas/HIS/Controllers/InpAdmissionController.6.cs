@@ -11,20 +11,8 @@ using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using Models;
-using NLog;
-using Service.ASP;
-using Service.Base;
-using Service.Extentions;
-using Service.Queue;
-using Service.StimulSoft;
-using Service.ViewModels.Extensions;
-using ViewModels.Base;
 using ViewModels.HIS;
 using ViewModels.HIS.HisAdmin;
-using ViewModels.WardManagement;
-using static Service.FacadServices.FinanceServices;
-using static Service.Services.ValidationService;
 using static Entities.HIS.InsurerType;
 
 

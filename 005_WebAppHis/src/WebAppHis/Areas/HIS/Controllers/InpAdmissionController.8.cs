@@ -1,25 +1,13 @@
-using AM.Entities.NootationsEntities;
-using Asp.Versioning;
-using Common.Errors;
-using Common.Errors.CommonInterfaces;
 using Data;
 using Entities.HIS;
 using Entities.LocationsEntities;
-using Entities.NootationsEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using NLog;
-using Service.ADT;
-using Service.HIS;
-using Service.NootationsConfigsService;
 using System.ComponentModel;
 using ViewModels.HIS;
-using ViewModels.NootationsViewModels;
-using WebAppHis.Areas.HIS.ViewModels.AutoComplete;
-using WebAppHis.Classes.Authorization;
 using WebAppHis.Controllers;
 
 namespace WebAppHis.Areas.HIS.Controllers

@@ -1,7 +1,5 @@
-using Asp.Versioning;
 using AutoMapper;
 using Common;
-using Common.FeatureFlag;
 using Common.Utilities;
 using Data;
 using Entities;
@@ -13,18 +11,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.EntityFrameworkCore;
-using NLog;
-using Service.ACL;
-using Service.ACL.Interface;
-using Service.DocumentSystem.Classes;
-using Service.DocumentSystem.Interface;
-using Service.Hospital;
-using Service.Hospital.Interface;
-using Service.HospitalManager.Classes;
-using Service.HospitalManager.Interface;
-using Service.Insurance.Classes;
-using Service.JobSchedulerService.Tasks;
-using Service.JobSchedulerService.Tasks.HisJobTasks;
 using Entities.HIS;
 using ViewModels.HIS;
 

@@ -2,7 +2,6 @@ using Common.Utilities;
 using Data;
 using Entities.HIS;
 using Entities.LocationsEntities;
-using Entities.SecurityEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc;
@@ -13,15 +12,11 @@ using Service.Contracts;
 using Service.CustomServices;
 using Service.HealthCareServices;
 using Service.HisRepository.Interfaces;
-using Service.Repository;
 using Services.Contracts;
 using System.ComponentModel;
 using ViewModels.HIS;
 using ViewModels.ReportRequiermentsViewModels;
 using ViewModels.Settings;
-using ViewModels.SnadDocViewModel.FRequestViewModels;
-using WebAppHis.Helper;
-using WebAppHis.Reports;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {

@@ -1,16 +1,6 @@
 using AutoMapper;
 using AutoMapper.Execution;
 using Common;
-using Entities.Global;
-using Entities.Hospital;
-using Entities.Sader;
-using Entities.SkinCare;
-using Intranet.DTO.HIS;
-using Intranet.DTO.HIS.RequestDTO;
-using Intranet.DTO.HIS.ResponseDTO;
-using Intranet.Security;
-using Intranet.Security.Attribute;
-using Intranet.UserConfigs.Model;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
@@ -18,18 +8,10 @@ using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Caching.Memory;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Parbad;
-using Parbad.Builder;
-using Parbad.Gateway.Sep;
 using Service;
-using Service.Global;
-using Service.LIS;
-using Service.MAS;
-using Service.MRIS;
-using Service.RIS;
-using Service.SKT;
 using Stimulsoft.Report;
 using System;
+using System.ComponentModel;
 using System.Collections.Concurrent;
 using System.IO.Packaging;
 using System.Linq;
@@ -40,33 +22,17 @@ using System.Transactions;
 
 
 using ViewModels.HIS;
-using ViewModels.SKT;
-using WebAppHis.Areas.HIS.Controllers.InpAdmissionController.Model;
-using WebAppHis.Areas.HIS.Controllers.RCM.EmergencyController;
-using WebAppHis.Areas.HIS.Controllers.RCM.EmergencyController.Model;
-using WebAppHis.Attribute;
-using WebAppHis.Controllers.StorageController.Model;
-using WebAppHis.Controllers.WorkQueue;
-using WebAppHis.Helper;
-using WebAppHis.Hubs;
-using WebAppHis.Hubs.SignalR.RCM;
-using WebAppHis.Shared.Models;
 
-namespace WebAppHis.Areas.HIS.Controllers.InpAdmissionController
+namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area(Common.ConstHis.AreaName)]
-    public partial class InpAdmissionController : BaseController
+    public partial class InpAdmissionController : BaseHisController
     {
-        private readonly UserConfigClient _userConfig;
-        private readonly IParbadGateway _parbadGateway;
         private readonly IMemoryCache _memoryCache;
-
-        private readonly IPatientService _patientService;
 
         #region Index
 
-        [Permissions(Config.EquipmentsModeType.Readable,
-            BitwiseRulesHelper.HIS_INPATIENT_Read)]
+        [DisplayName("داشبورد بستری")]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> Index(bool? ArchiveId)
         {
             // Default to false so the view always receives a value, even when the role check below
