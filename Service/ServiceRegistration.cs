@@ -39,6 +39,7 @@ namespace Service
             services.AddScoped<IJanbazOfficesRepository, JanbazOfficesRepository>();
             services.AddScoped<IMasterServiceRepository, MasterServiceRepository>();
             services.AddScoped<IServiceWrapper, ServiceWrapper>();
+            services.AddScoped<IInpAdmissionService, InpAdmissionService>();
             services.AddScoped<IServiceEventRepository, ServiceEventRepository>();
             services.AddScoped<IBillingAccountRepository, BillingAccountRepository>();
             services.AddScoped<IPatientsRepository, PatientsRepository>();

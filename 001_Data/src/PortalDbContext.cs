@@ -381,6 +381,11 @@ namespace Data
 
         #region Location
         public virtual DbSet<Locations> Locations { get; set; }
+        /// <summary>The rooms and beds of the wards, read from Locations.</summary>
+        public IQueryable<ViewModels.HIS.RoomViewmodel> Rooms => Locations.Where(w => w.LocationReceptionType == LocationReceptionType.Room)
+            .Select(s => new ViewModels.HIS.RoomViewmodel { Id = s.Id, RoomName = s.LocationName, WardID = s.ParentLocationID ?? 0 });
+        public IQueryable<ViewModels.HIS.BedViewmodel> Beds => Locations.Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
+            .Select(s => new ViewModels.HIS.BedViewmodel { Id = s.Id, BedName = s.LocationName, RoomId = s.ParentLocationID ?? 0 });
         public virtual DbSet<LocationsType> LocationsType { get; set; }
         public virtual DbSet<LocationActivityType> LocationActivityTypes { get; set; }
         public virtual DbSet<LocalApplications> LocalApplications { get; set; }

@@ -19,6 +19,20 @@ namespace Service.HisRepository
             var query = context.Locations.AsNoTracking().Where(w => w.ParentLocationID == parentLocationId);
             if (search.HasValue())
                 query = query.Where(w => w.LocationName.Contains(search));
+            return await SmallLocations(query);
+        }
+
+        public async Task<List<LocationViewModelSmall>> GetAllInPatientLocationsAsync(int parentLocationId)
+        {
+            var wardTypes = new LocationReceptionType?[] { LocationReceptionType.Ward, LocationReceptionType.Room, LocationReceptionType.Bed };
+            return await SmallLocations(context.Locations.AsNoTracking()
+                .Where(w => wardTypes.Contains(w.LocationReceptionType))
+                .Where(w => w.ParentLocationID == parentLocationId || w.Parent.ParentLocationID == parentLocationId
+                            || w.Parent.Parent.ParentLocationID == parentLocationId));
+        }
+
+        private async Task<List<LocationViewModelSmall>> SmallLocations(IQueryable<Locations> query)
+        {
             var locations = await query.OrderBy(o => o.LocationName)
                 .Select(s => new LocationViewModelSmall
                 {

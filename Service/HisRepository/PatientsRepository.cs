@@ -85,6 +85,34 @@ namespace Service.HisRepository
             return patient;
         }
 
+        public async Task<Patient> CreateInPatientEntity(AdmissionInpatientViewmodel viewmodel, int parentLocationId, bool addPatientToDatabase)
+        {
+            var patient = CreatePatientEntity(viewmodel.NationalCode, viewmodel.FirstName, viewmodel.LastName, viewmodel.PhoneNumber,
+                viewmodel.Gender, viewmodel.PersianBirthDate);
+            patient.FatherName = viewmodel.FatherName;
+            patient.TelNo1 = viewmodel.TelNo1;
+            patient.Address = viewmodel.Address;
+            patient.WorkPlace = viewmodel.WorkPlace;
+            patient.BirthPlace = viewmodel.BirthPlace;
+            patient.SHIssue = viewmodel.SHIssue;
+            patient.EducationLevel = viewmodel.EducationLevel;
+            patient.PersonJob = viewmodel.PersonJob;
+            patient.MaritalStatus = viewmodel.MaritalStatus;
+            patient.IsIsargar = viewmodel.IsIsargar ? true : null;
+            patient.FamillyRelationId = viewmodel.FamilyRelationId > 0 ? viewmodel.FamilyRelationId : null;
+            patient.PersonCode = viewmodel.PersonCode;
+            patient.AlzheimerType = viewmodel.AlzheimerType;
+            patient.Religion = viewmodel.Religion;
+            patient.Cult = viewmodel.Cult;
+            patient.DependenceToHelp = viewmodel.DependenceToHelp;
+            if (addPatientToDatabase)
+            {
+                await AddRecord(patient, viewmodel.WardId, parentLocationId, viewmodel.RecordNo);
+                await context.Patients.AddAsync(patient);
+            }
+            return patient;
+        }
+
         public Patient CreatePatientEntity(string nationalCode, string firstName, string lastName, string phoneNumber, GenderType gender, string persianBirthDate)
         {
             return new Patient

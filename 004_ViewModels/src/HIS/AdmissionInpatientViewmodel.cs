@@ -393,5 +393,20 @@ namespace ViewModels.HIS
         /// </summary>
         public DischargeType? DischargeType { get; set; }
 
+        /// <summary>
+        /// The nurse station's row: the patient's first and last name, the admission time, the
+        /// insurers' tracking and claim numbers, the user who admitted and the time the row counts
+        /// in a work shift.
+        /// </summary>
+        public string PatientName { get; set; }
+        public string PatientFamily { get; set; }
+        public DateTime DateIn { get; set; }
+        public DateTime AdmissionTime { get; set; }
+        public string IssueTrackingCode { get; set; }
+        public string RasaServiceId { get; set; }
+        public string AdmissionUserId { get; set; }
+        public string AdmissionUserName { get; set; }
+        public DateTime ShiftDateTime { get; set; }
+
    }
 }

@@ -13,6 +13,11 @@ namespace Service.HisRepository.Interfaces
         Task<List<LocationViewModelSmall>> GetAllLocationsAsync(int parentLocationId, string search);
 
         /// <summary>
+        /// The wards of a centre with their rooms and beds (each ward, room and bed a row).
+        /// </summary>
+        Task<List<LocationViewModelSmall>> GetAllInPatientLocationsAsync(int parentLocationId);
+
+        /// <summary>
         /// The centres, or only the given location when its id is not 0, as tree nodes (id, title =
         /// name); withChildren adds their children as subs.
         /// </summary>

@@ -18,6 +18,12 @@ namespace Service.HisRepository.Interfaces
         Task<Patient> CreatePatientEntity(AdmissionWithPatientViewModel viewmodel, int parentLocationId, bool createRecordNo);
 
         /// <summary>
+        /// A new patient of an inpatient admission form; with addPatientToDatabase it is added to
+        /// the context with its record in the files of the ward, saved with the admission.
+        /// </summary>
+        Task<Patient> CreateInPatientEntity(AdmissionInpatientViewmodel viewmodel, int parentLocationId, bool addPatientToDatabase);
+
+        /// <summary>
         /// A new, unsaved patient from the few fields of a short reception form.
         /// </summary>
         Patient CreatePatientEntity(string nationalCode, string firstName, string lastName, string phoneNumber, GenderType gender, string persianBirthDate);

@@ -25,7 +25,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             // Only free inpatient beds are read: a null BedStatusType counts as 0, i.e. free. Each
             // row walks bed, room (Parent), ward (Parent.Parent); the flag comes from the room.
             var adtResponses = await _context.Locations.Where(w => (w.BedStatusType ?? 0) == 0)
-            .Where(w => w.LocationReceptionType == LocationReceptionType.IPD).Include(i => i.Parent).ThenInclude(t => t.Parent)
+            .Where(w => w.LocationReceptionType == LocationReceptionType.Bed).Include(i => i.Parent).ThenInclude(t => t.Parent)
            .Select(s => new { BedId = s.Id, BedName = s.LocationName, RoomId = s.ParentLocationID, RoomName = s.Parent.LocationName, WardName = s.Parent.Parent.LocationName, WardId = s.Parent.Parent.Id, s.Parent.EnableSaveRelatedAdmissionInfo }).ToListAsync();
 
             // get  ward
@@ -49,8 +49,8 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             // Ghardad insurers appear in both lists; the first list preselects the insurer with Id
             // 1.
-            this.ViewData["InsurerID"] = new SelectList(Insurers.Where(w => w.InsurerType == InsurerType.IbaneNol || w.InsurerType == InsurerType.Ghardad), "Id", "InsurerName", 1);
-            this.ViewData["InsurerID2"] = new SelectList(Insurers.Where(w => w.InsurerType == InsurerType.Khakestari || w.InsurerType == InsurerType.Ghardad), "Id", "InsurerName");
+            this.ViewData["InsurerID"] = new SelectList(Insurers.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+            this.ViewData["InsurerID2"] = new SelectList(Insurers.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
 
             // get doctor 
             var doctors = await GetDoctors(locationId);

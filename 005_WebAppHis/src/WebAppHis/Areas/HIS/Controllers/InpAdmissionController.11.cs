@@ -16,6 +16,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 {
     public partial class InpAdmissionController : BaseHisController
     {
+        [HttpPost, ValidateAntiForgeryToken, ActionName("DischargeAndReAdmitAdmission")]
         public async Task<IActionResult> DischargeAndReAdmission(DischargeAndReAdmitViewmodel vm, CancellationToken cancellationToken)
         {
             if (vm.LocationId == 0)
@@ -27,8 +28,8 @@ namespace WebAppHis.Areas.HIS.Controllers
             if (ModelState.IsValid)
             {
                 var currentAdmissions = await _context.Admissions.Where(w => w.LocationID == vm.LocationId && w.AccountStatusType == AccountStatusType.Open
-   && w.AdmissionType == AdmissionType.Inp
-   && w.DischargeType == DischargeType.None
+   && w.AdmissionType == AdmissionType.Inpatient
+   && w.DischargeType == DischargeType.Bedriden
   && w.IsActive == true).ToListAsync(cancellationToken);
 
                 var admissionIds = currentAdmissions.Select(s => s.Id).ToList();
@@ -49,7 +50,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                         AdmissionStatus = AdmissionStatus.Send,
                         AccountStatusType = AccountStatusType.Open,
                         AdmissionReasonID = item.AdmissionReasonID,
-                        AdmissionType = AdmissionType.Inp,
+                        AdmissionType = AdmissionType.Inpatient,
                         AdmittingDoctorId = item.AdmittingDoctorId,
                         ReferringDoctorId = item.ReferringDoctorId,
                         DoctorID = item.DoctorID,
@@ -57,7 +58,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                         DateIn = vm.PersianNewAdmissionDate.ConvertShamsiToMiladi() ?? DateTime.Today,
                         VisitDate = vm.PersianNewAdmissionDate.ConvertShamsiToMiladi() ?? DateTime.Today,
                         Description = item.Description,
-                        DischargeType = DischargeType.None,
+                        DischargeType = DischargeType.Bedriden,
                         InitialBiography = item.InitialBiography,
                         InsuranceNo = item.InsuranceNo,
                         InsuranceNo2 = item.InsuranceNo2,
@@ -87,7 +88,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     };
                     inpAdmissions.Add(wardBed);
 
-                    item.DischargeType = DischargeType.DischargeAndReAdmission;
+                    item.DischargeType = DischargeType.FollowUP;
                     item.DateOut = (vm.PersianDischargeDate.ConvertShamsiToMiladi() ?? DateTime.Today).AddHours(23).AddMinutes(59);
                     //آخرین اتاق این بیمار را ترخیص و ریادمیت می نماییم 
                     var adwd = item.AdmissionWardDetails.OrderByDescending(o => o.InsertDate).FirstOrDefault();
@@ -99,7 +100,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 return PartialView("_DischargeAndReAdmitAdmission", vm);
             }
 
-            var hasAccessLocations = await GetHasAccessLocationsByReceptionType(LocationReceptionType.Inpatient);
+            var hasAccessLocations = await GetHasAccessLocationsByReceptionType(LocationReceptionType.Ward);
             if (hasAccessLocations == null || !hasAccessLocations.Any())
             {
                 return RedirectToAction("Index", "WorkTable", new { area = "UserPanel", validationErrors = "بخش پذیرش تعریف نشده و یا دسترسی شما خوانده نشده است" });

@@ -65,8 +65,8 @@ namespace WebAppHis.Areas.HIS.Controllers
         {
             // A bed with no status set counts as free, so only beds with an explicit non-free
             // status are excluded.
-            var sData = await _context.Locations.Where(w => (w.BedStatusType ?? BedStatusType.FreeBed) == BedStatusType.FreeBed)
-                .Where(w => w.LocationReceptionType == LocationReceptionType.Inpatient)
+            var sData = await _context.Locations.Where(w => (w.BedStatusType ?? BedStatusType.Empty) == BedStatusType.Empty)
+                .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
                 .Include(i => i.Parent).ThenInclude(t => t.Parent).Select(s => new
             {
                 BedId = s.Id,

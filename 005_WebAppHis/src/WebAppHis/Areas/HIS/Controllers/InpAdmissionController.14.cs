@@ -14,7 +14,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         async Task<string> GetBeds(int id)
         {
 
-            var Beds = await _context.Locations.Where(w => w.BedStatusType == BedStatusType.Active)
+            var Beds = await _context.Locations.Where(w => w.BedStatusType == BedStatusType.Empty)
                 .Include(i => i.Parent).ThenInclude(t => t.Parent)
                 .Select(s => new { BedId = s.Id, BedName = s.LocationName, RoomId = s.ParentLocationID, RoomName = s.Parent.LocationName, WardName = s.Parent.Parent.LocationName, WardId = s.Parent.Parent.Id })
                 .Where(w => w.WardId == id)

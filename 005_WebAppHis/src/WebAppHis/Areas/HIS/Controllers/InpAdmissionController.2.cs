@@ -100,7 +100,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                         VisitDate = DateTime.Now,
                         LocationID = viewmodel.WardId,
                         AdmissionReasonID = viewmodel.ReasonId ?? 1,
-                        DischargeType = DischargeType.NotDischargedYet,
+                        DischargeType = DischargeType.Bedriden,
                         Description = viewmodel.AdmissionDescription,
                         InitialBiography = viewmodel.InitialBiography,
                         MaxCreditInsurer1 = viewmodel.MaxCreditInsurer1,
@@ -113,7 +113,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     // The first insurer's percent is kept only when the insurer is multi-value or
                     // of type Insurance_Fund or Both; otherwise it is null. A posted 0 means "use
                     // the default": posted 0 with OutPatientPercentage 70 stores 70.
-                    var IsCompleteInsurerType1 = insurer1?.Insurers.InsurerType == InsurerType.Insurance_Fund || insurer1?.Insurers.InsurerType == InsurerType.Both;
+                    var IsCompleteInsurerType1 = insurer1?.Insurers.InsurerType == InsurerType.Secondary || insurer1?.Insurers.InsurerType == InsurerType.Both;
                     if (insurer1?.MultiValue == true)
                         admit.Insurer1Percent = viewmodel.Insurer1Percent != 0 ? viewmodel.Insurer1Percent : insurer1?.Insurers?.OutPatientPercentage;
                     else if (IsCompleteInsurerType1)
@@ -121,7 +121,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     else
                         admit.Insurer1Percent = null;
 
-                    var IsCompleteInsurerType2 = insurer2?.Insurers.InsurerType == InsurerType.Insurance_Fund || insurer2?.Insurers.InsurerType == InsurerType.Both;
+                    var IsCompleteInsurerType2 = insurer2?.Insurers.InsurerType == InsurerType.Secondary || insurer2?.Insurers.InsurerType == InsurerType.Both;
                     // The second insurer always gets a percent when it is found; the posted value
                     // counts only for multi-value insurers.
                     if (insurer2?.MultiValue == true)
@@ -205,7 +205,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     }
                     // Once the bed leaves the Free status, it drops out of the bed list built
                     // further down.
-                    bed.BedStatusType = BedStatusType.Unavailable;
+                    bed.BedStatusType = BedStatusType.InUse;
                     _context.Update(bed);
 
                     // Adding the ward detail also adds the admission it references, together with
@@ -261,7 +261,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             var roomIds = rooms.Select(s => s.LocationID).ToList();
             // Only free beds whose direct parent is an admitting ward are listed.
             var beds = locations.Where(w => wardIds.Contains(w.ParentLocationID ?? 0))
-                .Where(w => w.BedStatusType == BedStatusType.Free)
+                .Where(w => w.BedStatusType == BedStatusType.Empty)
                 .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
                 .OrderBy(o => o.LocationName).ToList();
 
@@ -272,8 +272,8 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var insurer = await GetInsurersAsync();
             // The first insurer list preselects id 1, the same fallback id used above.
-            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Task || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
-            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Insurance_Fund || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
+            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", 1);
+            ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
             ViewData["DoctorID"] = new SelectList(await GetDoctors(locationId), "Id", "FullName");
             ViewData["JanbazOffice"] = new SelectList(await GetJanbazOfficeAsync(), "Id", "JanbazOfficeName");
             ViewData["RelationId"] = new SelectList(await GetFamilyRelation(), "Id", "RelationName");

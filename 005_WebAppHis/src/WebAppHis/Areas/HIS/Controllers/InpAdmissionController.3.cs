@@ -118,7 +118,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     // when the insurer is not 1 and a value was entered.
                     var admit = new Admission
                     {
-                        AdmissionType = AdmissionType.Behesazi,
+                        AdmissionType = AdmissionType.Inpatient,
                         UnknownPatientName = viewmodel.UnknownPatientName,
                         DateIn = DateTime.Now,
                         //Insurer-1
@@ -155,7 +155,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                         VisitDate = DateTime.Now,
                         LocationID = viewmodel.WardId,
                         AdmissionReasonID = viewmodel.ReasonId ?? 1,
-                        DischargeType = DischargeType.NormalAway,
+                        DischargeType = DischargeType.Bedriden,
                         Description = viewmodel.AdmissionDescription,
                         PatientAccompanyName = viewmodel.PatientAccompanyName,
                         PatientAccompanyPhoneNumber = viewmodel.PatientAccompanyPhoneNumber,
@@ -175,8 +175,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                         return PartialView("_CreateAldavo", viewmodel);
                     }
                     //insurer-1
-                    bool IsCompleteInsurerType1 = insurer1?.Insurers.InsurerType == InsurerType.Supplementary ||
-                                                  insurer1?.Insurers.InsurerType == InsurerType.CompleteHospitalization;
+                    bool IsCompleteInsurerType1 = insurer1?.Insurers.InsurerType == InsurerType.Secondary ||
+                                                  insurer1?.Insurers.InsurerType == InsurerType.Both;
                     // With MultiValue the posted percent wins unless it is 0, in which case the
                     // insurer's OutPatientPercentage is used. Example: posted 0 with an insurer
                     // value of 70 stores 70.
@@ -315,7 +315,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                     // Only beds in Normal status are offered in the bed list below, so a reserved
                     // bed drops out of the choices.
-                    bed.BedStatusType = BedStatusType.Reserve;
+                    bed.BedStatusType = BedStatusType.Block;
                     _context.Update(bed);
 
                     //******************** INSERT NEW WARD DETAIL FOR INPATIENT ADMIT  *************************
@@ -349,7 +349,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             var locations = await _locations.GetAllInPatientLocationsAsync(plid);
             // Wards are PatientAdmission locations flagged InPatientAdmit.
             var wards = locations
-                .Where(w => w.LocationReceptionType == LocationReceptionType.PatientAdmission
+                .Where(w => w.LocationReceptionType == LocationReceptionType.Ward
                             && w.InPatientAdmit.GetValueOrDefault())
                 .OrderBy(o => o.LocationName)
                 .ToList();
@@ -361,13 +361,13 @@ namespace WebAppHis.Areas.HIS.Controllers
             // Rooms are ServiceReception children of a listed ward.
             var rooms = locations
                 .Where(w => wardIds.Contains(w.ParentLocationID.GetValueOrDefault())
-                            && w.LocationReceptionType.GetValueOrDefault() == LocationReceptionType.ServiceReception)
+                            && w.LocationReceptionType.GetValueOrDefault() == LocationReceptionType.Room)
                 .OrderBy(o => o.LocationName)
                 .ToList();
             // Beds are matched by a listed ward as their direct parent, not by room.
             var beds = locations
                 .Where(w => wardIds.Contains(w.ParentLocationID.GetValueOrDefault())
-                            && w.BedStatusType == BedStatusType.Normal
+                            && w.BedStatusType == BedStatusType.Empty
                             && w.LocationReceptionType.GetValueOrDefault() == LocationReceptionType.Bed)
                 .OrderBy(o => o.LocationName)
                 .ToList();
@@ -382,9 +382,9 @@ namespace WebAppHis.Areas.HIS.Controllers
             var insurer = await GetInsurersAsync();
             // The first insurer list holds Complete or CompleteHospitalization types with 1
             // preselected. The second list holds Supplementary or CompleteHospitalization types.
-            ViewData["InsurerID"] = new SelectList(insurer.Where(w=>w.InsurerType == InsurerType.Complete || w.InsurerType == InsurerType.CompleteHospitalization), "Id",
+            ViewData["InsurerID"] = new SelectList(insurer.Where(w=>w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id",
                        "InsurerName",1);
-           ViewData["InsurerID2"] = new SelectList(insurer.Where(w=>w.InsurerType == InsurerType.Supplementary || w.InsurerType == InsurerType.CompleteHospitalization), "Id",
+           ViewData["InsurerID2"] = new SelectList(insurer.Where(w=>w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id",
                        "InsurerName");
 
             // Doctors and admission reasons are filtered by the posted locationId, not by the

@@ -65,7 +65,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             {
                 var locations = await _locations.GetAllInPatientLocationsAsync(plid);
                 var wards = locations
-                  .Where(w => w.LocationReceptionType == LocationReceptionType.NotSet &&
+                  .Where(w => w.LocationReceptionType == LocationReceptionType.Ward &&
                               w.InPatientAdmit.GetValueOrDefault())
                   .OrderBy(o => o.LocationName).ToList();
 
@@ -133,7 +133,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 var admit = new Entities.HIS.Admission
                 {
                     PatientID = vm.PatientId,
-                    AdmissionType = AdmissionType.InPatient,
+                    AdmissionType = AdmissionType.Inpatient,
                     UnknownPatientName = vm.UnknownPatientName,
                     DateIn = DateTime.Now,
                     InsurerID = vm.NationalCode == "0000000000" ? 1 : vm.InsurerId == 0 ? 1 : vm.InsurerId,
@@ -151,7 +151,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     VisitDate = DateTime.Now,
                     LocationID = vm.WardId,
                     AdmissionReasonID = vm.ReasonId.GetValueOrDefault(1),
-                    DischargeType = DischargeType.NotDischarged,
+                    DischargeType = DischargeType.Bedriden,
                     Description = vm.AdmissionDescription,
                     PatientAccompanyName = vm.PatientAccompanyName,
                     PatientAccompanyPhoneNumber = vm.PatientAccompanyPhoneNumber,
@@ -188,7 +188,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     return PartialView("_CreateQuanoria", vm);
                 }
 
-                bed.BedStatusType = BedStatusType.Occupied;
+                bed.BedStatusType = BedStatusType.InUse;
                 _context.Update(bed);
 
 
@@ -221,14 +221,14 @@ namespace WebAppHis.Areas.HIS.Controllers
         async Task<bool> PatientIsBedridNow(long patientId)
         {
             var model = await _context.Admissions.
-                Where(w => w.PatientID == patientId && w.DischargeType == DischargeType.NotDischarged).AnyAsync();
+                Where(w => w.PatientID == patientId && w.DischargeType == DischargeType.Bedriden).AnyAsync();
             return model;
         }
 
         async Task<bool> PatientIsBedridNow(long patientId, int parentLocationId)
         {
             var model = await _context.Admissions.
-                Where(w => w.PatientID == patientId && w.DischargeType == DischargeType.NotDischarged).AnyAsync();
+                Where(w => w.PatientID == patientId && w.DischargeType == DischargeType.Bedriden).AnyAsync();
             return model;
         }
 
@@ -264,7 +264,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             }
 
-            if (model.AdmissionType != AdmissionType.InPatient)
+            if (model.AdmissionType != AdmissionType.Inpatient)
             {
                 ModelState.AddModelError("",
                     "بیمار بستری یا تحت نظر اورژانس نیست. ترخیص قابل انجام نیست");
@@ -295,7 +295,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             if (vm.Id == 0)
                 ModelState.AddModelError("", "لطفا بیمار را انتخاب نمایید");
 
-            if (vm.DischargeType == DischargeType.NotDischarged)
+            if (vm.DischargeType == DischargeType.Bedriden)
                 ModelState.AddModelError("", "نوع ترخیص بیمار را مشخص فرمایید");
 
             if (!ModelState.IsValid)

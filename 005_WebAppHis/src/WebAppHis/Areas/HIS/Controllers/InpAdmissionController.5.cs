@@ -15,20 +15,14 @@ using ViewModels.HIS;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 
-[Area("HIS")]
-[DisplayName("مدیریت بیماران|پذیرش بستری")]
-public class InpAdmissionController : BaseHisController
+public partial class InpAdmissionController : BaseHisController
 {
-    private readonly PortalDbContext _context;
-
-
-    private readonly Services.Contracts.ISecurityTrimmingService _security;
     [HttpGet]
     [DisplayName("ترخیص و پذیرش مجدد همزمان")]
     [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> DischargeAndReAdmitAdmission()
     {
-        var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.InPatient);
+        var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.Ward);
         if (location == null || !location.Any()) return RedirectToAction("Index", "WorkTable", new
         {
             type = "UserPanel",
@@ -42,6 +36,7 @@ public class InpAdmissionController : BaseHisController
 
         return PartialView("_DischargeAndReAdmitAdmission");
     }
+#if REPEATED_MEMBER
     [HttpPost]
     [ValidateAntiForgeryToken]
     public async Task<IActionResult> DischargeAndReAdmitAdmission(DischargeAndReAdmitViewmodel vm, CancellationToken cancellationToken)
@@ -49,6 +44,7 @@ public class InpAdmissionController : BaseHisController
         return Ok();
 
     }
+#endif
 
     [HttpGet]
     [DisplayName("ویرایش مراجعه")]
@@ -104,8 +100,8 @@ public class InpAdmissionController : BaseHisController
         };
 
         var insurer = await GetInsurersAsync();
-        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.PublicHealthInsurance || w.InsurerType == InsurerType.All), "Id", "InsurerName", model.InsurerID);
-        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.SupplementaryInsurance || w.InsurerType == InsurerType.All), "Id", "InsurerName", model.InsurerID2);
+        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", model.InsurerID);
+        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", model.InsurerID2);
 
         ViewData["ReasonID"] = new SelectList(await _context.AdmissionReasons.OrderBy(o => o.ReasonName).ToListAsync(), "Id", "ReasonName", model.AdmissionReasonID ?? 1);
 
@@ -175,8 +171,8 @@ public class InpAdmissionController : BaseHisController
             return View("_Edit", vm);
         }
         var insurer = await GetInsurersAsync(); ;
-        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.PublicHealthInsurance || w.InsurerType == InsurerType.All), "Id", "InsurerName", vm.InsurerId);
-        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.SupplementaryInsurance || w.InsurerType == InsurerType.All), "Id", "InsurerName", vm.InsurerId2);
+        ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerId);
+        ViewData["InsurerID2"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both), "Id", "InsurerName", vm.InsurerId2);
         ViewData["ReasonID"] = new SelectList(await _context.AdmissionReasons.Where(w => w.LocationID == vm.LocationId).ToListAsync(), "Id", "ReasonName", vm.ReasonId);
 
 
@@ -192,7 +188,7 @@ public class InpAdmissionController : BaseHisController
     [Authorize(Policy = "DynamicPermission")]
     public bool CanChangeDataBeforeToday(DateTime date,AdmissionType admissionType,DischargeType dischargeType)
     {
-        if(admissionType==AdmissionType.Inpatient && dischargeType==DischargeType.No)
+        if(admissionType==AdmissionType.Inpatient && dischargeType==DischargeType.Bedriden)
             return true;
         else
         {
@@ -240,24 +236,26 @@ public class InpAdmissionController : BaseHisController
                 return false;
         }
     }
+#if REPEATED_MEMBER
     public async Task<IActionResult> GetAdmissionServices(long admissionId)
     {
         return Ok();
     }
+#endif
 
     public async Task<string> GetRoomsJson(int id)
     {
         var roomEntities = await _context.Rooms.Where(w => w.WardID == id).ToListAsync();
         var rooms = roomEntities.Select(s => new { RoomName = "اتاق - " + s.RoomName, s.Id }).ToList();
 
-        return rooms.ToJsonString();
+        return rooms.JsonUtf8();
     }
     public async Task<string> GetBedsJson(int id)
     {
         var bedsEntities = await _context.Beds.Where(w => w.RoomId == id).ToListAsync();
         var beds = bedsEntities.Select(s => new { BedName = "تخت - " + s.BedName, s.Id }).ToList();
 
-        return beds.ToJsonString();
+        return beds.JsonUtf8();
     }
 
 }

@@ -21,6 +21,7 @@ namespace WebAppHis.Areas.HIS.Controllers
     public partial class InpAdmissionController : BaseHisController
     {
      
+        [HttpGet]
         public async Task<IActionResult> ChangeBed(long id)
         {
             // An id of 0 means no patient was chosen, so the database is not queried.
@@ -58,8 +59,8 @@ namespace WebAppHis.Areas.HIS.Controllers
             // Free beds are those under the session's unit, found by walking bed, then room, then
             // ward, then unit. Only beds that are Available and of Reception type are listed.
             var beds = await _context.Locations.Where(w => w.Parent.Parent.ParentLocationID == plid)
-                .Where(w => w.BedStatusType == (int)BedStatusType.Available)
-                .Where(w => w.LocationReceptionType == (int)LocationReceptionType.Reception)
+                .Where(w => w.BedStatusType == (int)BedStatusType.Empty)
+                .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
                 .Include(i => i.Parent)
                 .ThenInclude(t => t.Parent)
                 .Select(s => new

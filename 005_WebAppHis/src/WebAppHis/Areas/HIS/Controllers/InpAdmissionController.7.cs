@@ -9,9 +9,9 @@ using ViewModels.HIS;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 
-[Area("HIS"), DisplayName("مدیریت بیماران|پذیرش بستری")]
 public partial class InpAdmissionController : BaseHisController
 {
+[HttpPost]
 public async Task<IActionResult> ChangeBed(AdmissionChangeBedViewmodel vm)
         {
             if (vm.AdmissionId == 0)
@@ -24,8 +24,8 @@ public async Task<IActionResult> ChangeBed(AdmissionChangeBedViewmodel vm)
             // Lists free beds through the bed, room, ward hierarchy, where the ward belongs to the
             // session's parent location.
             var bedinfo = await _context.Locations.Where(w => w.Parent.Parent.ParentLocationID == plid
-                                                                      && w.BedStatusType == BedStatusType.Free)
-                .Where(w => w.LocationReceptionType == LocationReceptionType.BedType)
+                                                                      && w.BedStatusType == BedStatusType.Empty)
+                .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
                 .Include(i => i.Parent).ThenInclude(t => t.Parent)
                 .Select(s => new
                 {
@@ -54,7 +54,7 @@ public async Task<IActionResult> ChangeBed(AdmissionChangeBedViewmodel vm)
 
             // The chosen bed is read again and must still be Free. It is null if the bed was taken
             // after the form was loaded.
-            var bed = await _context.Locations.Where(w => w.Id == vm.BedId).FirstOrDefaultAsync(f => f.BedStatusType == BedStatusType.Free);
+            var bed = await _context.Locations.Where(w => w.Id == vm.BedId).FirstOrDefaultAsync(f => f.BedStatusType == BedStatusType.Empty);
             if (bed is null)
             {
                 ModelState.AddModelError("", "وضعیت تخت انتخاب شده تغییر کرده است، لطفا تخت دیگری انتخاب فرمایید.");
@@ -74,7 +74,7 @@ public async Task<IActionResult> ChangeBed(AdmissionChangeBedViewmodel vm)
             }
 
 
-            if (admission.DischargeType != AdmissionDischargeType.Hospitalized)
+            if (admission.DischargeType != DischargeType.Bedriden)
             {
                 ModelState.AddModelError("", "بیمار در حالت بستری نیست. لطفا بازخوانی کرده و مجدد اقدام نمایید. !");
                 return PartialView("_ChangeBed", vm);
@@ -102,7 +102,7 @@ public async Task<IActionResult> ChangeBed(AdmissionChangeBedViewmodel vm)
             _context.Update(detail);
 
 
-            bed.BedStatusType = BedStatusType.Occupied;
+            bed.BedStatusType = BedStatusType.InUse;
             _context.Update(bed);
 
             var newdetail = new AdmissionWardDetail

@@ -12,8 +12,6 @@ using WebAppHis.Controllers;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|پذیرش بستری")]
     public partial class InpAdmissionController : BaseHisController
     {
         /// <summary>
@@ -30,8 +28,8 @@ namespace WebAppHis.Areas.HIS.Controllers
             // The Select projection makes EF Core ignore the Include chain; the navigation paths
             // inside Select produce the joins. A ward with no parent gives RootParentId 0, so its
             // beds pass the filter only when the session location id is 0.
-            var wards = await _context.Locations.Where(w => w.BedStatusType == BedStatusType.فعال)
-                .Where(w => w.LocationReceptionType == LocationReceptionType.بستری)
+            var wards = await _context.Locations.Where(w => w.BedStatusType == BedStatusType.Empty)
+                .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
                 .Include(i => i.Parent).ThenInclude(t => t.Parent).ThenInclude(t => t.Parent)
                 .Select(s => new
                 {
@@ -78,7 +76,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             {
                 LocationId = locationId,
                 ParentLocationId = plid,
-                locationReceptionType = LocationReceptionType.ترخیص
+                locationReceptionType = LocationReceptionType.Ward
             };
             return PartialView("_CreateQuanoria", model);
         }
@@ -95,9 +93,9 @@ namespace WebAppHis.Areas.HIS.Controllers
             // Any missing ancestor up to the fifth gives RootParentId 0, so such beds are kept
             // only when the session location id is 0. The ward and room names still come from the
             // second and first ancestors.
-            var insurerIDs = await _context.Locations.Where(w => (w.BedStatusType == BedStatusType.فعال) && w.EnableSaveRelatedAdmissionInfo == true)
+            var insurerIDs = await _context.Locations.Where(w => (w.BedStatusType == BedStatusType.Empty) && w.EnableSaveRelatedAdmissionInfo == true)
                 .Include(i => i.Parent).ThenInclude(t => t.Parent).ThenInclude(t => t.Parent).ThenInclude(t => t.Parent).ThenInclude(t => t.Parent)
-                .Where(w => w.LocationReceptionType == LocationReceptionType.بستری)
+                .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
                 .Select(s => new
                 {
                     BedId = s.Id,
@@ -132,14 +130,14 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             #region DoctorID
             var doctors = await GetDoctors(locationId);
-            ViewData["DoctorID"] = new SelectList(doctors, Alias.Id, Alias.FullName);
+            ViewData["DoctorID"] = new SelectList(doctors, "Id", "FullName");
             #endregion
 
             var model = new AdmissionInpatientViewmodel()
             {
                 LocationId = locationId,
                 ParentLocationId = plid,
-                locationReceptionType = LocationReceptionType.ترخیص
+                locationReceptionType = LocationReceptionType.Ward
             };
             return PartialView("_CreateQuanoria", model);
         }
@@ -153,9 +151,9 @@ namespace WebAppHis.Areas.HIS.Controllers
             var plid = GetParentLocationIdFromSession();
 
             #region InsurerID
-            var insurerIDs = await _context.Locations.Where(w => (w.BedStatusType == BedStatusType.فعال) && w.EnableSaveRelatedAdmissionInfo == true)
+            var insurerIDs = await _context.Locations.Where(w => (w.BedStatusType == BedStatusType.Empty) && w.EnableSaveRelatedAdmissionInfo == true)
                 .Include(i => i.Parent).ThenInclude(t => t.Parent).ThenInclude(t => t.Parent).ThenInclude(t => t.Parent).ThenInclude(t => t.Parent)
-                .Where(w => w.LocationReceptionType == LocationReceptionType.بستری)
+                .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
                 .Select(s => new
                 {
                     BedId = s.Id,
@@ -187,26 +185,25 @@ namespace WebAppHis.Areas.HIS.Controllers
             #endregion
 
             #region InsurerID
-            // Insurers and doctors are both looked up by the requested locationId, not by the
-            // session's parent location.
-            var insurers = await GetInsurers(locationId);
-            ViewData["InsurerID"] = new SelectList(insurers, Alias.Id, Alias.Name);
+            // The insurers are the centre's; the doctors are looked up by the requested locationId.
+            var insurers = await GetInsurersAsync();
+            ViewData["InsurerID"] = new SelectList(insurers, "Id", "InsurerName");
             #endregion
 
             #region DoctorID
             var doctors = await GetDoctors(locationId);
-            ViewData["DoctorID"] = new SelectList(doctors, Alias.Id, Alias.FullName);
+            ViewData["DoctorID"] = new SelectList(doctors, "Id", "FullName");
             #endregion
 
-            ViewData["JanbazOfficeID"] = new SelectList(await _context.JanbazOffices.Where(w => w.IsActive).ToListAsync(), Alias.Id, Alias.OfficeName);
-            ViewData["RelationID"] = new SelectList(await _context.FamillyRelations.Where(w => w.IsActive).ToListAsync(), Alias.Id, Alias.FamillyRelationName);
-            ViewData["ReasonID"] = new SelectList(await _context.AdmissionReasons.Where(w => w.IsActive).ToListAsync(), Alias.Id, Alias.ReasonName);
+            ViewData["JanbazOfficeID"] = new SelectList(await _context.JanbazOffice.Where(w => w.IsActive).ToListAsync(), "Id", "JanbazOfficeName");
+            ViewData["RelationID"] = new SelectList(await _context.FamillyRelations.Where(w => w.IsActive).ToListAsync(), "Id", "RelationName");
+            ViewData["ReasonID"] = new SelectList(await _context.AdmissionReasons.Where(w => w.IsActive).ToListAsync(), "Id", "ReasonName");
 
             var model = new AdmissionInpatientViewmodel()
             {
                 LocationId = locationId,
                 ParentLocationId = plid,
-                locationReceptionType = LocationReceptionType.ترخیص
+                locationReceptionType = LocationReceptionType.Ward
             };
             return PartialView("_CreateQuanoria", model);
         }

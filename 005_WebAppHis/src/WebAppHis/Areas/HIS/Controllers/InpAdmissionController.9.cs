@@ -30,8 +30,8 @@ namespace WebAppHis.Areas.HIS.Controllers
             var parentLocationId = GetParentLocationIdFromSession();
 
             //بخش بستری//
-            var query = _context.Locations.Where(w => (w.BedStatusType ?? BedStatusType.FullSupply) == BedStatusType.FullSupply)
-             .Where(w => w.LocationReceptionType == LocationReceptionType.Inpatient)
+            var query = _context.Locations.Where(w => (w.BedStatusType ?? BedStatusType.Empty) == BedStatusType.Empty)
+             .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
              .Include(i => i.Parent).ThenInclude(t => t.Parent);
 
             // Each row is a bed, its room is the parent and its ward the grandparent. A bed with
@@ -66,11 +66,11 @@ namespace WebAppHis.Areas.HIS.Controllers
             var lstInsurer = await GetInsurersAsync();
 
             // Insurers of type both appear in the public and in the supplementary list.
-            var links = lstInsurer.Where(w => w.InsurerType == InsurerType.Government || w.InsurerType == InsurerType.both);
+            var links = lstInsurer.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both);
             // Preselects the insurer whose Id is 1, if it is listed.
             ViewData["InsurerID"] = new SelectList(links, "Id", "InsurerName", 1);
 
-            var links2 = lstInsurer.Where(w => w.InsurerType == InsurerType.Supplementary || w.InsurerType == InsurerType.both);
+            var links2 = lstInsurer.Where(w => w.InsurerType == InsurerType.Secondary || w.InsurerType == InsurerType.Both);
             ViewData["InsurerID2"] = new SelectList(links2, "Id", "InsurerName");
 
             //-----------------------------------------------//
@@ -102,7 +102,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 LocationId = locationid,
                 EnableSaveRelatedAdmissionInfo = result.FirstOrDefault()?.EnableSaveRelatedAdmissionInfo ?? false,
                 ParentLocationId = parentLocationId,
-                locationReceptionType = LocationReceptionType.businessman
+                locationReceptionType = LocationReceptionType.Ward
             };
 
             return PartialView("_CreateAldavo", vm);

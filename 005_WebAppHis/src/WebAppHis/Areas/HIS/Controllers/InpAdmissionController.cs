@@ -14,6 +14,7 @@ using Service.HealthCareServices;
 using Service.HisRepository.Interfaces;
 using Services.Contracts;
 using System.ComponentModel;
+using System.Linq.Dynamic.Core;
 using ViewModels.HIS;
 using ViewModels.ReportRequiermentsViewModels;
 using ViewModels.Settings;
@@ -73,7 +74,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> NurseStation()
         {
-            var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.HasAdmission);
+            var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.Ward);
             if (location == null || !location.Any())
                 return RedirectToAction("Index", "WorkTable",
                     new { area = "UserPanel", Error = "بخش پذیرش تعریف نشده و یا دسترسی شما خوانده نشده است" });
@@ -108,7 +109,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .Include(i => i.Locations)
                 .Include(s => s.ServiceEvents)
                 .Include(p => p.Patients).ThenInclude(t => t.PatientRecords)
-                .Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.None).CountAsync();
+                .Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden).CountAsync();
             if (sort == "نام بیمار")
             {
                 if (order == "asc")
@@ -167,7 +168,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .Include(i => i.Locations)
                 .Include(s => s.ServiceEvents)
                 .Include(p => p.Patients).ThenInclude(t => t.PatientRecords)
-                .Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.None)
+                .Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden)
                 .AddApplicationUserData()
                 .SelectAdmissionInpatientViewmodel()
                 .OrderByDescending(o => o.DateIn).ThenByDescending(o => o.AdmissionTime)
@@ -197,7 +198,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .Include(i => i.Locations)
                 .Include(s => s.ServiceEvents)
                 .Include(p => p.Patients).ThenInclude(t => t.PatientRecords)
-                .Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.None).CountAsync();
+                .Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden).CountAsync();
             if (sort == "نام بیمار")
             {
                 if (order == "asc")
@@ -255,7 +256,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .Include(i => i.Locations)
                 .Include(s => s.ServiceEvents)
                 .Include(p => p.Patients).ThenInclude(t => t.PatientRecords)
-                .Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.None)
+                .Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden)
                 .AddApplicationUserData()
                 .SelectAdmissionInpatientViewmodel()
                 .OrderByDescending(o => o.DateIn).ThenByDescending(o => o.AdmissionTime)
@@ -274,7 +275,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         public async Task<IActionResult> InPatientAdmission()
         {
 
-            var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.HasAdmission);
+            var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.Ward);
             if (location == null || !location.Any())
                 return RedirectToAction("Index", "WorkTable",
                     new { area = "UserPanel", Error = "بخش پذیرش تعریف نشده و یا دسترسی شما خوانده نشده است" });
@@ -294,6 +295,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             return View("IndexPublic1");
         }
 
+#if LEGACY_MODEL
         [HttpGet]
         [DisplayName("پذیرش بستری")]
         [Authorize(Policy = "DynamicPermission")]
@@ -365,6 +367,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             ViewData["Title"] = "پذیرش یکسره بیمار";
             return View("FullAdmission", model);
         }
+#endif
 
         #endregion ایستگاه پرستاری
     }

@@ -28,6 +28,8 @@ namespace WebAppHis.Areas.HIS.Controllers
     public partial class InpAdmissionController : BaseHisController
     {
         private readonly IMemoryCache _memoryCache;
+        private Service.HisRepository.Interfaces.IInpAdmissionService _inpAdmissionService =>
+            HttpContext.RequestServices.GetRequiredService<Service.HisRepository.Interfaces.IInpAdmissionService>();
 
         #region Index
 
