@@ -239,6 +239,28 @@ public partial class BaseHisController : BaseVELTEVEXController
         return servicesSubCategories;
     }
 
+    /// <summary>
+    /// The sub-categories linked to any doctor field of the ward, with an active non-drug price at
+    /// the session's parent location (the operating-room admission form).
+    /// </summary>
+    protected async Task<List<MasterServiceSubCategory>> GetSubCategoriesWithOutSelectGroups(int locationId)
+    {
+        int plid = GetParentLocationIdFromSession();
+        var doctorFieldServices = await _context.DoctorFieldServices
+            .Where(w => w.LocationId == locationId)
+            .Select(s => s.SubCategoryId)
+            .ToListAsync();
+
+        return await _context.MasterServicePriceView
+            .AsNoTracking()
+            .Where(w => w.IsActive)
+            .Where(w => !(w.IsDrug ?? false))
+            .Where(w => w.LocationId == plid && doctorFieldServices.Contains(w.SubCategoryId))
+            .Select(s => new MasterServiceSubCategory { Id = s.SubCategoryId, SubCategoryName = s.SubCategoryName })
+            .Distinct()
+            .ToListAsync();
+    }
+
     public async Task<List<MasterServiceSubCategory>> GetSubCategoriesWithOutSelectGroupsAndDoctorField(bool isDrug, bool disable = true)
     {
         int plid = GetParentLocationIdFromSession();

@@ -147,7 +147,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     MasterServiceId=s.MasterServiceId,
                     FullServiceName = s.MasterService != null ? (s.MasterService.ServiceName.Length > 0 ? s.MasterService.ServiceName : s.MasterService.DisplayServiceName) : "خطا در خواندن اطلاعات خدمت",
                     ServiceName = s.MasterService != null ? (s.MasterService.ServiceName.Length > 0 ? s.MasterService.ServiceName : s.MasterService.DisplayServiceName.Substring(0, 30)) : "خطا در خواندن اطلاعات خدمت",
-                    IsDental = s.Admission.Locations.LocationReceptionType == LocationReceptionType.DentalClinic,
+                    IsDental = s.Admission.Locations.LocationReceptionType == LocationReceptionType.Dental,
                     ToothNo=s.ToothNo,
                     DentalDirection=s.DentalDirection,
                     NationalCode = s.MasterService != null ? s.MasterService.NationalCode : "",

@@ -55,7 +55,7 @@ public class OpAdmissionController : BaseHisController
     [DisplayName("+ پذیرش اتاقهای عمل")]
     [HttpGet]
     public async Task<IActionResult> OpAdmission(
-        LocationReceptionType receptionType = LocationReceptionType.OperationRoomAdmit /*پذیرش اتاق عمل*/)
+        LocationReceptionType receptionType = LocationReceptionType.OpRoom /*پذیرش اتاق عمل*/)
     {
 
         // Lists only the wards the user may access that have this reception type; with no
@@ -107,26 +107,26 @@ public class OpAdmissionController : BaseHisController
 
         int dayToShowServiceList = currentLocation.DayToShowServiceList;
 
-        // Hotel-room and turn-based wards leave before the page visit is recorded, so their visits
+        // Cashier and turn-based (quota) wards leave before the page visit is recorded, so their visits
         // are not logged by this action.
-        if (currentLocation.LocationReceptionType == LocationReceptionType.VIP)//پذیرش اتاق هتل
+        if (currentLocation.LocationReceptionType == LocationReceptionType.Cash)//پذیرش صندوق
         {
             return RedirectToAction("Reception", "Cashier",
                 new { id = id });
         }
 
-        if (currentLocation.LocationReceptionType == LocationReceptionType.ShowingPatientStove)//پذیرش با نوبت دهی فعال
+        if (currentLocation.LocationReceptionType == LocationReceptionType.Quota)//پذیرش با نوبت دهی فعال
         {
             return RedirectToAction("Index", "TurnRatingReception",
                 new { area = "TurnRatings", locationId = id });
         }
 
-        // A ward with no reception type set is shown as OPD.
+        // A ward with no reception type set is shown as a clinic (OPD).
         var vm = new AdmisionLocationviewmodel
         {
             AdmissionLocationID = currentLocation.LocationId,
             LocationName = currentLocation.LocationName,
-            LocationReceptionType = currentLocation.LocationReceptionType ?? LocationReceptionType.OPD
+            LocationReceptionType = currentLocation.LocationReceptionType ?? LocationReceptionType.Clinic
         };
 
         var thisLocationId = new List<int> { id };
@@ -150,7 +150,7 @@ public class OpAdmissionController : BaseHisController
 
         // Only operating-room wards reach the reception table. Every other type ends at the work
         // table.
-        if (currentLocation.LocationReceptionType != LocationReceptionType.OperationRoomAdmit)
+        if (currentLocation.LocationReceptionType != LocationReceptionType.OpRoom)
         {
 
             return RedirectToAction("Index", "WorkTable",
@@ -201,12 +201,12 @@ public class OpAdmissionController : BaseHisController
             EnableSaveRelatedAdmissionInfo = location.EnableSaveRelatedAdmissionInfo ?? false,
 
             ShowServiceHistoryOnAdmit =
-                location.ShowServiceListOnAdmit.GetValueOrDefault() == ShowServiceListOnAdmit.ShowServiceListForCurrentDate ? false : true,
+                location.ShowServiceListOnAdmit.GetValueOrDefault() == ShowServiceListOnAdmit.Today ? false : true,
 
             DisableDoctor = location.IsDisableDoctor ?? false,
             EnableSecondProvider = location.EnableSecondProvider ?? false,
             ParentLocationId = GetParentLocationIdFromSession(),
-            LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.OPD
+            LocationReceptionType = location.LocationReceptionType ?? LocationReceptionType.Clinic
 
 
         };
