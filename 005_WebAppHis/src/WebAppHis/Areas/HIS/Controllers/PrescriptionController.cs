@@ -18,6 +18,7 @@ using ViewModels;
 using ViewModels.HIS;
 using ViewModels.HIS.HisAdmin;
 using ViewModels.ReportRequiermentsViewModels;
+using WebAppHis.Areas.UserPanel.Controllers;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 
@@ -30,7 +31,7 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
     public async Task<IActionResult> Index(int id)
     {
         if (id == 0) return NotFound();
-        var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.Drug);
+        var location = await GetHasAccessLocationsByReceptionType(LocationReceptionType.Ward);
 
         if (location == null || !location.Any()) return RedirectToAction(nameof(WorkTableController.Index), "WorkTable", new { area = "UserPanel", errorMessage = "بخش پذیرش تعریف نشده و یا دسترسی شما خوانده نشده است" });
 
@@ -48,12 +49,12 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
         List<PrescriptionIndexViewmodel> model = [];
         search = string.IsNullOrWhiteSpace(search) ? "" : search.CleanString();
         var inBed = await _context.Admissions.Where(w => w.LocationID == locationId).Include(p => p.Patients).ThenInclude(t => t.PatientRecords).Include(s => s.ServiceEvents).Include(i => i.Locations).Include(i => i.Insurers)
-            .Where(w => w.DischargeType == DischargeType.InHospital).ToListAsync();
+            .Where(w => w.DischargeType == DischargeType.Bedriden).ToListAsync();
         var inBedIds = inBed.Select(s => s.Id).ToList();
 
         var total = await _context.Prescriptions.Where(w => inBedIds.Contains(w.AdmissionId))
         .Where(w => w.InsertDate >= fromDate.ConvertShamsiToMiladi())
-        .Where(w => w.InsertDate <= toDate.ConvertShamsiToMiladi())
+        .Where(w => w.InsertDate <= toDate.ConvertShamsiToMiladi(true))
         .Include(i => i.Admission).ThenInclude(t => t.Patients)
         .Where(w => w.Admission.Patients.LastName.Contains(search) || w.AdmissionId.ToString() == search)
         .CountAsync();
@@ -109,12 +110,12 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
     {
         var model = await _context.Prescriptions.Where(w => admissionIds.Contains(w.AdmissionId))
             .Where(w => w.InsertDate >= fromDate.ConvertShamsiToMiladi())
-            .Where(w => w.InsertDate <= toDate.ConvertShamsiToMiladi())
+            .Where(w => w.InsertDate <= toDate.ConvertShamsiToMiladi(true))
             .Include(i => i.Admission).ThenInclude(t => t.Patients).ThenInclude(t => t.PatientRecords)
             .Include(s => s.Admission).ThenInclude(t => t.ServiceEvents)
             .Include(s => s.Admission).ThenInclude(i => i.Locations)
             .Include(s => s.Admission).ThenInclude(i => i.Insurers)
-            .Where(w => w.Admission.DischargeType == DischargeType.InHospital)
+            .Where(w => w.Admission.DischargeType == DischargeType.Bedriden)
             .Where(w => w.Admission.Patients.LastName.Contains(searchText) || w.AdmissionId.ToString() == searchText)
             .OrderBy(orderBy)
             .Select(s => new PrescriptionIndexViewmodel
@@ -364,7 +365,7 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
     {
         var model = await _context.Prescriptions.FindAsync(id);
         if (model == null) return false;
-        model.PrescriptionStatusType = PrescriptionStatusType.SendRequest;
+        model.PrescriptionStatusType = PrescriptionStatusType.Requested;
         await _context.UpdateAsync(model);
         return true;
     }
@@ -614,7 +615,7 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
            .Include(i => i.Admission).ThenInclude(t => t.Patients)
            .Where(w => w.Admission.PatientID == patientId)
            .Where(w => w.AdmissionId == admissionId)
-           .Where(w => w.Admission.AdmissionType != AdmissionType.InPatient)
+           .Where(w => w.Admission.AdmissionType != AdmissionType.Inpatient)
            .Include(i => i.MasterService).ThenInclude(t => t.GroupCategory)
            .Where(w => (w.MasterService.GroupCategory.IsDrugGroup ?? false) == showDrug)
            .Select(s => new ServicesPerformedCount
@@ -652,6 +653,6 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
             new SelectList(subCategories.Where(w => w.IsDrug == item.IsDrugGroup),
             "Id", "SubCategoryName", 1);
         }
-        return PartialView();
+        return PartialView(prescriptionSettings);
     }
 }
