@@ -12,6 +12,44 @@ namespace ViewModels.HIS;
 /// </summary>
 public class AdmissionInvoiceViewmodel
 {
+    public AdmissionInvoiceViewmodel()
+    {
+    }
+
+    /// <summary>
+    /// One row of the invoice list as its query reads it (AdmissionInvoiceController.GetPaginateData).
+    /// A patient with the unknown national code 0000000000 shows as "  ***  / " and the name given
+    /// at admission. The payment type of the last payment has no field here.
+    /// </summary>
+    public AdmissionInvoiceViewmodel(long admissionId, int patientId, string fullName, string nationalCode, string doctorName,
+        string persianVisitDate, AccountStatusType accountStatusType, long totalAmount, string insurerName1, string insurerName2,
+        string provider1, int locationId, string provider2, string unknownPatientName, bool isActive, PaymentType paymentType,
+        long payAmount, long paidAmounts, bool isCompleteAdmissionInfo, AdmissionType admissionType, string persianDischargeDate,
+        long discountAmounts, bool isCompleteAdmission)
+    {
+        AdmissionId = admissionId;
+        PatientID = patientId;
+        FullName = nationalCode == "0000000000" ? "  ***  / " + unknownPatientName : fullName;
+        NationalCode = nationalCode;
+        DoctorName = doctorName;
+        PersianVisitDate = persianVisitDate;
+        AccountStatusType = accountStatusType;
+        TotalAmount = totalAmount;
+        InsurerName1 = insurerName1;
+        InsurerName2 = insurerName2;
+        Provider1 = provider1;
+        LocationId = locationId;
+        Provider2 = provider2;
+        IsActive = isActive;
+        PayAmount = payAmount;
+        PaidAmounts = paidAmounts;
+        IsCompleteAdmissionInfo = isCompleteAdmissionInfo;
+        AdmissionType = admissionType;
+        PersianDischargeDate = persianDischargeDate;
+        DiscountAmounts = discountAmounts;
+        IsCompleteAdmission = isCompleteAdmission;
+    }
+
     [JsonPropertyName("ردیف")]
     public int Row { get; set; }
     /// <summary>

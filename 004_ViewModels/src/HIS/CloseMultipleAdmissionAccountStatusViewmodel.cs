@@ -11,6 +11,20 @@ namespace ViewModels.HIS
     /// </summary>
     public class CloseMultipleAdmissionAccountStatusViewmodel
     {
+        public CloseMultipleAdmissionAccountStatusViewmodel()
+        {
+        }
+
+        /// <summary>
+        /// A new form for the same ward and visit dates, as the close answers after its work.
+        /// </summary>
+        public CloseMultipleAdmissionAccountStatusViewmodel(int locationId, string persianVisitDateFrom, string persianVisitDateTo)
+        {
+            LocationId = locationId;
+            PersianVisitDateFrom = persianVisitDateFrom;
+            PersianVisitDateTo = persianVisitDateTo;
+        }
+
         /// <summary>
         /// نسخه از تاریخ
         /// </summary>
@@ -80,5 +94,31 @@ namespace ViewModels.HIS
         /// </summary>
         [Display(Name = "پزشک")]
         public int DoctorId { get; set; }
+
+        /// <summary>
+        /// The insurer's employer code of the admissions to close; 0 when none was given.
+        /// </summary>
+        [Display(Name = "کد کارفرما")]
+        public int EmployerId { get; set; }
+
+        /// <summary>
+        /// The two kinds of insurance (پایه, تکمیلی); null when the kind was not chosen.
+        /// </summary>
+        [Display(Name = "بیمه پایه")]
+        public bool? IsSocialInsurance { get; set; }
+
+        [Display(Name = "بیمه تکمیلی")]
+        public bool? IsSupplementaryInsurance { get; set; }
+
+        /// <summary>
+        /// The Persian date the insurer pays into the centre's account.
+        /// </summary>
+        [Display(Name = "تاریخ واریز به حساب")]
+        public string DueDateBime { get; set; }
+
+        /// <summary>
+        /// The outcome of the last close, shown on the form.
+        /// </summary>
+        public string Message { get; set; }
     }
 }

@@ -24,7 +24,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         {
             if (vm.Id == 0)
                 this.ModelState.AddModelError("", "لطفا بیمار را انتخاب نمایید");
-            if (vm.DischargeType == DischargeType.NONE)
+            if (vm.DischargeType == DischargeType.Bedriden)
                 this.ModelState.AddModelError("", "نوع ترخیص بیمار را مشخص فرمایید");
 
             if (this.ModelState.IsValid)
@@ -43,7 +43,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     return PartialView("_Discharge", vm2);
                 }
 
-                if (model.AdmissionType != AdmissionType.INPATIENT)
+                if (model.AdmissionType != AdmissionType.Inpatient)
                 {
                     this.ModelState.AddModelError("", "بیمار بستری یا تحت نظر اورژانس نیست. ترخیص قابل انجام نیست");
                     var vm2 = new AdmissionDischargeViewmodel(vm.Id); // vm already modified by Model Binder
@@ -79,17 +79,17 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var plid = GetParentLocationIdFromSession();
 
-            var insurers = await _insurer.GetLocationInsurersByLocationIdAsync(GetParentLocationIdFromSession());
-            ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Public || w.InsurerType == InsurerType.General), "Id", "InsurerName");
+            var insurers = await _insurer.GetListInsurerListOfCurrentLocation(GetParentLocationIdFromSession(), cancellationToken);
+            ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
 
-            var locations = await _context.Locations.Where(w => w.IsActive && w.LocationReceptionType != LocationReceptionType.Home && w.ParentLocationID == plid).ToListAsync();
+            var locations = await _context.Locations.Where(w => w.IsActive && w.LocationReceptionType != LocationReceptionType.HomeTreatment && w.ParentLocationID == plid).ToListAsync();
             ViewData["LocationID"] = new SelectList(locations, "Id", "LocationName");
 
             IEnumerable<int> locationsIDs = locations.Select(s => s.Id);
 
-            ViewData["DoctorId"] = new SelectList(await _doctors.GetDoctorNamesByParentLocation(plid, cancellationToken), "Id", "FullName");
+            ViewData["DoctorId"] = new SelectList(await _doctors.GetDoctorsByParentLocation(plid), "id", "title");
 
-            ViewData["AdmissionUsers"] = new SelectList(await AdmissionUsers(locationsIDs.ToList(), UserSearchedForType.BasePersonOrganization, ""), "PersonId", "FullName");
+            ViewData["AdmissionUsers"] = new SelectList(await AdmissionUsers(locationsIDs.ToList(), "Admissions", ""), "PersonId", "FullName");
 
 
             return this.PartialView("_CloseMultipleAdmissionsAccountStatus", vm);
@@ -102,18 +102,18 @@ namespace WebAppHis.Areas.HIS.Controllers
         {
             int plid = GetParentLocationIdFromSession();
 
-            var insurers = await _insurer.GetLocationInsurersByLocationIdAsync(GetParentLocationIdFromSession());
+            var insurers = await _insurer.GetListInsurerListOfCurrentLocation(GetParentLocationIdFromSession(), cancellationToken);
 
-            ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Public || w.InsurerType == InsurerType.General), "Id", "InsurerName");
+            ViewData["InsurerID"] = new SelectList(insurers.Where(w => w.InsurerType == InsurerType.Primary || w.InsurerType == InsurerType.Both), "Id", "InsurerName");
 
-            var locations = await _context.Locations.Where(w => w.IsActive && w.LocationReceptionType != LocationReceptionType.Home && w.ParentLocationID == plid).ToListAsync();
+            var locations = await _context.Locations.Where(w => w.IsActive && w.LocationReceptionType != LocationReceptionType.HomeTreatment && w.ParentLocationID == plid).ToListAsync();
             ViewData["LocationID"] = new SelectList(locations, "Id", "LocationName");
 
             IEnumerable<int> locationsIDs = locations.Select(s => s.Id);
 
-            ViewData["DoctorId"] = new SelectList(await _doctors.GetDoctorNamesByParentLocation(plid, cancellationToken), "Id", "FullName");
+            ViewData["DoctorId"] = new SelectList(await _doctors.GetDoctorsByParentLocation(plid), "id", "title");
 
-            ViewData["AdmissionUsers"] = new SelectList(await AdmissionUsers(locationsIDs.ToList(), UserSearchedForType.BasePersonOrganization, ""), "PersonId", "FullName");
+            ViewData["AdmissionUsers"] = new SelectList(await AdmissionUsers(locationsIDs.ToList(), "Admissions", ""), "PersonId", "FullName");
 
             if (vm.EmployerId == 0)
                 ModelState.AddModelError("", "کد کارفرما را وارد نمایید");
@@ -131,9 +131,9 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (this.ModelState.IsValid)
             {
-                var allDraftAdmissions = await _context.Admissions.Where(w => w.IsActive && w.IsDraft == true && w.AccountStatusType == AccountStatusType.OPENED
-                && w.InsurerID == vm.InsurerID && w.EmployerId == vm.EmployerId &&
-                w.AdmissionType == AdmissionType.INPATIENT && w.DateOut != null).ToListAsync();
+                var allDraftAdmissions = await _context.Admissions.Where(w => w.IsActive && w.IsDraft == true && w.AccountStatusType == AccountStatusType.Open
+                && w.InsurerID == vm.InsurerId && w.EmployerId == vm.EmployerId &&
+                w.AdmissionType == AdmissionType.Inpatient && w.DateOut != null).ToListAsync();
 
                 allDraftAdmissions.ForEach(w => w.InsuranceSectionComment = vm.InsuranceSectionComment);
 
@@ -141,16 +141,31 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                 allDraftAdmissions.ForEach(w => w.InsuranceSectionMonthEnum = vm.InsuranceSectionMonthEnum);
 
-                allDraftAdmissions.ForEach(w => w.AccountStatusType = AccountStatusType.CLOSED);
+                allDraftAdmissions.ForEach(w => w.AccountStatusType = AccountStatusType.Complete);
 
                 await _context.SaveBulkChangesAsync(User, "", setAdmissionsInpatientAllDependenciesToClosed: false, cancellationToken: cancellationToken);
 
                 await LogCloseAdmissionsMultiInpatientOrCons(vm, InpatientAdmissionsTypeForLogClosemulti.InpatientByLocation);
 
-                return PartialView("_CloseMultipleAdmissionsAccountStatus", new ViewModels.HIS.CloseMultipleAdmissionAccountStatusViewmodel(vm.LocationID, vm.FromDate, vm.ToDate) { Message = $"تعداد {allDraftAdmissions.Count()} بستری موجود در این بازه به امر حسابداری ارسال شد" });
+                return PartialView("_CloseMultipleAdmissionsAccountStatus", new ViewModels.HIS.CloseMultipleAdmissionAccountStatusViewmodel(vm.LocationId, vm.PersianVisitDateFrom, vm.PersianVisitDateTo) { Message = $"تعداد {allDraftAdmissions.Count()} بستری موجود در این بازه به امر حسابداری ارسال شد" });
             }
 
             return this.PartialView("_CloseMultipleAdmissionsAccountStatus", vm);
+        }
+
+        /// <summary>
+        /// Logs a close of many admissions' accounts in UserLogs: what it covered and the form's
+        /// values.
+        /// </summary>
+        private async Task LogCloseAdmissionsMultiInpatientOrCons(CloseMultipleAdmissionAccountStatusViewmodel vm,
+            InpatientAdmissionsTypeForLogClosemulti type)
+        {
+            _context.UserLogs.Add(new Entities.UserLogEntities.UserLogs
+            {
+                ActionName = "CloseMultipleAdmissionsAccountStatus",
+                ChangeEntities = type + " " + System.Text.Json.JsonSerializer.Serialize(vm)
+            });
+            await _context.SaveChangesAsync();
         }
     }
 }

@@ -14,10 +14,9 @@ using System.Threading.Tasks;
 
 namespace WebAppHis.Areas.HIS.Controllers
 {
-    [Area("HIS")]
-    [DisplayName("مدیریت بیماران|صورتحساب")]
     public partial class AdmissionInvoiceController : BaseVELTEVEXController
     {
+#if LEGACY_MODEL
         public async Task<IActionResult> GetCloseMultipleAdmissionAccountStatus( 
             CloseMultipleAdmissionAccountStatusViewmodel vm,
             CancellationToken cancellationToken)
@@ -117,5 +116,6 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             return PartialView("_CloseMultipleAdmissionsAccountStatus", vm);
         }
+#endif
     }
 }

@@ -23,9 +23,7 @@ using WebAppHis.Areas.VELTEVEX.Controllers;
 
 namespace WebAppHis.Areas.HIS.Controllers;
 
-[Area("HIS")]
-[DisplayName("مدیریت بیماران|صورتحساب")]
-public class AdmissionInvoiceController : BaseVELTEVEXController
+public partial class AdmissionInvoiceController : BaseVELTEVEXController
 {
     #region List
 
@@ -108,7 +106,7 @@ public class AdmissionInvoiceController : BaseVELTEVEXController
                 Insurer2ShareAmount = s.ServiceEvents.Where(w => w.IsActive).Sum(c => c.Insurer2ShareAmount ?? 0),
                 PatientAmount = s.ServiceEvents.Where(w => w.IsActive).Sum(c => c.PatientAmount ?? 0),
                 PayAmount = s.ServiceEvents.Where(w => w.IsActive).Sum(c => c.PayAmount),
-                PaidAmounts = s.BillingAccounts != null ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Pay).Sum(c => c.Amount) : 0,
+                PaidAmounts = s.BillingAccounts != null ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Income).Sum(c => c.Amount) : 0,
                 Refund = s.BillingAccounts.Any() ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Refund).Sum(c => c.Amount) : 0,
                 DiscountAmounts = s.BillingAccounts.Any() ? s.BillingAccounts.Where(w => w.IsActive && w.CashOperationType == CashOperationType.Discount).Sum(c => c.Amount) : 0,
                 PersianVisitDate = s.VisitDate.ConvertMiladiToShamsi("yyyy/MM/dd"),

@@ -37,12 +37,12 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (plid == 0) return NotFound();
 
-            var insurances = await _insurer.GetLocationInsurersByLocationIdAsync(GetParentLocationIdFromSession());
+            var insurances = await _insurer.GetListInsurerListOfCurrentLocation(GetParentLocationIdFromSession(), default);
 
-            ViewData["InsurerID"] = new SelectList(insurances.Where(w=>w.InsurerType==InsurerType.HamShahri || w.InsurerType==InsurerType.Bime), "Id", "InsurerName");
+            ViewData["InsurerID"] = new SelectList(insurances.Where(w=>w.InsurerType==InsurerType.Primary || w.InsurerType==InsurerType.Both), "Id", "InsurerName");
 
 
-            var locations = await _context.Locations.Where(w => w.IsActive == true && w.LocationReceptionType != LocationReceptionType.رادیولوژی && w.ParentLocationID == plid).ToListAsync();
+            var locations = await _context.Locations.Where(w => w.IsActive == true && w.LocationReceptionType != LocationReceptionType.Radiology && w.ParentLocationID == plid).ToListAsync();
 
             ViewData["LocationID"] = new SelectList(locations, "Id", "LocationName");
 
@@ -81,12 +81,12 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var plid = GetParentLocationIdFromSession();
 
-            var insurances = await _insurer.GetLocationInsurersByLocationIdAsync(GetParentLocationIdFromSession());
-            ViewData["InsurerID"] = new SelectList(insurances.Where(w=>w.InsurerType==InsurerType.HamShahri || w.InsurerType==InsurerType.Bime), "Id", "InsurerName");
+            var insurances = await _insurer.GetListInsurerListOfCurrentLocation(GetParentLocationIdFromSession(), default);
+            ViewData["InsurerID"] = new SelectList(insurances.Where(w=>w.InsurerType==InsurerType.Primary || w.InsurerType==InsurerType.Both), "Id", "InsurerName");
 
 
 
-            var locations=await _context.Locations.Where(w => w.IsActive == true && w.LocationReceptionType != LocationReceptionType.رادیولوژی && w.ParentLocationID == plid).ToListAsync();
+            var locations=await _context.Locations.Where(w => w.IsActive == true && w.LocationReceptionType != LocationReceptionType.Radiology && w.ParentLocationID == plid).ToListAsync();
 
             ViewData["LocationId"] = new SelectList(locations, "Id", "LocationName");
             return PartialView("_OpenMultipleAdmissionsAccountStatus", accstatus);

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data.SqlClient;
+using SqlParameter = Microsoft.Data.Sqlite.SqliteParameter;
 using System.Linq;
 using System.Text.Json;
 using System.Threading;
@@ -71,7 +71,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                      dischargeFromDate = new DateTime(),
                      dischargeToDate = new DateTime();
 
-            var paramDate = DateCoordinatorForReport.FromDateToDateForMiladyDate(
+            var paramDate = DateCoordinatorForReport.FromDateToDateForPersianDate(
                 DateCoordinatorForReport.ReportPeriodTypes.FromMonthStartToDateNow);
 
             if (string.IsNullOrWhiteSpace(startDate))
@@ -110,7 +110,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     .Include(l => l.Locations)
                     .Where(w => statusType != 5
                         ? w.AccountStatusType == (AccountStatusType)statusType
-                        : w.AccountStatusType < AccountStatusType.DuringTreatment)
+                        : w.AccountStatusType < AccountStatusType.None)
                     .Where(w => w.AdmissionType == (AdmissionType)admissionType);
 
             if ((searchByAdmitDate & searchByDischargeDate))
@@ -300,6 +300,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             command.Parameters.Add(new SqlParameter("locationIds", locIds));
             command.Parameters.Add(new SqlParameter("userIds", userIdsString));
             command.Parameters.Add(new SqlParameter("admissionActivity", admissionActivity));
+            command.Parameters.Add(new SqlParameter("plid", GetParentLocationIdFromSession()));
             command.CommandTimeout = 180;
             command.CommandText = GetQueryForReceiptListWithClosedAdmission();
 
@@ -320,10 +321,10 @@ namespace WebAppHis.Areas.HIS.Controllers
                     Convert.ToInt64(result[7]), result[8].ToString(), result[9].ToString(), result[10].ToString(),
                     Convert.ToInt32(result[11]), result[12].ToString(), result[13].ToString(),
                     Convert.ToBoolean(result[14]),
-                    (Paytypes)Enum.Parse(typeof(Paytypes), result[15].ToString()),
+                    (PaymentType)Enum.Parse(typeof(PaymentType), result[15].ToString()),
                     Convert.ToInt64(result[16]),
                     Convert.ToInt64(result[17]), false, (AdmissionType)Convert.ToInt32(result[18]),
-                    DateTimeExtensions.ConvertMiladiToShamsi(Convert.ToDateTime(result[19]), "yyyy/MM/dd HH:mm"),
+                    DateTimeExtensions.ConvertMiladiToShamsi(result.IsDBNull(19) ? (DateTime?)null : Convert.ToDateTime(result[19]), "yyyy/MM/dd HH:mm"),
                     Convert.ToInt64(result[20]), Convert.ToBoolean(result[21])))
                     ;
             }
@@ -331,12 +332,69 @@ namespace WebAppHis.Areas.HIS.Controllers
             return model;
         }
 
+        /// <summary>
+        /// The page of admissions GetPaginateData reads, with its filters, for SQLite: one row per
+        /// admission of the work place (@plid) with the 22 columns in the order the reader takes
+        /// them: id, patient id, patient name, national code, doctor, visit date, account status,
+        /// total of the active services, primary and secondary insurer, first provider, ward,
+        /// second provider, unknown patient's name, active, payment type of the last payment, sum
+        /// payable, sum paid, admission type, discharge date, sum of discounts, complete. The
+        /// filters mirror GetData's count; @orderCol is one of GetData's sort texts.
+        /// </summary>
+        private static string GetQueryForReceiptListWithClosedAdmission()
+        {
+            return """
+                SELECT a.Id, a.PatientID, Patients.LastName || ' - ' || Patients.FirstName, Patients.NationalCode,
+                       IFNULL(Doctors.FirstName, '') || ' ' || IFNULL(Doctors.LastName, ''), a.VisitDate, a.AccountStatusType,
+                       CAST(IFNULL((SELECT SUM(se.TotalAmount) FROM ServiceEvent AS se WHERE se.AdmissionId = a.Id AND se.IsActive = 1), 0) AS INTEGER),
+                       Insurers.InsurerName, Insurers2.InsurerName, Provider1.LastName, a.LocationID, Provider2.LastName,
+                       a.UnknownPatientName, a.IsActive,
+                       IFNULL((SELECT c.PaymentType FROM BillingAccount AS ba INNER JOIN Cash AS c ON ba.CashId = c.Id
+                               WHERE ba.AdmissionId = a.Id AND ba.IsActive = 1 ORDER BY ba.Id DESC LIMIT 1), 0),
+                       CAST(IFNULL((SELECT SUM(se.PayAmount) FROM ServiceEvent AS se WHERE se.AdmissionId = a.Id AND se.IsActive = 1), 0) AS INTEGER),
+                       CAST(IFNULL((SELECT SUM(ba.Amount) FROM BillingAccount AS ba WHERE ba.AdmissionId = a.Id AND ba.IsActive = 1 AND ba.CashOperationType = 0), 0) AS INTEGER),
+                       a.AdmissionType, a.DateOut,
+                       CAST(IFNULL((SELECT SUM(ba.Amount) FROM BillingAccount AS ba WHERE ba.AdmissionId = a.Id AND ba.IsActive = 1 AND ba.CashOperationType = 2), 0) AS INTEGER),
+                       IFNULL(a.IsComplete, 0)
+                FROM Admission AS a
+                INNER JOIN Locations AS l ON l.Id = a.LocationID
+                INNER JOIN Patient AS Patients ON Patients.Id = a.PatientID
+                LEFT JOIN Doctors ON Doctors.Id = a.DoctorID
+                LEFT JOIN Insurer AS Insurers ON Insurers.Id = a.InsurerID
+                LEFT JOIN Insurer AS Insurers2 ON Insurers2.Id = a.InsurerID2
+                LEFT JOIN AppUsers AS Provider1 ON Provider1.Id = a.ProviderID
+                LEFT JOIN AppUsers AS Provider2 ON Provider2.Id = a.ProviderID2
+                WHERE l.ParentLocationID = @plid
+                  AND a.AdmissionType = @admissionType
+                  AND CASE WHEN @statusType = 5 THEN a.AccountStatusType < 5 ELSE a.AccountStatusType = @statusType END
+                  AND (@searchText = '' OR Patients.LastName LIKE '%' || @searchText || '%' OR Patients.FirstName LIKE '%' || @searchText || '%'
+                       OR Patients.NationalCode LIKE '%' || @searchText || '%' OR CAST(a.Id AS TEXT) = @searchText)
+                  AND (@searchByDischargeDate = 1 AND @searchByAdmitDate = 0 OR a.VisitDate >= @admitFromDate AND a.VisitDate <= @admitToDate)
+                  AND (@searchByDischargeDate = 0 OR a.DateOut >= @dischargeFromDate AND a.DateOut <= @dischargeToDate)
+                  AND (@insurerIds = '0' OR ',' || @insurerIds || ',' LIKE '%,' || IFNULL(a.InsurerID, 0) || ',%')
+                  AND (@locationIds = '0' OR ',' || @locationIds || ',' LIKE '%,' || a.LocationID || ',%')
+                  AND (@userIds = '0' OR ',' || @userIds || ',' LIKE '%,' || a.InsertedBy || ',%')
+                  AND (@admissionActivity = 2 OR a.IsActive = (@admissionActivity <> 0))
+                ORDER BY
+                  CASE WHEN @orderCol LIKE '%desc%' THEN NULL
+                       WHEN @orderCol LIKE 'Patients.%' THEN Patients.LastName WHEN @orderCol LIKE 'Doctors.%' THEN Doctors.LastName
+                       WHEN @orderCol LIKE 'Insurers.%' THEN Insurers.InsurerName WHEN @orderCol LIKE 'Insurers2.%' THEN Insurers2.InsurerName
+                       ELSE a.VisitDate END,
+                  CASE WHEN @orderCol NOT LIKE '%desc%' THEN NULL
+                       WHEN @orderCol LIKE 'Patients.%' THEN Patients.LastName WHEN @orderCol LIKE 'Doctors.%' THEN Doctors.LastName
+                       WHEN @orderCol LIKE 'Insurers.%' THEN Insurers.InsurerName WHEN @orderCol LIKE 'Insurers2.%' THEN Insurers2.InsurerName
+                       ELSE a.VisitDate END DESC,
+                  Patients.FirstName
+                LIMIT @limit OFFSET @offset
+                """;
+        }
+
         [HttpGet]
         [DisplayName("صدور صورتحساب")]
         [Authorize(Policy = "DynamicPermission")]
         public IActionResult CreateInvoiceByAdmissionId(long id)
         {
-            return PartialView("_CreateInvoiceByAdmissionId", new AdmissionAbstractviewmodel());
+            return PartialView("_CreateInvoiceByAdmissionId", new AdmissionAbstractviewmodel { AdmissionId = id });
         }
         
         [HttpPost]
@@ -384,6 +442,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             return JsonSerializer.Serialize(model);
         }
 
+#if REPEATED_MEMBER
         [HttpGet]
         [DisplayName("بازکردن حساب همه بیماران")]
         [Authorize(Policy = "DynamicPermission")]
@@ -392,6 +451,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             var vm = new CloseMultipleAdmissionAccountStatusViewmodel();
             return PartialView("_OpenMultipleAdmissionsAccountStatus", vm);
         }
+#endif
         
         [HttpPost]
         [ValidateAntiForgeryToken]
@@ -404,7 +464,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 ModelState.AddModelError("", "حداقل یک قسمت انتخاب نمایید");
                 return PartialView("_OpenMultipleAdmissionsAccountStatus",vm);
             }
-            vm.AccountStatusType = AccountStatusType.FirstPaymentInProcess;
+            vm.AccountStatusType = AccountStatusType.Open;
             if (ModelState.IsValid)
             {
                 await RunQueryOpenOrCloseMultipleAdmissionStatus( vm,cancellationToken);
@@ -412,6 +472,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             return PartialView("_OpenMultipleAdmissionsAccountStatus",vm);
         }
+#if REPEATED_MEMBER
         [HttpGet]
         [DisplayName("بستن حساب همه بیماران")]
         [Authorize(Policy = "DynamicPermission")]
@@ -443,7 +504,9 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             return PartialView("_CloseMultipleAdmissionsAccountStatus",vm);
         }
+#endif
         
+#if LEGACY_MODEL
         [HttpPost]
         [ValidateAntiForgeryToken]
         [AjaxOnly]
@@ -520,6 +583,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             return RedirectToAction("Index", "AdmissionInvoice", new { area = "HIS" });
         }
+#endif
 
         
         
@@ -549,9 +613,9 @@ namespace WebAppHis.Areas.HIS.Controllers
                 return PartialView("_Discharge", new AdmissionDischargeViewmodel(id));
             }
             
-            if (model.AdmissionType != AdmissionType.Bed &&
-                model.AdmissionType != AdmissionType.EmergencyBed &&
-                model.AdmissionType != AdmissionType.EmergencyUnderObservation)
+            if (model.AdmissionType != AdmissionType.Inpatient &&
+                model.AdmissionType != AdmissionType.Emergency &&
+                model.AdmissionType != AdmissionType.Emergency)
             {
                 ModelState.AddModelError("", "بیمار بستری یا تحت نظر اورژانس نیست. ترخیص قابل انجام نیست");
                 return PartialView("_Discharge", new AdmissionDischargeViewmodel(id));
