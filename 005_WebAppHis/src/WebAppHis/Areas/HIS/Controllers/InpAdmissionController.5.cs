@@ -122,6 +122,7 @@ public partial class InpAdmissionController : BaseHisController
         ModelState.Remove("NationalCode");
         ModelState.Remove("PatientID");
         ModelState.Remove("FullName");
+        ModelState.Remove("PersianInsurerValidityDate");
         if (ModelState.IsValid)
         {
             var insurers = await _context.InsurersLocations

@@ -113,16 +113,16 @@ namespace WebAppHis.Areas.HIS.Controllers
             if (sort == "نام بیمار")
             {
                 if (order == "asc")
-                    model = await GetPaginateInpatientDataAsync(offset, limit, "Patients.LastName", search, locationId, UserId);
+                    model = await GetPaginateInpatientDataAsync(offset, limit, "PatientFamily", search, locationId, UserId);
                 else
-                    model = await GetPaginateInpatientDataAsync(offset, limit, "Patients.LastName desc", search, locationId, UserId);
+                    model = await GetPaginateInpatientDataAsync(offset, limit, "PatientFamily desc", search, locationId, UserId);
             }
             else if (sort == "پزشک")
             {
                 if (order == "asc")
-                    model = await GetPaginateInpatientDataAsync(offset, limit, "Doctors.LastName", search, locationId, UserId);
+                    model = await GetPaginateInpatientDataAsync(offset, limit, "DoctorName", search, locationId, UserId);
                 else
-                    model = await GetPaginateInpatientDataAsync(offset, limit, "Doctors.LastName desc", search, locationId, UserId);
+                    model = await GetPaginateInpatientDataAsync(offset, limit, "DoctorName desc", search, locationId, UserId);
             }
             else if (sort == "کارشناس")
             {
@@ -141,12 +141,12 @@ namespace WebAppHis.Areas.HIS.Controllers
             else if (sort == "کد ملی")
             {
                 if (order == "asc")
-                    model = await GetPaginateInpatientDataAsync(offset, limit, "Patients.NationalCode", search, locationId, UserId);
+                    model = await GetPaginateInpatientDataAsync(offset, limit, "NationalCode", search, locationId, UserId);
                 else
-                    model = await GetPaginateInpatientDataAsync(offset, limit, "Patients.NationalCode desc", search, locationId, UserId);
+                    model = await GetPaginateInpatientDataAsync(offset, limit, "NationalCode desc", search, locationId, UserId);
             }
             else
-                model = await GetPaginateInpatientDataAsync(offset, limit, "InsertDate desc", search, locationId, UserId);
+                model = await GetPaginateInpatientDataAsync(offset, limit, "DateIn desc", search, locationId, UserId);
 
             if (search != "")
             {
