@@ -31,9 +31,10 @@ namespace WebAppHis.Areas.HIS.Controllers
                 return PartialView("_ChangeBed", new AdmissionChangeBedViewmodel());
             }
             // Current bed, room and ward names are read by walking up the same bed, room, ward
-            // chain.
+            // chain, from the newest stay.
             var vm = await _context.AdmissionWardDetail.Where(w=> w.AdmissionId == id).Include(i=>i.Admission).ThenInclude(t=>t.Patients)
                 .Include(i=>i.Beds).ThenInclude(i=>i.Parent).ThenInclude(t=>t.Parent).ThenInclude(t=>t.Parent)
+                .OrderByDescending(o => o.StartDate)
                 .Select(s=> new AdmissionChangeBedViewmodel()
                 {
                     Id = s.Id,
@@ -57,7 +58,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var plid = GetParentLocationIdFromSession();
             // Free beds are those under the session's unit, found by walking bed, then room, then
-            // ward, then unit. Only beds that are Available and of Reception type are listed.
+            // ward, then unit. Only beds that are Empty and of Bed type are listed.
             var beds = await _context.Locations.Where(w => w.Parent.Parent.ParentLocationID == plid)
                 .Where(w => w.BedStatusType == (int)BedStatusType.Empty)
                 .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)

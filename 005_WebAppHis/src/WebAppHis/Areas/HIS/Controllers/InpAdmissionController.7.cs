@@ -97,6 +97,7 @@ public async Task<IActionResult> ChangeBed(AdmissionChangeBedViewmodel vm)
                 return PartialView("_ChangeBed", vm);
             }
             detail.EndDate = DateTime.Now;
+            detail.Beds.BedStatusType = BedStatusType.Empty;
 
             admission.LocationID = vm.WardId;
             _context.Update(detail);
@@ -114,8 +115,8 @@ public async Task<IActionResult> ChangeBed(AdmissionChangeBedViewmodel vm)
 
             await _context.AddAsync(newdetail);
 
-            // One SaveChanges call writes the closed stay, the ward change, the newly occupied bed
-            // and the new stay together.
+            // One SaveChanges call writes the closed stay, the freed old bed, the ward change, the
+            // newly occupied bed and the new stay together.
             await _context.SaveChangesAsync();
 
             return PartialView("_ChangeBed", vm);
