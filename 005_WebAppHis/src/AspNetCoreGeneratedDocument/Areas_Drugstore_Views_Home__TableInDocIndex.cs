@@ -33,7 +33,7 @@ namespace AspNetCoreGeneratedDocument
     #line hidden
     #nullable restore
     #line 5 "Areas\Drugstore\Views\_ViewImports.cshtml"
-    using Utilities.Extensions;
+
 
     #line default
     #line hidden

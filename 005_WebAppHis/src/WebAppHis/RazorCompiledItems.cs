@@ -19,3 +19,4 @@
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.@_Areas_Admin_Views_PaymentDevices__Table), "mvc.1.0.view", "/Areas/Admin/Views/PaymentDevices/_Table.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HIS_Views_AdmissionReasons__Table), "mvc.1.0.view", "/Areas/HIS/Views/AdmissionReasons/_Table.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HIS_Views_PatientServiceAnswering__Table), "mvc.1.0.view", "/Areas/HIS/Views/PatientServiceAnswering/_Table.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Drugstore_Views_Home__TableInDocIndex), "mvc.1.0.view", "/Areas/Drugstore/Views/Warehouse/_TableInDocIndex.cshtml")]

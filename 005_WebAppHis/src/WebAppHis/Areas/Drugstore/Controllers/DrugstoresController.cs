@@ -1,25 +1,14 @@
 using System.ComponentModel;
 using Common.Utilities;
 using Data;
-using Entities.File;
 using Entities.LocationsEntities;
-using Entities.Patient;
-using Entities.UsersEntities;
-using Entities.WithdrawAccount;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using Service.Contracts;
-using Service.Hub;
-using Service.PriceCalculation;
-using Stimulsoft.Report.Components;
-using Stimulsoft.Report.CrossTab.Core.Dictionary;
-using ViewModels.Display;
 using ViewModels.Drugstore.View;
-using ViewModels.File;
-using ViewModels.Location.Helper;
 using ViewModels.ReportRequiermentsViewModels;
 
 
@@ -76,8 +65,8 @@ namespace WebAppHis.Areas.Drugstore.Controllers
 
             // Only location types from Pharmacy through InMaterial, inclusive, may open
             // prescription reception.
-            if (location.FirstOrDefault(w => w.Id == id)?.LocationReceptionType < LocationReceptionType.Pharmacy ||
-                location.FirstOrDefault(w => w.Id == id)?.LocationReceptionType > LocationReceptionType.InMaterial)
+            if (location.FirstOrDefault(w => w.Id == id)?.LocationReceptionType < LocationReceptionType.DrugstoreWard ||
+                location.FirstOrDefault(w => w.Id == id)?.LocationReceptionType > LocationReceptionType.DrugWarehouse)
                 return RedirectToAction("Index", "WorkTable",
                     new
                     {

@@ -16,8 +16,6 @@ using ViewModels.HIS;
 using Common.Attributes;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using AutoMapper;
-using Entities.Variz;
-using ViewModels.Pars;
 using Microsoft.AspNetCore.Http;
 
 namespace WebAppHis.Areas.Drugstore.Controllers
@@ -44,14 +42,14 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             var action = ControllerContext.RouteData.Values["action"]?.ToString();
             var controller = ControllerContext.RouteData.Values["controller"]?.ToString();
             
-            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.MatabPharmacy);
+            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.DrugstoreWard);
             if (location == null || location.Count==0)
                 return RedirectToAction("Index", "WorkTable", new { area = "UserPanel", message = "داروخانه تعریف نشده و یا دسترسی شما خوانده نشده است" });
             var locationIds = location.Select(s => s.Id).ToList();
             
             ViewBag.TableFieldsViewModel = new TableFieldsViewModel(area, controller, "", 0, "", "", "Wards", "");
             var wardLocations =  _context.Locations.Include(i => i.Parent).Where(w => w.ParentLocationID == GetParentLocationIdFromSession())
-                .Where(w => w.baseLocationTypes == HIS_BaseLocationTypes.Fellowships)
+                .Where(w => w.baseLocationTypes == BaseLocationType.Ward)
                 .Select(s => new 
                 {
                     Id =  s.Id,
@@ -70,7 +68,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             string date, int statusType)
         {
             search = string.IsNullOrWhiteSpace(search) ? "" : (search).CleanString();
-            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.MatabPharmacy);
+            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.DrugstoreWard);
             var locationIds = location.Select(s => s.Id).ToList();
             var insertDate = date == null ? DateTime.Today.AddDays(-2).Date : (date.ConvertShamsiToMiladi() ?? DateTime.Today).Date;
             var model = _context.PatientHasDrugView
@@ -178,7 +176,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                 ModelState.AddModelError("", "خطا در خواندن داده ها");
                 return PartialView("_Render", vm);
             }
-            model.DrugStatusType = DrugStatusType.DrugDelivered;
+            model.DrugStatusType = DrugStatusType.Delivered;
             model.DeleteBy = User.Identity?.GetUserId();
             model.DrugDeliveredDateTime = DateTime.Now;
             await _context.UpdateAsync(model);
@@ -213,7 +211,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             return await _context.ServiceEvents.Where(w => w.IsActive).Include(i => i.Admission)
                 .ThenInclude(t => t.Patients).Where(w => w.Admission.PatientID == patientId
                                                          && w.AdmissionId == admissionId &&
-                                                         w.Admission.AdmissionType != AdmissionType.Haleh &&
+                                                         w.Admission.AdmissionType != AdmissionType.Inpatient &&
                                                          (w.MasterService.GroupCategory.IsDrugGroup ?? false) ==
                                                          showDrug).Include(i => i.MasterService)
                 .ThenInclude(t => t.GroupCategory).Select(s => new ServicesPerformedCount()
@@ -246,7 +244,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             if(statusType >2)
                  model = model.Where(w =>  w.PrescriptionStatusType == (PrescriptionStatusType)statusType);
             else
-                model = model.Where(w => w.PrescriptionStatusType == PrescriptionStatusType.Sending || w.PrescriptionStatusType == PrescriptionStatusType.Preparation);
+                model = model.Where(w => w.PrescriptionStatusType == PrescriptionStatusType.Requested || w.PrescriptionStatusType == PrescriptionStatusType.Approved);
             if (locId >0)
                     model = model.Where(w => w.Admission.LocationID == locId);
 

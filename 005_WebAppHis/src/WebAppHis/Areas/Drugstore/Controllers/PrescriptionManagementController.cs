@@ -1,6 +1,5 @@
 using Common.Utilities;
 using Data;
-using Data.Contracts;
 using Entities.LocationsEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -15,7 +14,6 @@ using System.Threading.Tasks;
 using ViewModels.Drugstore;
 using ViewModels.Drugstore.View;
 using ViewModels.Location;
-using ViewModels.RehabCenter;
 using ViewModels.ReportRequiermentsViewModels;
 
 
@@ -41,7 +39,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             var areaName = this.ControllerContext.RouteData.Values["area"]?.ToString();
             var actionName = this.ControllerContext.RouteData.Values["action"]?.ToString();
             var controllerName = this.ControllerContext.RouteData.Values["controller"]?.ToString();
-            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Drugstore);
+            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.DrugstoreWard);
             // Staff with no drugstore access are sent back to the work table instead of seeing an
             // empty list.
             if (location == null || location.Count == 0)
@@ -55,7 +53,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
         public async Task<JsonResult> GetData(string search, string order, int offset, int limit, string sort, string date, int statusType)
         {
             search = string.IsNullOrWhiteSpace(search) ? "" : search.CleanString();
-            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Drugstore);
+            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.DrugstoreWard);
             List<int> locationIds = location.Select(s => s.Id).ToList();
             // A missing date means the last three days: run on the 10th, rows from the 8th onward
             // are kept. A date that fails to convert falls back to today only.

@@ -1,6 +1,5 @@
 using Common;
 using Entities.Drugstores;
-using Entities.Finance;
 using Entities.LocationsEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
@@ -9,22 +8,14 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Service.Contracts;
-using Service.Finance;
 using ViewModels.CommonViewModels;
 using ViewModels.Drugstore;
 using System.ComponentModel;
-using Entities.InformationCenter.Report;
 using Service;
-using Stimulsoft.Database;
 using Common.Utilities;
-using ViewModels.InformationCenter;
 using Entities.HIS;
-using WebAppHis.Hubs;
 using ViewModels.ReportRequiermentsViewModels;
-using static Common.Constant.ConstControllerAttribute;
 using System.Data;
-using ViewModels.Drugstore.DrugOrderRule;
-using Service.Drugstores;
 using System.Linq.Expressions;
 
 namespace WebAppHis.Areas.Drugstore.Controllers
@@ -116,10 +107,10 @@ namespace WebAppHis.Areas.Drugstore.Controllers
         {
             if (locationId == 0)
                 return NotFound();
-            ViewModels.Drugstore.DrugDocCreateEditViewmodel vm = new(locationId, (DrugDocType)docType) { DrugDocStatusType = DrugDocStatusType.Temp };
+            ViewModels.Drugstore.DrugDocCreateEditViewmodel vm = new(locationId, (DrugDocType)docType) { DrugDocStatusType = DrugDocStatusType.Initial };
             var companies = await _context.DrugCompany.Where(w => w.IsActive).Select(s => new { s.Id, s.Name }).ToListAsync();
             ViewBag.DrugCompanyId = new SelectList(companies, "Id", "Name");
-            if (docType == (int)DrugDocType.In || docType == (int)DrugDocType.InventoryIn)
+            if (docType == (int)DrugDocType.InDoc || docType == (int)DrugDocType.BillIn)
                 return View("CreateIndoc", vm);
             else
                 return RedirectToAction(nameof(InDocIndex), new { id = locationId });
@@ -150,7 +141,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             ViewBag.DrugId = new SelectList(master, "Id", "Name");
             var companies = await _context.DrugCompany.Where(w => w.IsActive).Select(s => new { s.Id, s.Name }).ToListAsync(cancellationToken);
             ViewBag.DrugCompanyId = new SelectList(companies, "Id", "Name");
-            if (vm.DrugDocType == DrugDocType.In || vm.DrugDocType == DrugDocType.InventoryIn)
+            if (vm.DrugDocType == DrugDocType.InDoc || vm.DrugDocType == DrugDocType.BillIn)
                 return View("CreateIndocSubmit", vm);
             else
                 return RedirectToAction(nameof(InDocIndex), new { id = vm.LocationId });
