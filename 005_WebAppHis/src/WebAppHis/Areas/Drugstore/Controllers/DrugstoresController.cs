@@ -79,6 +79,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             {
                 FieldObject = null
             };
+            ViewBag.TableFieldsViewModel = vm;
 
             return View("IndexPublic1");
         }
@@ -112,7 +113,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             // Row numbers continue from the paging offset, so offset 20 numbers the rows 21, 22,
             // 23 and so on.
             foreach (var add in list) add.Row = ++offset;
-            return Json(new { total, rows = model });
+            return Json(new { total, rows = list });
         }
     }
 }

@@ -42,7 +42,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             var action = ControllerContext.RouteData.Values["action"]?.ToString();
             var controller = ControllerContext.RouteData.Values["controller"]?.ToString();
             
-            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.DrugstoreWard);
+            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Quanoria);
             if (location == null || location.Count==0)
                 return RedirectToAction("Index", "WorkTable", new { area = "UserPanel", message = "داروخانه تعریف نشده و یا دسترسی شما خوانده نشده است" });
             var locationIds = location.Select(s => s.Id).ToList();
@@ -68,7 +68,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             string date, int statusType)
         {
             search = string.IsNullOrWhiteSpace(search) ? "" : (search).CleanString();
-            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.DrugstoreWard);
+            var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Quanoria);
             var locationIds = location.Select(s => s.Id).ToList();
             var insertDate = date == null ? DateTime.Today.AddDays(-2).Date : (date.ConvertShamsiToMiladi() ?? DateTime.Today).Date;
             var model = _context.PatientHasDrugView

@@ -103,7 +103,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             return Json(new { total = totalRow, rows = list });
         }
         [HttpGet]
-        public async Task<IActionResult> CreateInDoc(int locationId,int docType, CancellationToken cancellationToken)
+        public async Task<IActionResult> CreateInDoc([Bind(Prefix = "id")] int locationId,int docType, CancellationToken cancellationToken)
         {
             if (locationId == 0)
                 return NotFound();
@@ -136,7 +136,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                     vm.DocId = newEntity.Id;
                 }
             }
-            var master = await _context.MasterServices.Include(i => i.GroupCategory).Where(w => w.GroupCategory.IsDrugGroup != true)
+            var master = await _context.MasterServices.Include(i => i.GroupCategory).Where(w => w.GroupCategory.IsDrugGroup == true)
             .Select(s => new { s.Id, Name = s.ServiceName + " " + s.DisplayServiceName}).OrderBy(o => o.Name).ToListAsync(cancellationToken);
             ViewBag.DrugId = new SelectList(master, "Id", "Name");
             var companies = await _context.DrugCompany.Where(w => w.IsActive).Select(s => new { s.Id, s.Name }).ToListAsync(cancellationToken);
@@ -163,11 +163,15 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             {
                 var newEntity = new DrugDocDetails() { DrugDocId = id, MasterServiceId = msId, Qty = qty, BuyPrice = buyPrice, SalePrice = salePrice,ManufactureDate = mfDate.ConvertShamsiToMiladi(), ExpireDate = expDate.ConvertShamsiToMiladi(), PersianManufactureDate = mfDate , PersianExpireDate = expDate };
                 await _context.AddAsync(newEntity);
+                var doc = await _context.DrugDoc.FindAsync(id);
+                doc.TotalBuyAmount += buyPrice * qty;
+                doc.TotalSaleAmount += salePrice * qty;
                 await _context.SaveChangesAsync();
             }
             var model = await _context.DrugDocDetails.Where(w => w.DrugDocId == id).Include(i => i.MasterService)
             .Select(s => new DrugDocDetailsViewmodel()
             {
+                Id = s.Id,
                 MasterServiceName = s.MasterService.ServiceName,
                 Qty = s.Qty,
                 BuyPrice = s.BuyPrice,
@@ -199,6 +203,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             await _context.SaveChangesAsync();
             var vm = await _context.DrugDocDetails.Where(w => w.DrugDocId == id).Select(s => new DrugDocDetailsViewmodel()
             {
+                Id = s.Id,
                 MasterServiceName = s.MasterService.ServiceName,
                 Qty = s.Qty,
                 BuyPrice = s.BuyPrice,
