@@ -128,6 +128,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                 .Select(s => new DrugCompanyCreateOrEditViewmodel()
                 {
                     Id = s.Id,
+                    IsActive = s.IsActive,
                     Name = s.Name,
                     PhoneNumber = s.PhoneNumber,
                     Manager = s.Manager,

@@ -112,7 +112,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                 Select(s => new DrugDosageCreateOrEditViewmodel()
                 {
                     Id = s.Id,
-                   
+                    IsActive = s.IsActive,
                     Name = s.Name,
                     Description = s.Description,
                     

@@ -241,7 +241,10 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                     {
                         //نام کالا تکراری است
                         if (MasterServiceExists(vm.ServiceName))
+                        {
                             ModelState.AddModelError("", "نام تکراری است");
+                            return View("_Render", vm);
+                        }
                     }
 
                     model.ServiceName = vm.ServiceName;
