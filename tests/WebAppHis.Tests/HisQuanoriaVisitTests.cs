@@ -185,7 +185,7 @@ public class HisQuanoriaVisitTests(WebAppFactory factory) : IClassFixture<WebApp
     }
 
     [Fact]
-    public async Task SendingToThePharmacyMarksTheVisitOfTheSignedInDoctor()
+    public async Task SendingToThePharmacyMarksTheVisitOfTheSignedInDoctorAndThePharmacyDeliversIt()
     {
         var office = await MakeOffice("داروخانه");
         var (browser, desk) = (office.Browser, office.Desk);
@@ -198,6 +198,13 @@ public class HisQuanoriaVisitTests(WebAppFactory factory) : IClassFixture<WebApp
         Assert.Equal("true", browser.LastPage);
         var sent = factory.Query(db => db.Admissions.Single(a => a.Id == admission.Id));
         Assert.Equal((DoctorVisitType.Visited, desk.DoctorId, (DrugStatusType?)null), (sent.DoctorVisitType, sent.DoctorID, sent.DrugStatusType));
+
+        // the office pharmacy lists the sent prescription and delivers its drugs
+        await browser.Get("/Drugstore/MatabPresc/GetDataMatabPresc?offset=0&limit=50&statusType=0", ajax: true);
+        Assert.Contains($"\"Id\":{admission.Id},", browser.LastPage);
+        await browser.Get($"/Drugstore/MatabPresc/Render?id={admission.Id}", ajax: true);
+        await browser.Post("/Drugstore/MatabPresc/Render", new() { ["AdmissionId"] = admission.Id.ToString() });
+        Assert.Equal(DrugStatusType.Delivered, factory.Query(db => db.Admissions.Single(a => a.Id == admission.Id).DrugStatusType));
     }
 
     [Fact]
