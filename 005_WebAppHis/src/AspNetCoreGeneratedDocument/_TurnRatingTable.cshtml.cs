@@ -17,11 +17,9 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Identity;
     using Entities;
     using Common;
-    using DataLayer;
     using Service;
     using Services;
     using Services.Contracts;
-    using Common.FrameWork;
     using System.Linq.Expressions;
 #nullable restore
 

@@ -2,11 +2,9 @@
 
 using Microsoft.AspNetCore.Mvc;
 using Data;
-using Data.Contracts;
 using Microsoft.AspNetCore.Cors;
 using WebAppHis.Areas.VELTEVEX.Controllers;
 using Entities.Person;
-using Parbad;
 using AutoMapper;
 using System.Data.Common;
 using Microsoft.AspNetCore.Http.HttpResults;

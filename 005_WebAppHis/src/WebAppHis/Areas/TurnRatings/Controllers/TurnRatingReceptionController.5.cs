@@ -1,6 +1,5 @@
 #region Using Directives
 
-using Asp.Versioning;
 using Common;
 using Data;
 using Microsoft.AspNetCore.Mvc;

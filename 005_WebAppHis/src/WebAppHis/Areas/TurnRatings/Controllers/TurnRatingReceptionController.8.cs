@@ -4,7 +4,6 @@ using Entities.Person;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using Service.Server;
 using ViewModels.ReportRequiermentsViewModels;
 using ViewModels.HIS.HisAdmin;
 using ViewModels.TurnRating;
