@@ -127,6 +127,12 @@ namespace Service.HisRepository
             };
         }
 
+        public Patient CreatePatientEntity(ViewModels.TurnRating.TurnRatingReceptionViewmodel viewmodel)
+        {
+            return CreatePatientEntity(viewmodel.NationalCode, viewmodel.FirstName, viewmodel.LastName, viewmodel.PhoneNumber,
+                viewmodel.Gender, null);
+        }
+
         /// <summary>
         /// The patient's record in the files of the location: the given number, else the next one.
         /// </summary>

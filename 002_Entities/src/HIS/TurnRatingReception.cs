@@ -43,6 +43,21 @@ public class TurnRatingReception : BaseEntity
 
     public int? CancellationId { get; set; }
     public TurnRatingCancellationReason TurnRatingCancellationReason { get; set; } = null!;
+    /// <summary>
+    /// Reception turn (TurnRating) or veterans' quota (Qouta); null on rows saved without one.
+    /// </summary>
+    public TurnRatingType? TurnRatingType { get; set; }
+    /// <summary>
+    /// The booked time of day as the form gives it, e.g. "10:30".
+    /// </summary>
+    public string? TurnTime { get; set; }
+    public string? MobileNumber { get; set; }
+    public decimal? Price { get; set; }
+    public long? AdmissionNumber { get; set; }
+    public string? Code { get; set; }
+    public decimal? Sum { get; set; }
+    public int? TurnNumber { get; set; }
+    public int? TurnRateNumber { get; set; }
     public ICollection<TurnRatingRKLotEvent> TurnRatingRkLotEvent { get; set; } = null!;
     public ICollection<TurnRatingQuota> TurnRatingQuota { get; set; } = null!;
 

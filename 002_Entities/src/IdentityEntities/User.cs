@@ -37,6 +37,11 @@ namespace Entities.IdentityEntities
         /// </summary>
         [NotMapped]
         public string PersianBirthDate { get; set; }
+        /// <summary>
+        /// Not stored: "LastName FirstName", the name the turn lists show for a provider.
+        /// </summary>
+        [NotMapped]
+        public string ProviderName => LastName + " " + FirstName;
         public DateTime? RegisterDateTime { get; set; }
         public DateTime? LastVisitDateTime { get; set; }
         public DateTime? LastChangePassWord { get; set; }

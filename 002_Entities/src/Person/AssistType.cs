@@ -17,5 +17,11 @@ public enum AssistType
     Sherkati = 3,
 
     [Display(Name = "طرف قرارداد")]
-    GhararDad = 3
+    GhararDad = 3,
+
+    /// <summary>
+    /// A patient, not staff: the rows the turn-rating patient-list report reads.
+    /// </summary>
+    [Display(Name = "بیمار")]
+    Patient = 4
 }

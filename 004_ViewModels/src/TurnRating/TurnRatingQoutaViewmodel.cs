@@ -157,5 +157,55 @@ namespace ViewModels.TurnRating
 
 		[JsonPropertyName("ردیف")]
 		public int Row { get; set; }
+
+		/// <summary>
+		/// The turn's id as the list reads it; the JSON carries it once, as RateId's "Id".
+		/// </summary>
+		[JsonIgnore]
+		public long Id { get; set; }
+
+		[Display(Name = "تاریخ ثبت")]
+		[JsonPropertyName("تاریخ ثبت")]
+		public DateTime InsertDate { get; set; }
+
+		[Display(Name = "تاریخ نوبت")]
+		[JsonPropertyName("تاریخ نوبت")]
+		public DateTime TurnDate { get; set; }
+
+		[Display(Name = "ساعت نوبت")]
+		[JsonPropertyName("ساعت نوبت")]
+		public string TurnTime { get; set; }
+
+		[Display(Name = "شماره تماس")]
+		[JsonPropertyName("شماره تماس")]
+		public string MobileNumber { get; set; }
+
+		[Display(Name = "دلیل مراجعه")]
+		[JsonPropertyName("دلیل مراجعه")]
+		public string ReasonName { get; set; }
+
+		[Display(Name = "مبلغ نوبت")]
+		[JsonPropertyName("مبلغ نوبت")]
+		public decimal? TurnPrice { get; set; }
+
+		[Display(Name = "شماره پذیرش")]
+		[JsonPropertyName("شماره پذیرش")]
+		public long? AdmissionNumber { get; set; }
+
+		[Display(Name = "کد")]
+		[JsonPropertyName("کد")]
+		public string Code { get; set; }
+
+		[Display(Name = "جمع")]
+		[JsonPropertyName("جمع")]
+		public decimal? Sum { get; set; }
+
+		[Display(Name = "شماره نوبت")]
+		[JsonPropertyName("شماره نوبت")]
+		public int? TurnNumber { get; set; }
+
+		[Display(Name = "شماره نوبت دهی")]
+		[JsonPropertyName("شماره نوبت دهی")]
+		public int? TurnRateNumber { get; set; }
 	}
 }

@@ -206,5 +206,84 @@ namespace ViewModels.TurnRating
 		[Display(Name = "دارای کالا")]
 		[JsonPropertyName("HasLots")]
 		public bool HasLots { get; set; }
+
+		/// <summary>
+		/// The booking's id as the list reads it; the JSON carries it once, as RateId's "Id".
+		/// </summary>
+		[JsonIgnore]
+		public long Id { get; set; }
+
+		/// <summary>
+		/// The booked day, converted from PersianTurnDate when saved.
+		/// </summary>
+		[JsonPropertyName("TurnDate")]
+		public DateTime? TurnDate { get; set; }
+
+		[Display(Name = "ساعت نوبت")]
+		[JsonPropertyName("ساعت نوبت")]
+		public string TurnTime { get; set; }
+
+		[Display(Name = "شماره تماس")]
+		[JsonPropertyName("شماره تماس")]
+		public string MobileNumber { get; set; }
+
+		[Display(Name = "مبلغ")]
+		[JsonIgnore]
+		public decimal? Price { get; set; }
+
+		[Display(Name = "مبلغ نوبت")]
+		[JsonPropertyName("مبلغ نوبت")]
+		public decimal? TurnPrice { get; set; }
+
+		[Display(Name = "شماره پذیرش")]
+		[JsonPropertyName("شماره پذیرش")]
+		public long? AdmissionNumber { get; set; }
+
+		[Display(Name = "کد")]
+		[JsonPropertyName("کد")]
+		public string Code { get; set; }
+
+		[Display(Name = "جمع")]
+		[JsonPropertyName("جمع")]
+		public decimal? Sum { get; set; }
+
+		[Display(Name = "شماره نوبت")]
+		[JsonPropertyName("شماره نوبت")]
+		public int? TurnNumber { get; set; }
+
+		[Display(Name = "شماره نوبت دهی")]
+		[JsonPropertyName("شماره نوبت دهی")]
+		public int? TurnRateNumber { get; set; }
+
+		/// <summary>
+		/// Passed on with the booking to TurnRatingReceptionController's save; nothing reads it there.
+		/// </summary>
+		[JsonIgnore]
+		public bool StOrMe { get; set; }
+
+		/// <summary>
+		/// A new booking from the form: the patient, the chosen ward (ReceptionLocationId) under
+		/// ParentLocationID, the provider, reason, insurer (none when 0), sickness type, day (today
+		/// when it did not convert), time, price, status and the phone number given.
+		/// </summary>
+		public TurnRatingReception BuildModel()
+		{
+			return new TurnRatingReception
+			{
+				PatientId = PatientID,
+				ParentLocationId = ParentLocationID,
+				LocationId = ReceptionLocationId,
+				ProviderId = ProviderID,
+				ReasonId = ReasonID,
+				InsurerId = InsurerId == 0 ? null : InsurerId,
+				SicknessTypeId = SicknessTypeId,
+				TurnDate = TurnDate ?? DateTime.Today,
+				TurnTime = TurnTime,
+				Price = Price,
+				TurnRateStatus = TurnRateStatus,
+				IsCallAccept = IsCallAccept,
+				MobileNumber = PhoneNumber
+			};
+		}
 	}
 }

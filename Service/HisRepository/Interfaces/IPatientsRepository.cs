@@ -29,6 +29,11 @@ namespace Service.HisRepository.Interfaces
         Patient CreatePatientEntity(string nationalCode, string firstName, string lastName, string phoneNumber, GenderType gender, string persianBirthDate);
 
         /// <summary>
+        /// A new, unsaved patient from the patient fields of a turn-rating booking form.
+        /// </summary>
+        Patient CreatePatientEntity(ViewModels.TurnRating.TurnRatingReceptionViewmodel viewmodel);
+
+        /// <summary>
         /// The next record number in the files of a location: those of its centre, or its own when
         /// the location keeps separate documents. The numbers are counted from 1.
         /// </summary>

@@ -64,9 +64,8 @@ public class TurnRatingLotsList : ViewComponent
     private async Task<List<TurnRatingRKLotsViemodel>> GetMojodi(List<long> id)
     {
         if (!id.Any()) return null;
-        // The parent location in the session JSON picks which inventory database is queried.
-        var temppa = JsonSerializer.Deserialize<SessionViewmodel>(HttpContext.Session.GetString("Session") ?? string.Empty);
-        var PLId = temppa?.ParentLocationId;
+        // The session's parent location (the work place) picks which inventory database is queried.
+        var PLId = HttpContext.Session.GetInt32("ParentLocationId");
         var location = await _context.Locations.FirstOrDefaultAsync(w => w.Id == PLId);
         // All ids go as one comma-separated parameter, e.g. 12 and 40 become "12,40".
         var lotids = string.Join(",", id);

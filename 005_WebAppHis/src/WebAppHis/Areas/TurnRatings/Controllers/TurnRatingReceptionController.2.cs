@@ -73,7 +73,8 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                             LocationId = viewmodel.ReceptionLocationId,
                             ParentLocationId = plid,
                             ProviderId = viewmodel.ProviderID,
-                            TurnRateStatus = TurnRateStatus.NoSetting
+                            TurnRateStatus = TurnRateStatus.Requested,
+                            TurnRatingType = TurnRatingType.Qouta
                         };
                         if (patient != null)
                         {
@@ -369,7 +370,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRatingReception.TurnRateStatus == TurnRateStatus.RequestReject)
+            if (model.TurnRatingReception.TurnRateStatus == TurnRateStatus.Rejected)
                 return ViewComponent("TurnRatingLotsList", rateid);
 
 
@@ -404,11 +405,11 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model.TurnRateStatus != 0)
                 return ViewComponent("TurnRatingLotsList", id);
 
-            model.TurnRateStatus = TurnRateStatus.RequestCompletion;
+            model.TurnRateStatus = TurnRateStatus.Completed;
             await UpdateTurnRatingReception(model);
 
            
-            return RedirectToAction(nameof(Index));
+            return RedirectToAction(nameof(Index), new { id = 102030 });
 
         }
 
@@ -426,13 +427,13 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRateStatus != TurnRateStatus.RequestCompletion)
+            if (model.TurnRateStatus != TurnRateStatus.Completed)
                 return ViewComponent("TurnRatingLotsList", id);
 
-            model.TurnRateStatus = TurnRateStatus.NoSetting;
+            model.TurnRateStatus = TurnRateStatus.Requested;
             await UpdateTurnRatingReception(model);
 
-            return RedirectToAction(nameof(Index));
+            return RedirectToAction(nameof(Index), new { id = 102030 });
 
         }
 
@@ -454,11 +455,11 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model.TurnRateStatus != 0)
                 return ViewComponent("TurnRatingLotsList", id);
 
-            model.TurnRateStatus = TurnRateStatus.RequestReject;
+            model.TurnRateStatus = TurnRateStatus.Rejected;
             await UpdateTurnRatingReception(model);
 
 
-            return RedirectToAction(nameof(Index));
+            return RedirectToAction(nameof(Index), new { id = 102030 });
 
         }
 
@@ -476,13 +477,13 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRateStatus != TurnRateStatus.RequestReject)
+            if (model.TurnRateStatus != TurnRateStatus.Rejected)
                 return ViewComponent("TurnRatingLotsList", id);
 
-            model.TurnRateStatus = TurnRateStatus.NoSetting;
+            model.TurnRateStatus = TurnRateStatus.Requested;
             await UpdateTurnRatingReception(model);
 
-            return RedirectToAction(nameof(Index));
+            return RedirectToAction(nameof(Index), new { id = 102030 });
 
         }
 

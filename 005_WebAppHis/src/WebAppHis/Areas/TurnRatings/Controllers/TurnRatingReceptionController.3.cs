@@ -62,7 +62,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
 
     private async Task<List<InsurerInfo>> GetInsurersAsync()
     {
-        return await _insurer.GetLocationInsurersByLocationIdAsync(GetParentLocationIdFromSession(), default);
+        return await _insurer.GetListInsurerListOfCurrentLocation(GetParentLocationIdFromSession(), default);
     }
 
     #endregion
@@ -116,11 +116,11 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         if (!location.Any()) return NotFound();
         vm.LocationsList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location));
         var plid = GetParentLocationIdFromSession();
-        vm.InsurerList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Public));
-        vm.InsurerList2 = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Supplementary));
+        vm.InsurerList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Primary));
+        vm.InsurerList2 = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Secondary));
         vm.ProvidersList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<string>(await _provider.GetProvidersByParentLocationId(plid));
         vm.ReasonsList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _reason.GetAdmissionRepositoryLocationAsync(plid));
-        return View();
+        return View(vm);
     }
 
     [HttpPost]
@@ -134,8 +134,8 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
             if (!location.Any()) return null;
             viewmodel.LocationsList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location));
             var plid = GetParentLocationIdFromSession();
-            viewmodel.InsurerList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Public));
-            viewmodel.InsurerList2 = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Supplementary));
+            viewmodel.InsurerList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Primary));
+            viewmodel.InsurerList2 = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _insurer.GetLocationInsurersLocationAsync(plid, InsurerType.Secondary));
             viewmodel.ProvidersList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<string>(await _provider.GetProvidersByParentLocationId(plid), viewmodel.ProviderIds);
             viewmodel.ReasonsList = new ViewModels.ReportRequiermentsViewModels.TreeViewmodel<int>(await _reason.GetAdmissionRepositoryLocationAsync(plid));
             return View("Index", viewmodel);

@@ -26,7 +26,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             IEnumerable<dynamic> result;
             try
             {
-                result = await DbContextExtensionsSelnetec.CollectionFromSql(connection, Sql, new Dictionary<string, object>
+                result = await SqlDataHelper.CollectionFromSql(connection, Sql, new Dictionary<string, object>
                 {
                     { "@f1", " " }
                 });
@@ -52,7 +52,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                     c.PersianBirthDate = s.PersianBirthDate;
                     // Any MarriedStatus other than 1 maps to Single, so unexpected codes are not
                     // rejected.
-                    c.MaritalStatus = s.MarriedStatus == 1 ? MaritalStatus.Married : MaritalStatus.Single;
+                    c.MaritalStatus = s.MarriedStatus == 1 ? MaritalStatus.Married : MaritalStatus.UnMarried;
                     // Any GenderType other than 1 maps to Female.
                     c.Gender = s.GenderType == 1 ? GenderType.Male : GenderType.Female;
                     // Every row is taken as a patient, whatever the procedure returns.

@@ -80,7 +80,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             try
             {
                 // The whole id list goes in as the single @f1 parameter.
-                result = await DbContextExtensionsSelnetec.CollectionFromSql(connection, Sql,
+                result = await SqlDataHelper.CollectionFromSql(connection, Sql,
                     new Dictionary<string, object>
                     {
                         { "@f1",id }

@@ -53,7 +53,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                  .Include(u => u.Provider)
                  .Include(r => r.AdmissionReason)
                  .Include(i => i.TurnRatingRkLotEvent)
-                 .Where(i => i.Locations.LocationReceptionType == (int)LocationReceptionType.TurnRating)
+                 .Where(i => i.Locations.LocationReceptionType == LocationReceptionType.Quota)
                  .Where(x => (x.Patients.LastName.Contains(searchText)) || x.Patients.FirstName.Contains(searchText) || x.Patients.NationalCode.Contains(searchText)).AsNoTracking().OrderBy(orderBy).Skip(offset).Take(limit)
                  .Select(s => new TurnRatingQoutaViewmodel
                  {

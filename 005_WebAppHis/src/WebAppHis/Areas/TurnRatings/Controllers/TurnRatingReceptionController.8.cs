@@ -106,7 +106,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                             {
                                 // Update the patient entity with the latest phone number and gender
                                 givernPatient.PhoneNumber = viewmodel?.PhoneNumber;
-                                givernPatient.Gender = viewmodel?.Gender ?? GenderType.Unknown;
+                                givernPatient.Gender = viewmodel?.Gender ?? GenderType.UnkNown;
                                 _Context.Patients.Update(givernPatient);
                                 await _Context.SaveChangesAsync(); // ذخیره سازی اطلاعات ویرایش شده بیمار
                             }
@@ -161,7 +161,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         }
 
         ViewData["InsurerID"] = new SelectList(
-            (await GetInsurersAsync()).Where(w => w.InsurerType == InsurerType.Social
+            (await GetInsurersAsync()).Where(w => w.InsurerType == InsurerType.Primary
                                                   || w.InsurerType == InsurerType.Both), "Id", "InsurerName",
             viewmodel.InsurerId);
         ViewData["ProviderID"] = new SelectList(await _Context.LocationsProviderUsers

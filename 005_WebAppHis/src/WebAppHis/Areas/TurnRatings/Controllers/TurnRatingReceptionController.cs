@@ -66,19 +66,19 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         // notice.
         if (id == 0)
             return RedirectToAction(actionName: "Index", controllerName: "WorkTable", new { UserPanel = "بخش پذیرش تعریف نشده و یا دسترسی شما خوانده نشده است" });
-        var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.TurnRatingReception);
+        var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Quota);
         if (location == null || location.Count == 0)
             return RedirectToAction(actionName: "Index", controllerName: "WorkTable", new { UserPanel = "بخش پذیرش تعریف نشده و یا دسترسی شما خوانده نشده است" });
         string locationName = "";
         // The id 102030 selects the reception view and switches to the session's parent location.
         // Any other id is treated as a ward id for the quota view.
-        var type = id == 102030 ? TurnRatingType.Reception : TurnRatingType.Qouta;
+        var type = id == 102030 ? TurnRatingType.TurnRating : TurnRatingType.Qouta;
         TableFieldsViewModel TableFieldsViewModel = new TableFieldsViewModel();
         if (id == 102030)
         {
             id = GetParentLocationIdFromSession();
             locationName = GetParentLocationNameFromSession();
-            ViewData["LocationsId"] = new SelectList(location, "LocationID", "LocationName", 0);
+            ViewData["LocationsId"] = new SelectList(location, "Id", "LocationName", 0);
         }
         else
         {
@@ -86,6 +86,11 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
             locationName = currentLocation?.LocationName;
 
         }
+        // The page's table (reception turns or the ward's quotas) reads area, controller and ward
+        // from here.
+        TableFieldsViewModel = new TableFieldsViewModel(ControllerContext.RouteData.Values["area"]?.ToString(), ControllerContext.RouteData.Values["controller"]?.ToString(),
+            type.GetEnumDisplayName(), id, locationName, "", type == TurnRatingType.TurnRating ? "_TurnRatingTable" : "_QoutaTable");
+        ViewBag.TableFieldsViewModel = TableFieldsViewModel;
         return View();
     }
 
@@ -109,8 +114,8 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                 .Where(w => locationid != 0 ? w.LocationId == locationid : w.LocationId != 0);
         model = startdate != null ? model.Where(w => w.TurnDate >= startdate.ConvertShamsiToMiladi()) : model?.Where(w => w.TurnDate >= lastDay);
         model = enddate != null ? model?.Where(w => w.TurnDate <= endDate) : model?.Where(w => w.TurnDate <= longToday);
-        // Only bookings with status None are counted or listed.
-        model = model.Where(w => w.TurnRateStatus == TurnRateStatus.None);
+        // Only bookings with status Requested are counted or listed.
+        model = model.Where(w => w.TurnRateStatus == TurnRateStatus.Requested);
 
         // Counted before paging, so the pager gets the full number of matching rows, not the size
         // of one page.
@@ -130,16 +135,16 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         else if (sort == "کارشناس")
         {
             if (order == "asc")
-                list = await GetPaginateAsync(offset, limit, "Provider.ProviderName", search, locationid, startDate, endDate);
+                list = await GetPaginateAsync(offset, limit, "Provider.LastName", search, locationid, startDate, endDate);
             else
-                list = await GetPaginateAsync(offset, limit, "Provider.ProviderName desc", search, locationid, startDate, endDate);
+                list = await GetPaginateAsync(offset, limit, "Provider.LastName desc", search, locationid, startDate, endDate);
         }
         else if (sort == "تاریخ")
         {
             if (order == "asc")
                 list = await GetPaginateAsync(offset, limit, "TurnDate", search, locationid, startDate, endDate);
             else
-                list = await GetPaginateAsync(offset, limit, "DateIn desc", search, locationid, startDate, endDate);
+                list = await GetPaginateAsync(offset, limit, "TurnDate desc", search, locationid, startDate, endDate);
         }
         else if (sort == "کد ملی")
         {
@@ -174,12 +179,12 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
     {
         int plid = GetParentLocationIdFromSession();
         var usr = _Context.TurnRatingReception.Where(w => w.ParentLocationId == plid).Where(w => w.LocationId == locationId)
-            .Where(w => w.TurnDate >= dateFrom && w.TurnDate <= dateTo).Where(w => w.TurnRateStatus == TurnRateStatus.None);
+            .Where(w => w.TurnDate >= dateFrom && w.TurnDate <= dateTo).Where(w => w.TurnRateStatus == TurnRateStatus.Requested);
 
         // The query is narrowed by parent location, ward, date range and status first, then
         // searched and sorted, and only then skipped and taken. Sorting before Skip/Take keeps
         // each page a consistent slice of one ordering.
-        return await usr.SearchFor(searchText).Sort(orderBy).Skip(offset).Take(limit)
+        return await usr.SearchFor(searchText).OrderByDes(orderBy).Skip(offset).Take(limit)
             .Select(s => new TurnRatingReceptionViewmodel()
             {
                 AdmissionNumber = s.AdmissionNumber,
@@ -198,9 +203,14 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                 NationalCode = s.Patients.NationalCode,
                 TurnDate = s.TurnDate,
                 MobileNumber = s.Patients.TurnRatingReception.OrderByDescending(w => w.Id).FirstOrDefault(w => w.MobileNumber != null).MobileNumber,
-                ReasonName = s.AdmissionReasons.ReasonName,
+                ReasonName = s.AdmissionReason.ReasonName,
                 TurnPrice=s.Price,
-                TurnRateNumber = s.TurnRateNumber
+                TurnRateNumber = s.TurnRateNumber,
+                // the columns the turn table shows: the patient, the day and the status
+                FullName = s.Patients.LastName + " - " + s.Patients.FirstName,
+                PersianTurnDate = s.TurnDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
+                intTurnRateStatus = (int)s.TurnRateStatus,
+                turnRateStatus = s.TurnRateStatus.GetEnumDisplayName()
             }).AsNoTracking().ToListAsync();
     }
 
@@ -210,7 +220,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
     public async Task<IActionResult> RenderTrun(int ReceptionLocationId, int turnid)
     {
         var plid = GetParentLocationIdFromSession();
-        var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.TurnRatingReception);
+        var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Quota);
         if (!location.Any())
             return RedirectToAction(actionName: "Index", new { ModalError = "مکانهای نوبت دهی به درستی خوانده نشده است. صفحه را بازخوانی نمایید" });
         TurnRatingReceptionViewmodel vm = new TurnRatingReceptionViewmodel();
@@ -241,8 +251,8 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                 vm.TurnRateStatus = model.TurnRateStatus;
                 // Only semi-private and governmental insurers are offered, with the booking's
                 // current insurer preselected.
-                ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Semi_private || w.InsurerType == InsurerType.Governmental), "Id", "InsurerName", model.InsurerId);
-                ViewData["ReceptionLocationId"] = new SelectList(location, "LocationID", "LocationName", model.LocationId);
+                ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Both || w.InsurerType == InsurerType.Primary), "Id", "InsurerName", model.InsurerId);
+                ViewData["ReceptionLocationId"] = new SelectList(location, "Id", "LocationName", model.LocationId);
                 // Providers are the users linked to the booking's ward, shown as "LastName
                 // FirstName" and sorted by that text.
                 ViewData["ProviderID"] = new SelectList(await _Context.LocationsProviderUsers.Where(w => w.LocationId == model.LocationId)
@@ -255,8 +265,8 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         }
         else
         {
-            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Semi_private || w.InsurerType == InsurerType.Governmental), "Id", "InsurerName", vm.InsurerId);
-            ViewData["ReceptionLocationId"] = new SelectList(location, "LocationID", "LocationName");
+            ViewData["InsurerID"] = new SelectList(insurer.Where(w => w.InsurerType == InsurerType.Both || w.InsurerType == InsurerType.Primary), "Id", "InsurerName", vm.InsurerId);
+            ViewData["ReceptionLocationId"] = new SelectList(location, "Id", "LocationName");
         }
         return PartialView("_RenderTrun", vm);
     }
@@ -284,8 +294,8 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                 if (model != null)
                 {
                     model.Price = viewmodel.Price;
-                    model.ProviderId = viewmodel.ProviderId;
-                    model.ReasonId = viewmodel.ReasonId;
+                    model.ProviderId = viewmodel.ProviderID;
+                    model.ReasonId = viewmodel.ReasonID;
                     model.InsurerId = viewmodel.InsurerId;
                     // On edit, a date that fails to convert is stored as today rather than left
                     // empty.
@@ -300,9 +310,9 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                     // row.
                     model = viewmodel.BuildModel();
                 }
-                // Bookings saved here are always marked as Reception, whatever type the record had
+                // Bookings saved here are always marked as TurnRating, whatever type the record had
                 // before.
-                model.TurnRatingType = TurnRatingType.Reception;
+                model.TurnRatingType = TurnRatingType.TurnRating;
                 var saveResult = await TurnRatingSaveChangeForEdit(model, viewmodel, plid, viewmodel.StOrMe, persianTurnDate, patientid);
                 result = Json(new { success = true, showMessage = true });
             }
@@ -352,16 +362,16 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         else if (sort == "کارشناس")
         {
             if (order == "asc")
-                model = await GetPaginateQoutaDataAsync(offset, limit, "Provider.ProviderName", search, locationid, FromDate, ToDate);
+                model = await GetPaginateQoutaDataAsync(offset, limit, "Provider.LastName", search, locationid, FromDate, ToDate);
             else
-                model = await GetPaginateQoutaDataAsync(offset, limit, "Provider.ProviderName desc", search, locationid, FromDate, ToDate);
+                model = await GetPaginateQoutaDataAsync(offset, limit, "Provider.LastName desc", search, locationid, FromDate, ToDate);
         }
         else if (sort == "تاریخ")
         {
             if (order == "asc")
                 model = await GetPaginateQoutaDataAsync(offset, limit, "TurnDate", search, locationid, FromDate, ToDate);
             else
-                model = await GetPaginateQoutaDataAsync(offset, limit, "DateIn desc", search, locationid, FromDate, ToDate);
+                model = await GetPaginateQoutaDataAsync(offset, limit, "TurnDate desc", search, locationid, FromDate, ToDate);
 
         }
         else if (sort == "کد ملی")
@@ -396,7 +406,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         // list, status is not filtered.
         var usr = _Context.TurnRatingReception.Where(w => w.ParentLocationId == plid).Where(w => w.LocationId == locationid)
                .Where(w => w.TurnDate >= datefrom && w.TurnDate <= dateto).Where(p => p.TurnRatingType == TurnRatingType.Qouta);
-        return await usr.SearchFor(searchText).Sort(orderBy).Skip(offset).Take(limit)
+        return await usr.SearchFor(searchText).OrderByDes(orderBy).Skip(offset).Take(limit)
             .Select(s => new TurnRatingQoutaViewmodel()
             {
                 AdmissionNumber = s.AdmissionNumber,
@@ -416,9 +426,12 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                 NationalCode = s.Patients.NationalCode,
                 TurnDate = s.TurnDate,
                 MobileNumber = s.Patients.TurnRatingReception.OrderByDescending(w => w.Id).FirstOrDefault(w => w.MobileNumber != null).MobileNumber,
-                ReasonName = s.AdmissionReasons.ReasonName,
+                ReasonName = s.AdmissionReason.ReasonName,
                 TurnPrice=s.Price,
-                TurnRateNumber = s.TurnRateNumber
+                TurnRateNumber = s.TurnRateNumber,
+                // the columns the quota table shows: the patient and the turn's quota
+                FullName = s.Patients.LastName + " - " + s.Patients.FirstName,
+                QuotaName = s.TurnRatingQuota.Select(q => q.QuotaName).FirstOrDefault()
             }).AsNoTracking().ToListAsync();
     }
 
@@ -432,7 +445,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         // an error.
         if (ReceptionLocationId == 0)
             return RedirectToAction(actionName: "Index", new { ModalError = "مکانهای پذیرش سهمیه به درستی خوانده نشده است. صفحه را بازخوانی نمایید" });
-        var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.TurnRatingReception);
+        var location = await GetHasAccessLocationsWithReceptionType(LocationReceptionType.Quota);
         if (!location.Any())
             return RedirectToAction(actionName: "Index", new { ModalError = "مکانهای پذیرش سهمیه به درستی خوانده نشده است. صفحه را بازخوانی نمایید" });
         var currentlocation = location.FirstOrDefault(w => w.Id == ReceptionLocationId);
@@ -440,8 +453,8 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         // rather than an error.
         if (currentlocation == null)
             return PartialView("_CreateQouta", vm);
-        // Only wards whose reception type is TurnRatingReception may hold quotas.
-        if (!(currentlocation.LocationReceptionType == LocationReceptionType.TurnRatingReception))
+        // Only wards whose reception type is Quota may hold quotas.
+        if (!(currentlocation.LocationReceptionType == LocationReceptionType.Quota))
             return RedirectToAction(actionName: "Index", new { ModalError = "مکانهای پذیرش سهمیه به درستی خوانده نشده است. صفحه را بازخوانی نمایید" });
         var plid = GetParentLocationIdFromSession();
         vm.ParentLocationID = plid;
