@@ -6,10 +6,7 @@ using Data;
 using Entities.HIS;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel;
-using Common.ModelStateErorrs;
 using Common.Attributes;
-using Common.Extentions;
-using ViewModels.HISTemplate;
 using ViewModels.TurnRating;
 using WebAppHis.Areas.VELTEVEX.Controllers;
 using Entities.BaseEntities;
@@ -76,7 +73,8 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                             LocationId = viewmodel.ReceptionLocationId,
                             ParentLocationId = plid,
                             ProviderId = viewmodel.ProviderID,
-                            TurnRateStatus = TurnRateStatus.NoSetting
+                            TurnRateStatus = TurnRateStatus.Requested,
+                            TurnRatingType = TurnRatingType.Qouta
                         };
                         if (patient != null)
                         {
@@ -372,7 +370,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRatingReception.TurnRateStatus == TurnRateStatus.RequestReject)
+            if (model.TurnRatingReception.TurnRateStatus == TurnRateStatus.Rejected)
                 return ViewComponent("TurnRatingLotsList", rateid);
 
 
@@ -407,11 +405,11 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model.TurnRateStatus != 0)
                 return ViewComponent("TurnRatingLotsList", id);
 
-            model.TurnRateStatus = TurnRateStatus.RequestCompletion;
+            model.TurnRateStatus = TurnRateStatus.Completed;
             await UpdateTurnRatingReception(model);
 
            
-            return RedirectToAction(nameof(Index));
+            return RedirectToAction(nameof(Index), new { id = 102030 });
 
         }
 
@@ -429,13 +427,13 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRateStatus != TurnRateStatus.RequestCompletion)
+            if (model.TurnRateStatus != TurnRateStatus.Completed)
                 return ViewComponent("TurnRatingLotsList", id);
 
-            model.TurnRateStatus = TurnRateStatus.NoSetting;
+            model.TurnRateStatus = TurnRateStatus.Requested;
             await UpdateTurnRatingReception(model);
 
-            return RedirectToAction(nameof(Index));
+            return RedirectToAction(nameof(Index), new { id = 102030 });
 
         }
 
@@ -457,11 +455,11 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model.TurnRateStatus != 0)
                 return ViewComponent("TurnRatingLotsList", id);
 
-            model.TurnRateStatus = TurnRateStatus.RequestReject;
+            model.TurnRateStatus = TurnRateStatus.Rejected;
             await UpdateTurnRatingReception(model);
 
 
-            return RedirectToAction(nameof(Index));
+            return RedirectToAction(nameof(Index), new { id = 102030 });
 
         }
 
@@ -479,13 +477,13 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRateStatus != TurnRateStatus.RequestReject)
+            if (model.TurnRateStatus != TurnRateStatus.Rejected)
                 return ViewComponent("TurnRatingLotsList", id);
 
-            model.TurnRateStatus = TurnRateStatus.NoSetting;
+            model.TurnRateStatus = TurnRateStatus.Requested;
             await UpdateTurnRatingReception(model);
 
-            return RedirectToAction(nameof(Index));
+            return RedirectToAction(nameof(Index), new { id = 102030 });
 
         }
 

@@ -2,11 +2,9 @@
 
 using Microsoft.AspNetCore.Mvc;
 using Data;
-using Data.Contracts;
 using Microsoft.AspNetCore.Cors;
 using WebAppHis.Areas.VELTEVEX.Controllers;
 using Entities.Person;
-using Parbad;
 using AutoMapper;
 using System.Data.Common;
 using Microsoft.AspNetCore.Http.HttpResults;
@@ -28,7 +26,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             IEnumerable<dynamic> result;
             try
             {
-                result = await DbContextExtensionsSelnetec.CollectionFromSql(connection, Sql, new Dictionary<string, object>
+                result = await SqlDataHelper.CollectionFromSql(connection, Sql, new Dictionary<string, object>
                 {
                     { "@f1", " " }
                 });
@@ -54,7 +52,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                     c.PersianBirthDate = s.PersianBirthDate;
                     // Any MarriedStatus other than 1 maps to Single, so unexpected codes are not
                     // rejected.
-                    c.MaritalStatus = s.MarriedStatus == 1 ? MaritalStatus.Married : MaritalStatus.Single;
+                    c.MaritalStatus = s.MarriedStatus == 1 ? MaritalStatus.Married : MaritalStatus.UnMarried;
                     // Any GenderType other than 1 maps to Female.
                     c.Gender = s.GenderType == 1 ? GenderType.Male : GenderType.Female;
                     // Every row is taken as a patient, whatever the procedure returns.

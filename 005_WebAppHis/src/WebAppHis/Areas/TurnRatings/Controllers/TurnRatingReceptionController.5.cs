@@ -1,6 +1,5 @@
 #region Using Directives
 
-using Asp.Versioning;
 using Common;
 using Data;
 using Microsoft.AspNetCore.Mvc;
@@ -81,7 +80,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             try
             {
                 // The whole id list goes in as the single @f1 parameter.
-                result = await DbContextExtensionsSelnetec.CollectionFromSql(connection, Sql,
+                result = await SqlDataHelper.CollectionFromSql(connection, Sql,
                     new Dictionary<string, object>
                     {
                         { "@f1",id }

@@ -1,32 +1,12 @@
-using Asp.Versioning;
-using CloudinaryDotNet.Actions;
 using Common;
-using Common.ValidationRules.HIS;
 using Data;
-using Data.HIS;
-using Data.LocationsDB;
-using DataTables.AspNet.AspNetCore;
-using DataTables.AspNet.Core;
-using Entities.BaseViewModals;
 using Entities.HIS;
 using Entities.LocationsEntities;
-using EventSourcing.Application.Events;
-using FastMemberShipObriliaModel;
-using FastMemberShipObriliaModel.Dtos;
-using FastMemberShipObriliaModel.Models;
-using GenericServices;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using Microsoft.Build.Framework;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using Microsoft.IdentityModel.Tokens;
-using NLog;
-using NLog.Fluent;
-using Service.HIS;
-using Service.HIS.Account;
-using Service.HIS.HISService;
-using Service.LocationService;
 using Stimulsoft.Base;
 using System;
 using System.Collections.Generic;
@@ -40,18 +20,6 @@ using ViewModels.HIS;
 using ViewModels.TurnRating;
 using WebAppHis.Areas.VELTEVEX.Controllers;
 using WebAppHis.Controllers;
-using WebAppHis.Controllers.HIS;
-using WebAppHis.Controllers.HIS.ScanDocController;
-using WebAppHis.HubConfig;
-using WebAppHis.Models;
-using static WebAppHis.Areas.Accounting.Controllers.VoucherController;
-using static WebAppHis.Areas.Accounting.Controllers.VoucherItemController;
-using static WebAppHis.Areas.Accounting.Controllers.VoucherItemController.AccountingDataTableModel;
-using static WebAppHis.Areas.Accounting.Controllers.VoucherWithRefController;
-using static WebAppHis.Controllers.VELTEVEX.GeneralReportsForPatientsReceptionController;
-using static WebAppHis.Controllers.VELTEVEX.VELTEVEXController;
-using static WebAppHis.Controllers.VELTEVEX.ReceptionTurnOnlineController;
-using static WebAppHis.Controllers.TurnRatingController;
 
 namespace WebAppHis.Areas.TurnRatings.Controllers
 {
@@ -85,7 +53,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                  .Include(u => u.Provider)
                  .Include(r => r.AdmissionReason)
                  .Include(i => i.TurnRatingRkLotEvent)
-                 .Where(i => i.Locations.LocationReceptionType == (int)LocationReceptionType.TurnRating)
+                 .Where(i => i.Locations.LocationReceptionType == LocationReceptionType.Quota)
                  .Where(x => (x.Patients.LastName.Contains(searchText)) || x.Patients.FirstName.Contains(searchText) || x.Patients.NationalCode.Contains(searchText)).AsNoTracking().OrderBy(orderBy).Skip(offset).Take(limit)
                  .Select(s => new TurnRatingQoutaViewmodel
                  {

@@ -4,7 +4,6 @@ using Entities.Person;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using Service.Server;
 using ViewModels.ReportRequiermentsViewModels;
 using ViewModels.HIS.HisAdmin;
 using ViewModels.TurnRating;
@@ -107,7 +106,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                             {
                                 // Update the patient entity with the latest phone number and gender
                                 givernPatient.PhoneNumber = viewmodel?.PhoneNumber;
-                                givernPatient.Gender = viewmodel?.Gender ?? GenderType.Unknown;
+                                givernPatient.Gender = viewmodel?.Gender ?? GenderType.UnkNown;
                                 _Context.Patients.Update(givernPatient);
                                 await _Context.SaveChangesAsync(); // ذخیره سازی اطلاعات ویرایش شده بیمار
                             }
@@ -162,7 +161,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         }
 
         ViewData["InsurerID"] = new SelectList(
-            (await GetInsurersAsync()).Where(w => w.InsurerType == InsurerType.Social
+            (await GetInsurersAsync()).Where(w => w.InsurerType == InsurerType.Primary
                                                   || w.InsurerType == InsurerType.Both), "Id", "InsurerName",
             viewmodel.InsurerId);
         ViewData["ProviderID"] = new SelectList(await _Context.LocationsProviderUsers
