@@ -160,6 +160,7 @@ namespace Service.HisRepository
         public async Task<List<LocationDashbordSP>> GetStoredProceduresByLocationIDAsync(int locationId, int? reportId = null)
         {
             return await context.LocationDashbordSP.AsNoTracking()
+                .Include(i => i.DashboardReportCategory).Include(i => i.locations)
                 .Where(w => w.LocationID == locationId && (reportId == null || w.ReportId == reportId))
                 .ToListAsync();
         }

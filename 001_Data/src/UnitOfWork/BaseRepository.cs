@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Data.UnitOfWork
 {
-    public class BaseRepository<TEntity>(PortalDbContext context) : IBaseRepository<TEntity> where TEntity : class
+    public class BaseRepository<TEntity>(DbContext context) : IBaseRepository<TEntity> where TEntity : class
     {
         public async Task<TEntity> FindByIdAsync(object id)
         {
@@ -31,6 +31,11 @@ namespace Data.UnitOfWork
         public void Update(TEntity entity)
         {
             context.Set<TEntity>().Update(entity);
+        }
+
+        public async Task<IEnumerable<TEntity>> ExecWithStoreProcedureAsync(string sql, params object[] parameters)
+        {
+            return await context.Set<TEntity>().FromSqlRaw(sql, parameters).ToListAsync();
         }
     }
 }

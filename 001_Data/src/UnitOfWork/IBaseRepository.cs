@@ -15,5 +15,11 @@ namespace Data.UnitOfWork
 
         Task CreateAsync(TEntity entity);
         void Update(TEntity entity);
+
+        /// <summary>
+        /// The rows a stored procedure returns: <paramref name="sql"/> names it with {0}, {1}, ...
+        /// for the parameters, which go to the server as parameters.
+        /// </summary>
+        Task<IEnumerable<TEntity>> ExecWithStoreProcedureAsync(string sql, params object[] parameters);
     }
 }

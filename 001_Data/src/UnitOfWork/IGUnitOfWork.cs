@@ -7,5 +7,6 @@ namespace Data.UnitOfWork
     /// </summary>
     public interface IGUnitOfWork<TContext> where TContext : DbContext
     {
+        IBaseRepository<TEntity> BaseRepository<TEntity>() where TEntity : class;
     }
 }

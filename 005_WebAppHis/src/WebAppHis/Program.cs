@@ -65,6 +65,8 @@ services.AddDbContext<SyncDbContext>(o => UseDatabase(o, nameof(SyncDbContext)))
 services.AddDbContext<UserLogDbContext>(o => UseDatabase(o, nameof(UserLogDbContext)));
 services.AddDbContext<MedicalFilesContext>(o => UseDatabase(o, nameof(MedicalFilesContext)));
 services.AddDbContext<ExaminationsDbContext>(o => UseDatabase(o, nameof(ExaminationsDbContext)));
+// The stock and sales server (Rahkaran) is always a SQL Server of its own.
+services.AddDbContext<RahkaranDbContext>(o => o.UseSqlServer(configuration.GetConnectionString(nameof(RahkaranDbContext))));
 services.AddScoped<IUnitOfWork, UnitOfWork>();
 
 var cookieOptions = configuration.GetSection(nameof(CookieOptions)).Get<CookieOptions>();

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Linq.Dynamic.Core;
@@ -9,26 +9,16 @@ using System.Threading.Tasks;
 using Common.Attributes;
 using Common.Utilities;
 using Data;
-using Data.Repositories;
-using Entities.Logs;
 using Entities.VELTEVEXDashboard;
 using Entities.ReportsEntities;
-using ExcelDataReader;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Service.Contracts;
 using Services.Contracts;
-using Stimulsoft.Base.Serializing;
 using Stimulsoft.Report.Mvc;
-using Stimulsoft.Report.Web;
-using ViewModels.Common;
-using ViewModels.Common.Report.ReportActionColumns;
-using ViewModels.Common.Report.ReportFilters;
-using ViewModels.Common.Report.ReportGridParameterss;
 using ViewModels.ReportRequiermentsViewModels;
-using ViewModels.Report;
 using Microsoft.Extensions.Configuration;
 using Microsoft.AspNetCore.Hosting;
 
@@ -206,7 +196,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             var validlocation = await GetPermitListLocationsAsync();
             if (!validlocation.Any(w => w.Id == viewmodel.LocationID))
                 return NotFound();
-            if (viewmodel.DepositTypes == DepositType.Pay)
+            if (viewmodel.DepositTypes == DepositType.Payment)
                 viewmodel.Amounts = viewmodel.Amounts * -1;
             if (ModelState.IsValid)
             {

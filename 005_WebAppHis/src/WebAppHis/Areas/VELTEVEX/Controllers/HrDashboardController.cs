@@ -10,9 +10,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Service.Contracts;
 using Services.Contracts;
-using ViewModels.Common.Dashboard;
-using ViewModels.Common.Dashboard.Charts;
-using ViewModels.Common.DataTable;
 using ViewModels.ReportRequiermentsViewModels;
 using ViewModels.VELTEVEX;
 
@@ -49,7 +46,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             string controllerName = ControllerContext.RouteData.Values["controller"]?.ToString();
             int plid = GetParentLocationIdFromSession();
             string plName = GetParentLocationNameFromSession();
-            var locationId = await GetLocationHasDefineReport(ReportCategoryType.DashboardView);
+            var locationId = await GetLocationHasDefineReport(ReportCategoryType.Office);
 
             ViewBag.LocationId = new SelectList(locationId.OrderBy(o => o.LocationName), "Id", "LocationName");
             ViewBag.TableFieldsViewModel = new TableFieldsViewModel(areaName, controllerName, "داشبورد منابع انسانی ", plid, "", "منابع انسانی", "_MainView", ""); return View("IndexPublic1");

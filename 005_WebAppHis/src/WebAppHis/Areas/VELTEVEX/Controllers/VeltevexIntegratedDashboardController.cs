@@ -129,7 +129,7 @@ public class VeltevexIntegratedDashboardController : BaseVELTEVEXController
             {
                 ReportResult = JsonSerializer.Serialize(reportsResult, new JsonSerializerOptions
                 {
-                    Encoder = JavaScriptEncoder.Create(UnicodeRange.All)
+                    Encoder = JavaScriptEncoder.Create(UnicodeRanges.All)
                 }),
                 ReportName = item.data.Select(s => s.ReportName).FirstOrDefault(),
                 SeriesName = item?.data.FirstOrDefault()?.LocationName,

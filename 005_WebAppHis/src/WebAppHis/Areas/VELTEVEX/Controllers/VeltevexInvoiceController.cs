@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Common.Utilities;
 using Data;
-using Data.Extensions;
 using Data.UnitOfWork;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;

@@ -18,7 +18,6 @@ using Service.HisRepository.Interfaces;
 using Stimulsoft.Report;
 using ViewModels.Location;
 using ViewModels.ReportRequiermentsViewModels;
-using WebAppHis.Models;
 
 
 namespace WebAppHis.Areas.VELTEVEX.Controllers
@@ -350,8 +349,8 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                         ReportPeriodType = item.DashboardReportCategory.ReportPeriodType,
                         LocationName = item.locations.LocationName,
                         SeriesName = item.DashboardReportCategory.ReportName,
-                        FromDate = item.CalendarType == ReportCalendarTypesParameter.Miladi ? paramdate["PFromDate"] : FromDate,
-                        ToDate = item.CalendarType == ReportCalendarTypesParameter.Miladi ? paramdate["PToDate"] : ToDate,
+                        FromDate = item.CalendarType == ReportCalendarTypesParameter.Gregorian ? paramdate["PFromDate"] : FromDate,
+                        ToDate = item.CalendarType == ReportCalendarTypesParameter.Gregorian ? paramdate["PToDate"] : ToDate,
                         RelatedLink = item.DashboardReportCategory.RelatedLink
 
                     };
@@ -388,7 +387,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
         #region Execute Report By Id and Location
         public async Task<IActionResult> ExecuteReportsByLocationIdReportId(int locationId, int reportId, string fromdate = "", string todate = "")
         {
-            var model = await _repository.GetStoredProceduresByLocationIdReportIdAsync(locationId, reportId);
+            var model = await _repository.GetStoredProceduresByLocationIDAsync(locationId, reportId);
 
             if (model == null)
                 return null;
@@ -540,14 +539,14 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             {
 
                 if (param3)
-                    result = await Data.DbContextExtensionsSelnetec.CollectionFromSql(connection, Sql, 
+                    result = await Data.SqlDataHelper.CollectionFromSql(connection, Sql, 
                     new Dictionary<string, object>() 
                     { { "@f1",fromdate},
                         { "@f2",todate}, 
                         { "@f3",param3value} 
                     });
                 else 
-                    result = await Data.DbContextExtensionsSelnetec.CollectionFromSql(connection, Sql, 
+                    result = await Data.SqlDataHelper.CollectionFromSql(connection, Sql, 
                     new Dictionary<string, object>() 
                     { 
                         { "@f1",fromdate}, 
