@@ -47,7 +47,8 @@ public static class DateCoordinatorForReport
 
     /// <summary>
     /// The first and the last moment of the period as Gregorian dates (yyyy-MM-dd), with the
-    /// times 00:00:00 and 23:59:59 when <paramref name="withTime"/> is set.
+    /// times 00:00:00 and 23:59:59 when <paramref name="withTime"/> is set; "PFromDate" and
+    /// "PToDate" are the same days as Persian dates, for showing.
     /// </summary>
     public static Dictionary<string, string> FromDateToDateForMiladyDate(ReportPeriodTypes reportPeriodType = ReportPeriodTypes.FromMonthStartToDateNow, bool withTime = true)
     {
@@ -79,7 +80,9 @@ public static class DateCoordinatorForReport
         return new Dictionary<string, string>
         {
             ["FromDate"] = from.Date.ToString(format, CultureInfo.InvariantCulture),
-            ["ToDate"] = to.Date.AddDays(1).AddSeconds(-1).ToString(format, CultureInfo.InvariantCulture)
+            ["ToDate"] = to.Date.AddDays(1).AddSeconds(-1).ToString(format, CultureInfo.InvariantCulture),
+            ["PFromDate"] = ToPersian(from),
+            ["PToDate"] = ToPersian(to)
         };
     }
 

@@ -365,7 +365,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                 {
                     Id = item.LocationId,
                     LocationName = item.data.FirstOrDefault().locations.LocationName,
-                    Image = Convert.ToBase64String(item.data.FirstOrDefault().locations.Image),
+                    Image = item.data.FirstOrDefault().locations.Image.ToBase64(),
                     baseLocationType = item.data.First().locations.baseLocationTypes.GetEnumDisplayName(),
                     RelatedLink = item.data.FirstOrDefault().DashboardReportCategory.RelatedLink
 
@@ -415,7 +415,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                 {
                     Id = item.LocationId,
                     LocationName = item.data.FirstOrDefault().locations.LocationName,
-                    Image = Convert.ToBase64String(item.data.FirstOrDefault().locations.Image),
+                    Image = item.data.FirstOrDefault().locations.Image.ToBase64(),
                     baseLocationType = item.data.First().locations.baseLocationTypes.GetEnumDisplayName(),
                     RelatedLink = item.data.FirstOrDefault().DashboardReportCategory.RelatedLink,
                 };

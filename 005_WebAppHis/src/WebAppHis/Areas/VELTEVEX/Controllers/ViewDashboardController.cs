@@ -128,7 +128,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                 {
                     Id = item.LocationId,
                     LocationName = item.data.FirstOrDefault().locations.LocationName,
-                    Image = Convert.ToBase64String(item.data.FirstOrDefault().locations.Image)
+                    Image = item.data.FirstOrDefault().locations.Image.ToBase64()
                 };
 
                 listLocations.Add(vm);
@@ -471,7 +471,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                 todate: todate = "",
                 reportName: "");
             
-            return View("_ResultReport", model);
+            return model;
         }
         #endregion
 
