@@ -8,8 +8,12 @@ namespace ViewModels.ReportRequiermentsViewModels
     public class ImportFileViewmodel
     {
         /// <summary>
-        /// This is the only constructor, so every caller must pass a location id.
+        /// For model binding of the upload's form.
         /// </summary>
+        public ImportFileViewmodel()
+        {
+        }
+
         public ImportFileViewmodel(int locationid)
         {
             LocationID = locationid;

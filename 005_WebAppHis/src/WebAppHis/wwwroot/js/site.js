@@ -8,6 +8,16 @@
 if ($.fn.bootstrapTable)
     $.fn.bootstrapTable.defaults.iconsPrefix = 'fa'; // the views use Font Awesome
 
+// An amount with thousands separators; the compiled InsuranceDemands tables (_Table, _TableGroup)
+// call it for their amount columns and detail rows.
+function numberWithCommas(value) {
+    if (value === undefined || value === null)
+        return '';
+    var parts = String(value).split('.');
+    parts[0] = parts[0].replace(/\B(?=(\d{3})+(?!\d))/g, ',');
+    return parts.join('.');
+}
+
 $(function () {
     var placeholder = $('#modal-placeholder');
     if (!placeholder.length)

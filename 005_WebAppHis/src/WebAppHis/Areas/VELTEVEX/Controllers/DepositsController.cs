@@ -167,7 +167,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             if (id > 0)
             {
                 var model = await _Context.
-                    Deposits.
+                    Deposits.Include(i => i.Locations).
                     Where(w => w.LocationID == locationid && w.DepositID == id).
                     FirstOrDefaultAsync();
                 if (model != null)
@@ -179,7 +179,8 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                         LocationName = model.Locations.LocationName,
                         Amounts = Math.Abs(model.Amounts),
                         PersianDepositDate = model.DepositDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
-                        DepositTypes = model.DepositTypes
+                        DepositTypes = model.DepositTypes,
+                        Description = model.Description
                     };
                 }
                 else
@@ -209,7 +210,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                     data.UpdateDate = DateTime.Now;
                     data.DepositTypes = viewmodel.DepositTypes;
                     data.Description = viewmodel.Description;
-                    data.DepositDate = viewmodel.DepositDate;
+                    data.DepositDate = viewmodel.PersianDepositDate.ConvertShamsiToMiladi() ?? DateTime.Today;
                     data.Amounts = viewmodel.Amounts;
                     _Context.Deposits.Update(data);
                     await _Context.SaveChangesAsync();
@@ -224,7 +225,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                         DepositTypes = viewmodel.DepositTypes,
                         Amounts = viewmodel.Amounts,
                         Description = viewmodel.Description,
-                        DepositDate = viewmodel.DepositDate,
+                        DepositDate = viewmodel.PersianDepositDate.ConvertShamsiToMiladi() ?? DateTime.Today,
                     };
                     await _Context.Deposits.AddAsync(ins);
                     await _Context.SaveChangesAsync();
