@@ -154,17 +154,16 @@ public class VeltevexFinanceTests(WebAppFactory factory) : IClassFixture<WebAppF
         var edited = factory.Query(db => db.Deposits.Single(d => d.DepositID == deposit.DepositID));
         Assert.Equal((DepositType.Received, 3000000d, new DateTime(2024, 8, 2)), (edited.DepositTypes, edited.Amounts, edited.DepositDate));
 
-        // The Excel upload: its form, then a small workbook posted to it; UploadExcelFile answers the
-        // form back (it reads and stores no rows).
+        // The Excel upload: its form, then a small workbook of two payments posted to it.
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/VELTEVEX/Deposits/LoadExcelFile?locationid={centre}", ajax: true)).StatusCode);
         Assert.Contains("enctype=\"multipart/form-data\"", browser.LastPage);
         var workbook = new MemoryStream();
-        workbook.SaveAs(new[] { new { DepositDate = "1403/06/01", Amounts = 1200000, LocationID = centre } });
+        workbook.SaveAs(new[] { new { DepositDate = "1403/06/01", Amounts = 1200000 }, new { DepositDate = "1403/06/02", Amounts = 800000 } });
         var content = new MultipartFormDataContent
         {
             { new StringContent(Regex.Match(browser.LastPage, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value), "__RequestVerificationToken" },
             { new StringContent(centre.ToString()), "LocationID" },
-            { new StringContent("2"), "DepositTypes" },
+            { new StringContent("1"), "DepositTypes" },
             { new ByteArrayContent(workbook.ToArray()), "File", "deposits.xlsx" }
         };
         var request = new HttpRequestMessage(HttpMethod.Post, "/VELTEVEX/Deposits/UploadExcelFile") { Content = content };
@@ -172,6 +171,9 @@ public class VeltevexFinanceTests(WebAppFactory factory) : IClassFixture<WebAppF
         var upload = await browser.Client.SendAsync(request);
         Assert.Equal(HttpStatusCode.OK, upload.StatusCode);
         Assert.Contains(Valid, await upload.Content.ReadAsStringAsync());
+        var uploaded = factory.Query(db => db.Deposits.Where(d => d.LocationID == centre && d.DepositTypes == DepositType.Payment).OrderBy(d => d.DepositDate)
+            .Select(d => new { d.Amounts, d.DepositDate }).ToList());
+        Assert.Equal(new[] { (-1200000d, new DateTime(2024, 8, 22)), (-800000d, new DateTime(2024, 8, 23)) }, uploaded.Select(d => (d.Amounts, d.DepositDate)));
     }
 
     [Fact]

@@ -21,6 +21,7 @@ using Stimulsoft.Report.Mvc;
 using ViewModels.ReportRequiermentsViewModels;
 using Microsoft.Extensions.Configuration;
 using Microsoft.AspNetCore.Hosting;
+using MiniExcelLibs;
 
 namespace WebAppHis.Areas.VELTEVEX.Controllers
 {
@@ -260,12 +261,34 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
-        public IActionResult UploadExcelFile(ImportFileViewmodel importExcel)
+        public async Task<IActionResult> UploadExcelFile(ImportFileViewmodel importExcel)
         {
             if (importExcel.File == null)
                 return PartialView("_UploadDepositExcel", importExcel);
             else
+            {
+                var validlocation = await GetPermitListLocationsAsync();
+                if (!validlocation.Any(w => w.Id == importExcel.LocationID))
+                    return NotFound();
+                // Each row of the sheet (columns DepositDate, Amounts) is one deposit of the form's
+                // centre and kind; a payment is stored negative, as CreateOrUpdate stores it.
+                await using var stream = importExcel.File.OpenReadStream();
+                foreach (IDictionary<string, object> row in stream.Query(useHeaderRow: true))
+                {
+                    var amount = Convert.ToDouble(row["Amounts"]);
+                    await _Context.Deposits.AddAsync(new Deposit
+                    {
+                        InsertBy = User.Identity.GetUserId(),
+                        LocationID = importExcel.LocationID,
+                        DepositTypes = importExcel.DepositTypes,
+                        Amounts = importExcel.DepositTypes == DepositType.Payment ? amount * -1 : amount,
+                        DepositDate = row["DepositDate"] as DateTime? ?? row["DepositDate"]?.ToString().ConvertShamsiToMiladi() ?? DateTime.Today
+                    });
+                }
+                await _Context.SaveChangesAsync();
+                TempData["notification"] = OperationSuccess;
                 return PartialView("_UploadDepositExcel", importExcel);
+            }
         }
 
         [HttpPost]
