@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Linq.Dynamic.Core;
@@ -9,28 +9,19 @@ using System.Threading.Tasks;
 using Common.Attributes;
 using Common.Utilities;
 using Data;
-using Data.Repositories;
-using Entities.Logs;
 using Entities.VELTEVEXDashboard;
 using Entities.ReportsEntities;
-using ExcelDataReader;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Service.Contracts;
 using Services.Contracts;
-using Stimulsoft.Base.Serializing;
 using Stimulsoft.Report.Mvc;
-using Stimulsoft.Report.Web;
-using ViewModels.Common;
-using ViewModels.Common.Report.ReportActionColumns;
-using ViewModels.Common.Report.ReportFilters;
-using ViewModels.Common.Report.ReportGridParameterss;
 using ViewModels.ReportRequiermentsViewModels;
-using ViewModels.Report;
 using Microsoft.Extensions.Configuration;
 using Microsoft.AspNetCore.Hosting;
+using MiniExcelLibs;
 
 namespace WebAppHis.Areas.VELTEVEX.Controllers
 {
@@ -177,7 +168,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             if (id > 0)
             {
                 var model = await _Context.
-                    Deposits.
+                    Deposits.Include(i => i.Locations).
                     Where(w => w.LocationID == locationid && w.DepositID == id).
                     FirstOrDefaultAsync();
                 if (model != null)
@@ -189,7 +180,8 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                         LocationName = model.Locations.LocationName,
                         Amounts = Math.Abs(model.Amounts),
                         PersianDepositDate = model.DepositDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
-                        DepositTypes = model.DepositTypes
+                        DepositTypes = model.DepositTypes,
+                        Description = model.Description
                     };
                 }
                 else
@@ -206,7 +198,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             var validlocation = await GetPermitListLocationsAsync();
             if (!validlocation.Any(w => w.Id == viewmodel.LocationID))
                 return NotFound();
-            if (viewmodel.DepositTypes == DepositType.Pay)
+            if (viewmodel.DepositTypes == DepositType.Payment)
                 viewmodel.Amounts = viewmodel.Amounts * -1;
             if (ModelState.IsValid)
             {
@@ -219,7 +211,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                     data.UpdateDate = DateTime.Now;
                     data.DepositTypes = viewmodel.DepositTypes;
                     data.Description = viewmodel.Description;
-                    data.DepositDate = viewmodel.DepositDate;
+                    data.DepositDate = viewmodel.PersianDepositDate.ConvertShamsiToMiladi() ?? DateTime.Today;
                     data.Amounts = viewmodel.Amounts;
                     _Context.Deposits.Update(data);
                     await _Context.SaveChangesAsync();
@@ -234,7 +226,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                         DepositTypes = viewmodel.DepositTypes,
                         Amounts = viewmodel.Amounts,
                         Description = viewmodel.Description,
-                        DepositDate = viewmodel.DepositDate,
+                        DepositDate = viewmodel.PersianDepositDate.ConvertShamsiToMiladi() ?? DateTime.Today,
                     };
                     await _Context.Deposits.AddAsync(ins);
                     await _Context.SaveChangesAsync();
@@ -269,12 +261,34 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
-        public IActionResult UploadExcelFile(ImportFileViewmodel importExcel)
+        public async Task<IActionResult> UploadExcelFile(ImportFileViewmodel importExcel)
         {
             if (importExcel.File == null)
                 return PartialView("_UploadDepositExcel", importExcel);
             else
+            {
+                var validlocation = await GetPermitListLocationsAsync();
+                if (!validlocation.Any(w => w.Id == importExcel.LocationID))
+                    return NotFound();
+                // Each row of the sheet (columns DepositDate, Amounts) is one deposit of the form's
+                // centre and kind; a payment is stored negative, as CreateOrUpdate stores it.
+                await using var stream = importExcel.File.OpenReadStream();
+                foreach (IDictionary<string, object> row in stream.Query(useHeaderRow: true))
+                {
+                    var amount = Convert.ToDouble(row["Amounts"]);
+                    await _Context.Deposits.AddAsync(new Deposit
+                    {
+                        InsertBy = User.Identity.GetUserId(),
+                        LocationID = importExcel.LocationID,
+                        DepositTypes = importExcel.DepositTypes,
+                        Amounts = importExcel.DepositTypes == DepositType.Payment ? amount * -1 : amount,
+                        DepositDate = row["DepositDate"] as DateTime? ?? row["DepositDate"]?.ToString().ConvertShamsiToMiladi() ?? DateTime.Today
+                    });
+                }
+                await _Context.SaveChangesAsync();
+                TempData["notification"] = OperationSuccess;
                 return PartialView("_UploadDepositExcel", importExcel);
+            }
         }
 
         [HttpPost]
