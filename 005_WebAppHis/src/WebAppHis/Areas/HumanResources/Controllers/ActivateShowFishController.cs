@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Service.Contracts;
 using ViewModels.ReportRequiermentsViewModels;
-using DateCoordinatorForReport = Common.Utilities.DateCoordinatorForReport;
 using System.Linq.Dynamic.Core;
 using Common;
 using Common.Utilities;

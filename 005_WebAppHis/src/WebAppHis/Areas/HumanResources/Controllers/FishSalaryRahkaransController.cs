@@ -1,6 +1,5 @@
 using Common.Utilities;
 using Data;
-using Data.Migrations;
 using Data.UnitOfWork;
 
 using Microsoft.AspNetCore.Authorization;

@@ -17,10 +17,8 @@ using Stimulsoft.Base;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Mvc;
 using ViewModels.CommonViewModels;
-using ViewModels.FinancialViewModels;
 using ViewModels.HumanResourceViewmodels;
 using ViewModels.Location;
-using ViewModels.Reporting;
 using ViewModels.ReportRequiermentsViewModels;
 using ViewModels.UserManager;
 

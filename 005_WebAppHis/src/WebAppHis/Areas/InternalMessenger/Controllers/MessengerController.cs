@@ -13,12 +13,10 @@ using Service;
 using Service.Contracts;
 using System.ComponentModel;
 using System.Linq.Dynamic.Core;
-using ViewModels.Common;
 using ViewModels.InternalMessenger;
 using WebAppHis.Controllers;
 using Microsoft.AspNetCore.SignalR;
 using WebAppHis.Areas.VELTEVEX.Controllers;
-using Entities.WorkFlowHistory;
 using ViewModels.ReportRequiermentsViewModels;
 namespace WebAppHis.Areas.InternalMessenger.Controllers
 {

@@ -1,4 +1,3 @@
-using Asp.Versioning;
 using Common.Utilities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;

@@ -1,6 +1,3 @@
-using Asp.Versioning;
-using Common.Api;
-using Common.Api.Attributes;
 using Common.Utilities;
 using Data;
 using Entities.MedicalFilesEntities;
@@ -8,7 +5,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using ScanDoc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
