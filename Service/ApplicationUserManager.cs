@@ -216,6 +216,12 @@ namespace Service
             };
         }
 
+        public async Task<string> GetCurrentUserCode()
+        {
+            var userId = CurrentUserId;
+            return await _context.Users.AsNoTracking().Where(w => w.Id == userId).Select(s => s.Code).FirstOrDefaultAsync();
+        }
+
         private SessionViewmodel SetSessionParentLocation(int parentLocationId, string parentLocationName)
         {
             Session?.SetInt32(ParentLocationIdKey, parentLocationId);

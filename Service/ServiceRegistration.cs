@@ -1,6 +1,9 @@
 using Microsoft.AspNetCore.Authorization;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
+using Data;
 using Data.UnitOfWork;
 using Service.Contracts;
 using Service.HealthCareServices;
@@ -48,6 +51,8 @@ namespace Service
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();
             services.AddScoped<ISmsSender, SmsSender>();
             services.AddScoped(typeof(IGUnitOfWork<>), typeof(GUnitOfWork<>));
+            // The payroll server (PW) of the payslips is always a SQL Server of its own, as the stock server is.
+            services.AddDbContext<PWDbContext>((provider, options) => options.UseSqlServer(provider.GetRequiredService<IConfiguration>().GetConnectionString(nameof(PWDbContext))));
             services.AddSingleton<IMvcActionsDiscoveryService, MvcActionsDiscoveryService>();
             services.AddScoped<ISecurityTrimmingService, SecurityTrimmingService>();
             services.AddScoped<IAuthorizationHandler, DynamicPermissionHandler>();

@@ -62,5 +62,21 @@ namespace Common.Utilities
         {
             return str.HasValue() ? str.Trim().Fa2En().FixPersianChars() : null;
         }
+
+        /// <summary>
+        /// The first length characters (all of a shorter value).
+        /// </summary>
+        public static string Left(this string str, int length)
+        {
+            return str.Length <= length ? str : str.Substring(0, length);
+        }
+
+        /// <summary>
+        /// The last length characters (all of a shorter value).
+        /// </summary>
+        public static string Right(this string str, int length)
+        {
+            return str.Length <= length ? str : str.Substring(str.Length - length);
+        }
     }
 }

@@ -115,5 +115,10 @@ namespace Service.Contracts
         /// and its expiry, when given, are kept in the session.
         /// </summary>
         Task<UserSessionServiceViewmodel> GetUserSession(string userId, DateTime? expireDateTime, string ihioSession);
+
+        /// <summary>
+        /// The signed-in user's personnel code (User.Code).
+        /// </summary>
+        Task<string> GetCurrentUserCode();
     }
 }

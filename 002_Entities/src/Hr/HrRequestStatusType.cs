@@ -15,4 +15,7 @@ public enum HrRequestStatusType
 
     [Display(Name = "چاپ شده")] 
     Printed = 2,
+
+    [Display(Name = "تایید شده")]
+    Confirmed = 3,
 }

@@ -3,7 +3,7 @@ using System.ComponentModel.DataAnnotations;
 namespace Entities.Hr;
 
 /// <summary>
-/// These carry the same labels as ReportUsageType 90 to 92 but are numbered from 0. Converting
+/// These carry the same labels as ReportUsageType 90 to 95 but are numbered from 0. Converting
 /// between the two adds or subtracts 90.
 /// </summary>
 public enum HrRequestType
@@ -18,5 +18,14 @@ public enum HrRequestType
     PayRoll=1,
 
     [Display(Name = "ضمانت")]
-    Gaurantee =2
+    Gaurantee =2,
+
+    [Display(Name = "درخواست عمومی")]
+    Other = 3,
+
+    [Display(Name = "درخواست حج")]
+    Hajj = 4,
+
+    [Display(Name = "درخواست وام")]
+    Loan = 5
 }

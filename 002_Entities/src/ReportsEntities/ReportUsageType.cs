@@ -5,7 +5,7 @@ namespace Entities.ReportsEntities;
 
 /// <summary>
 /// Values are grouped by the menu areas in the comments: 0 to 51 cover admission and cashier, 60 to
-/// 64 cover discharge and invoices, and 90 to 92 cover staff letters.
+/// 64 cover discharge and invoices, 90 to 95 cover staff letters and 96 the payslip.
 /// </summary>
 public enum ReportUsageType
 {
@@ -70,4 +70,10 @@ public enum ReportUsageType
     [Display(Name = "اشتغال به کار")] OnWork = 90 ,
     [Display(Name = "کسر از حقوق")] PayRoll = 91 ,
     [Display(Name = "ضمانت")] Gaurantee = 92,
+    [Display(Name = "درخواست عمومی")] GeneralRequest = 93,
+    [Display(Name = "درخواست حج")] HajRequest = 94,
+    [Display(Name = "درخواست وام")] LoanRequest = 95,
+
+    // منابع انسانی/فیش حقوقی
+    [Display(Name = "فیش حقوقی")] FishSalary = 96,
 }

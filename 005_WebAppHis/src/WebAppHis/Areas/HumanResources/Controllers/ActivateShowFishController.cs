@@ -96,6 +96,7 @@ namespace WebAppHis.Areas.HumanResources.Controllers
                 vm.Year_ = activefish.Year_;
                 vm.PersianMonth = activefish.PersianMonth!;
                 vm.IsActive = activefish.IsActive;
+                vm.Description = activefish.Description;
             }
 
             return PartialView("_Render", vm);

@@ -66,7 +66,7 @@ public class FishSalaryRahkaransController : BaseHumanResourceController
         string controllerName = this.ControllerContext.RouteData.Values["controller"]?.ToString();
         var work = await _workTable.CreateUserPageHistory("فیش حقوقی", areaName, controllerName, actionName);
         var userId = User?.Identity?.GetUserId();
-        ViewBag.ReportIds = new SelectList(await GetHasAccessReports(userId,ReportType.Stimul, ReportUsageType.FishSalary,cancellationToken), "Id", "DisplayName");
+        ViewBag.ReportIds = new SelectList(await GetHasAccessReports(userId,ReportType.General, ReportUsageType.FishSalary,cancellationToken), "Id", "DisplayName");
 
         ViewBag.TableFieldsViewModel = new TableFieldsViewModel(areaName, controllerName, "نمایش فیش حقوقی", 0, "", "", "Index", "");
 

@@ -80,7 +80,7 @@ public class HumanResourceController : BaseHumanResourceController
         var fromDate = date.FromDate.ConvertMiladiToShamsi("yyyy/MM/dd");
         var toDate = date.ToDate.ConvertMiladiToShamsi("yyyy/MM/dd");
         var marriageDate = await _context.Users
-         .Where(m => m.MaritalStatus == 2 && m.MarriageDate != default(DateTime)
+         .Where(m => m.MaritalStatus == Entities.Person.MaritalStatus.Married && m.MarriageDate != default(DateTime)
              && m.MarriageDate >= (date.FromDate)
              && m.MarriageDate <= (date.ToDate))
          .Select(s => new UsersViewModel
@@ -226,11 +226,11 @@ public class HumanResourceController : BaseHumanResourceController
         }
 
         var model = await _context.HrRequest.Include(i => i.User)
-            .Where(w => w.Id == id && w.UserId == User.Identity.GetUserId())
+            .Where(w => w.Id == id)
             .FirstOrDefaultAsync();
         if (model != null)
         {
-            if (model.HrRequestStatusType == HrRequestStatusType.Submission)
+            if (model.HrRequestStatusType == HrRequestStatusType.Requested)
             {
                 model.ViewedBy = User.Identity.GetUserId();
                 model.ViewedDate = DateTime.Now;

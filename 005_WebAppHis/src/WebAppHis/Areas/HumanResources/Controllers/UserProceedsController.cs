@@ -64,7 +64,7 @@ public class UserProceedsController : BaseHisReportDataController
     {
         var vm = new UserProccedsDoServiceViewmodel();
         var userId = _accessor.HttpContext?.User?.Identity?.GetUserId();
-        vm.ReportIds = new SelectList(await GetHasAccessReports(userId, ReportType.General, ReportUsageType.HumanResourcesShowReportsHasAccess, cancellationToken), "Id", "DisplayName");
+        vm.ReportIds = new SelectList(await GetHasAccessReports(userId, ReportType.General, ReportUsageType.DoService, cancellationToken), "Id", "DisplayName");
         return View("_UserProccedsDoServiceFrom", vm);
     }
 
@@ -76,9 +76,9 @@ public class UserProceedsController : BaseHisReportDataController
         var userId = _accessor.HttpContext?.User?.Identity?.GetUserId();
         if (!ModelState.IsValid)
         {
-            viewmodel.ReportIds = new SelectList(await GetHasAccessReports(userId, ReportType.General, ReportUsageType.HumanResourcesShowReportsHasAccess, cancellationToken), "Id", "DisplayName");
+            viewmodel.ReportIds = new SelectList(await GetHasAccessReports(userId, ReportType.General, ReportUsageType.DoService, cancellationToken), "Id", "DisplayName");
             ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
-            return RedirectToAction("Index", "FishSalaryRahkarans", new { message = "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...! " });
+            return RedirectToAction("Index", "FishSalaryRahkarans", new { msg = "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...! " });
         }
         // The non-print path overwrites this default before loading.
         var ReportFileName = "wwwroot/Reports/GeneralReports/Admission/AdmissionList1.mrt";
@@ -95,22 +95,22 @@ public class UserProceedsController : BaseHisReportDataController
         // other buttons build the report now.
         if (submitButton != "چاپ")
         {
-            var r = await _locations.GetLocationReports(UnitOfWorksParentId, ReportUsageType.HumanResourcesShowReportsHasAccess, viewmodel.ReportId);
+            var r = await _locations.GetLocationReports(UnitOfWorksParentId, ReportUsageType.DoService, viewmodel.ReportId);
             var reports = r;
             if (reports == null || !reports.Any())
             {
                 ModelState.AddModelError("", "گزارش تعریف نشده است");
-                return RedirectToAction("Index", "FishSalaryRahkarans", new { message = "گزارش تعریف نشده است " });
+                return RedirectToAction("Index", "FishSalaryRahkarans", new { msg = "گزارش تعریف نشده است " });
             }
 
             // If no row matches ReportId, these become null or false and the usage type falls back
-            // to HumanResourcesShowReportsHasAccess.
+            // to DoService.
             viewModelParam.StoredProcedureName = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.StoredProcedureName;
             viewModelParam.IsUsingStoredProcedure = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.IsUsingStoredProcedure ?? false;
             viewModelParam.ReportFileName = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.FileName;
-            viewModelParam.ReportUsageType = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.ReportUsageType ?? ReportUsageType.HumanResourcesShowReportsHasAccess;
-            // For example, usage type HumanResourcesShowReportsHasAccess and file "A.mrt" give
-            // "wwwroot/Reports/GeneralReports/HumanResourcesShowReportsHasAccess/A.mrt".
+            viewModelParam.ReportUsageType = reports?.FirstOrDefault(f => f.ReportId == viewmodel.ReportId)?.ReportUsageType ?? ReportUsageType.DoService;
+            // For example, usage type DoService and file "A.mrt" give
+            // "wwwroot/Reports/GeneralReports/DoService/A.mrt".
             ReportFileName = "wwwroot/Reports/GeneralReports/" + viewModelParam.ReportUsageType.ToString() + "/" + viewModelParam.ReportFileName;
 
             report.Load(StiNetCoreHelper.MapPath(this, ReportFileName));
@@ -135,7 +135,7 @@ public class UserProceedsController : BaseHisReportDataController
             else
             {
                 ModelState.AddModelError("", "داده ای برای نمایش وجود ندارد. ورودی ها را بررسی نمایید ...!");
-                return RedirectToAction("Index", "FishSalaryRahkarans", new { message = " اطلاعات مورد نظر پیدا نشد و یا آماده نمایش نیست." });
+                return RedirectToAction("Index", "FishSalaryRahkarans", new { msg = " اطلاعات مورد نظر پیدا نشد و یا آماده نمایش نیست." });
             }
         }
         // GetOrCreateAsync would return an earlier entry unchanged, so the old one is removed
@@ -167,12 +167,12 @@ public class UserProceedsController : BaseHisReportDataController
     public async Task<IActionResult> GetReport(CancellationToken cancellationToken)
     {
 
-        var userId = this.User?.Identity?.Name;
+        var userId = this.User?.Identity?.GetUserId();
         var paramdata = _cache.Get<UserProccedsDoServiceViewmodel>("UserProccedParamData" + userId);
         // Missing after ten minutes, or once an earlier viewer request has used it.
         if (paramdata == null) return NotFound();
         // Location 0 is used when the cached form has none.
-        var reports = await _locations.GetLocationReports(paramdata?.LocationId ?? 0, ReportUsageType.HumanResourcesShowReportsHasAccess, paramdata.ReportId);
+        var reports = await _locations.GetLocationReports(paramdata?.LocationId ?? 0, ReportUsageType.DoService, paramdata.ReportId);
         if (reports == null) return NotFound();
         paramdata.StoredProcedureName = reports?.FirstOrDefault(f => f.ReportId == paramdata.ReportId)?.StoredProcedureName;
         paramdata.IsUsingStoredProcedure = reports?.FirstOrDefault(f => f.ReportId == paramdata.ReportId)?.IsUsingStoredProcedure ?? false;
