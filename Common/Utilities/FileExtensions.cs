@@ -7,7 +7,8 @@ namespace Common.Utilities
         public enum FileType
         {
             Image,
-            Document
+            Document,
+            Draw
         }
 
         private static readonly Dictionary<string, byte[][]> ImageSignatures = new(StringComparer.OrdinalIgnoreCase)
@@ -20,12 +21,33 @@ namespace Common.Utilities
         };
 
         /// <summary>
+        /// The messenger's attachments (images, PDF, Office files, archives), keyed by the
+        /// content type its callers pass.
+        /// </summary>
+        private static readonly Dictionary<string, byte[][]> DrawSignatures = new(StringComparer.OrdinalIgnoreCase)
+        {
+            ["image/jpeg"] = [[0xFF, 0xD8, 0xFF]],
+            ["image/png"] = [[0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A]],
+            ["image/gif"] = [[0x47, 0x49, 0x46, 0x38]],
+            ["image/bmp"] = [[0x42, 0x4D]],
+            ["application/pdf"] = [[0x25, 0x50, 0x44, 0x46]],
+            ["application/msword"] = [[0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1]],
+            ["application/vnd.ms-excel"] = [[0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1]],
+            ["application/vnd.openxmlformats-officedocument.wordprocessingml.document"] = [[0x50, 0x4B, 0x03, 0x04]],
+            ["application/vnd.openxmlformats-officedocument.spreadsheetml.sheet"] = [[0x50, 0x4B, 0x03, 0x04]],
+            ["application/zip"] = [[0x50, 0x4B, 0x03, 0x04]],
+            ["application/x-zip-compressed"] = [[0x50, 0x4B, 0x03, 0x04]],
+            ["application/x-rar-compressed"] = [[0x52, 0x61, 0x72, 0x21]],
+            ["application/vnd.rar"] = [[0x52, 0x61, 0x72, 0x21]]
+        };
+
+        /// <summary>
         /// Whether the file's extension is one of the type's and its first bytes are that
         /// format's signature.
         /// </summary>
         public static bool IsValidFile(this byte[] file, FileType type, string extension)
         {
-            var signatures = type == FileType.Image ? ImageSignatures : new();
+            var signatures = type == FileType.Image ? ImageSignatures : type == FileType.Draw ? DrawSignatures : new();
             return file != null && signatures.TryGetValue(extension?.Trim().TrimStart('.') ?? "", out var starts)
                    && starts.Any(start => file.Length >= start.Length && file.AsSpan(0, start.Length).SequenceEqual(start));
         }

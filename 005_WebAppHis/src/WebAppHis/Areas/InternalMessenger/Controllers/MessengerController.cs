@@ -268,7 +268,7 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
                 {
                     No1 = vm.No1,
                     No2 = vm.No2,
-                    StatusType = submitButton == "ارسال" ? Entities.InternalMessenger.MessageStatusType.Send : Entities.InternalMessenger.MessageStatusType.Draft,
+                    StatusType = submitButton == "ارسال" ? Entities.InternalMessenger.MessageStatusType.Sent : Entities.InternalMessenger.MessageStatusType.Draft,
                     SendDateTime = (submitButton == "ارسال") ? System.DateTime.Now : null,
                     Subject = vm.Subject,
                     Content = vm.Content,
@@ -325,7 +325,7 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
 
             InternalMessengerDetailViewmodel vm = new InternalMessengerDetailViewmodel() { Id = model.Id, MessageNo = model.No1 + "-" + model.No2, Subject = model.Subject, Content = model.Content, SenderName = model.SenderUser.FirstName + " " + model.SenderUser.LastName, Receivers = string.Join(",", receivers.Select(s => s.ReceiverUser.LastName + "-" + s.ReceiverUser.FirstName).ToArray()) };
 
-            var files = await _context.InternalMessageFiles.Where(w => (w.MessageId == id || w.MessageId == model.Id)).Select(s => new FileAttachmentViewmodel() { Id = s.Id, FileName = s.FileName, FileType = s.FileType }).ToListAsync();
+            var files = await _context.InternalMessageFiles.Where(w => (w.MessageId == id || w.MessageId == model.Id) && w.IsActive).Select(s => new FileAttachmentViewmodel() { Id = s.Id, FileName = s.FileName, FileType = s.FileType }).ToListAsync();
             if (files.Any())
                 vm.Attachment = files;
 
@@ -353,10 +353,10 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
             ViewBag.CurrentReceiverUserIds = string.Join(',', currentReceiverUserIds);
 
 
-            var files = await _context.InternalMessageFiles.Where(w => (w.MessageId == id)).Select(s => new FileAttachmentViewmodel() { Id = s.Id, FileName = (s.FileName.Length > 10 ? s.FileName.Substring(0, 10) : s.FileName), FileType = s.FileType }).ToListAsync();
+            var files = await _context.InternalMessageFiles.Where(w => (w.MessageId == id) && w.IsActive).Select(s => new FileAttachmentViewmodel() { Id = s.Id, FileName = (s.FileName.Length > 10 ? s.FileName.Substring(0, 10) : s.FileName), FileType = s.FileType }).ToListAsync();
 
 
-            InternalMessengerEditViewmodel vm = new InternalMessengerEditViewmodel() { MessageNo = model.No1 + "-" + model.No2, Subject = model.Subject, Content = model.Content, SenderName = model.SenderUser.FirstName + " " + model.SenderUser.LastName , Attachment = files };
+            InternalMessengerEditViewmodel vm = new InternalMessengerEditViewmodel() { Id = model.Id, MessageNo = model.No1 + "-" + model.No2, Subject = model.Subject, Content = model.Content, SenderName = model.SenderUser.FirstName + " " + model.SenderUser.LastName , Attachment = files };
 
             string areaName = this.ControllerContext.RouteData.Values["area"]?.ToString()!;
 			string actionName = this.ControllerContext.RouteData.Values["action"]?.ToString()!;
@@ -400,7 +400,8 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
                 }
 
                 model.Subject = vm.Subject;
-                model.StatusType = submitButton == "ارسال" ? Entities.InternalMessenger.MessageStatusType.Send : Entities.InternalMessenger.MessageStatusType.Draft;
+                model.Content = vm.Content;
+                model.StatusType = submitButton == "ارسال" ? Entities.InternalMessenger.MessageStatusType.Sent : Entities.InternalMessenger.MessageStatusType.Draft;
                 model.SendDateTime = (submitButton == "ارسال") ? System.DateTime.Now : null;
 
                 List<InternalMessageFile> files = new List<InternalMessageFile>();
@@ -489,8 +490,8 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
 				return View("IndexPublic1");
             }
 
-            var files = await _context.InternalMessageFiles.Where(w => (w.MessageId == id)).Select(s => new FileAttachmentViewmodel() { Id = s.Id, FileName = s.FileName, FileType = s.FileType }).ToListAsync();
-            InternalMessengerReplyViewmodel vm = new InternalMessengerReplyViewmodel() { MessageId = id, Subject = model.InternalMessage.Subject, SenderUserId = model.ReceiverUserId, MessageContent = model.InternalMessage.Content, ReceiverName = model.InternalMessage.SenderUser.FirstName + " " + model.InternalMessage.SenderUser.LastName,ReceiverUserId=model.InternalMessage.SenderUserId };
+            var files = await _context.InternalMessageFiles.Where(w => (w.MessageId == id) && w.IsActive).Select(s => new FileAttachmentViewmodel() { Id = s.Id, FileName = s.FileName, FileType = s.FileType }).ToListAsync();
+            InternalMessengerReplyViewmodel vm = new InternalMessengerReplyViewmodel() { Id = model.Id, MessageId = id, Subject = model.InternalMessage.Subject, SenderUserId = model.ReceiverUserId, MessageContent = model.InternalMessage.Content, ReceiverName = model.InternalMessage.SenderUser.FirstName + " " + model.InternalMessage.SenderUser.LastName,ReceiverUserId=model.InternalMessage.SenderUserId };
             if (files.Any())
                 vm.MessageAttachment = files;
 
@@ -573,7 +574,7 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
                 InternalMessage newMsg = new InternalMessage()
                 {
                     ReplyId = vm.MessageId,
-                    StatusType = submitButton == "ارسال" ? Entities.InternalMessenger.MessageStatusType.Send : Entities.InternalMessenger.MessageStatusType.Draft,
+                    StatusType = submitButton == "ارسال" ? Entities.InternalMessenger.MessageStatusType.Sent : Entities.InternalMessenger.MessageStatusType.Draft,
                     SendDateTime = (submitButton == "ارسال") ? System.DateTime.Now : null,
 
                     Subject = baseMessage.InternalMessage.Subject,
@@ -617,7 +618,7 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
 
             InternalMessengerDetailViewmodel vm = new InternalMessengerDetailViewmodel() { Id = model.Id,MessageId = model.MessageId, MessageNo = model.InternalMessage.No1 + "-" + model.InternalMessage.No2, Subject = model.InternalMessage.Subject, Content = model.InternalMessage.Content, SenderName = model.InternalMessage.SenderUser.FirstName + " " + model.InternalMessage.SenderUser.LastName };
 
-            var files = await _context.InternalMessageFiles.Where(w => (w.MessageId == id)).Select(s => new FileAttachmentViewmodel() { Id = s.Id, FileName = s.FileName, FileType = s.FileType }).ToListAsync();
+            var files = await _context.InternalMessageFiles.Where(w => (w.MessageId == id) && w.IsActive).Select(s => new FileAttachmentViewmodel() { Id = s.Id, FileName = s.FileName, FileType = s.FileType }).ToListAsync();
             if (files.Any())
                 vm.Attachment = files;
 
@@ -625,7 +626,7 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
             if (model.ReadDateTime ==  null)
             {
                 model.ReadDateTime = DateTime.Now;
-                model.InternalMessage.StatusType = Entities.InternalMessenger.MessageStatusType.Readed;
+                model.InternalMessage.StatusType = Entities.InternalMessenger.MessageStatusType.Read;
                 await _context.UpdateAsync(model);
             }
             return PartialView("_ViewMessage",vm);
