@@ -279,7 +279,7 @@ namespace Service
             return await GetHasAccessLocationIdsAsync(CurrentUserId);
         }
 
-        public async Task<List<LocationNameViewmodel>> GetHasAccessParentLocations(int? parentLocationId)
+        public async Task<List<LocationNameViewmodel>> GetHasAccessParentLocations(int? parentLocationId, bool getImage = true)
         {
             var hasAccessLocationIds = await GetLocationRolesIdByIdAsync();
             var locations = await _context.Locations.AsNoTracking()
@@ -302,7 +302,7 @@ namespace Service
                 ParentLocationId = s.ParentLocationID,
                 ParentLocationName = s.ParentLocationName,
                 IsActive = s.IsActive,
-                Image = s.Image == null ? null : Convert.ToBase64String(s.Image),
+                Image = s.Image == null || !getImage ? null : Convert.ToBase64String(s.Image),
                 baseLocationTypes = s.baseLocationTypes
             }).ToList();
         }

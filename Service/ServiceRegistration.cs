@@ -2,6 +2,8 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Data.UnitOfWork;
+using Service.Api;
+using Service.Api.Contracts;
 using Service.Contracts;
 using Service.HealthCareServices;
 using Service.BmiHealthService;
@@ -43,6 +45,7 @@ namespace Service
             services.AddScoped<IServiceEventRepository, ServiceEventRepository>();
             services.AddScoped<IBillingAccountRepository, BillingAccountRepository>();
             services.AddScoped<IPatientsRepository, PatientsRepository>();
+            services.AddScoped<IJwtService, JwtService>();
             services.AddHttpClient<IHealthCareWebServices, HealthCareWebServices>();
             services.AddHttpClient<IBmiRepository, BmiRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();

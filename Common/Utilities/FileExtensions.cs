@@ -40,6 +40,20 @@ namespace Common.Utilities
         }
 
         /// <summary>
+        /// Saves an uploaded image at filePath, taken under the current directory (the content
+        /// root of the running site) even when it starts with '/', making its folder. The image is
+        /// stored as sent: width and height (the size of a thumbnail) are not applied, since no
+        /// image library is at hand here.
+        /// </summary>
+        public static async Task UploadFileImageAsync(this IFormFile file, string filePath, int width, int height)
+        {
+            var fullPath = Path.Combine(Directory.GetCurrentDirectory(), filePath.TrimStart('/', '\\'));
+            Directory.CreateDirectory(Path.GetDirectoryName(fullPath)!);
+            await using var stream = new FileStream(fullPath, FileMode.Create);
+            await file.CopyToAsync(stream);
+        }
+
+        /// <summary>
         /// Deletes the file at this path, if there is one.
         /// </summary>
         public static void DeleteFile(this string filePath)

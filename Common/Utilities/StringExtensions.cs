@@ -62,5 +62,13 @@ namespace Common.Utilities
         {
             return str.HasValue() ? str.Trim().Fa2En().FixPersianChars() : null;
         }
+
+        /// <summary>
+        /// A random id of this many letters and digits (the prefix of an uploaded file's name).
+        /// </summary>
+        public static string GenerateId(int length)
+        {
+            return System.Security.Cryptography.RandomNumberGenerator.GetString("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789", length);
+        }
     }
 }

@@ -19,6 +19,7 @@ namespace Service.Contracts
         Task<IdentityResult> UpdateAsync(User user);
         Task<IdentityResult> AddToRoleAsync(User user, string role);
         Task<User> FindByNameAsync(string userName);
+        Task<bool> CheckPasswordAsync(User user, string password);
         Task<User> FindByIdAsync(string userId);
         Task<IList<string>> GetRolesAsync(User user);
         Task<IdentityResult> AddToRolesAsync(User user, IEnumerable<string> roles);
@@ -79,9 +80,9 @@ namespace Service.Contracts
 
         /// <summary>
         /// The centres the signed-in user may use (null), or the children of the given location
-        /// that the user may use.
+        /// that the user may use; getImage false leaves out their images (the API's lists).
         /// </summary>
-        Task<List<LocationNameViewmodel>> GetHasAccessParentLocations(int? parentLocationId);
+        Task<List<LocationNameViewmodel>> GetHasAccessParentLocations(int? parentLocationId, bool getImage = true);
 
         /// <summary>
         /// The ids of every location the signed-in user may use.

@@ -1,4 +1,7 @@
+using System.Text;
+using Asp.Versioning;
 using Common;
+using Common.Api.Attributes;
 using Coravel;
 using Data;
 using Data.Contexts;
@@ -8,6 +11,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.WebEncoders;
+using Microsoft.IdentityModel.Tokens;
 using System.Text.Encodings.Web;
 using System.Text.Unicode;
 using Microsoft.EntityFrameworkCore;
@@ -92,6 +96,28 @@ var marked = new[] { typeof(PortalDbContext).Assembly, typeof(SamanKish.Reposito
 foreach (var type in marked)
     foreach (var contract in type.GetInterfaces().Where(i => i != typeof(ITransientDependency)))
         services.AddTransient(contract, type);
+
+// The API (Areas/API, MedicalFiles' V1): its token is a JWT sent as "Authorization: Bearer ...",
+// signed and encrypted with the keys of JwtSettings (Service.Api.JwtService). Only the actions marked
+// [JwtAuthentication] use this scheme; the site keeps its cookie as the default.
+var jwtSettings = configuration.GetSection(nameof(JwtSettings)).Get<JwtSettings>();
+services.AddAuthentication().AddJwtBearer(JwtAuthenticationAttribute.Scheme, options =>
+{
+    options.TokenValidationParameters = new TokenValidationParameters
+    {
+        ValidIssuer = jwtSettings.Issuer,
+        ValidAudience = jwtSettings.Audience,
+        IssuerSigningKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(jwtSettings.SecretKey)),
+        TokenDecryptionKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(jwtSettings.EncrypKey)),
+        ClockSkew = TimeSpan.Zero
+    };
+});
+// The API controllers answer at api/v{version}/...; version 1 when a request names none.
+services.AddApiVersioning(options =>
+{
+    options.DefaultApiVersion = new ApiVersion(1, 0);
+    options.AssumeDefaultVersionWhenUnspecified = true;
+}).AddMvc();
 
 services.AddServiceLayer();
 services.AddAutoMapper(_ => { }, typeof(Program).Assembly);

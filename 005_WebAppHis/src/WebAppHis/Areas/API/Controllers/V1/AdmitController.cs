@@ -1,7 +1,11 @@
+using Asp.Versioning;
+using Common.Api;
+using Common.Api.Attributes;
 using Entities.IdentityEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
+using Service.Api.Contracts;
 using Service.Contracts;
 using Service.HisRepository.Interfaces;
 using ViewModels.HisApi;

@@ -1,8 +1,13 @@
+using Asp.Versioning;
+using Common.Api;
+using Common.Api.Attributes;
+using Common.Exceptions;
 using Common.Utilities;
 using Entities.IdentityEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
+using Service.Api.Contracts;
 using Service.Contracts;
 using Services.Contracts;
 using ViewModels.HisApi;

@@ -1,3 +1,4 @@
+using Asp.Versioning;
 using Common.Utilities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -15,7 +16,7 @@ namespace WebAppHis.Areas.MedicalFiles.Controllers.V1
     public class FileController : ControllerBase
     {
         [HttpPost]
-        public async Task<IActionResult> Upload([FromBody] ScannedMedicalFilesViewmodel vm)
+        public async Task<IActionResult> Upload([FromForm] ScannedMedicalFilesViewmodel vm)
         {
 
             var files = Request.Form.Files;

@@ -1,3 +1,6 @@
+using Asp.Versioning;
+using Common.Api;
+using Common.Api.Attributes;
 using Common.Utilities;
 using Data;
 using Entities.MedicalFilesEntities;
@@ -5,6 +8,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
+using ScanDoc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
