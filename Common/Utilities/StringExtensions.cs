@@ -78,5 +78,13 @@ namespace Common.Utilities
         {
             return str.Length <= length ? str : str.Substring(str.Length - length);
         }
+
+        /// <summary>
+        /// A random id of this many letters and digits (the prefix of an uploaded file's name).
+        /// </summary>
+        public static string GenerateId(int length)
+        {
+            return System.Security.Cryptography.RandomNumberGenerator.GetString("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789", length);
+        }
     }
 }
