@@ -7,7 +7,8 @@ namespace Common.Utilities
         public enum FileType
         {
             Image,
-            Document
+            Document,
+            Compress
         }
 
         private static readonly Dictionary<string, byte[][]> ImageSignatures = new(StringComparer.OrdinalIgnoreCase)
@@ -19,13 +20,29 @@ namespace Common.Utilities
             ["bmp"] = [[0x42, 0x4D]]
         };
 
+        private static readonly byte[] Zip = [0x50, 0x4B, 0x03, 0x04], Ole = [0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1];
+
+        private static readonly Dictionary<string, byte[][]> DocumentSignatures = new(StringComparer.OrdinalIgnoreCase)
+        {
+            ["pdf"] = [[0x25, 0x50, 0x44, 0x46]],
+            ["doc"] = [Ole], ["xls"] = [Ole], ["ppt"] = [Ole],
+            ["docx"] = [Zip], ["xlsx"] = [Zip], ["pptx"] = [Zip]
+        };
+
+        private static readonly Dictionary<string, byte[][]> CompressSignatures = new(StringComparer.OrdinalIgnoreCase)
+        {
+            ["zip"] = [Zip],
+            ["rar"] = [[0x52, 0x61, 0x72, 0x21]],
+            ["7z"] = [[0x37, 0x7A, 0xBC, 0xAF, 0x27, 0x1C]]
+        };
+
         /// <summary>
         /// Whether the file's extension is one of the type's and its first bytes are that
         /// format's signature.
         /// </summary>
         public static bool IsValidFile(this byte[] file, FileType type, string extension)
         {
-            var signatures = type == FileType.Image ? ImageSignatures : new();
+            var signatures = type switch { FileType.Image => ImageSignatures, FileType.Document => DocumentSignatures, _ => CompressSignatures };
             return file != null && signatures.TryGetValue(extension?.Trim().TrimStart('.') ?? "", out var starts)
                    && starts.Any(start => file.Length >= start.Length && file.AsSpan(0, start.Length).SequenceEqual(start));
         }

@@ -16,14 +16,12 @@ using Common;
 #nullable disable
 #nullable restore
 #line 2 "C:\Users\WELTENOR\source\repos\SessionManagement_new\WebAppHis\Areas\Assets\Views\_ViewImports.cshtml"
-using Data.Contracts;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 3 "C:\Users\WELTENOR\source\repos\SessionManagement_new\WebAppHis\Areas\Assets\Views\_ViewImports.cshtml"
-using Entities.Home;
 
 #line default
 #line hidden
@@ -63,14 +61,12 @@ using Microsoft.AspNetCore.Identity;
 #nullable disable
 #nullable restore
 #line 9 "C:\Users\WELTENOR\source\repos\SessionManagement_new\WebAppHis\Areas\Assets\Views\_ViewImports.cshtml"
-using ViewModels.HelpersViewModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 11 "C:\Users\WELTENOR\source\repos\SessionManagement_new\WebAppHis\Areas\Assets\Views\_ViewImports.cshtml"
-using Entities.Receptions;
 
 #line default
 #line hidden

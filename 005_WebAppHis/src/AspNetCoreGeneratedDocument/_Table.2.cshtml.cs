@@ -9,7 +9,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     
     #line 1 "C:\Projects\ElvoRio\Market.Web\Areas\Assets\Views\GoodsUnits\_Table.cshtml"
-    using Entities.AccessLayerData;
     
     #line default
     #line hidden

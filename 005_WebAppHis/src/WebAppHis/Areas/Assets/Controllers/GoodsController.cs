@@ -1,11 +1,9 @@
 using Common;
-using Common.Structures;
 using Entities.AssetsEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using Microsoft.OpenApi.Extensions;
 using Service.Contracts;
 using System.ComponentModel;
 
@@ -120,7 +118,7 @@ public class GoodsController : BaseVELTEVEXController
                 vm.CategoryID = model.CategoryID;
                 vm.TypeID = model.TypeID;
                 vm.TypeName = model.AssetsType.TypeName;
-                vm.KindName = model.GoodsKind.GetDisplayName();
+                vm.KindName = model.GoodsKind.GetEnumDisplayName();
                 vm.GoodsKind = model.GoodsKind;
                 vm.UnitID = model.UnitID;
                 vm.UnitName = model.GoodsUnit.UnitName;

@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.FileProviders;
-using NLog;
 using Service.Contracts;
 using System.ComponentModel;
 using System.Data;
@@ -135,7 +134,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                     DocDate = viewmodel.DocDate.ConvertShamsiToMiladi().Value,
                     DocNo = viewmodel.DocNo,
                     Description = viewmodel.Description,
-                    AssetsDocumentKind=Entities.AssetsEntities.AssetsDocumentKind.AddAssets,
+                    AssetsDocumentKind=Entities.AssetsEntities.AssetsDocumentKind.InCome,
                     AssetsDocumentType = viewmodel.AssetsDocumentType,
                     LocationID = plid,
                     ShopID = viewmodel.ShopID

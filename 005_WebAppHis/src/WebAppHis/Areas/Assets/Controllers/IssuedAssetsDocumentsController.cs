@@ -126,7 +126,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                     DocDate = viewmodel.DocDate.ConvertShamsiToMiladi().Value,
                     DocNo = viewmodel.DocNo,
                     Description = viewmodel.Description,
-                    AssetsDocumentKind = AssetsDocumentKind.Issue,
+                    AssetsDocumentKind = AssetsDocumentKind.Issued,
                     AssetsDocumentType = viewmodel.AssetsDocumentType,
                     LocationID = plid,
                     UserID = viewmodel.UserID,
@@ -180,7 +180,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                     //مستر سند خروجی
                     AssetsDocuments doc = new AssetsDocuments
                     {
-                        AssetsDocumentKind = AssetsDocumentKind.Issue,
+                        AssetsDocumentKind = AssetsDocumentKind.Issued,
                         DocDate = viewmodel.DocDate.ConvertShamsiToMiladi().Value,
                         DocNo = viewmodel.DocNo,
                         AssetsDocumentType = viewmodel.AssetsDocumentType,

@@ -1,4 +1,3 @@
-using Entities.SecurityEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -10,7 +9,6 @@ using ViewModels.Assets;
 using WebAppHis.Areas.VELTEVEX.Controllers;
 using Common.Attributes;
 using Common;
-using ViewModels.Security;
 using Entities.AssetsEntities;
 using Data;
 namespace WebAppHis.Areas.Assets.Controllers
@@ -132,7 +130,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                             model.PhoneNumber = viewmodel.PhoneNumber;
                             model.IsActive = viewmodel.IsActive;
                             await _Context.SaveChangesAsync();
-                            TempData["notification"] = this.EditSuccess;
+                            TempData["notification"] = EditSuccess;
                         }
 
                         catch (DbUpdateConcurrencyException ex)
@@ -173,7 +171,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                     };
                     _Context.Shops.Add(shop);
                     await _Context.SaveChangesAsync();
-                    TempData["notification"] = this.InsertSuccess;
+                    TempData["notification"] = InsertSuccess;
                 }
             }
             // The same partial is returned in every case, so model errors and the posted values

@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Service.Contracts;
 using Service.HisRepository.Interfaces;
-using ViewModels.Core;
 using ViewModels.Crm;
 using ViewModels.Location;
 using ViewModels.ReportRequiermentsViewModels;
@@ -53,7 +52,7 @@ public class CustomerController : BaseCrmController
         search = string.IsNullOrWhiteSpace(search) ? "" : search.CleanString();
         var plid = GetParentLocationIdFromSession();
         var model =  _context.CrmSMS.Include(i => i.Locations).ThenInclude(t => t.locations).Where(w => w.LocationId == plid)
-            .Where(w=> w.ContactType == ContactTypeList.Patient).Where(w => w.Title.Contains(search) || w.Content.Contains(search)).OrderByDescending(o => o.InsertDate).Skip(offset).Take(limit)
+            .Where(w=> w.ContactType == CrmSMSContactType.Customer).Where(w => w.Title.Contains(search) || w.Content.Contains(search)).OrderByDescending(o => o.InsertDate).Skip(offset).Take(limit)
             .Select(s => new CrmSMSViewmodel()
             {
                 Id = s.Id,
@@ -88,7 +87,7 @@ public class CustomerController : BaseCrmController
         
         var vm = new CrmSMSCEViewmodel()
         {
-            LocationsList = new TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location,AdmissionType.All),null)
+            LocationsList = new TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location),null)
         };
         if (id == 0)
         {
@@ -101,7 +100,7 @@ public class CustomerController : BaseCrmController
             ModelState.AddModelError("", "خطا در خواندن داده ها");
             return PartialView("_Render", vm);
         }
-        if (model.StatusType != StatusType.Draft)
+        if (model.StatusType != CrmStatusType.Draft)
         {
             ModelState.AddModelError("", "ویرایش تنها در حالت پیش نویس مجاز است");
             return PartialView("_Edit", vm);
@@ -125,7 +124,7 @@ public class CustomerController : BaseCrmController
             var plid = GetParentLocationIdFromSession();
             var location = await GetHasAccessParentLocations(plid);
             if (!location.Any()) return null;
-            vm.LocationsList = new TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location, AdmissionType.All), null);
+            vm.LocationsList = new TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location), null);
             return PartialView("_Render", vm);
         }
         if (vm.Id == 0)
@@ -155,7 +154,7 @@ public class CustomerController : BaseCrmController
             return PartialView("_Edit", vm);
         }
 
-        if (model.StatusType != StatusType.Draft)
+        if (model.StatusType != CrmStatusType.Draft)
         {
             ModelState.AddModelError("", "ویرایش فقط در وضعیت پیش نویس قابل انجام است.");
             return PartialView("_Edit", vm);

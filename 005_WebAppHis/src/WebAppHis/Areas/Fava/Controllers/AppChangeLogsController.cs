@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using Common.Utilities;
 using Service.Contracts;
 using Entities;
-using ViewModels.Fava;
 using WebAppHis.Controllers;
 
 namespace WebAppHis.Areas.Fava.Controllers
@@ -118,7 +117,7 @@ namespace WebAppHis.Areas.Fava.Controllers
                 using (var stream = new MemoryStream())
                 {
                     await vm.File.CopyToAsync(stream);
-                    var res = stream.ToArray().IsValidFile(Common.Utilities.FileExtensions.FileType.Documents,
+                    var res = stream.ToArray().IsValidFile(Common.Utilities.FileExtensions.FileType.Document,
                         Path.GetExtension(vm.File.FileName).Replace('.', ' '));
                         if (res)
                         {

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Service.Contracts;
-using Service.HelpDesk;
 using Service.HisRepository.Interfaces;
 using System;
 using System.Collections.Generic;
