@@ -79,7 +79,8 @@ public class CustomerController : BaseCrmController
         return Json(new { total, rows = list });
     }
     
-    public async Task<IActionResult> Render(int id)
+    // The list's create button calls Render/{locationId}: the campaign's id is read from the query only (?id=, the edit button)
+    public async Task<IActionResult> Render([FromQuery] int id)
     {
         var plid = GetParentLocationIdFromSession();
         var location = await GetHasAccessParentLocations(plid);
@@ -94,7 +95,7 @@ public class CustomerController : BaseCrmController
             vm.ParentLocationId = plid;
             return PartialView("_Render",vm);
         }
-        var model = await _context.CrmSMS.FirstOrDefaultAsync(w => w.Id == id && w.LocationId == plid);
+        var model = await _context.CrmSMS.Include(i => i.Locations).FirstOrDefaultAsync(w => w.Id == id && w.LocationId == plid);
         if (model == null)
         {
             ModelState.AddModelError("", "خطا در خواندن داده ها");
@@ -188,7 +189,8 @@ public class CustomerController : BaseCrmController
         var plid = GetParentLocationIdFromSession();
         var model = _context.CrmCustomers.Include(i=>i.CrmSMS).Where(w=>w.CrmSMS.LocationId == plid).Where(w=> w.Patient.PhoneNumber.Contains(search) || w.Patient.NationalCode.Contains(search) || w.Patient.LastName.Contains(search)).OrderByDescending(o => o.InsertDate).Skip(offset).Take(limit);
         var total = await model.CountAsync();
-        var list = await model.ToListAsync();
+        // the row's own columns: the CrmCustomer entity graph can't be written as JSON (ReportsData's Id and id collide)
+        var list = await model.Select(s => new { s.Id, s.CrmSMSId, s.PatientId, s.SubLocationId, s.IsSent, s.IsDelivered, s.DeliveryDateTime }).ToListAsync();
         if (string.IsNullOrWhiteSpace(search)) search = "";
         if (limit == 0) limit = total;
         if (search != "") total = list.Count();
