@@ -137,7 +137,7 @@ namespace AspNetCoreGeneratedDocument
                                                                                                                                           // The id and RowVersion are appended in the browser
                                                                                                                                           // from each row. A row lacking either field puts the
                                                                                                                                           // text "undefined" into the URL.
-                                                                                                                                          Write(Url.Action("Edit", controller));
+                                                                                                                                          Write(Url.Action("Render", controller));
 
 #line default
 #line hidden

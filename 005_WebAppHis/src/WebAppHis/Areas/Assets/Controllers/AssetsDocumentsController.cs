@@ -52,7 +52,7 @@ namespace WebAppHis.Areas.Assets.Controllers
         // GET: Assets/AssetsDocuments/Create
         public IActionResult Create()
         {
-            ViewData["LocationID"] = new SelectList(_context.Locations, "LocationID", "LocationName");
+            ViewData["LocationID"] = new SelectList(_context.Locations, "Id", "LocationName");
             ViewData["ShopID"] = new SelectList(_context.Shops, "ShopID", "ShopID");
             ViewData["UserID"] = new SelectList(_context.Users, "Id", "Id");
             return View();
@@ -72,7 +72,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                 return RedirectToAction(nameof(Index));
             }
 
-            ViewData["LocationID"] = new SelectList(_context.Locations, "LocationID", "LocationName", assetsDocuments.LocationID);
+            ViewData["LocationID"] = new SelectList(_context.Locations, "Id", "LocationName", assetsDocuments.LocationID);
             ViewData["ShopID"] = new SelectList(_context.Shops, "ShopID", "ShopID", assetsDocuments.ShopID);
             ViewData["UserID"] = new SelectList(_context.Users, "Id", "Id", assetsDocuments.UserID);
             return View(assetsDocuments);
@@ -91,7 +91,7 @@ namespace WebAppHis.Areas.Assets.Controllers
             {
                 return NotFound();
             }
-            ViewData["LocationID"] = new SelectList(_context.Locations, "LocationID", "LocationName", assetsDocuments.LocationID);
+            ViewData["LocationID"] = new SelectList(_context.Locations, "Id", "LocationName", assetsDocuments.LocationID);
             ViewData["ShopID"] = new SelectList(_context.Shops, "ShopID", "ShopID", assetsDocuments.ShopID);
             ViewData["UserID"] = new SelectList(_context.Users, "Id", "Id", assetsDocuments.UserID);
             return View(assetsDocuments);
@@ -129,7 +129,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                 }
                 return RedirectToAction(nameof(Index));
             }
-            ViewData["LocationID"] = new SelectList(_context.Locations, "LocationID", "LocationName", assetsDocuments.LocationID);
+            ViewData["LocationID"] = new SelectList(_context.Locations, "Id", "LocationName", assetsDocuments.LocationID);
             ViewData["ShopID"] = new SelectList(_context.Shops, "ShopID", "ShopID", assetsDocuments.ShopID);
             ViewData["UserID"] = new SelectList(_context.Users, "Id", "Id", assetsDocuments.UserID);
             return View(assetsDocuments);

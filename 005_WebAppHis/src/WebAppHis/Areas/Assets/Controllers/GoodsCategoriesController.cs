@@ -93,7 +93,7 @@ public class GoodsCategoriesController : WebAppHis.Areas.VELTEVEX.Controllers.Ba
                 var model = await _context.GoodsCategories.FindAsync(viewmodel.CategoryID);
                 if (model == null)
                     return NotFound();
-                if (model.CategoryName != viewmodel.CategoryName)   //بررسی تغییر اسم
+                if (model.CategoryName != viewmodel.CategoryName && GoodsCategoryExists(viewmodel.CategoryName))   //بررسی تغییر اسم
                 {
                     if (GoodsCategoryExists(viewmodel.CategoryName))
                         ModelState.AddModelError("", "نام تکراری است");

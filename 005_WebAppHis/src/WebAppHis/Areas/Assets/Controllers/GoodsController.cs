@@ -109,10 +109,12 @@ public class GoodsController : BaseVELTEVEXController
 
         if (id > 0)
         {
-            var model = await _Context.Goods.FindAsync(id);
+            var model = await _Context.Goods.Include(i => i.AssestsCategory).Include(i => i.AssetsType).Include(i => i.GoodsUnit).FirstOrDefaultAsync(f => f.GoodsID == id);
             if (model != null)
             {
                 vm.GoodsID = model.GoodsID;
+                vm.Name = model.Name;
+                vm.IsActive = model.IsActive;
                 vm.AssetsCode = model.AssetsCode;
                 vm.CategoryName = model.AssestsCategory.CategoryName;
                 vm.CategoryID = model.CategoryID;
@@ -183,6 +185,7 @@ public class GoodsController : BaseVELTEVEXController
                         model.GoodsKind = viewmodel.GoodsKind;
                         model.Property = viewmodel.Property;
                         model.SerialNo = viewmodel.SerialNo;
+                        model.Model = viewmodel.Model;
                         model.IsActive = viewmodel.IsActive;
 
 

@@ -67,6 +67,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                     vm.TypeID = model.TypeID;
                     vm.Description = model.Description;
                     vm.TypeName = model.TypeName;
+                    vm.IsActive = model.IsActive;
                 }
             }
             return View("_RenderType", vm);

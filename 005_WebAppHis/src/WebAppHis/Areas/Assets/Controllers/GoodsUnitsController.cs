@@ -67,6 +67,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                     vm.Id = model.Id;
                     vm.Description = model.Description;
                     vm.UnitName = model.UnitName;
+                    vm.IsActive = model.IsActive;
                 }
             }
             return View("_RenderUnit", vm);

@@ -229,6 +229,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                 return NotFound();
             }
             _Context.AssetsDocuments.Remove(assetsDocuments);
+            await _Context.SaveChangesAsync();
             return RedirectToAction(nameof(Index));
         }
 

@@ -47,13 +47,13 @@ namespace WebAppHis.Areas.Assets.Controllers
         public async Task<JsonResult> GetData(string search, string order, int offset, int limit, string sort, int locationid)
         {
             int plid = GetParentLocationIdFromSession(); // بر اساس پرچم در سشن
-            var total = await _Context.AssetsDocuments.CountAsync(w => w.LocationID == plid);
+            var total = await _Context.AssetsDocuments.CountAsync(w => w.LocationID == plid || w.Locations.ParentLocationID == plid); // سندهای مرکز و قسمت های آن
             if (String.IsNullOrWhiteSpace(search))
                 search = "";
             if (limit == 0)
                 limit = total;
             var model = await _Context.AssetsDocuments
-                .Where(w => w.LocationID == plid)
+                .Where(w => w.LocationID == plid || w.Locations.ParentLocationID == plid)
                 .Where(w => w.DocNo.Contains(search))
                 .OrderBy(o => o.DocDate)
                 .Select(s => new AssetsDocumentsViewmodel
@@ -105,7 +105,7 @@ namespace WebAppHis.Areas.Assets.Controllers
         public async Task<IActionResult> Create()
         {
             int plid = GetParentLocationIdFromSession(); // بر اساس پرچم در سشن
-            ViewData["LocationID"] = new SelectList(await _Context.Locations.Where(w => w.ParentLocationID == plid).OrderBy(o => o.LocationName).ToListAsync(), "LocationID", "LocationName");
+            ViewData["LocationID"] = new SelectList(await _Context.Locations.Where(w => w.ParentLocationID == plid).OrderBy(o => o.LocationName).ToListAsync(), "Id", "LocationName");
             ViewData["UserID"] = new SelectList(await _Context.LocationsProviderUsers.Include(i => i.User).Where(w => w.LocationId == plid || w.Locations.ParentLocationID == plid)
                 .Select(s => new { UserID = s.UserID, FullName = s.User.FirstName + " " + s.User.LastName }).ToListAsync(), "UserID", "FullName");
             ViewData["Locations"] = (await _locationsRepository.GetAllLocationsAsync(true, plid));
@@ -135,7 +135,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                 await _Context.SaveChangesAsync();
                 return RedirectToAction(nameof(Index));
             }
-            ViewData["LocationID"] = new SelectList(await _Context.Locations.Where(w => w.ParentLocationID == plid).ToListAsync(), "LocationID", "LocationName", viewmodel.LocationID);
+            ViewData["LocationID"] = new SelectList(await _Context.Locations.Where(w => w.ParentLocationID == plid).ToListAsync(), "Id", "LocationName", viewmodel.LocationID);
             ViewData["UserID"] = new SelectList(await _Context.LocationsProviderUsers.Include(i => i.User).Where(w => w.LocationId == plid || w.Locations.ParentLocationID == plid)
                 .Select(s => new { UserID = s.UserID, FullName = s.User.FirstName + " " + s.User.LastName }).ToListAsync(), "UserID", "FullName");
             return View("CreateDocs", viewmodel);
@@ -196,6 +196,8 @@ namespace WebAppHis.Areas.Assets.Controllers
                 else
                 {
                     document.AssetsDocumentsDetails = docDetail;
+                    await _Context.SaveChangesAsync();
+                    retreiveInsertedDocID = document.AssetsDocumentsID;
                 }
 
                 return RedirectToAction(nameof(IndexDoc), new { docId = retreiveInsertedDocID }); // به عملیات سند مراجعه می کند
@@ -210,6 +212,9 @@ namespace WebAppHis.Areas.Assets.Controllers
             var model = await _Context.AssetsDocumentsDetails.Where(w => w.AssetsDocumentID == docId).AsNoTracking().ToListAsync();
             CreateAssetsDocumentsViewmodel vm = new CreateAssetsDocumentsViewmodel();
             vm.AssetsDocumentID = docId;
+            var document = await _Context.AssetsDocuments.FindAsync(docId); // سربرگ سند برای افزودن کالای بعدی
+            vm.DocNo = document?.DocNo;
+            vm.DocDate = document?.DocDate.ConvertMiladiToShamsi();
             if (model == null || model.Count == 0)
                 vm.Details = new List<AssetsDocumentsDetails>();
             else

@@ -128,6 +128,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                             model.ShopName = viewmodel.ShopName;
                             model.Address = viewmodel.Address;
                             model.PhoneNumber = viewmodel.PhoneNumber;
+                            model.Description = viewmodel.Description;
                             model.IsActive = viewmodel.IsActive;
                             await _Context.SaveChangesAsync();
                             TempData["notification"] = EditSuccess;
