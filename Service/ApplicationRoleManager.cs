@@ -75,6 +75,18 @@ namespace Service
             return await _context.SaveRowsAsync(cancellationToken);
         }
 
+        public async Task<List<LocationRoles>> GetLocationRoleByLocation(int locationId)
+        {
+            return await _context.LocationRoles.AsNoTracking().Include(i => i.Role)
+                .Where(w => w.LocationId == locationId).OrderBy(o => o.Role.Name).ToListAsync();
+        }
+
+        public async Task<List<User>> GetUsersInRoleAsync(string roleId)
+        {
+            return await _context.UserRoles.AsNoTracking().Where(w => w.RoleId == roleId)
+                .Select(s => s.User).OrderBy(o => o.LastName).ToListAsync();
+        }
+
         private static IdentityResult RoleNotFound()
         {
             return IdentityResult.Failed(new IdentityError { Code = nameof(RoleNotFound), Description = "نقش یافت نشد." });

@@ -5,6 +5,7 @@ using Data;
 using Entities.HIS;
 using Entities.IdentityEntities;
 using Entities.LocationsEntities;
+using Entities.Person;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.Identity;
@@ -363,6 +364,18 @@ namespace Service
                 EnableSecondProvider = s.EnableSecondProvider ?? false,
                 EnableSaveRelatedAdmissionInfo = s.EnableSaveRelatedAdmissionInfo ?? false
             }).ToList();
+        }
+
+        public List<PersonFullName> GetAllPersonFullName()
+        {
+            return Users.AsNoTracking().OrderBy(o => o.LastName)
+                .Select(s => new PersonFullName { PersonId = s.Id, FullName = s.LastName + " " + s.FirstName }).ToList();
+        }
+
+        public async Task<string> GetFullName(string userId)
+        {
+            return await Users.AsNoTracking().Where(w => w.Id == userId)
+                .Select(s => s.LastName + " " + s.FirstName).FirstOrDefaultAsync();
         }
 
         private async Task<List<int>> GetHasAccessLocationIdsAsync(string userId)

@@ -43,6 +43,7 @@ namespace Service
             services.AddScoped<IServiceEventRepository, ServiceEventRepository>();
             services.AddScoped<IBillingAccountRepository, BillingAccountRepository>();
             services.AddScoped<IPatientsRepository, PatientsRepository>();
+            services.AddScoped<IHelpDeskRepository, HelpDeskRepository>();
             services.AddHttpClient<IHealthCareWebServices, HealthCareWebServices>();
             services.AddHttpClient<IBmiRepository, BmiRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();

@@ -1,6 +1,7 @@
 using Common.Utilities;
 using Data.AssetsMaapings;
 using Data.CRMMappings;
+using Data.HelpDesk;
 using Data.HISMappings;
 using Data.HRMappings;
 using Data.IdentityMappings;
@@ -151,6 +152,7 @@ namespace Data
             });
             builder.ApplyAssetsConfigs();
             builder.ApplyHrConfigs();
+            builder.ApplyRequestWardConfig();
             if (Database.IsSqlite()) builder.ApplySqliteDefaults();
         }
 

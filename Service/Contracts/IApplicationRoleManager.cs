@@ -1,4 +1,5 @@
 using Entities.IdentityEntities;
+using Entities.LocationsEntities;
 using Microsoft.AspNetCore.Identity;
 
 namespace Service.Contracts
@@ -54,5 +55,16 @@ namespace Service.Contracts
         /// are skipped. Fails when the role does not exist.
         /// </summary>
         Task<IdentityResult> AddOrUpdateAccessReportsByRoleAsync(string roleId, IList<string> reportIds, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The LocationRoles rows of a location, each with its Role (the help desk's roles of a
+        /// ward).
+        /// </summary>
+        Task<List<LocationRoles>> GetLocationRoleByLocation(int locationId);
+
+        /// <summary>
+        /// The users in the role with this id.
+        /// </summary>
+        Task<List<User>> GetUsersInRoleAsync(string roleId);
     }
 }

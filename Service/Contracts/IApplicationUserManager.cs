@@ -1,6 +1,7 @@
 using Entities.HIS;
 using Entities.IdentityEntities;
 using Entities.LocationsEntities;
+using Entities.Person;
 using Microsoft.AspNetCore.Identity;
 using ViewModels.Location;
 using ViewModels.Settings;
@@ -115,5 +116,15 @@ namespace Service.Contracts
         /// and its expiry, when given, are kept in the session.
         /// </summary>
         Task<UserSessionServiceViewmodel> GetUserSession(string userId, DateTime? expireDateTime, string ihioSession);
+
+        /// <summary>
+        /// Every user's id (PersonId) and "LastName FirstName" (FullName).
+        /// </summary>
+        List<PersonFullName> GetAllPersonFullName();
+
+        /// <summary>
+        /// The user's "LastName FirstName"; null when there is no such user.
+        /// </summary>
+        Task<string> GetFullName(string userId);
     }
 }

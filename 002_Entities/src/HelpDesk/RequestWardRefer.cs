@@ -24,13 +24,13 @@ public class RequestWardRefer : BaseEntity
     /// انجام دهنده
     /// </summary>
     [Display(Name = "انجام دهنده")]
-    public int PerformerID { get; set; }
+    public string PerformerID { get; set; }
 
     /// <summary>
     /// انجام دهنده
     /// </summary>
     [Display(Name = "انجام دهنده")]
-    public int? RoleID { get; set; }
+    public string RoleID { get; set; }
     public Role Roles { get; set; } = null!;
 
     public int? RoleTaskworkId { get; set; }

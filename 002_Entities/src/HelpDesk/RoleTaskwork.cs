@@ -12,7 +12,7 @@ public class RoleTaskwork : BaseEntity
     [Key]
     public int RoleTaskworkId { get; set; }
     public string Title { get; set; } = null!;
-    public int RoleID { get; set; }
+    public string RoleID { get; set; }
     public Role Roles { get; set; } = null!;
 
     public int Score { get; set; }

@@ -42,19 +42,19 @@ namespace ViewModels.HelpDesk
         public string RequestDescription { get; set; }
 
         /// <summary>
-        /// Required on a non-nullable int never fails on a missing value, since binding leaves it
-        /// at 0.
+        /// The performer's user id (Identity's string key), like RoleID the role's; Required fails
+        /// when none is chosen.
         /// </summary>
         [Display(Name = "کاربر انجام دهنده :")]
         [Required(ErrorMessage = "وارد کردن {0} اجباری است")]
-        public int PerformerID { get; set; }
+        public string PerformerID { get; set; }
 
         [Display(Name = "انجام دهنده")]
         public string PerformerName { get; set; }
 
         [Display(Name = "نقش انجام دهنده :")]
         [Required(ErrorMessage = "وارد کردن {0} اجباری است")]
-        public int RoleID { get; set; }
+        public string RoleID { get; set; }
 
         [Display(Name = "نقش انجام دهنده :")]
         public string RoleName { get; set; }

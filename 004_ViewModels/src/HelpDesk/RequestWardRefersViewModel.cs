@@ -13,7 +13,7 @@ namespace ViewModels.HelpDesk
         public int ReferID { get; set; }
 
         [Display(Name = "انجام دهنده :")]
-        public int PerformerID { get; set; }
+        public string PerformerID { get; set; }
 
         [Display(Name = "انجام دهنده :")]
         public string PerformerName { get; set; }
@@ -22,7 +22,7 @@ namespace ViewModels.HelpDesk
         /// Nullable so a referral can exist without a role.
         /// </summary>
         [Display(Name = "انجام دهنده :")]
-        public int? RoleID { get; set; }
+        public string RoleID { get; set; }
 
         [Display(Name = "قسمت انجام دهنده : ")]
         public string RoleName { get; set; }

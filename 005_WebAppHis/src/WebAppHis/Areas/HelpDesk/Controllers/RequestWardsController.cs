@@ -55,7 +55,7 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
             var request =await _repository.GetRequestWardUserLoged(RequestStatusTypes);
           
             var model = !isComplete ? request : request.Where(w => w.IsComplete == true);
-            return View();
+            return View(model);
         }
 
         [DisplayName("جزئیات درخواست")]
@@ -112,7 +112,7 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
                     DemanderWardID = viewmodel.DemanderWardID,
                     RecepterWardID = viewmodel.RecepterWardID,
                     RequestPriorityType = viewmodel.RequestPriorityType,
-                    RequestStatusType = RequestStatusType.PendingInspection,
+                    RequestStatusType = RequestStatusType.Requested,
                     PartNo = viewmodel.PartNo,
                     InsertBy = User.Identity.GetUserId(),
                     InsertDate = DateTime.Now
@@ -145,11 +145,11 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
                 DeleteBy = users.Where(w => w.PersonId == row.DeleteBy).Select(u => u.FullName).FirstOrDefault(),
                 DeleteDate = row.DeleteDate,
                 Description = row.Description,
-                InsertBy = users.Where(w => w.PersonId == row.InsertBy).Select(u => u.FullName).FirstOrDefault(),
+                InsertBy = users.Where(w => w.PersonId == row.InsertedBy).Select(u => u.FullName).FirstOrDefault(),
                 IsActive = row.IsActive,
                 InsertDate = row.InsertDate,
                 Title = row.Title,
-                UpdateBy = users.Where(w => w.PersonId == row.UpdateBy).Select(u => u.FullName).FirstOrDefault(),
+                UpdateBy = users.Where(w => w.PersonId == row.UpdatedBy).Select(u => u.FullName).FirstOrDefault(),
                 UpdateDate = row.UpdateDate,
                 RequestStatusType = row.RequestStatusType,
                 RecepterWardID = row.RecepterWardID,
@@ -280,7 +280,7 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
 
                     await _uw.BaseRepository<RequestWardRefer>().CreateAsync(rwr);
 
-                    model.RequestStatusType = RequestStatusType.Reject;
+                    model.RequestStatusType = RequestStatusType.Rejected;
 
                     _uw.BaseRepository<RequestWard>().Update(model);
                     await _uw.Commit();
@@ -294,7 +294,7 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
 
             }
             var vm = new RequestWardRejectViewModel(_repository.GetRequestWard(viewmodel.RequestWardID));
-            return View(model);
+            return View(vm);
         }
 
         [HttpGet]
@@ -371,19 +371,19 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
                 return RedirectToAction("Index" , new { msg = "درخواست معتبر نیست. مجددا بررسی نمایید...." });
             }
 
-            if(model.RequestStatusType == RequestStatusType.Reject)
+            if(model.RequestStatusType == RequestStatusType.Rejected)
             {
                 return RedirectToAction("Index", new { msg = "درخواست رد شده است . امکان ارجاع وجود ندارد." });
             }
 
-            int PerformerID = 0;
-            int roleId = 0;
+            string PerformerID = null;
+            string roleId = null;
             var IsExistRefer = await _uw.BaseRepository<RequestWardRefer>().FindByConditionAsync(w => w.RequestWardID == viewmodel.RequestWardID);
 
             if (IsExistRefer.Any())
             {
-               PerformerID = IsExistRefer.OrderByDescending(o => o.ReferID)?.FirstOrDefault()?.PerformerID ?? 1;
-               roleId = IsExistRefer.OrderByDescending(o => o.ReferID)?.FirstOrDefault()?.RoleID ?? 1;
+               PerformerID = IsExistRefer.OrderByDescending(o => o.ReferID)?.FirstOrDefault()?.PerformerID;
+               roleId = IsExistRefer.OrderByDescending(o => o.ReferID)?.FirstOrDefault()?.RoleID;
             }
 
             if(ModelState.IsValid)
@@ -421,7 +421,7 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
 
 
 
-                    model.RequestStatusType = RequestStatusType.Referred;
+                    model.RequestStatusType = RequestStatusType.Doing;
                     model.IsComplete = viewmodel.IsComplete;
 
                     _uw.BaseRepository<RequestWard>().Update(model);
@@ -437,14 +437,14 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
             else
             {
                 var roles = await _rolemanager.GetLocationRoleByLocation(viewmodel.RecepterWardID);
-                ViewBag.Roles = new SelectList(roles, "RoleID", "Name", viewmodel.RecepterWardID);
+                ViewBag.Roles = new SelectList(roles, "RoleID", "Role.Name", viewmodel.RecepterWardID);
                
 
             }
 
             var vm = new RequestWardReceptViewModel(_repository.GetRequestWard(viewmodel.RequestWardID));
 
-            return View(model);
+            return View(vm);
         }
 
         [Authorize(Policy = "DynamicPermission")]
@@ -457,7 +457,7 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
                 return RedirectToAction("Index", new { msg = "درخواست معتبر نیست یا آماده تحویل نشده است. مجددا بررسی نمایید...." });
             }
 
-            if (request.RequestStatusType == RequestStatusType.Reject)
+            if (request.RequestStatusType == RequestStatusType.Rejected)
             {
                 return RedirectToAction("Index", new { msg = "درخواست رد شده است . امکان ارجاع وجود ندارد." });
             }
@@ -490,14 +490,14 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
                 return RedirectToAction("Index", new { msg = "درخواست معتبر نیست یا آماده تحویل نشده است. مجددا بررسی نمایید...." });
             }
 
-            if(request.RequestStatusType == RequestStatusType.Reject)
+            if(request.RequestStatusType == RequestStatusType.Rejected)
             {
                 return RedirectToAction("Index", new { msg = "درخواست رد شده است . امکان ارجاع وجود ندارد." });
             }
 
             var refWD = _uw.BaseRepository<RequestWard>().FindByConditionAsync(w => w.RequestWardID == viewmodel.RequestWardID, null, "RequestWardRefers").Result.FirstOrDefault();
-            int PerformerID = refWD?.RequestWardRefers?.OrderByDescending(o => o.ReferID)?.Select(s => s.PerformerID).FirstOrDefault() ?? 0;
-            int? RoleID = refWD?.RequestWardRefers?.OrderByDescending(o => o.ReferID)?.Select(s => s.RoleID).FirstOrDefault();
+            string PerformerID = refWD?.RequestWardRefers?.OrderByDescending(o => o.ReferID)?.Select(s => s.PerformerID).FirstOrDefault();
+            string RoleID = refWD?.RequestWardRefers?.OrderByDescending(o => o.ReferID)?.Select(s => s.RoleID).FirstOrDefault();
 
             if (ModelState.IsValid)
             {
@@ -544,7 +544,7 @@ namespace WebAppHis.Areas.HelpDesk.Controllers
             var rw = _repository.GetRequestWard(viewmodel.RequestWardID);
             var vm = new RequestWardDoneViewModel(_repository.GetRequestWard(viewmodel.RequestWardID));
 
-            return View("ReceptRequest", request);
+            return View("ReceptRequestDone", vm);
         }
 
         public string GetUserInRole(string roleid)
