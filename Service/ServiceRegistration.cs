@@ -49,6 +49,7 @@ namespace Service
             services.AddScoped<IBillingAccountRepository, BillingAccountRepository>();
             services.AddScoped<IPatientsRepository, PatientsRepository>();
             services.AddScoped<IJwtService, JwtService>();
+            services.AddScoped<IHelpDeskRepository, HelpDeskRepository>();
             services.AddHttpClient<IHealthCareWebServices, HealthCareWebServices>();
             services.AddHttpClient<IBmiRepository, BmiRepository>();
             services.AddScoped<IWorkTableRepository, WorkTableRepository>();

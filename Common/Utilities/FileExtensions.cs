@@ -8,6 +8,7 @@ namespace Common.Utilities
         {
             Image,
             Document,
+            Compress,
             Draw
         }
 
@@ -18,6 +19,22 @@ namespace Common.Utilities
             ["png"] = [[0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A]],
             ["gif"] = [[0x47, 0x49, 0x46, 0x38]],
             ["bmp"] = [[0x42, 0x4D]]
+        };
+
+        private static readonly byte[] Zip = [0x50, 0x4B, 0x03, 0x04], Ole = [0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1];
+
+        private static readonly Dictionary<string, byte[][]> DocumentSignatures = new(StringComparer.OrdinalIgnoreCase)
+        {
+            ["pdf"] = [[0x25, 0x50, 0x44, 0x46]],
+            ["doc"] = [Ole], ["xls"] = [Ole], ["ppt"] = [Ole],
+            ["docx"] = [Zip], ["xlsx"] = [Zip], ["pptx"] = [Zip]
+        };
+
+        private static readonly Dictionary<string, byte[][]> CompressSignatures = new(StringComparer.OrdinalIgnoreCase)
+        {
+            ["zip"] = [Zip],
+            ["rar"] = [[0x52, 0x61, 0x72, 0x21]],
+            ["7z"] = [[0x37, 0x7A, 0xBC, 0xAF, 0x27, 0x1C]]
         };
 
         /// <summary>
@@ -47,7 +64,7 @@ namespace Common.Utilities
         /// </summary>
         public static bool IsValidFile(this byte[] file, FileType type, string extension)
         {
-            var signatures = type == FileType.Image ? ImageSignatures : type == FileType.Draw ? DrawSignatures : new();
+            var signatures = type switch { FileType.Image => ImageSignatures, FileType.Document => DocumentSignatures, FileType.Draw => DrawSignatures, _ => CompressSignatures };
             return file != null && signatures.TryGetValue(extension?.Trim().TrimStart('.') ?? "", out var starts)
                    && starts.Any(start => file.Length >= start.Length && file.AsSpan(0, start.Length).SequenceEqual(start));
         }

@@ -1,6 +1,7 @@
 using Entities.HIS;
 using Entities.IdentityEntities;
 using Entities.LocationsEntities;
+using Entities.Person;
 using Microsoft.AspNetCore.Identity;
 using ViewModels.Location;
 using ViewModels.Settings;
@@ -121,5 +122,15 @@ namespace Service.Contracts
         /// The signed-in user's personnel code (User.Code).
         /// </summary>
         Task<string> GetCurrentUserCode();
+
+        /// <summary>
+        /// Every user's id (PersonId) and "LastName FirstName" (FullName).
+        /// </summary>
+        List<PersonFullName> GetAllPersonFullName();
+
+        /// <summary>
+        /// The user's "LastName FirstName"; null when there is no such user.
+        /// </summary>
+        Task<string> GetFullName(string userId);
     }
 }

@@ -9,7 +9,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     
     #line 1 "C:\Projects\ElvoRio\Market.Web\Areas\Assets\Views\GoodsUnits\_Table.cshtml"
-    using Entities.AccessLayerData;
     
     #line default
     #line hidden
@@ -138,7 +137,7 @@ namespace AspNetCoreGeneratedDocument
                                                                                                                                           // The id and RowVersion are appended in the browser
                                                                                                                                           // from each row. A row lacking either field puts the
                                                                                                                                           // text "undefined" into the URL.
-                                                                                                                                          Write(Url.Action("Edit", controller));
+                                                                                                                                          Write(Url.Action("Render", controller));
 
 #line default
 #line hidden

@@ -1,11 +1,9 @@
 using Common;
-using Common.Structures;
 using Entities.AssetsEntities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.EntityFrameworkCore;
-using Microsoft.OpenApi.Extensions;
 using Service.Contracts;
 using System.ComponentModel;
 
@@ -111,16 +109,18 @@ public class GoodsController : BaseVELTEVEXController
 
         if (id > 0)
         {
-            var model = await _Context.Goods.FindAsync(id);
+            var model = await _Context.Goods.Include(i => i.AssestsCategory).Include(i => i.AssetsType).Include(i => i.GoodsUnit).FirstOrDefaultAsync(f => f.GoodsID == id);
             if (model != null)
             {
                 vm.GoodsID = model.GoodsID;
+                vm.Name = model.Name;
+                vm.IsActive = model.IsActive;
                 vm.AssetsCode = model.AssetsCode;
                 vm.CategoryName = model.AssestsCategory.CategoryName;
                 vm.CategoryID = model.CategoryID;
                 vm.TypeID = model.TypeID;
                 vm.TypeName = model.AssetsType.TypeName;
-                vm.KindName = model.GoodsKind.GetDisplayName();
+                vm.KindName = model.GoodsKind.GetEnumDisplayName();
                 vm.GoodsKind = model.GoodsKind;
                 vm.UnitID = model.UnitID;
                 vm.UnitName = model.GoodsUnit.UnitName;
@@ -185,6 +185,7 @@ public class GoodsController : BaseVELTEVEXController
                         model.GoodsKind = viewmodel.GoodsKind;
                         model.Property = viewmodel.Property;
                         model.SerialNo = viewmodel.SerialNo;
+                        model.Model = viewmodel.Model;
                         model.IsActive = viewmodel.IsActive;
 
 

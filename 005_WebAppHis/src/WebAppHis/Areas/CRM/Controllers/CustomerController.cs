@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Service.Contracts;
 using Service.HisRepository.Interfaces;
-using ViewModels.Core;
 using ViewModels.Crm;
 using ViewModels.Location;
 using ViewModels.ReportRequiermentsViewModels;
@@ -53,7 +52,7 @@ public class CustomerController : BaseCrmController
         search = string.IsNullOrWhiteSpace(search) ? "" : search.CleanString();
         var plid = GetParentLocationIdFromSession();
         var model =  _context.CrmSMS.Include(i => i.Locations).ThenInclude(t => t.locations).Where(w => w.LocationId == plid)
-            .Where(w=> w.ContactType == ContactTypeList.Patient).Where(w => w.Title.Contains(search) || w.Content.Contains(search)).OrderByDescending(o => o.InsertDate).Skip(offset).Take(limit)
+            .Where(w=> w.ContactType == CrmSMSContactType.Customer).Where(w => w.Title.Contains(search) || w.Content.Contains(search)).OrderByDescending(o => o.InsertDate).Skip(offset).Take(limit)
             .Select(s => new CrmSMSViewmodel()
             {
                 Id = s.Id,
@@ -80,7 +79,8 @@ public class CustomerController : BaseCrmController
         return Json(new { total, rows = list });
     }
     
-    public async Task<IActionResult> Render(int id)
+    // The list's create button calls Render/{locationId}: the campaign's id is read from the query only (?id=, the edit button)
+    public async Task<IActionResult> Render([FromQuery] int id)
     {
         var plid = GetParentLocationIdFromSession();
         var location = await GetHasAccessParentLocations(plid);
@@ -88,20 +88,20 @@ public class CustomerController : BaseCrmController
         
         var vm = new CrmSMSCEViewmodel()
         {
-            LocationsList = new TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location,AdmissionType.All),null)
+            LocationsList = new TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location),null)
         };
         if (id == 0)
         {
             vm.ParentLocationId = plid;
             return PartialView("_Render",vm);
         }
-        var model = await _context.CrmSMS.FirstOrDefaultAsync(w => w.Id == id && w.LocationId == plid);
+        var model = await _context.CrmSMS.Include(i => i.Locations).FirstOrDefaultAsync(w => w.Id == id && w.LocationId == plid);
         if (model == null)
         {
             ModelState.AddModelError("", "خطا در خواندن داده ها");
             return PartialView("_Render", vm);
         }
-        if (model.StatusType != StatusType.Draft)
+        if (model.StatusType != CrmStatusType.Draft)
         {
             ModelState.AddModelError("", "ویرایش تنها در حالت پیش نویس مجاز است");
             return PartialView("_Edit", vm);
@@ -125,7 +125,7 @@ public class CustomerController : BaseCrmController
             var plid = GetParentLocationIdFromSession();
             var location = await GetHasAccessParentLocations(plid);
             if (!location.Any()) return null;
-            vm.LocationsList = new TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location, AdmissionType.All), null);
+            vm.LocationsList = new TreeViewmodel<int>(await _locations.GetAllLocationsAsync(location), null);
             return PartialView("_Render", vm);
         }
         if (vm.Id == 0)
@@ -155,7 +155,7 @@ public class CustomerController : BaseCrmController
             return PartialView("_Edit", vm);
         }
 
-        if (model.StatusType != StatusType.Draft)
+        if (model.StatusType != CrmStatusType.Draft)
         {
             ModelState.AddModelError("", "ویرایش فقط در وضعیت پیش نویس قابل انجام است.");
             return PartialView("_Edit", vm);
@@ -189,7 +189,8 @@ public class CustomerController : BaseCrmController
         var plid = GetParentLocationIdFromSession();
         var model = _context.CrmCustomers.Include(i=>i.CrmSMS).Where(w=>w.CrmSMS.LocationId == plid).Where(w=> w.Patient.PhoneNumber.Contains(search) || w.Patient.NationalCode.Contains(search) || w.Patient.LastName.Contains(search)).OrderByDescending(o => o.InsertDate).Skip(offset).Take(limit);
         var total = await model.CountAsync();
-        var list = await model.ToListAsync();
+        // the row's own columns: the CrmCustomer entity graph can't be written as JSON (ReportsData's Id and id collide)
+        var list = await model.Select(s => new { s.Id, s.CrmSMSId, s.PatientId, s.SubLocationId, s.IsSent, s.IsDelivered, s.DeliveryDateTime }).ToListAsync();
         if (string.IsNullOrWhiteSpace(search)) search = "";
         if (limit == 0) limit = total;
         if (search != "") total = list.Count();
