@@ -9,7 +9,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20220810043003_internalMsg1")]
-    public partial class internalMsg1 : Migration
+    public abstract partial class internalMsg1 : Migration
     {
     }
 }

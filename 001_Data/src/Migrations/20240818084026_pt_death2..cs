@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class pt_death2 : Migration
+    public abstract partial class pt_death2 : Migration
     {
 
     }

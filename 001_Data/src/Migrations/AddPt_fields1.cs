@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class AddPt_fields1 : Migration
+    public abstract partial class AddPt_fields1 : Migration
     {
     }
 }

@@ -1,4 +1,3 @@
-using Data.Repository;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 
@@ -8,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210902142921_AdmissionAccountStatus")]
-    public partial class AdmissionAccountStatus : Migration
+    public abstract partial class AdmissionAccountStatus : Migration
     {
     }
 }

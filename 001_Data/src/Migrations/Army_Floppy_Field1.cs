@@ -6,7 +6,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210808073217_Army_Floppy_Field1")]
-    public partial class Army_Floppy_Field1 : Migration
+    public abstract partial class Army_Floppy_Field1 : Migration
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210809115733_Army_field2")]
-    public partial class Army_field2 : Migration
+    public abstract partial class Army_field2 : Migration
     {
     }
 }

@@ -8,7 +8,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210507064838_Assets1")]
-    public partial class Assets1 : Migration
+    public abstract partial class Assets1 : Migration
     {
     }
 }

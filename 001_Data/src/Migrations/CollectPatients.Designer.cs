@@ -8,7 +8,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210502055403_CollectPatients")]
-    public partial class CollectPatients : Migration
+    public abstract partial class CollectPatients : Migration
     {
         public CollectPatients()
         {

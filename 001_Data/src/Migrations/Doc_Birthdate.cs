@@ -7,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210628054400_Doc_Birthdate")]
-    public partial class Doc_Birthdate : Migration
+    public abstract partial class Doc_Birthdate : Migration
     {
     }
 }

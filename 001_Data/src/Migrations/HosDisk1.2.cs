@@ -5,10 +5,9 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240408123423_HosDisk1")]
     public partial class HosDisk1 : Migration
     {
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
@@ -41,6 +40,7 @@ namespace Data.Migrations
                     { Guid.Parse("FBF1219C-E34F-48E4-A46E-BBF9B7ACA446"), Guid.Parse("92FE78AF-5125-4025-8134-098F68FA5219") }
                 });
         }
+#endif
 
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)

@@ -10,6 +10,7 @@ namespace Data.Migrations
 {
     public partial class HosDisk1 : Migration
     {
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
@@ -20,5 +21,6 @@ namespace Data.Migrations
                 name: "MaxDayCanGetService",
                 table: "Locations");
         }
+#endif
     }
 }

@@ -10,7 +10,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240408123558_HosDisk2")]
-    public partial class HosDisk2 : Migration
+    public abstract partial class HosDisk2 : Migration
     {
     }
 }

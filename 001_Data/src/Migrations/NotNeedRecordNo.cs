@@ -6,8 +6,6 @@ using System;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210904185409_NotNeedRecordNo")]
     public partial class NotNeedRecordNo : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)

@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    public partial class ServiceEventWebServiceMessage_1 : Migration
+    public abstract partial class ServiceEventWebServiceMessage_1 : Migration
     {
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)

@@ -9,7 +9,7 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Data.Migrations
 {
-    public partial class TdpPatient : Migration
+    public abstract partial class TdpPatient : Migration
     {
     }
 }

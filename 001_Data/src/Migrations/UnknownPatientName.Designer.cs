@@ -8,7 +8,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210906064248_UnknownPatientName")]
-    public partial class UnknownPatientName : Migration
+    public abstract partial class UnknownPatientName : Migration
     {
     }
 }

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration(("20210830082338_UserPCPosid"))]
     public partial class UserPCPosid : Migration
     {
     }

@@ -5,8 +5,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20211006064858_a_bentity_history")]
     public partial class a_bentity_history : Migration
     {
         /// <summary>

@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20211019091430_add_edu_fields")]
     public partial class add_edu_fields : Migration
     {
     }

@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210530105842_add_insGroups")]
     public partial class add_insGroups : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)

@@ -1,7 +1,7 @@
 using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
-    public partial class add_insertedby : Migration
+    public abstract partial class add_insertedby : Migration
     {
 
     }

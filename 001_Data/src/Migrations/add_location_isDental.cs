@@ -5,7 +5,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210620105611_add_location_isDental")]
-    public partial class add_location_isDental : Migration
+    public abstract partial class add_location_isDental : Migration
 
     {
         /// <summary>

@@ -9,7 +9,7 @@ using ViewModels;
 
 namespace Data.Migrations
 {
-    public partial class add_srvfish : Migration
+    public abstract partial class add_srvfish : Migration
     {
     }
 }

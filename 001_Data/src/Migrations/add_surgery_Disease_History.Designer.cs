@@ -7,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210927191558_add_surgery_Disease_History")]
-    public partial class add_surgery_Disease_History : Migration
+    public abstract partial class add_surgery_Disease_History : Migration
     {
     }
 }

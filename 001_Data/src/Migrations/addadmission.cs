@@ -2,7 +2,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class addadmission : Migration
+    public abstract partial class addadmission : Migration
     {
         protected override void Down(MigrationBuilder migrationBuilder)
         {

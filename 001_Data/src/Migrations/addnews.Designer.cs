@@ -7,7 +7,7 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Data.Migrations
 {
-    public partial class addnews : Migration {
+    public abstract partial class addnews : Migration {
         public addnews() : base() {
         }
     }

@@ -9,7 +9,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210523092456_add-sepas-field1")]
-    public partial class addsepasfield1 : Migration
+    public abstract partial class addsepasfield1 : Migration
     {
     }
 }

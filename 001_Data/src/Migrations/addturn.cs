@@ -8,7 +8,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210726030844_add-turn")]
-    public partial class addturn : Microsoft.EntityFrameworkCore.Migrations.Migration
+    public abstract partial class addturn : Microsoft.EntityFrameworkCore.Migrations.Migration
     {
     }
 }

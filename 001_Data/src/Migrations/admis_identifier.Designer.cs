@@ -6,7 +6,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class admis_identifier : Migration
+    public abstract partial class admis_identifier : Migration
     {
 
     }

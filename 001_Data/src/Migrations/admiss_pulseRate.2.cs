@@ -6,10 +6,9 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240508144152_admiss_pulseRate")]
     public partial class admiss_pulseRate : Migration
     {
+#if REPEATED_MEMBER
         protected override void Up(MigrationBuilder migrationBuilder)
         {
             // Nullable so existing admission rows get NULL without needing a default; unicode
@@ -23,7 +22,9 @@ namespace Data.Migrations
                 maxLength: 250,
                 nullable: true);
         }
+#endif
 
+#if REPEATED_MEMBER
         protected override void Down(MigrationBuilder migrationBuilder)
         {
             // Rolling back discards every stored pulse rate value.
@@ -32,5 +33,6 @@ namespace Data.Migrations
                 schema: "dataentry",
                 table: "Admissions");
         }
+#endif
     }
 }

@@ -5,7 +5,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20211120084204_admission_turnno")]
-    public partial class admission_turnno : Migration
+    public abstract partial class admission_turnno : Migration
     {
     }
 }

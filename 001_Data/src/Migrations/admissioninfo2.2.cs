@@ -3,8 +3,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210511032105_admissioninfo2")]
     public partial class admissioninfo2 : Migration
     {
         /// <summary>

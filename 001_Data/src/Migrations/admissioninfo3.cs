@@ -9,7 +9,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210511040501_admissioninfo3")]
-    public partial class admissioninfo3 : Migration
+    public abstract partial class admissioninfo3 : Migration
     {
     }
 }

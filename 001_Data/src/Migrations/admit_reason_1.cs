@@ -1,14 +1,11 @@
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Migrations;
-using Portal.Data;
 
 #nullable disable
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240519193017_admit_reason_-1")]
     public partial class admit_reason_1 : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)

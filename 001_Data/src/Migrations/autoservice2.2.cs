@@ -10,8 +10,6 @@ using Data;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20230610081655_auto_service2")]
     public partial class autoservice2 : Migration
     {
         /// <inheritdoc />

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class billAmount : Migration
+    public abstract partial class billAmount : Migration
     {
     }
 }

@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20231102090224_bmi_service1")]
     public partial class bmi_service1 : Migration
     {
         /// <inheritdoc />

@@ -8,7 +8,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20231104120946_bmi_service2")]
-    public partial class bmi_service2 : Migration
+    public abstract partial class bmi_service2 : Migration
     {
     }
 }

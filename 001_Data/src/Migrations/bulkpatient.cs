@@ -5,7 +5,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210427084526_bulkpatient")]
-    public partial class bulkpatient : Migration
+    public abstract partial class bulkpatient : Migration
     {
         protected override void Down(MigrationBuilder migrationBuilder)
         {

@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    public partial class car : Migration
+    public abstract partial class car : Migration
     {
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)

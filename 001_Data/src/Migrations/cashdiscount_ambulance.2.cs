@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210707120627_cashdiscount_ambulance")]
     public partial class cashdiscount_ambulance : Migration
     {
     }

@@ -11,7 +11,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210707120627_cashdiscount_ambulance")]
-    public partial class cashdiscount_ambulance : Migration
+    public abstract partial class cashdiscount_ambulance : Migration
     {
     }
 }

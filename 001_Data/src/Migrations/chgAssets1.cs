@@ -9,7 +9,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210507170943_chgAssets1")]
-    public partial class chgAssets1 : Migration
+    public abstract partial class chgAssets1 : Migration
     {
     }
 }

@@ -5,7 +5,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210503053858_chgCollectPatiant1")]
-    public partial class chgCollectPatiant1 : Migration
+    public abstract partial class chgCollectPatiant1 : Migration
     {
     }
 }

@@ -5,8 +5,6 @@ using Microsoft.EntityFrameworkCore.Migrations.Operations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210520135308_chg_InsHistory2")]
     public partial class chg_InsHistory2 : Migration
     {
         protected override void Down(MigrationBuilder migrationBuilder)

@@ -4,10 +4,9 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210520135308_chg_InsHistory2")]
     public partial class chg_InsHistory2 : Migration
     {
+#if REPEATED_MEMBER
         /// <summary>
         /// Creates the join table linking insurer contract history entries to the master services
         /// they cover. No Down is shown here, so rolling back needs the table dropped by hand.
@@ -45,5 +44,6 @@ namespace Data.Migrations
                         onDelete: ReferentialAction.Cascade);
                 });
         }
+#endif
     }
 }

@@ -5,8 +5,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240421070347_chg_ReceptionTable_LeftJoinProvider1")]
     public partial class chg_ReceptionTable_LeftJoinProvider1 : Migration
     {
     }

@@ -14,11 +14,13 @@ namespace Data.Migrations
         {
         }
 
+#if REPEATED_MEMBER
         /// <summary>
         /// Nothing to undo; rolling back only drops its history entry.
         /// </summary>
         protected override void Down(MigrationBuilder migrationBuilder)
         {
         }
+#endif
     }
 }

@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    public partial class chg_ncode : Migration
+    public abstract partial class chg_ncode : Migration
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240506102558_chg_phone_length")]
-    public partial class chg_phone_length : Migration
+    public abstract partial class chg_phone_length : Migration
     {
 
     }

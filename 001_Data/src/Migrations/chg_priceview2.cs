@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class chg_priceview2 : Migration
+    public abstract partial class chg_priceview2 : Migration
     {
     }
 }

@@ -5,7 +5,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210624062442_chg_prvince")]
-    public partial class chg_prvince : Migration
+    public abstract partial class chg_prvince : Migration
     {
     }
 }

@@ -1,4 +1,3 @@
-using Data.Models;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
@@ -8,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210624075104_chg_prvince1")]
-    public partial class chg_prvince1 : Migration
+    public abstract partial class chg_prvince1 : Migration
     {
     }
 }

@@ -8,6 +8,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Data.Migrations
 {
-    public partial class chg_report1: Migration {
+    public abstract partial class chg_report1: Migration {
     }
 }

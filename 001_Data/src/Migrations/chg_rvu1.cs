@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Data.Migrations
 {
-    public partial class chg_rvu1 : Migration
+    public abstract partial class chg_rvu1 : Migration
     {
     }
 }

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20221231140955_chg_sp_closeOpenMultiAdmit")]
     public partial class chg_sp_closeOpenMultiAdmit : Migration
     {
     }

@@ -5,7 +5,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210530063109_cr_Cash")]
-    public partial class cr_Cash : Migration
+    public abstract partial class cr_Cash : Migration
     {
         /// <summary>
         /// EF Core creates migrations through a public parameterless constructor.

@@ -7,7 +7,7 @@ namespace Data.Migrations
 
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210521192449_cr_InsureHistoryView1")]
-    public partial class cr_InsureHistoryView1 : Migration
+    public abstract partial class cr_InsureHistoryView1 : Migration
     {
     }
 }

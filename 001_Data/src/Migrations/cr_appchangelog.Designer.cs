@@ -1,4 +1,3 @@
-using Data.Data;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
@@ -8,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210710091108_cr_appchangelog")]
-    public partial class cr_appchangelog : Migration
+    public abstract partial class cr_appchangelog : Migration
     {
         protected override void Down(MigrationBuilder migrationBuilder)
         {

@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210710091108_cr_appchangelog")]
     public partial class cr_appchangelog : Migration
     {
     }

@@ -6,7 +6,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210515081408_cr_masterService")]
-    public partial class cr_masterService : Migration
+    public abstract partial class cr_masterService : Migration
     {
         protected override void Down(MigrationBuilder migrationBuilder)
         {

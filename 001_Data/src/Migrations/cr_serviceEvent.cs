@@ -7,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210517090740_cr_serviceEvent")]
-    public partial class cr_serviceEvent : Migration
+    public abstract partial class cr_serviceEvent : Migration
     {
     }
 }

@@ -2,7 +2,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class cr_turnrating : Migration
+    public abstract partial class cr_turnrating : Migration
     {
         /// <summary>
         /// Reverts this migration; data in the dropped tables and insurer columns is lost.

@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class crm1 : Migration
+    public abstract partial class crm1 : Migration
     {
         /// <summary>
         /// EF Core creates migration instances through a parameterless constructor like this one.

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class d1 : Migration
+    public abstract partial class d1 : Migration
     {
         protected override void Down(MigrationBuilder migrationBuilder)
         {

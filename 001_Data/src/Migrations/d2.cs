@@ -3,8 +3,6 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210829054311_d2")]
     public partial class d2 : Migration {
         #region Protected Methods
 

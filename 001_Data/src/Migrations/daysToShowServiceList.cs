@@ -3,7 +3,7 @@ namespace Data.Migrations
     using Microsoft.EntityFrameworkCore.Infrastructure;
     using Microsoft.EntityFrameworkCore.Migrations;
 
-    public partial class daysToShowServiceList : Migration
+    public abstract partial class daysToShowServiceList : Migration
     {
     }
 }

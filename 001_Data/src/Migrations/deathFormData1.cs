@@ -7,7 +7,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240819132743_deathFormData1")]
-    public partial class deathFormData1 : Migration
+    public abstract partial class deathFormData1 : Migration
     {
 
     }

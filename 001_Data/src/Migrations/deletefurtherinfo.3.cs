@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210422063358_deletefurtherinfo")]
     public partial class deletefurtherinfo : Migration
     {
     }

@@ -9,7 +9,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240602141322_doctor_visit1")]
-    public partial class doctor_visit1 : Migration
+    public abstract partial class doctor_visit1 : Migration
     {
         
     }

@@ -9,7 +9,7 @@ using Microsoft.EntityFrameworkCore.SqlServer.Metadata;
 
 namespace Data.Migrations
 {
-    public partial class doctorfieldservice : Migration
+    public abstract partial class doctorfieldservice : Migration
     {
     }
 }

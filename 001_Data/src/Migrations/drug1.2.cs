@@ -8,7 +8,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240412211145_drug1")]
-    public partial class drug1 : global::Microsoft.EntityFrameworkCore.Migrations.Migration
+    public abstract partial class drug1 : global::Microsoft.EntityFrameworkCore.Migrations.Migration
     {
     }
 }

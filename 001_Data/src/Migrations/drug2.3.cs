@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240425092943_drug2")]
     public partial class drug2 : Migration
     {
         /// <inheritdoc />
@@ -16,10 +14,12 @@ namespace Data.Migrations
 
         }
 
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
 
         }
+#endif
     }
 }

@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240425092943_drug2")]
     public partial class drug2 : Microsoft.EntityFrameworkCore.Migrations.Migration
     {
     }

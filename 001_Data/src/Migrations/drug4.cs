@@ -5,17 +5,18 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240428044732_drug4")]
     public partial class drug4 : Migration
     {
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
 
            
         }
+#endif
 
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
@@ -23,5 +24,6 @@ namespace Data.Migrations
 
            
         }
+#endif
     }
 }

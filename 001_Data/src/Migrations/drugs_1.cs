@@ -8,7 +8,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240729113037_drugs_1")]
-    public partial class drugs_1 : Migration
+    public abstract partial class drugs_1 : Migration
     {
     }
 }

@@ -6,14 +6,16 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240519183627_func_admissiontype")]
     public partial class func_admissiontype : Migration
     {
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder) {}
+#endif
 
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder) {}
+#endif
     }
 }

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240519183627_func_admissiontype")]
     public partial class func_admissiontype : Migration
     {
         /// <inheritdoc />

@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    public partial class hr_request : Migration
+    public abstract partial class hr_request : Migration
     {
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)

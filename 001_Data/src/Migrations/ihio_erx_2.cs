@@ -9,7 +9,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20231121083424_ihio_erx_2")]
-    public class ihio_erx_2 : Migration
+    public partial class ihio_erx_2 : Migration
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)

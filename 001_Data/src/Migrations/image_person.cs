@@ -3,8 +3,6 @@ using Data;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Data.Migrations;
-using Entities.Base;
-using Entities.Context;
 
 #nullable disable
 
@@ -13,7 +11,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20220721134721_image_person")]
-    public partial class image_person : Microsoft.EntityFrameworkCore.Migrations.Migration
+    public abstract partial class image_person : Microsoft.EntityFrameworkCore.Migrations.Migration
     {
         /// <inheritdoc />
         protected override void Down(Microsoft.EntityFrameworkCore.Migrations.MigrationBuilder migrationBuilder)

@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class init_AdmissInfo : Migration
+    public abstract partial class init_AdmissInfo : Migration
     {
     }
 }

@@ -6,18 +6,20 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240709151712_init_PushTemp")]
     public partial class init_PushTemp : Migration
     {
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
         }
+#endif
 
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
         }
+#endif
     }
 }

@@ -8,7 +8,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(Data.PortalDbContext))]
     [Migration("20240710083755_init_clinetName")]
-    public partial class init_clinetName : Migration
+    public abstract partial class init_clinetName : Migration
     {
     }
 }

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class insClaim1 : Migration
+    public abstract partial class insClaim1 : Migration
     {
     }
 }

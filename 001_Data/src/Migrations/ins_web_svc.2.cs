@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations;
 
-[DbContext(typeof(PortalDbContext))]
-[Migration("20211201142304_ins_web_svc")]
 public partial class ins_web_svc : Migration
 {
 }

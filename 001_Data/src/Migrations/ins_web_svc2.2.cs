@@ -16,10 +16,12 @@ namespace Data.Migrations
 
         }
 
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
 
         }
+#endif
     }
 }

@@ -7,7 +7,5 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion.Internal;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210907142014_insmulti-value")]
     public partial class insmultivalue : Migration { }
 }

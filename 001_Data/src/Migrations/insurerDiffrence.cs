@@ -3,8 +3,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20210906141622_insurerDiffrence")]
     public partial class insurerDiffrence : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)

@@ -12,7 +12,7 @@ namespace Data.Migrations
     /// </summary>
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210530113522_insurerdemands_add_insboxid")]
-    public class insurerdemands_add_insboxid : Migration
+    public partial class insurerdemands_add_insboxid : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {

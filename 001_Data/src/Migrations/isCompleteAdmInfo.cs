@@ -2,7 +2,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class isCompleteAdmInfo : Migration
+    public abstract partial class isCompleteAdmInfo : Migration
     {
         /// <summary>
         /// EF Core creates migrations through a public parameterless constructor.

@@ -8,7 +8,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20230125082230_l1")]
-    public partial class l1 : Migration
+    public abstract partial class l1 : Migration
     {
         /// <summary>
         /// EF Core creates migrations through a parameterless constructor, so keep one.

@@ -8,7 +8,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20221011094408_loc_sec1")]
-    public partial class loc_sec1 : Migration
+    public abstract partial class loc_sec1 : Migration
     {
         /// <summary>
         /// Reverting deletes these tables and columns with all their data; reapplying the migration

@@ -7,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20220119112847_location_ShowAddress")]
-    public partial class location_ShowAddress : Migration
+    public abstract partial class location_ShowAddress : Migration
     {
         /// <summary>
         /// EF Core creates migrations through a public parameterless constructor.

@@ -2,7 +2,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class locationreports1 : Migration
+    public abstract partial class locationreports1 : Migration
     {
     }
 }

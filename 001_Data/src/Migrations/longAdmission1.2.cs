@@ -6,6 +6,7 @@ namespace Data.Migrations
 {
     public partial class longAdmission1 : Migration
     {
+#if REPEATED_MEMBER
         protected override void Up(MigrationBuilder migrationBuilder)
         {
             migrationBuilder.CreateTable(
@@ -66,5 +67,6 @@ namespace Data.Migrations
                         onDelete: ReferentialAction.Cascade);
                 });
         }
+#endif
     }
 }

@@ -10,7 +10,7 @@ namespace Data.Migrations
     /// </summary>
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210425074540_longAdmission1")]
-    public class longAdmission1 : Migration
+    public partial class longAdmission1 : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {

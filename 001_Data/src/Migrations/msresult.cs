@@ -8,7 +8,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20230701063238_ms_result")]
-    public partial class msresult : Migration
+    public abstract partial class msresult : Migration
     {
     }
 }

@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    public partial class opAdmis1 : Migration
+    public abstract partial class opAdmis1 : Migration
     {
         /// <summary>
         /// EF Core creates migrations through a public parameterless constructor; keep it.

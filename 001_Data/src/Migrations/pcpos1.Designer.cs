@@ -8,7 +8,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20210826073115_pcpos1")]
-    public partial class pcpos1 : Migration
+    public abstract partial class pcpos1 : Migration
     {
     }
 }

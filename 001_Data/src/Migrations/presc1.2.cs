@@ -10,5 +10,5 @@ namespace Data.Migrations;
 
 [DbContext(typeof(PortalDbContext))]
 [Migration("20240613052446_presc1")]
-public partial class presc1 : Migration {
+public abstract partial class presc1 : Migration {
 }

@@ -10,7 +10,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20230111054229_provider_fieldservice")]
-    public partial class provider_fieldservice : Migration
+    public abstract partial class provider_fieldservice : Migration
     {
         public provider_fieldservice() { }
     }

@@ -7,7 +7,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20211118141910_pt_lastinsNo")]
-    public partial class pt_lastinsNo : Migration
+    public abstract partial class pt_lastinsNo : Migration
     {
         /// <summary>
         /// EF Core creates migrations through a public parameterless constructor.

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class quanoriaLocationType : Migration
+    public abstract partial class quanoriaLocationType : Migration
     {
     }
 }

@@ -6,10 +6,9 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20231216154552_reName_id")]
     public partial class reName_id : Migration
     {
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
@@ -43,7 +42,9 @@ namespace Data.Migrations
                 principalColumn: "BusinessPartnerId",
                 onDelete: ReferentialAction.Cascade);
         }
+#endif
 
+#if REPEATED_MEMBER
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
@@ -78,5 +79,6 @@ namespace Data.Migrations
                 principalColumn: "BusinessPartnerId",
                 onDelete: ReferentialAction.Cascade);
         }
+#endif
     }
 }

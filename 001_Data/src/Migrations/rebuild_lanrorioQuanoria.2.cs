@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240806043212_rebuild_lanrorioQuanoria")]
     public partial class rebuild_lanrorioQuanoria : Migration
     {
     }

@@ -9,7 +9,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240603165352_recpetTable2")]
-    public partial class recpetTable2 : Migration
+    public abstract partial class recpetTable2 : Migration
     {
     }
 }

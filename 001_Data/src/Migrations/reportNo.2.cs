@@ -9,8 +9,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace Data.Migrations;
 
-[DbContext(typeof(PortalDbContext))]
-[Migration("20240220051258_reportNo")]
 public partial class reportNo : Migration
 {
 }

@@ -6,7 +6,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    public partial class routinService1 : Migration
+    public abstract partial class routinService1 : Migration
     {
     }
 }

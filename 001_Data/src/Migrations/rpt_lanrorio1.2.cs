@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240524122918_rpt_lanrorio1")]
     public partial class rpt_lanrorio1 : Migration
     {
     }

@@ -3,8 +3,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 #nullable disable
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20211222075400_service_deduction")]
     public partial class service_deduction : Migration
     {
     }

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20231216134651_subPartnerId_ReceptionTable")]
     public partial class subPartnerId_ReceptionTable : Migration
     {
     }

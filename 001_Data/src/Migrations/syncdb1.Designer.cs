@@ -9,6 +9,6 @@ namespace Data.Migrations;
 
 [DbContext(typeof(PortalDbContext))]
 [Migration("20240531092316_syncdb1")]
-public partial class syncdb1 : Migration
+public abstract partial class syncdb1 : Migration
 {
 }

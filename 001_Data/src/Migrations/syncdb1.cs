@@ -4,8 +4,6 @@ using Data;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240531092316_syncdb1")]
     public partial class syncdb1 : Migration
     {
         /// <summary>

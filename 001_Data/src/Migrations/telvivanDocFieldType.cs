@@ -5,7 +5,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20231112054611_telvivanDocFieldType")]
-    public partial class telvivanDocFieldType : Migration
+    public abstract partial class telvivanDocFieldType : Migration
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20211020142802_unk")]
-    public partial class unk : Migration
+    public abstract partial class unk : Migration
     {
     }
 }

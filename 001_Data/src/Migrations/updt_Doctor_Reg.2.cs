@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20240710105137_updt_Doctor_Reg")]
     public partial class updt_Doctor_Reg : Migration
     {
     }

@@ -10,7 +10,7 @@ namespace Data.Migrations
 {
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240709151815_updt_ms_integCode")]
-    public partial class updt_ms_integCode : Migration
+    public abstract partial class updt_ms_integCode : Migration
     {
         public updt_ms_integCode()
         {

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    [DbContext(typeof(PortalDbContext))]
-    [Migration("20231021053854_user_add_setting1")]
     public partial class user_add_setting1 : Migration
     {
     }

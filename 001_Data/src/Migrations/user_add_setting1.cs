@@ -15,7 +15,7 @@ namespace Data.Migrations;
 /// </summary>
 [DbContext(typeof(PortalDbContext))]
 [Migration("20231021053854_user_add_setting1")]
-public class user_add_setting1 : Migration
+public partial class user_add_setting1 : Migration
 {
     protected override void Up(MigrationBuilder migrationBuilder)
     {

@@ -1,4 +1,3 @@
-using Data.DbContextAuthorization;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 
@@ -9,7 +8,7 @@ namespace Data.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PortalDbContext))]
     [Migration("20240815113211_view_1_2")]
-    public partial class view_1_2 : Migration
+    public abstract partial class view_1_2 : Migration
     {
     }
 }

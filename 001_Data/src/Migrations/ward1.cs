@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace Data.Migrations
 {
-    public partial class ward1 : Migration
+    public abstract partial class ward1 : Migration
     {
         /// <summary>
         /// Rows in the dropped tables and values in the dropped Admission and Locations columns are

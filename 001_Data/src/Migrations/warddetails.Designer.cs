@@ -12,6 +12,6 @@ namespace Data.Migrations;
 
 [DbContext(typeof(PortalDbContext))]
 [Migration("20220421122622_warddetails")]
-public partial class warddetails : Migration
+public abstract partial class warddetails : Migration
 {
 }

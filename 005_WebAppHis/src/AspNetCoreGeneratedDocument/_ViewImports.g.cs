@@ -6,64 +6,45 @@ namespace AspNetCoreGeneratedDocument
     using AutoMapper;
 
     #line default
-    using DocumntImage;
 
     #line default
     using Entities;
 
     #line default
-    using Entities.Enums;
 
     #line default
-    using Entities.Models;
 
     #line default
-    using Entities.Models.Files;
 
     #line default
-    using Entities.Models.FileUploader;
 
     #line default
-    using Entities.Models.ItemMessageData;
 
     #line default
-    using Entities.Models.Kiosk;
 
     #line default
-    using Entities.Models.LIS;
 
     #line default
-    using Entities.Models.MedicalHistory;
 
     #line default
-    using Entities.Models.NaturalPersonInfo;
 
     #line default
-    using Entities.Models.NoorEmad;
 
     #line default
-    using Entities.Models.NoorEmad.Order;
 
     #line default
-    using Entities.Models.note;
 
     #line default
-    using Entities.Models.ReportRequierments;
 
     #line default
-    using Entities.Models.ReportRequierments.TrainingFileModel;
 
     #line default
-    using Entities.Models.Response_Web_Service;
 
     #line default
-    using Entities.Models.Surgery;
 
     #line default
-    using Entities.Models.TModel;
 
     #line default
-    using ExtensionMethod;
 
     #line default
     using Microsoft.AspNetCore.Builder;
@@ -102,7 +83,6 @@ namespace AspNetCoreGeneratedDocument
     using Services.Contracts;
 
     #line default
-    using Services.Statistics;
 
     #line default
     using Stimulsoft.Base;
@@ -129,7 +109,6 @@ namespace AspNetCoreGeneratedDocument
     using ViewModels.ReportRequiermentsViewModels;
 
     #line default
-    using ViewModels.ReportRequiermentsViewModels.BirthcertificateViewModel;
 
     #line hidden
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemMetadataAttribute("Identifier", "/Areas/Fava/_ViewImports.cshtml")]

@@ -5,6 +5,7 @@
 // that Index names) is registered at the path asked for.
 
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Assets_Views__ViewImports), "mvc.1.0.view", "/Areas/Assets/Views/_ViewImports.cshtml")]
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_Fava__ViewImports), "mvc.1.0.view", "/Areas/Fava/_ViewImports.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HIS_Views_Admissions__ExaminationViewInfo), "mvc.1.0.view", "/Areas/HIS/Views/Admissions/_ExaminationViewInfo.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_HISAdmin_Views_MasterServiceInsuranceContracts_Index), "mvc.1.0.view", "/Areas/HISAdmin/Views/MasterServiceInsuranceContracts/Index.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Areas_VELTEVEX_Views_InsuranceDemands__Table), "mvc.1.0.view", "/Areas/VELTEVEX/Views/InsuranceDemands/_Table.cshtml")]
