@@ -43,19 +43,19 @@ namespace Common.Utilities
         /// </summary>
         private static readonly Dictionary<string, byte[][]> DrawSignatures = new(StringComparer.OrdinalIgnoreCase)
         {
-            ["image/jpeg"] = [[0xFF, 0xD8, 0xFF]],
-            ["image/png"] = [[0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A]],
-            ["image/gif"] = [[0x47, 0x49, 0x46, 0x38]],
-            ["image/bmp"] = [[0x42, 0x4D]],
-            ["application/pdf"] = [[0x25, 0x50, 0x44, 0x46]],
-            ["application/msword"] = [[0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1]],
-            ["application/vnd.ms-excel"] = [[0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1]],
-            ["application/vnd.openxmlformats-officedocument.wordprocessingml.document"] = [[0x50, 0x4B, 0x03, 0x04]],
-            ["application/vnd.openxmlformats-officedocument.spreadsheetml.sheet"] = [[0x50, 0x4B, 0x03, 0x04]],
-            ["application/zip"] = [[0x50, 0x4B, 0x03, 0x04]],
-            ["application/x-zip-compressed"] = [[0x50, 0x4B, 0x03, 0x04]],
-            ["application/x-rar-compressed"] = [[0x52, 0x61, 0x72, 0x21]],
-            ["application/vnd.rar"] = [[0x52, 0x61, 0x72, 0x21]]
+            ["image/jpeg"] = ImageSignatures["jpg"],
+            ["image/png"] = ImageSignatures["png"],
+            ["image/gif"] = ImageSignatures["gif"],
+            ["image/bmp"] = ImageSignatures["bmp"],
+            ["application/pdf"] = DocumentSignatures["pdf"],
+            ["application/msword"] = [Ole],
+            ["application/vnd.ms-excel"] = [Ole],
+            ["application/vnd.openxmlformats-officedocument.wordprocessingml.document"] = [Zip],
+            ["application/vnd.openxmlformats-officedocument.spreadsheetml.sheet"] = [Zip],
+            ["application/zip"] = [Zip],
+            ["application/x-zip-compressed"] = [Zip],
+            ["application/x-rar-compressed"] = CompressSignatures["rar"],
+            ["application/vnd.rar"] = CompressSignatures["rar"]
         };
 
         /// <summary>
@@ -88,8 +88,7 @@ namespace Common.Utilities
         {
             var fullPath = Path.Combine(Directory.GetCurrentDirectory(), filePath.TrimStart('/', '\\'));
             Directory.CreateDirectory(Path.GetDirectoryName(fullPath)!);
-            await using var stream = new FileStream(fullPath, FileMode.Create);
-            await file.CopyToAsync(stream);
+            await file.UploadFileAsync(fullPath, FileType.Image);
         }
 
         /// <summary>
