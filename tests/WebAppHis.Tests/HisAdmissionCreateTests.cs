@@ -18,18 +18,7 @@ namespace WebAppHis.Tests;
 /// </summary>
 public class HisAdmissionCreateTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private static int _serial = 700;
     private static readonly string Today = DateTime.Today.ConvertMiladiToShamsi();
-
-    /// <summary>
-    /// A valid national code of its own for each call.
-    /// </summary>
-    private static string NewNationalCode()
-    {
-        var nine = (Interlocked.Increment(ref _serial) * 7919).ToString("000000000");
-        var remainder = Enumerable.Range(0, 9).Sum(i => (nine[i] - '0') * (10 - i)) % 11;
-        return nine + (remainder < 2 ? remainder : 11 - remainder);
-    }
 
     /// <summary>
     /// Signs in at the first centre and opens the reception desk of a new clinic ward whose provider
@@ -48,7 +37,7 @@ public class HisAdmissionCreateTests(WebAppFactory factory) : IClassFixture<WebA
     }
 
     private Patient AddPatient(string lastName) =>
-        factory.Add(new Patient { FirstName = "مریم", LastName = lastName, NationalCode = NewNationalCode(), PhoneNumber = "09121234567", IsActive = true });
+        factory.Add(new Patient { FirstName = "مریم", LastName = lastName, NationalCode = NationalCodes.New(), PhoneNumber = "09121234567", IsActive = true });
 
     private static Dictionary<string, string> Form(ClinicDesk desk, string adminId, Dictionary<string, string> more)
     {
@@ -105,7 +94,7 @@ public class HisAdmissionCreateTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal(HttpStatusCode.Redirect, (await browser.Get("/HIS/Admissions/Create?locationid=0", ajax: true)).StatusCode);
 
         await browser.Get($"/HIS/Admissions/Create?locationid={desk.WardId}", ajax: true);
-        await browser.Post($"/HIS/Admissions/Create?locationid={desk.WardId}", Form(desk, adminId, new() { ["NationalCode"] = NewNationalCode(), ["PatientId"] = "1" }));
+        await browser.Post($"/HIS/Admissions/Create?locationid={desk.WardId}", Form(desk, adminId, new() { ["NationalCode"] = NationalCodes.New(), ["PatientId"] = "1" }));
         Assert.Contains("خطا در خواندن اطلاعات بیمار! کد ملی و مشخصات بیمار را بررسی نمایید.", browser.LastPage);
         Assert.Contains("name=\"IsValid\" type=\"hidden\" value=\"False\"", browser.LastPage);
 
@@ -128,7 +117,7 @@ public class HisAdmissionCreateTests(WebAppFactory factory) : IClassFixture<WebA
     public async Task AClerkRegistersAPatientWithTheFullFormAndReadmitsWithTheShortForm()
     {
         var (browser, desk, adminId) = await OpenDesk("کامل");
-        var code = NewNationalCode();
+        var code = NationalCodes.New();
 
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Admissions/CreateAdmissionWithPatient?locationid={desk.WardId}", ajax: true)).StatusCode);
         Assert.Contains("پزشک کامل", browser.LastPage);
@@ -170,7 +159,7 @@ public class HisAdmissionCreateTests(WebAppFactory factory) : IClassFixture<WebA
         await browser.Get($"/HIS/Admissions/CreateAdmissionWithPatient?locationid={desk.WardId}", ajax: true);
         await browser.Post($"/HIS/Admissions/CreateWithPatient?locationid={desk.WardId}", Form(desk, adminId, known));
         Assert.Contains("شناسه بیمار و کد ملی هم خوانی ندارد. بیمار شناسایی نشد", browser.LastPage);
-        await browser.Post($"/HIS/Admissions/CreateWithPatient?locationid={desk.WardId}", Form(desk, adminId, new() { ["NationalCode"] = NewNationalCode(), ["PhoneNumber"] = "09121234567" }));
+        await browser.Post($"/HIS/Admissions/CreateWithPatient?locationid={desk.WardId}", Form(desk, adminId, new() { ["NationalCode"] = NationalCodes.New(), ["PhoneNumber"] = "09121234567" }));
         Assert.Contains("وارد کردن &#x27; نام&#x27;الزامی است", browser.LastPage);
 
         await browser.Get($"/HIS/Admissions/CreateInCompleteAdmission?locationid={desk.WardId}", ajax: true);
@@ -187,7 +176,7 @@ public class HisAdmissionCreateTests(WebAppFactory factory) : IClassFixture<WebA
     public async Task AClerkMakesAFreeAdmissionOfANewPatient()
     {
         var (browser, desk, adminId) = await OpenDesk("آزاد");
-        var code = NewNationalCode();
+        var code = NationalCodes.New();
 
         // The form opens with the doctors of general services; the clinic's general doctor comes with its level.
         await browser.Get($"/HIS/Admissions/GetDoctorsJson?eduid=1&locationid={desk.WardId}", ajax: true);
@@ -215,7 +204,7 @@ public class HisAdmissionCreateTests(WebAppFactory factory) : IClassFixture<WebA
         await browser.Get($"/HIS/Admissions/CreateFreeAdmission?locationid={desk.WardId}", ajax: true);
         await browser.Post($"/HIS/Admissions/CreateFreeAdmission?locationid={desk.WardId}", Form(desk, adminId, new() { ["NationalCode"] = patient.NationalCode, ["PatientId"] = (patient.Id + 1000).ToString() }));
         Assert.Contains("شناسه بیمار و کد ملی هم خوانی ندارد. بیمار شناسایی نشد", browser.LastPage);
-        await browser.Post($"/HIS/Admissions/CreateFreeAdmission?locationid={desk.WardId}", Form(desk, adminId, new() { ["NationalCode"] = NewNationalCode(), ["FirstName"] = "نرگس", ["LastName"] = "امینی" }));
+        await browser.Post($"/HIS/Admissions/CreateFreeAdmission?locationid={desk.WardId}", Form(desk, adminId, new() { ["NationalCode"] = NationalCodes.New(), ["FirstName"] = "نرگس", ["LastName"] = "امینی" }));
         Assert.Contains("وارد کردن تلفن همراه الزامی است", browser.LastPage);
         var other = Form(desk, adminId, new() { ["NationalCode"] = patient.NationalCode, ["PatientId"] = patient.Id.ToString(), ["LocationId"] = desk.CentreId.ToString() })
             .ToDictionary(f => "vm." + f.Key, f => f.Value);

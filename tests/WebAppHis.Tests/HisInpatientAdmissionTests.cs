@@ -17,18 +17,6 @@ namespace WebAppHis.Tests;
 /// </summary>
 public class HisInpatientAdmissionTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private static int _serial = 900;
-
-    /// <summary>
-    /// A valid national code of its own for each call.
-    /// </summary>
-    private static string NewNationalCode()
-    {
-        var nine = (Interlocked.Increment(ref _serial) * 7919).ToString("000000000");
-        var remainder = Enumerable.Range(0, 9).Sum(i => (nine[i] - '0') * (10 - i)) % 11;
-        return nine + (remainder < 2 ? remainder : 11 - remainder);
-    }
-
     /// <summary>
     /// A ward of the first centre with one room of free beds, its doctor and the centre's insurers.
     /// </summary>
@@ -62,7 +50,7 @@ public class HisInpatientAdmissionTests(WebAppFactory factory) : IClassFixture<W
     }
 
     private Patient AddPatient(string lastName) =>
-        factory.Add(new Patient { FirstName = "علی", LastName = lastName, NationalCode = NewNationalCode(), PhoneNumber = "09121234567", IsActive = true });
+        factory.Add(new Patient { FirstName = "علی", LastName = lastName, NationalCode = NationalCodes.New(), PhoneNumber = "09121234567", IsActive = true });
 
     private static Dictionary<string, string> Form(Station s, int bed, Dictionary<string, string> more)
     {
@@ -136,7 +124,7 @@ public class HisInpatientAdmissionTests(WebAppFactory factory) : IClassFixture<W
         await s.Browser.Get($"/HIS/InpAdmission/GetFreeBedsForAutoComplete?id={s.RoomId}", ajax: true);
         Assert.Contains($"\"id\":{s.Beds[1]}", s.Browser.LastPage);
 
-        var code = NewNationalCode();
+        var code = NationalCodes.New();
         await AdmitFull(s, s.Beds[1], new()
         {
             ["NationalCode"] = code, ["PatientId"] = "0", ["FirstName"] = "زهرا", ["LastName"] = "بستری", ["FatherName"] = "محمد",
@@ -228,7 +216,7 @@ public class HisInpatientAdmissionTests(WebAppFactory factory) : IClassFixture<W
         await s.Browser.Post($"/HIS/InpAdmission/CreateInpatientAdmissionAldavo?locationId={s.Desk.WardId}",
             Form(s, s.Beds[1], Known(other)).ToDictionary(f => "viewmodel." + f.Key, f => f.Value));
         Assert.Contains("خطا در خواندن داده ها. مجدد پذیرش نمایید.", s.Browser.LastPage);
-        await s.Browser.Post($"/HIS/InpAdmission/CreateInpQuanoria?locationId={s.WardId}", Form(s, s.Beds[1], new() { ["NationalCode"] = NewNationalCode(), ["PatientId"] = other.Id.ToString() }));
+        await s.Browser.Post($"/HIS/InpAdmission/CreateInpQuanoria?locationId={s.WardId}", Form(s, s.Beds[1], new() { ["NationalCode"] = NationalCodes.New(), ["PatientId"] = other.Id.ToString() }));
         Assert.Contains("بیمار شناخته نشد. در سامانه معتبر نبوده است", s.Browser.LastPage);
         Assert.Empty(factory.Query(db => db.Admissions.Where(a => a.PatientID == other.Id).ToList()));
     }

@@ -21,16 +21,7 @@ namespace WebAppHis.Tests;
 /// </summary>
 public class HisPatientLookupTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private static int _serial = 400;
     private static readonly string Today = DateTime.Today.ConvertMiladiToShamsi("yyyy/MM/dd");
-
-    /// <summary>A valid national code of its own for each call.</summary>
-    private static string NewNationalCode()
-    {
-        var nine = (Interlocked.Increment(ref _serial) * 7919).ToString("000000000");
-        var remainder = Enumerable.Range(0, 9).Sum(i => (nine[i] - '0') * (10 - i)) % 11;
-        return nine + (remainder < 2 ? remainder : 11 - remainder);
-    }
 
     /// <summary>A clinic ward whose admission forms list this month's services, and a browser at its centre.</summary>
     private async Task<(Browser Browser, ClinicDesk Desk)> Desk(string name, ShowServiceListOnAdmit window = ShowServiceListOnAdmit.ThisMounth)
@@ -55,7 +46,7 @@ public class HisPatientLookupTests(WebAppFactory factory) : IClassFixture<WebApp
     /// <summary>A patient with a record at the centre and one visit of the ward with these services, of which <paramref name="paid"/> was paid.</summary>
     private Patient Visited(ClinicDesk desk, string lastName, decimal paid, int daysAgo = 0, params (long ServiceId, decimal Qty, decimal PayAmount)[] services)
     {
-        var patient = factory.Add(new Patient { FirstName = "مریم", LastName = lastName, NationalCode = NewNationalCode(), PhoneNumber = "09121234567", IsActive = true });
+        var patient = factory.Add(new Patient { FirstName = "مریم", LastName = lastName, NationalCode = NationalCodes.New(), PhoneNumber = "09121234567", IsActive = true });
         factory.Add(new PatientRecords { PatientID = patient.Id, LocationID = desk.CentreId, NationalCode = patient.NationalCode, RecordNo = "P-" + patient.Id, IsActive = true });
         Visit(desk, patient, paid, daysAgo, services);
         return patient;
@@ -126,7 +117,7 @@ public class HisPatientLookupTests(WebAppFactory factory) : IClassFixture<WebApp
         var (browser, desk) = await Desk("قواعد یافتن");
         Rasa(desk);
         var paidUp = Visited(desk, "قاسمی", 150000, 0, (desk.Service1, 1, 150000));
-        var unknown = NewNationalCode();
+        var unknown = NationalCodes.New();
 
         Assert.Equal("", (await Json(browser, $"/HIS/Admissions/GetPatientInfoBy?nationalcode={unknown}&locationId={desk.WardId}")).GetString());
         var notIndebted = await Json(browser, $"/HIS/Admissions/GetPatientInfoBy?nationalcode={paidUp.NationalCode}&locationId={desk.WardId}");

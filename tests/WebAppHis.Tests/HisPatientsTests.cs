@@ -19,18 +19,6 @@ namespace WebAppHis.Tests;
 /// </summary>
 public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
-    private static int _serial = 100;
-
-    /// <summary>
-    /// A valid national code of its own for each call.
-    /// </summary>
-    private static string NewNationalCode()
-    {
-        var nine = (Interlocked.Increment(ref _serial) * 7919).ToString("000000000");
-        var remainder = Enumerable.Range(0, 9).Sum(i => (nine[i] - '0') * (10 - i)) % 11;
-        return nine + (remainder < 2 ? remainder : 11 - remainder);
-    }
-
     private static Dictionary<string, string> PatientForm(string nationalCode, string lastName) => new()
     {
         ["NationalCode"] = nationalCode, ["FirstName"] = "زهرا", ["LastName"] = lastName, ["FatherName"] = "علی",
@@ -90,7 +78,7 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
         await browser.Get($"/HIS/Patients/GetCityDictricts?cityid={city.Id}", ajax: true);
         Assert.Contains($"\"CityDistrictId\":{district.CityDistrictId}", browser.LastPage);
 
-        var code = NewNationalCode();
+        var code = NationalCodes.New();
         var patient = await CreatePatient(browser, centre.Id, code, "کاظمی", new()
         {
             ["RecordNo"] = proposed.ToString(), ["ProvinceId"] = province.Id.ToString(), ["CityId"] = city.Id.ToString(),
@@ -122,7 +110,7 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
     {
         var browser = new Browser(factory);
         var centre = await browser.SignInAtFirstCentre();
-        var code = NewNationalCode();
+        var code = NationalCodes.New();
         Assert.NotNull(await CreatePatient(browser, centre.Id, code, "رضایی"));
 
         await CreatePatient(browser, centre.Id, code, "رضایی دوم");
@@ -140,7 +128,7 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
         var browser = new Browser(factory);
         var centre = await browser.SignInAtFirstCentre();
         var (disease, surgery) = AddHistories("ویرایش");
-        var patient = await CreatePatient(browser, centre.Id, NewNationalCode(), "احمدی", new() { ["DiseaseIds[0]"] = disease.ToString() });
+        var patient = await CreatePatient(browser, centre.Id, NationalCodes.New(), "احمدی", new() { ["DiseaseIds[0]"] = disease.ToString() });
 
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Patients/Edit?id={patient.Id}&locationid={centre.Id}", ajax: true)).StatusCode);
         Assert.Contains($"value=\"{patient.PatientRecords.Single().RecordNo}\"", browser.LastPage);
@@ -171,8 +159,8 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
     {
         var browser = new Browser(factory);
         var centre = await browser.SignInAtFirstCentre();
-        var first = await CreatePatient(browser, centre.Id, NewNationalCode(), "صادقی");
-        var second = await CreatePatient(browser, centre.Id, NewNationalCode(), "صادقی دوم");
+        var first = await CreatePatient(browser, centre.Id, NationalCodes.New(), "صادقی");
+        var second = await CreatePatient(browser, centre.Id, NationalCodes.New(), "صادقی دوم");
         Dictionary<string, string> EditForm(Dictionary<string, string> more)
         {
             var form = PatientForm(second.NationalCode, "صادقی دوم");
@@ -198,7 +186,7 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
     {
         var browser = new Browser(factory);
         var centre = await browser.SignInAtFirstCentre();
-        var patient = await CreatePatient(browser, centre.Id, NewNationalCode(), "فوتی", new() { ["IsDead"] = "true", ["PersianDeathTime"] = "1403/01/10 08:30" });
+        var patient = await CreatePatient(browser, centre.Id, NationalCodes.New(), "فوتی", new() { ["IsDead"] = "true", ["PersianDeathTime"] = "1403/01/10 08:30" });
         Assert.True(patient.IsDead);
 
         await browser.Get($"/HIS/Patients/Edit?id={patient.Id}&locationid={centre.Id}", ajax: true);
@@ -238,7 +226,7 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
             LocationName = "بخش پرونده جدا", ParentLocationID = centre.Id, LocationTypeID = 1, LocationActivityTypeID = 1,
             LocationReceptionType = LocationReceptionType.Ward, IsSepratedDocuments = true
         });
-        var code = NewNationalCode();
+        var code = NationalCodes.New();
         var patient = await CreatePatient(browser, ward.Id, code, "جداگانه");
         Assert.Equal((ward.Id, "1"), patient.PatientRecords.Select(r => (r.LocationID, r.RecordNo)).Single());
 
@@ -256,7 +244,7 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
         var centre = await browser.SignInAtFirstCentre();
         var (disease, _) = AddHistories("فرم");
         var other = factory.Add(new DiseaseHistory { DiseaseName = "آسم فرم", IsActive = true });
-        var patient = await CreatePatient(browser, centre.Id, NewNationalCode(), "سابقه دار",
+        var patient = await CreatePatient(browser, centre.Id, NationalCodes.New(), "سابقه دار",
             new() { ["DiseaseIds[0]"] = disease.ToString(), ["DiseaseIds[1]"] = other.Id.ToString() });
         Assert.Equal(2, patient.PatientDiseaseHistories.Count);
 
