@@ -136,7 +136,7 @@ public class TurnRatingsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
         var patient = factory.Query(db => db.Patients.Single(p => p.NationalCode == "0043334441"));
         Assert.Equal(("مینا", "تازه"), (patient.FirstName, patient.LastName));
         var turn = factory.Query(db => db.TurnRatingReception.Single(t => t.PatientId == patient.Id));
-        Assert.Equal((ward.Desk.WardId, TurnRateStatus.Requested), (turn.LocationId, turn.TurnRateStatus));
+        Assert.Equal((ward.Desk.WardId, TurnRateStatus.Requested, null), (turn.LocationId, turn.TurnRateStatus, turn.SicknessTypeId));
 
         // a turn no longer requested is not edited there
         factory.Query(db => db.TurnRatingReception.Where(t => t.Id == turn.Id).ExecuteUpdate(s => s.SetProperty(t => t.TurnRateStatus, TurnRateStatus.Completed)));

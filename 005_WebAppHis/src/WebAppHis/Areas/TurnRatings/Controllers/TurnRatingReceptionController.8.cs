@@ -89,7 +89,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                             ParentLocationId = viewmodel?.ParentLocationID ?? ParentLocationId,
                             ReasonId = viewmodel?.ReasonID ?? 1,
                             ProviderId = viewmodel?.ProviderID,
-                            SicknessTypeId = viewmodel?.SicknessTypeId ?? 1,
+                            SicknessTypeId = viewmodel?.SicknessTypeId,
                             TurnRateStatus = TurnRateStatus.Requested
                         };
 
