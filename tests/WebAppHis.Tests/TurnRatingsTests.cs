@@ -82,6 +82,9 @@ public class TurnRatingsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
         Assert.Equal((ward.Patient.Id, ward.Desk.CentreId, ward.AdminId, ward.Desk.ReasonId, ward.Desk.PrimaryId, DateTime.Today, "10:30", 250000m, TurnRatingType.TurnRating, TurnRateStatus.Requested),
             (turn.PatientId, turn.ParentLocationId, turn.ProviderId, turn.ReasonId ?? 0, turn.InsurerId ?? 0, turn.TurnDate, turn.TurnTime, turn.Price ?? 0, turn.TurnRatingType.Value, turn.TurnRateStatus));
 
+        // the page's first load asks for every ward of the centre
+        await browser.Get($"{Turns}/GetData?locationid11={ward.Desk.CentreId}&offset=0&limit=50", ajax: true);
+        Assert.Contains($"\"Id\":{turn.Id}", browser.LastPage);
         await browser.Get($"{Turns}/GetData?offset=0&limit=50&locationid={ward.Desk.WardId}", ajax: true);
         var row = JsonDocument.Parse(browser.LastPage).RootElement.GetProperty("rows")[0];
         Assert.Equal((turn.Id, "0041112229", "جانباز نوبت - حسن", DateTime.Today.ConvertMiladiToShamsi(), "درخواست شده", "بیماری نوبت", "09121112233"),

@@ -172,13 +172,13 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
     }
 
     /// <summary>
-    /// Returns one page of reception bookings for a single ward. Unlike the count in GetData, a
-    /// locationId of 0 here matches only rows whose LocationId is 0.
+    /// Returns one page of reception bookings. As in the count in GetData, a locationId of 0
+    /// matches every ward whose LocationId is non-zero.
     /// </summary>
     private async Task<List<TurnRatingReceptionViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy, string searchText, int locationId, DateTime? dateFrom, DateTime? dateTo)
     {
         int plid = GetParentLocationIdFromSession();
-        var usr = _Context.TurnRatingReception.Where(w => w.ParentLocationId == plid).Where(w => w.LocationId == locationId)
+        var usr = _Context.TurnRatingReception.Where(w => w.ParentLocationId == plid).Where(w => locationId != 0 ? w.LocationId == locationId : w.LocationId != 0)
             .Where(w => w.TurnDate >= dateFrom && w.TurnDate <= dateTo).Where(w => w.TurnRateStatus == TurnRateStatus.Requested);
 
         // The query is narrowed by parent location, ward, date range and status first, then
