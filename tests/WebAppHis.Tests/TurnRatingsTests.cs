@@ -15,8 +15,7 @@ namespace WebAppHis.Tests;
 /// The turn ratings (TurnRatings area): reception turns (TURN-2), veterans' quotas (TURN-3), the goods
 /// of a turn (TURN-4), the look-ups (TURN-5), the goods list of the stock server (TURN-1) and the
 /// patient-list report (TURN-6). The stock server is another SQL Server that can't be had: the centre
-/// names one that this platform refuses at once (a named pipe), so the code that reads it answers as
-/// it does when the server is down.
+/// names none, so the code that reads it answers as it does when the server is down.
 /// </summary>
 public class TurnRatingsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
@@ -35,8 +34,6 @@ public class TurnRatingsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
         var adminId = factory.Query(db => db.Users.Single(u => u.NormalizedUserName == "ADMIN").Id);
         factory.Query(db => db.Locations.Where(l => l.Id == desk.WardId)
             .ExecuteUpdate(s => s.SetProperty(l => l.LocationReceptionType, LocationReceptionType.Quota)));
-        factory.Query(db => db.Locations.Where(l => l.Id == desk.CentreId).ExecuteUpdate(s => s
-            .SetProperty(l => l.FishSalaryDbName, "Stock").SetProperty(l => l.FishSalaryServerAddress, "np:stock")));
         factory.Add(new LocationsProviderUsers { LocationId = desk.WardId, UserID = adminId });
         factory.Add(new SicknessType { TypeName = "قطع عضو " + name, LocationId = desk.WardId });
         var patient = factory.Add(new Patient { FirstName = "حسن", LastName = "جانباز " + name, NationalCode = nationalCode, PhoneNumber = "09121112233", Gender = GenderType.Male });
@@ -217,6 +214,7 @@ public class TurnRatingsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
         TurnRatingRKLotEvent Lot() => factory.Query(db => db.TurnRatingRKLotEvents.Single(e => e.Id == lot.Id));
         await browser.Get($"{Turns}/ChangeServiceQty?id={lot.Id}&rateid={turn.Id}&qty=1", ajax: true);
         Assert.Contains("<span class=\"mx-1\" data-qty>2</span>", browser.LastPage);
+        Assert.Contains("<td>0</td>", browser.LastPage);
         await browser.Get($"{Turns}/ApprovedPrepareLot?id={lot.Id}&rateid={turn.Id}", ajax: true);
         await browser.Get($"{Turns}/DisableServiceByServiceEventId?id={lot.Id}&rateid={turn.Id}", ajax: true);
         Assert.Contains("خریداری شده", browser.LastPage);

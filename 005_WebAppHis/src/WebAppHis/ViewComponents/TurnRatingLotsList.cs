@@ -70,11 +70,11 @@ public class TurnRatingLotsList : ViewComponent
         // All ids go as one comma-separated parameter, e.g. 12 and 40 become "12,40".
         var lotids = string.Join(",", id);
         var Sql = $"Veltevex_GetMojodiByListLotIds  @f1 ";
-        var connection = SqlDataHelper.CreateConnectionString(location?.FishSalaryDbName, "FishSalary", "Veltevex_FishSalary",
-            location?.FishSalaryServerAddress);
         IEnumerable<dynamic> result;
         try
         {
+            var connection = SqlDataHelper.CreateConnectionString(location?.FishSalaryDbName, "FishSalary", "Veltevex_FishSalary",
+                location?.FishSalaryServerAddress);
             result = await connection.CollectionFromSql(Sql, new Dictionary<string, object>()
             {
                 { "@f1", lotids }

@@ -230,8 +230,6 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
 
             string Sql = " Veltevex_PortalMojodi  @f1 ";
 
-            var connection = SqlDataHelper.CreateConnectionString(location.FishSalaryDbName
-             , "FishSalary", "Veltevex_FishSalary", location.FishSalaryServerAddress);
 
             Dictionary<string, object> parameters = new Dictionary<string, object>() { { "@f1", " " }            };
 
@@ -242,6 +240,8 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             try
             {
 
+                var connection = SqlDataHelper.CreateConnectionString(location.FishSalaryDbName
+                 , "FishSalary", "Veltevex_FishSalary", location.FishSalaryServerAddress);
                 result = await connection.CollectionFromSql(Sql, parameters);
             }
             catch (Exception ex)
