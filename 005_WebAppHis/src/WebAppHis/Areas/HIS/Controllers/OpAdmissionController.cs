@@ -112,7 +112,7 @@ public class OpAdmissionController : BaseHisController
         if (currentLocation.LocationReceptionType == LocationReceptionType.Cash)//پذیرش صندوق
         {
             return RedirectToAction("Reception", "Cashier",
-                new { id = id });
+                new { thisLid = id });
         }
 
         if (currentLocation.LocationReceptionType == LocationReceptionType.Quota)//پذیرش با نوبت دهی فعال
