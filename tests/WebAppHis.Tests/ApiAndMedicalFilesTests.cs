@@ -47,14 +47,14 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         return (clinic, admission);
     }
 
-    private static async Task<JsonElement> Json(HttpResponseMessage response) =>
+    internal static async Task<JsonElement> Json(HttpResponseMessage response) =>
         JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
 
     private static Task<HttpResponseMessage> GetToken(HttpClient client, string userName, string password) =>
         client.PostAsync("/api/v1/Token/GetToken", new FormUrlEncodedContent(new Dictionary<string, string> { ["username"] = userName, ["password"] = password }));
 
     /// <summary>A client that sends the admin's token as its bearer.</summary>
-    private async Task<HttpClient> ApiClient()
+    internal static async Task<HttpClient> ApiClient(WebAppFactory factory)
     {
         var client = factory.CreateClient();
         var token = (await Json(await GetToken(client, "admin", "Admin@12345"))).GetProperty("data").GetProperty("access_token").GetString();
@@ -108,7 +108,7 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
     public async Task TheTokenReadsAPatientsAccountByNationalCode()
     {
         var (_, admission) = Admit("حساب", "0012345679");
-        var client = await ApiClient();
+        var client = await ApiClient(factory);
 
         var answer = await client.PostAsJsonAsync("/api/v1/Admit/Get", new { NationalCode = "0012345679", AdmissionId = admission.Id });
 
@@ -124,7 +124,7 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
     [Fact]
     public async Task TheTokenListsThePermittedCentres()
     {
-        var answer = await (await ApiClient()).PostAsync("/api/v1/Admit/GetLocations", null);
+        var answer = await (await ApiClient(factory)).PostAsync("/api/v1/Admit/GetLocations", null);
 
         Assert.Equal(HttpStatusCode.OK, answer.StatusCode);
         Assert.Contains((await Json(answer)).GetProperty("data").EnumerateArray(),
@@ -136,7 +136,7 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
     public async Task TheTokenListsTheDebtorsOfACentre()
     {
         var (clinic, admission) = Admit("بدهکار", "0023456781");
-        var client = await ApiClient();
+        var client = await ApiClient(factory);
 
         var answer = await client.GetAsync($"/api/v1/Admit/GetIndebted/{clinic.CentreId}");
 
@@ -163,7 +163,7 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", "not-a-token");
         Assert.Equal(HttpStatusCode.Unauthorized, (await client.PostAsync("/api/v1/Admit/GetLocations", null)).StatusCode);
 
-        var api = await ApiClient();
+        var api = await ApiClient(factory);
         var noAdmission = await api.PostAsJsonAsync("/api/v1/Admit/Get", new { NationalCode = "0012345679", AdmissionId = 0 });
         Assert.Equal(HttpStatusCode.BadRequest, noAdmission.StatusCode);
         Assert.Contains("شناسه مراجعه نمیتواند خالی باشد", (await Json(noAdmission)).GetProperty("message").GetString());

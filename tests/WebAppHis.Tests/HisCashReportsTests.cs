@@ -1,8 +1,10 @@
 using System.IO.Compression;
 using System.Net;
+using System.Net.Http.Json;
 using Common.Utilities;
 using Data;
 using Entities.HIS;
+using Entities.LocationsEntities;
 using Entities.ReportsEntities;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Caching.Memory;
@@ -13,7 +15,7 @@ namespace WebAppHis.Tests;
 
 /// <summary>
 /// The HIS cash reports: the cashier report, the user report, the POS payments of a day and the
-/// insurance floppy settings.
+/// insurance floppy settings; and the cash desk whose payments they read.
 /// </summary>
 public class HisCashReportsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
@@ -62,6 +64,89 @@ public class HisCashReportsTests(WebAppFactory factory) : IClassFixture<WebAppFa
 
     private static Dictionary<string, string> Form(int reportId, string button, string from = null) =>
         new() { ["PersianDateInFrom"] = from ?? Today, ["PersianDateInTo"] = Today, ["ReportId"] = reportId.ToString(), ["submitButton"] = button };
+
+    /// <summary>
+    /// A cash ward made on the centres screen, and an admission of patient "سارا بدهکار {name}" in a
+    /// new clinic ward with 54000 to pay (30000 + 24000) and nothing paid, added directly.
+    /// </summary>
+    private async Task<(int Desk, Admission Admission)> CashDesk(Browser browser, Locations centre, string name)
+    {
+        await browser.Get("/Admin/Locations/RenderLocations?locationID=0", ajax: true);
+        await browser.Post("/Admin/Locations/CreateOrUpdate", new()
+        {
+            ["LocationName"] = "صندوق " + name, ["ParentLocationName"] = $"{centre.LocationName}`{centre.Id}", ["LocationReceptionType"] = "Cash"
+        });
+        var clinic = ClinicDesk.Make(factory, name);
+        var admission = factory.Add(new Admission
+        {
+            LocationID = clinic.WardId, DoctorID = clinic.DoctorId, VisitDate = DateTime.Today, DateIn = DateTime.Now,
+            Patients = new Patient { FirstName = "سارا", LastName = "بدهکار " + name, NationalCode = "0012345679" },
+            ServiceEvents = [new() { MasterServiceId = clinic.Service1, Qty = 1, PayAmount = 30000 }, new() { MasterServiceId = clinic.Service2, Qty = 1, PayAmount = 24000 }]
+        });
+        return (factory.Query(db => db.Locations.Single(l => l.LocationName == "صندوق " + name).Id), admission);
+    }
+
+    private static Dictionary<string, string> Payment(Admission admission, int desk, string paymentType, string pcPosId = "0") => new()
+    {
+        ["AdmissionId"] = admission.Id.ToString(), ["LocationId"] = desk.ToString(), ["PaidAmounts"] = "20000", ["PaymentType"] = paymentType, ["PCPosId"] = pcPosId
+    };
+
+    [Fact]
+    public async Task ACashWardMadeOnTheCentresScreenOpensItsDeskWithTheDebtorsFromTheReception()
+    {
+        var browser = new Browser(factory);
+        var centre = await browser.SignInAtFirstCentre();
+        var (desk, admission) = await CashDesk(browser, centre, "میز");
+
+        await browser.Get("/HIS/Admissions/OutPatientAdmission?receptionType=Cash");
+        Assert.Contains($"/HIS/Admissions/Reception/{desk}", browser.LastPage);
+        Assert.Equal($"/HIS/Cashier/Reception?thisLid={desk}", (await browser.Get($"/HIS/Admissions/Reception/{desk}")).Headers.Location?.OriginalString);
+        Assert.Equal($"/HIS/Cashier/Reception?thisLid={desk}", (await browser.Get($"/HIS/OpAdmission/OpReception/{desk}")).Headers.Location?.OriginalString);
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Cashier/Reception?thisLid={desk}")).StatusCode);
+        Assert.Contains("سارا بدهکار میز", browser.LastPage);
+        Assert.Contains($"admissionId={admission.Id}&amp;thisLid={desk}", browser.LastPage);
+    }
+
+    [Fact]
+    public async Task ACashPaymentLowersTheBalanceInTheAccountTheDebtorsAndTheApiAndIsTheCashReportsRow()
+    {
+        var browser = new Browser(factory);
+        var centre = await browser.SignInAtFirstCentre();
+        var (desk, admission) = await CashDesk(browser, centre, "نقد");
+
+        await browser.Get($"/HIS/Cashier/CreateBillingAccountFromAdmissionForm?admissionId={admission.Id}&thisLid={desk}", ajax: true);
+        Assert.Contains("54,000", browser.LastPage);
+        await browser.Post("/HIS/Cashier/CreateBillingAccountFromAdmissionForm", Payment(admission, desk, "Cash"));
+        Assert.Contains("name=\"IsValid\" type=\"hidden\" value=\"True\"", browser.LastPage);
+
+        await browser.Get($"/HIS/Admissions/ReloadBillingAccount?admissionid={admission.Id}", ajax: true);
+        Assert.Contains("<td class=\"text-danger\">34,000</td>", browser.LastPage);
+        await browser.Get($"/HIS/Cashier/Reception?thisLid={desk}");
+        Assert.Contains("<td dir=\"ltr\" class=\"text-danger\">34,000</td>", browser.LastPage);
+        var api = await ApiAndMedicalFilesTests.ApiClient(factory);
+        var account = await ApiAndMedicalFilesTests.Json(await api.PostAsJsonAsync("/api/v1/Admit/Get", new { NationalCode = "0012345679", AdmissionId = admission.Id }));
+        Assert.Equal(34000m, account.GetProperty("data").GetProperty("Mandeh").GetDecimal());
+
+        var reportId = Report(centre.Id, ReportUsageType.CashierList, "CashDesk.mrt");
+        await browser.Get("/HisReports/CashReports");
+        await browser.Post("/HisReports/CashReports", Form(reportId, "جدول"));
+        Assert.Matches("<td>20000(.0)?</td>.*<td>نقدی</td>.*<td>بدهکار نقد</td>", browser.LastPage);
+    }
+
+    [Fact]
+    public async Task ACardPaymentAnswersTheStandInsUnpaidAndStoresNothing()
+    {
+        var browser = new Browser(factory);
+        var centre = await browser.SignInAtFirstCentre();
+        var (desk, admission) = await CashDesk(browser, centre, "کارت");
+        var pos = factory.Add(new CashPaymentDevice { Title = "کارتخوان صندوق", TerminalId = "T-3101", IPAddress = "pos.local", SubNetMask = "255.255.255.0", LocationId = centre.Id });
+
+        await browser.Get($"/HIS/Cashier/CreateBillingAccountFromAdmissionForm?admissionId={admission.Id}&thisLid={desk}", ajax: true);
+        Assert.Contains($"<option value=\"{pos.Id}\">کارتخوان صندوق</option>", browser.LastPage);
+        await browser.Post("/HIS/Cashier/CreateBillingAccountFromAdmissionForm", Payment(admission, desk, "POS", pos.Id.ToString()));
+        Assert.Contains("پرداخت با کارتخوان انجام نشد: پرداخت نشده", browser.LastPage);
+        Assert.False(factory.Query(db => db.BillingAccounts.Any(b => b.AdmissionId == admission.Id) || db.Cash.Any(c => c.LocationId == desk)));
+    }
 
     [Fact]
     public async Task TheCashierReportShowsThePaymentsOfTheDayAsTableFilesAndPrintPage()
