@@ -149,6 +149,22 @@ public class VeltevexDashboardsTests(WebAppFactory factory) : IClassFixture<WebA
     }
 
     [Fact]
+    public async Task AReportRunForChosenDatesShowsThemOnTheCardOfEachCalendar()
+    {
+        var (browser, centre) = await SignedIn();
+        var report = AddProcedure(centre.Id, "پذیرش بازه", ReportCategoryType.Medical);
+        var gregorian = factory.Query(db => db.LocationDashbordSP.Single(p => p.ReportId == report.ReportID));
+        factory.Add(new LocationDashbordSP
+        {
+            LocationID = centre.Id, ParentReportId = gregorian.ParentReportId, ReportId = report.ReportID, IPAddress = "np:centre-db", DbName = "Hospital",
+            DbUserName = "dash", DbPassword = "secret", ProcedureName = "sp_persian", CalendarType = ReportCalendarTypesParameter.Persian, IsActive = true
+        });
+        var response = await browser.Get($"/VELTEVEX/ViewDashboard/ExecuteReportsByCategoryType?locationId={centre.Id}&reportId={report.ReportID}&fromdate=1403/01/01&todate=1403/01/15", ajax: true);
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        Assert.Equal(2, browser.LastPage.Split("از 1403/01/01 تا 1403/01/15").Length - 1);
+    }
+
+    [Fact]
     public async Task AReportOrCentreWithoutProceduresAnswersThatNoneIsDefined()
     {
         var (browser, centre) = await SignedIn();

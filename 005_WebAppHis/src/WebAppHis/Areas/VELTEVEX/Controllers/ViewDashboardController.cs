@@ -327,14 +327,21 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                                 ToDate = paramdate["ToDate"];
                         }
                     }
+                    else if (item.CalendarType == ReportCalendarTypesParameter.Persian)
+                    {
+                        FromDate = fromdate;
+                        ToDate = todate;
+                    }
                     else
                     {
                         FromDate = (fromdate.ConvertShamsiToMiladi() ?? DateTime.Today).ToString();
                         paramdate["FromDate"] = FromDate;
-                        if (todate == "")
+                        paramdate["PFromDate"] = fromdate;
+                        paramdate["PToDate"] = todate;
+                        if (todate != "")
                         {
                             ToDate = (todate.ConvertShamsiToMiladi() ?? DateTime.Today).ToString();
-                            paramdate["ToDate"] = FromDate;
+                            paramdate["ToDate"] = ToDate;
                         }
                     }
 
