@@ -82,7 +82,7 @@ namespace WebAppHis.Areas.Assets.Controllers
         public IActionResult Render(int id)
         {
             var plid = GetParentLocationIdFromSession();
-            return View("_RenderShop");
+            return RedirectToAction(nameof(Create));
 
         }
         [HttpPost, AjaxOnly, ValidateAntiForgeryToken]
@@ -155,14 +155,14 @@ namespace WebAppHis.Areas.Assets.Controllers
             }
 
             var plid = GetParentLocationIdFromSession();
-            var model = await _Context.AssetsDocuments.FindAsync(id);
+            var model = await _Context.AssetsDocuments.Include(i => i.Shops).FirstOrDefaultAsync(m => m.AssetsDocumentsID == id);
 
             if (model == null || model.LocationID != plid) return NotFound();
             AssetsDocumentsViewmodel vm = new AssetsDocumentsViewmodel()
             {
                 LocationID = model.LocationID,
                 ShopID = model.ShopID,
-                Shops=model.Shops.ShopName,
+                Shops=model.Shops?.ShopName,
                 AssetsDocumentType=model.AssetsDocumentType,
                 DocDate = model.DocDate.ConvertMiladiToShamsi(),
                 DocNo = model.DocNo,
