@@ -94,7 +94,7 @@ namespace WebAppHis.Areas.Assets.Controllers
             int plid = GetParentLocationIdFromSession(); // بر اساس پرچم در سشن
             var assetsDocuments = await _Context.AssetsDocuments
                 .Include(a => a.Locations).Include(a => a.AssetsDocumentsDetails)
-                .FirstOrDefaultAsync(m => m.AssetsDocumentsID == id && m.LocationID == plid);
+                .FirstOrDefaultAsync(m => m.AssetsDocumentsID == id && (m.LocationID == plid || m.Locations.ParentLocationID == plid));
             if (assetsDocuments == null)
             {
                 return NotFound();
@@ -209,7 +209,7 @@ namespace WebAppHis.Areas.Assets.Controllers
 
         public async Task<IActionResult> IndexDoc(long docId) // آماده سازی برای عملیات یک سند
         {
-            var model = await _Context.AssetsDocumentsDetails.Where(w => w.AssetsDocumentID == docId).AsNoTracking().ToListAsync();
+            var model = await _Context.AssetsDocumentsDetails.Include(i => i.Goods).Where(w => w.AssetsDocumentID == docId).AsNoTracking().ToListAsync();
             CreateAssetsDocumentsViewmodel vm = new CreateAssetsDocumentsViewmodel();
             vm.AssetsDocumentID = docId;
             var document = await _Context.AssetsDocuments.FindAsync(docId); // سربرگ سند برای افزودن کالای بعدی
@@ -221,6 +221,23 @@ namespace WebAppHis.Areas.Assets.Controllers
                 vm.Details = model;
             return View("CreateDocs", vm);
         }
+
+        // The table's row buttons: edit opens the document's page, where goods are added; its
+        // lines and its print show the document with its goods in the modal.
+        public IActionResult Render(long id) => RedirectToAction(nameof(IndexDoc), new { docId = id });
+
+        public async Task<IActionResult> RenderDeatils(long assetsDocumentsID)
+        {
+            int plid = GetParentLocationIdFromSession(); // بر اساس پرچم در سشن
+            var document = await _Context.AssetsDocuments
+                .Include(a => a.Locations).Include(a => a.AssetsDocumentsDetails).ThenInclude(d => d.Goods)
+                .FirstOrDefaultAsync(m => m.AssetsDocumentsID == assetsDocumentsID && (m.LocationID == plid || m.Locations.ParentLocationID == plid));
+            if (document == null)
+                return NotFound();
+            return PartialView("_RenderDeatils", document);
+        }
+
+        public Task<IActionResult> PrintMenu(long assetsDocumentsID) => RenderDeatils(assetsDocumentsID);
 
         public async Task<IActionResult> Edit(long? id)
         {
