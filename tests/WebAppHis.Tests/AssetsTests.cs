@@ -155,6 +155,33 @@ public class AssetsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
     }
 
     [Fact]
+    public async Task TheCatalogueFormsComeIntoTheModalWithoutTheLayout()
+    {
+        var (browser, _) = await AdminAtWork();
+        foreach (var controller in new[] { "GoodsCategories", "Goods", "GoodsTypes", "GoodsUnits", "Shops" })
+        {
+            await browser.Get($"/Assets/{controller}/Render?id=0", ajax: true);
+            Assert.StartsWith("<div class=\"modal", browser.LastPage.TrimStart());
+            await browser.Post($"/Assets/{controller}/CreateOrUpdate", new() { ["Name"] = "" });
+            Assert.StartsWith("<div class=\"modal", browser.LastPage.TrimStart());
+        }
+    }
+
+    [Fact]
+    public async Task TheIncomingTablesAddLeadsToANewDocumentAndARowsEditOpensItsForm()
+    {
+        var (browser, centre) = await AdminAtWork();
+        var shop = factory.Add(new Shops { ShopName = "فروشگاه ویرایش", LocationID = centre.Id });
+        var document = factory.Add(new AssetsDocuments { DocNo = "IN-EDIT", DocDate = new DateTime(2024, 4, 29), LocationID = centre.Id, ShopID = shop.ShopID, AssetsDocumentKind = AssetsDocumentKind.InCome });
+
+        var response = await browser.Get("/Assets/IncomeAssetsDocuments/Render", ajax: true);
+        Assert.Equal("/Assets/IncomeAssetsDocuments/Create", response.Headers.Location!.OriginalString);
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/Assets/IncomeAssetsDocuments/Edit?id={document.AssetsDocumentsID}&row=undefined", ajax: true)).StatusCode);
+        Assert.Equal(("IN-EDIT", "1403/02/10"), (Field(browser.LastPage, "DocNo"), Field(browser.LastPage, "DocDate")));
+        Assert.Contains($"<option selected=\"selected\" value=\"{shop.ShopID}\">فروشگاه ویرایش</option>", browser.LastPage);
+    }
+
+    [Fact]
     public async Task AdminRegistersAnIncomingDocumentThenDeletesIt()
     {
         var (browser, centre) = await AdminAtWork();
@@ -220,12 +247,23 @@ public class AssetsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
         Assert.Equal($"/Assets/IssuedAssetsDocuments/IndexDoc?docId={document.AssetsDocumentsID}", response.Headers.Location!.ToString());
         await browser.Get(response.Headers.Location!.ToString());
         Assert.Contains("1402/12/01", browser.LastPage);
+        Assert.Contains("<td>میز تحریر</td>", browser.LastPage);
         var lines = factory.Query(db => db.AssetsDocumentsDetails.Where(l => l.AssetsDocumentID == document.AssetsDocumentsID).OrderBy(l => l.DetailID).Select(l => l.GoodsID).ToList());
         Assert.Equal(new[] { chair.GoodsID, desk.GoodsID }, lines);
 
         await browser.Get("/Assets/IssuedAssetsDocuments/GetData?offset=0&limit=50", ajax: true);
         Assert.Contains("OUT-7", browser.LastPage);
         Assert.Contains("انبار بخش اموال", browser.LastPage);
+
+        // the table's row buttons, and the document's page
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/Assets/IssuedAssetsDocuments/Details/{document.AssetsDocumentsID}")).StatusCode);
+        response = await browser.Get($"/Assets/IssuedAssetsDocuments/Render?id={document.AssetsDocumentsID}&row=undefined", ajax: true);
+        Assert.Equal($"/Assets/IssuedAssetsDocuments/IndexDoc?docId={document.AssetsDocumentsID}", response.Headers.Location!.ToString());
+        foreach (var action in new[] { "RenderDeatils", "PrintMenu" })
+        {
+            await browser.Get($"/Assets/IssuedAssetsDocuments/{action}?AssetsDocumentsID={document.AssetsDocumentsID}&locationid=0", ajax: true);
+            Assert.Contains("<td>صندلی</td><td>4</td>", browser.LastPage);
+        }
     }
 
     [Fact]
