@@ -73,6 +73,8 @@ public class CrmTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 
         await browser.Get("/CRM/Customer/GetData?offset=0&limit=50", ajax: true);
         Assert.Contains("\"Title\":\"یادآوری پیامک\"", browser.LastPage);
+        Assert.Contains("\"Content\":\"مراجعه برای پیگیری\"", browser.LastPage);
+        Assert.Contains($"\"PersianFromDate\":\"{DateTime.Today.AddDays(-5).ConvertMiladiToShamsi()}\",\"PersianToDate\":\"{DateTime.Today.ConvertMiladiToShamsi()}\"", browser.LastPage);
         await browser.Get("/CRM/Customer/GetDataList?offset=0&limit=50&search=09121112", ajax: true);
         Assert.Contains("\"total\":2", browser.LastPage);
 

@@ -57,6 +57,7 @@ public class CustomerController : BaseCrmController
             {
                 Id = s.Id,
                 Title = s.Title,
+                Content = s.Content,
                 ContactTypeId = (int)s.ContactType,
                 ContactTypeName = EnumExtensions.GetEnumDisplayName((Enum)s.ContactType),
                 PersianInsertDate = DateTimeExtensions.ConvertMiladiToShamsi(s.InsertDate,""),
@@ -137,6 +138,8 @@ public class CustomerController : BaseCrmController
             {
                 Title = vm.Title,
                 Content = vm.Content,
+                FromDate = vm.PersianFromDate.ConvertShamsiToMiladi(),
+                ToDate = vm.PersianToDate.ConvertShamsiToMiladi(),
                 CrmCustomers = patients,
                 LocationId = GetParentLocationIdFromSession(),
                 SubLocationsName =  string.Join(",",subLocation)
