@@ -12,7 +12,7 @@ namespace WebAppHis.Tests;
 /// <summary>
 /// The IT area: today's admissions with their chart (FAVA-1), the change log with its document
 /// kept in the database (FAVA-2), the phone book (FAVA-3) and the training files, kept in the
-/// change log's table (FAVA-4).
+/// TrainingFile table (FAVA-4).
 /// </summary>
 public class FavaTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
@@ -168,7 +168,7 @@ public class FavaTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
         Assert.Contains("enctype=\"multipart/form-data\"", browser.LastPage);
         Assert.Contains(Valid, await PostFile(browser, "/Fava/TrainingFile/CreateOrUpdate",
             new() { ["Id"] = "0", ["Title"] = "آموزش پذیرش", ["Description"] = "فیلم و راهنما" }, zip, "guide.zip", "application/zip"));
-        var file = factory.Query(db => db.AppChangeLog.Single(l => l.Title == "آموزش پذیرش"));
+        var file = factory.Query(db => db.TrainingFile.Single(l => l.Title == "آموزش پذیرش"));
         Assert.Equal(zip, file.Data);
         Assert.Equal(("guide", ".zip"), (file.FileName, file.Extension));
         await browser.Get("/Fava/TrainingFile/GetData?offset=0&limit=50&search=آموزش", ajax: true);
@@ -183,7 +183,7 @@ public class FavaTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 
         var delete = await browser.Get($"/Fava/TrainingFile/DeleteFileFromDatabase/{file.Id}");
         Assert.Equal(("/Fava/TrainingFile", HttpStatusCode.Redirect), (delete.Headers.Location!.OriginalString, delete.StatusCode));
-        Assert.False(factory.Query(db => db.AppChangeLog.Any(l => l.Id == file.Id)));
+        Assert.False(factory.Query(db => db.TrainingFile.Any(l => l.Id == file.Id)));
     }
 
     [Fact]
@@ -196,7 +196,7 @@ public class FavaTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
         Assert.Contains("فایل نامعتبر است", page);
         Assert.Contains(Invalid, page);
         Assert.Contains("فایل نامعتبر است", await PostFile(browser, "/Fava/TrainingFile/CreateOrUpdate", new() { ["Id"] = "0", ["Title"] = "آموزش بی فایل" }, null, null, null));
-        Assert.False(factory.Query(db => db.AppChangeLog.Any(l => l.Title.StartsWith("آموزش "))));
+        Assert.False(factory.Query(db => db.TrainingFile.Any(l => l.Title.StartsWith("آموزش "))));
 
         // The change log keeps its row but not a file that is no document.
         await browser.Get("/Fava/AppChangeLogs/Render?id=0", ajax: true);

@@ -6,6 +6,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
+using System.Text.Json.Serialization;
 
 namespace Entities.Fava
 {
@@ -16,6 +17,7 @@ namespace Entities.Fava
     [Description("فایلهای آموزشی")]
     public class TrainingFile : BaseEntity
     {
+        [JsonPropertyName("Id")]
         public int Id { get; set; }
 
         [MaxLength(100)]

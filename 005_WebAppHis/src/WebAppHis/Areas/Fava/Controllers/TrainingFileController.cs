@@ -61,7 +61,7 @@ namespace WebAppHis.Areas.Fava.Controllers
 
             if (limit == 0) limit = total;
 
-            var model = await _context.AppChangeLog.Where(w =>
+            var model = await _context.TrainingFile.Where(w =>
                     w.Title.Contains(search) || w.Description.Contains(search))
                 .OrderBy(o => o.InsertDate).ToListAsync();
 
@@ -79,10 +79,10 @@ namespace WebAppHis.Areas.Fava.Controllers
         [HttpGet, DisplayName("درج و ویرایش"), Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> Render(int id)
         {
-            var vm = new AppChangeLog();
+            var vm = new TrainingFile();
             if (id > 0)
             {
-                var model = await _context.AppChangeLog.FindAsync(id);
+                var model = await _context.TrainingFile.FindAsync(id);
                 if (model == null) return NotFound();
                 vm = model;
             }
@@ -91,7 +91,7 @@ namespace WebAppHis.Areas.Fava.Controllers
         }
 
         [HttpPost]
-        public async Task<IActionResult> CreateOrUpdate(AppChangeLog viewmodel)
+        public async Task<IActionResult> CreateOrUpdate(TrainingFile viewmodel)
         {
             byte[] tempData = null;
             if (ModelState.IsValid)
@@ -117,12 +117,12 @@ namespace WebAppHis.Areas.Fava.Controllers
 
                 if (viewmodel.Id != 0)
                 {
-                    var model = await _context.AppChangeLog.FindAsync(viewmodel.Id);
+                    var model = await _context.TrainingFile.FindAsync(viewmodel.Id);
                     model.Title = viewmodel.Title;
                     model.Description = viewmodel.Description;
                     if (tempData != null)
                         model.Data = tempData;
-                    _context.AppChangeLog.Update(model);
+                    _context.TrainingFile.Update(model);
                     await _context.SaveChangesAsync();
                     TempData["notification"] = EditSuccess;
                 }
@@ -137,7 +137,7 @@ namespace WebAppHis.Areas.Fava.Controllers
                     var fileName = Path.GetFileNameWithoutExtension(viewmodel.File.FileName);
 
                     var extension = Path.GetExtension(viewmodel.File.FileName);
-                    var fileModel = new AppChangeLog()
+                    var fileModel = new TrainingFile()
                     {
                         FileType = viewmodel.File.ContentType,
                         Extension = extension,
@@ -148,7 +148,7 @@ namespace WebAppHis.Areas.Fava.Controllers
                     };
 
 
-                    await _context.AppChangeLog.AddAsync(fileModel);
+                    await _context.TrainingFile.AddAsync(fileModel);
                     await _context.SaveChangesAsync();
                     TempData["notification"] = OperationSuccess;
                 }
@@ -159,7 +159,7 @@ namespace WebAppHis.Areas.Fava.Controllers
 
         public async Task<IActionResult> DownloadFileFromDatabase(int id)
         {
-            var file = await _context.AppChangeLog.Where(x => x.Id == id).FirstOrDefaultAsync();
+            var file = await _context.TrainingFile.Where(x => x.Id == id).FirstOrDefaultAsync();
             if (file == null)
                 return null;
             return File(file.Data, file.FileType, file.FileName + file.Extension);
@@ -167,10 +167,10 @@ namespace WebAppHis.Areas.Fava.Controllers
 
         public async Task<IActionResult> DeleteFileFromDatabase(int id)
         {
-            var file = await _context.AppChangeLog.Where(x => x.Id == id).FirstOrDefaultAsync();
+            var file = await _context.TrainingFile.Where(x => x.Id == id).FirstOrDefaultAsync();
             if (file == null) return RedirectToAction("Index");
 
-            _context.AppChangeLog.Remove(file);
+            _context.TrainingFile.Remove(file);
             await _context.SaveChangesAsync();
 
             TempData["Message"] = "Removed " + file.FileName + file.Extension + " successfully from Database.";
