@@ -169,6 +169,31 @@ public class HelpDeskTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
     }
 
     [Fact]
+    public async Task ARoleTaskMadeOnItsScreenIsOfferedWhenTheRequestIsCompleted()
+    {
+        var browser = new Browser(factory);
+        await browser.SignInAtFirstCentre();
+        var desk = MakeDesk("هشت");
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HelpDesk/RoleTaskworks")).StatusCode);
+        Assert.Contains("/HelpDesk/RoleTaskworks/GetData", browser.LastPage);
+        await browser.Get("/HelpDesk/RoleTaskworks/Render?id=0", ajax: true);
+        Assert.Contains($"<option value=\"{desk.RoleId}\">پشتیبانی هشت</option>", browser.LastPage);
+        await browser.Post("/HelpDesk/RoleTaskworks/CreateOrUpdate", new() { ["RoleTaskworkId"] = "0", ["RoleID"] = desk.RoleId, ["Title"] = "راه اندازی شبکه", ["Description"] = "کابل و سوئیچ", ["Score"] = "9" });
+        var task = factory.Query(db => db.Set<RoleTaskwork>().Single(t => t.Title == "راه اندازی شبکه"));
+        await browser.Get("/HelpDesk/RoleTaskworks/GetData?offset=0&limit=50", ajax: true);
+        Assert.Contains("\"title\":\"راه اندازی شبکه\",\"roleName\":\"پشتیبانی هشت\",\"score\":9", browser.LastPage);
+
+        var id = await Raise(browser, desk, "شبکه اتاق");
+        await Refer(browser, desk, id, desk.PerformerId, ready: true);
+        await browser.Get($"/HelpDesk/RequestWards/ReceptRequestDone/{id}");
+        Assert.Contains($"<option value=\"{task.RoleTaskworkId}\">راه اندازی شبکه --- 9</option>", browser.LastPage);
+
+        await browser.Get($"/HelpDesk/RoleTaskworks/Delete?id={task.RoleTaskworkId}", ajax: true);
+        await browser.Post($"/HelpDesk/RoleTaskworks/Delete?id={task.RoleTaskworkId}", new() { ["RoleTaskworkId"] = task.RoleTaskworkId.ToString() });
+        Assert.False(factory.Query(db => db.Set<RoleTaskwork>().Any(t => t.RoleTaskworkId == task.RoleTaskworkId)));
+    }
+
+    [Fact]
     public async Task AFormWithoutItsRequiredFieldsComesBackWithItsMessages()
     {
         var browser = new Browser(factory);

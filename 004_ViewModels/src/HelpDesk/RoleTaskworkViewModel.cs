@@ -25,7 +25,7 @@ namespace ViewModels.HelpDesk
 
         [Display(Name = "نقش")]
         [Required]
-        public int RoleID { get; set; }
+        public string RoleID { get; set; }
 
         /// <summary>
         /// Non-nullable int, so Required passes even when no score is sent and the value is 0.
