@@ -174,6 +174,9 @@ public class AdminCentreSettingsTests(WebAppFactory factory) : IClassFixture<Web
         var (group, report) = AddDashboardReport("تعداد پذیرش روزانه");
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/Admin/LocationDashbordSP/Index/{centre.Id}")).StatusCode);
         Assert.Contains($"/Admin/LocationDashbordSP/GetSP?locationId={centre.Id}", browser.LastPage);
+        Assert.Contains("<title>StoredProcedure های داشبورد", browser.LastPage);
+        foreach (var field in new[] { "ReportName", "ProcedureName", "IPAddress", "DbName" })
+            Assert.Contains($"field: '{field}'", browser.LastPage);
 
         await browser.Get($"/Admin/LocationDashbordSP/Render?locationid={centre.Id}", ajax: true);
         Assert.Contains("تعداد پذیرش روزانه", browser.LastPage);

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Entities.BaseEntities;
 using static DateCoordinatorForReport;
 using Entities.ReportsEntities;
@@ -7,6 +8,7 @@ namespace Entities.LocationsEntities;
 /// <summary>
 /// Binds a dashboard report to a procedure or query on one site's database.
 /// </summary>
+[Description("StoredProcedure های داشبورد")]
 public class LocationDashbordSP : BaseEntity
 {
     public int ProcedureID { get; set; }

@@ -261,8 +261,8 @@ namespace AspNetCoreGeneratedDocument
             // Destroying before rebuilding lets initTable run again, for example on a locale
             // change, without stacking a second table instance on the same element. The header has
             // two rows. The checkbox and Id columns span both rows (rowspan 2), and the group
-            // title's colspan of 5 must equal the five columns in the second row: date, amount,
-            // type, stat and operate. Adding or removing a second-row column without updating
+            // title's colspan of 5 must equal the five columns in the second row: report, procedure,
+            // server address, database and operate. Adding or removing a second-row column without updating
             // colspan misaligns the header.
             WriteLiteral("    }\r\n\r\n        function initTable() {\r\n            $table.bootstrapTabl" +
 "e(\'destroy\').bootstrapTable({\r\n                height: 900,\r\n                loca" +
@@ -276,25 +276,25 @@ namespace AspNetCoreGeneratedDocument
 "footerFormatter: totalTextFormatter\r\n                    }, {\r\n                  " +
 "      title: \'جزئیات Stored Procedure\',\r\n                        colspan: 5,\r\n" +
 "                        align: \'center\'\r\n                    }],\r\n                  " +
-"  [{\r\n                        field: \'تاریخ\',\r\n           ");
-            // The date column's footer shows data.length, the number of rows currently loaded.
+"  [{\r\n                        field: \'ReportName\',\r\n           ");
+            // The report column's footer shows data.length, the number of rows currently loaded.
             // With server paging that is the current page's count, not the overall total.
-            WriteLiteral(@"             title: 'تاریخ',
+            WriteLiteral(@"             title: 'نام گزارش',
                         sortable: true,
                         footerFormatter: totalNameFormatter,
                     },{
-                        field: 'مبلغ',
-                        title: 'مبلغ',
+                        field: 'ProcedureName',
+                        title: 'نام پروسیجر',
                         sortable: true,
                         align: 'center'
                     },{
-                        field: 'نوع',
-                        title: 'نوع',
+                        field: 'IPAddress',
+                        title: 'آدرس سرور',
                         align: 'center',
 
                     }, {
-                        field: 'stat',
-                            title: 'بدهکار/بستانکار',
+                        field: 'DbName',
+                            title: 'پایگاه داده',
                         align: 'center',
                     }, {
                         field: 'operate',

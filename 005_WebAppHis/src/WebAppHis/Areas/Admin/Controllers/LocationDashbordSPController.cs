@@ -53,7 +53,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             var AreaName = ControllerContext.RouteData.Values["area"]?.ToString();
             var actionname = ControllerContext.RouteData.Values["action"]?.ToString();
             var Controller = ControllerContext.RouteData.Values["controller"]?.ToString();
-            var TableFieldsViewModel = new ViewModels.ReportRequiermentsViewModels.TableFieldsViewModel(AreaName, Controller, typeof(AmputationLevel).GetClassDescription(), id);
+            var TableFieldsViewModel = new ViewModels.ReportRequiermentsViewModels.TableFieldsViewModel(AreaName, Controller, typeof(LocationDashbordSP).GetClassDescription(), id);
 
             TableFieldsViewModel.FieldObject = new LocationDashboardSPViewModels(model.Id, model.ParentLocationID);
             TableFieldsViewModel.Field1 = model.ParentLocationID.ToString();
