@@ -234,24 +234,30 @@ public class AdminCentreSettingsTests(WebAppFactory factory) : IClassFixture<Web
     [Fact]
     public async Task AdminAddsAReportOfTheCentreAndEditsItFromTheList()
     {
-        var (browser, centre) = await SignedIn();
+        var (browser, _) = await SignedIn();
+        var centre = factory.Add(new Locations { LocationName = "مرکز گزارشها", IsActive = true });
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/Admin/LocationReports/Index/{centre.Id}")).StatusCode);
         Assert.Contains($"GetData?locationid={centre.Id}", browser.LastPage);
         await browser.Get($"/Admin/LocationReports/Render?locationid={centre.Id}", ajax: true);
         await browser.Post("/Admin/LocationReports/CreateOrUpdate", ReportForm(centre.Id, "Bill.mrt"));
         var report = factory.Query(db => db.Reports.Single(r => r.FileName == "Bill.mrt"));
-        Assert.Equal((centre.Id, "7", "Centre/"), (report.LocationId, report.ReportNo, report.ReportFolder));
+        Assert.Equal((centre.Id, "7", "Centre/", "sp_Bill"), (report.LocationId, report.ReportNo, report.ReportFolder, report.StoredProcedureName));
         await browser.Get($"/Admin/LocationReports/GetData?offset=0&limit=50&locationid={centre.Id}", ajax: true);
+        Assert.Contains("\"total\":1,", browser.LastPage);
         Assert.Contains("صورتحساب Bill.mrt", browser.LastPage);
 
         // The list's edit button sends only the report's id.
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/Admin/LocationReports/Render?id={report.Id}", ajax: true)).StatusCode);
         Assert.Contains($"name=\"Id\" value=\"{report.Id}\"", browser.LastPage);
+        Assert.Contains("name=\"IsActive\"", browser.LastPage);
+        Assert.Contains("value=\"sp_Bill\"", browser.LastPage);
         var edit = ReportForm(centre.Id, "Bill2.mrt");
         edit["Id"] = report.Id.ToString();
         edit["IsActive"] = "true";
+        edit["StoredProcedureName"] = "sp_Bill2";
         await browser.Post("/Admin/LocationReports/CreateOrUpdate", edit);
-        Assert.Equal("Bill2.mrt", factory.Query(db => db.Reports.Single(r => r.Id == report.Id).FileName));
+        var saved = factory.Query(db => db.Reports.Single(r => r.Id == report.Id));
+        Assert.Equal(("Bill2.mrt", "sp_Bill2", true), (saved.FileName, saved.StoredProcedureName, saved.IsActive));
         Assert.Equal(1, factory.Query(db => db.Reports.Count(r => r.LocationId == centre.Id && r.FileName.StartsWith("Bill"))));
 
         await browser.Post("/Admin/LocationReports/CreateOrUpdate", ReportForm(centre.Id, "Bill2.mrt"));

@@ -74,7 +74,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             if (locationID == 0)
                 return null;
 
-            int total = await _context.InsurersLocations.Where(w=>w.LocationId == locationID).CountAsync();
+            int total = await _context.Reports.Where(w=>w.LocationId == locationID).CountAsync();
 
             if (!searchText.HasValue(true))
                 searchText = "";
@@ -142,6 +142,8 @@ namespace WebAppHis.Areas.Admin.Controllers
                 .Include(l => l.Locations)
                 .Select(s => new LocationReportsViewModels(locationid, null)
                 {
+                    Id = s.Id,
+                    StoredProcedureName = s.StoredProcedureName,
                     ReportUsageTypeName = s.UsageType.GetEnumDisplayName(),
                     ReportUsageType = s.UsageType,
                     ReportFileName = s.FileName,
@@ -189,6 +191,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                     model.ReportNo = vm.ReportNo;
                     model.FilePath = vm.ReportPath;
                     model.Description = vm.Description;
+                    model.StoredProcedureName = vm.StoredProcedureName;
                     model.IsActive = vm.IsActive;
                     await _context.UpdateAsync(model);
                     _cache.Remove("LocationReports");
@@ -210,6 +213,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                             ReportNo = vm.ReportNo,
                             DisplayName = vm.DisplayName,
                             FilePath = vm.ReportPath,
+                            StoredProcedureName = vm.StoredProcedureName,
                             IsUsingStoredProcedure = true
                         };
                         await _context.Reports.AddAsync(report);
