@@ -11,7 +11,8 @@ namespace WebAppHis.Tests;
 /// Admin: the imports from a legacy HIS or the "Exam" SQL Server (ADMIN-1..5), whose forms open
 /// and turn back a post without the server's login (no SQL Server can be had here; the doctor API's
 /// import is tested against the stand-in in PaymentAndImportServicesTests), and the fix-ups on this database after a conversion (ADMIN-6):
-/// roles, insurers of the centres and the admissions' letter information. Doctors, users, roles,
+/// roles, insurers of the centres and the admissions' letter information; and a centre's staff from
+/// its payroll server (ADMIN-21), which refuses here. Doctors, users, roles,
 /// insurers and admissions come from other jobs' screens: they are added through PortalDbContext.
 /// </summary>
 public class AdminImportsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
@@ -78,6 +79,29 @@ public class AdminImportsTests(WebAppFactory factory) : IClassFixture<WebAppFact
         Assert.Contains("The IP field is required.", browser.LastPage);
         Assert.Contains("The DbPassword field is required.", browser.LastPage);
         Assert.Contains($">{DatabaseStartup.FirstCentreName}</option>", browser.LastPage);
+    }
+
+    [Fact]
+    public async Task TheCentresStaffFormOpensFromTheListAndTurnsBackAnEmptyMonthAndTheServersRefusal()
+    {
+        var browser = await SignedIn();
+        var centre = factory.Add(new Locations
+        {
+            LocationName = "مرکز حقوق", IsActive = true, FishSalaryServerAddress = "127.0.0.1,1", FishSalaryDbName = "Payroll",
+            FishSalarySpName = "FishSalary", FishSalaryPersonSpName = "GetPersons"
+        });
+        await browser.Get("/Admin/Locations");
+        Assert.Contains("/Admin/Locations/GetPersonsFromForeignDb/", browser.LastPage);
+        Assert.Contains("/Admin/Locations/GetIhioPartnerId", browser.LastPage);
+
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/Admin/Locations/GetPersonsFromForeignDb/{centre.Id}", ajax: true)).StatusCode);
+        Assert.Contains("action=\"/Admin/Locations/CreatePersonsFromForeignDb\"", browser.LastPage);
+        var form = new Dictionary<string, string> { ["LocationId"] = centre.Id.ToString(), ["LocationName"] = centre.LocationName, ["YearMonth"] = "" };
+        await browser.Post("/Admin/Locations/CreatePersonsFromForeignDb", form);
+        Assert.Contains("داده ها کامل نمایید !", browser.LastPage);
+        form["YearMonth"] = "140301";
+        Assert.Equal(HttpStatusCode.OK, (await browser.Post("/Admin/Locations/CreatePersonsFromForeignDb", form)).StatusCode);
+        Assert.Contains("خطا در اتصال پایگاه داده", browser.LastPage);
     }
 
     [Fact]
