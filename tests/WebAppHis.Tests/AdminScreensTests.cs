@@ -124,10 +124,10 @@ public class AdminScreensTests(WebAppFactory factory) : IClassFixture<WebAppFact
         await browser.Post("/Admin/DashboardReportCategory/CreateOrUpdate", new()
         {
             ["ReportName"] = "تعداد پذیرش روزانه", ["ParentReportName"] = "گزارشهای پذیرش", ["ReportResultType"] = "2",
-            ["ReportPeriodType"] = "1", ["ReportCategoryType"] = "0", ["CanShowInManagementDashboard"] = "true", ["RelatedLink"] = "/HIS/Admission"
+            ["ReportPeriodType"] = "1", ["ReportCategoryType"] = "0", ["CanShowInManagementDashboard"] = "true", ["RelatedLink"] = "/HIS/Admission", ["Description"] = "پذیرش های هر روز"
         });
         var report = factory.Query(db => db.DashboardReportCategories.Single(r => r.ReportName == "تعداد پذیرش روزانه"));
-        Assert.Equal((group.ReportID, true), (report.ParentReportID, report.CanShowInManagmentDashboard));
+        Assert.Equal((group.ReportID, true, "پذیرش های هر روز"), (report.ParentReportID, report.CanShowInManagmentDashboard, report.Description));
         await browser.Get("/Admin/DashboardReportCategory/GetSP?offset=0&limit=50&search=روزانه", ajax: true);
         Assert.Contains("\"گروه\":\"گزارشهای پذیرش\"", browser.LastPage);
         Assert.Contains("\"زمان\":\"از ابتدای ماه تا امروز\"", browser.LastPage);

@@ -215,6 +215,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                             ReportPeriodType = vm.ReportPeriodType,
                             ReportResultType = vm.ReportResultType,
                             ReportAxis = vm.ReportAxis,
+                            Description = vm.Description,
                             CanShowInManagmentDashboard = vm.CanShowInManagementDashboard,
                             CalculatePercent = vm.CalculatePercent,
                             RelatedLink = vm.RelatedLink,
