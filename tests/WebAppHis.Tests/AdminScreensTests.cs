@@ -137,6 +137,7 @@ public class AdminScreensTests(WebAppFactory factory) : IClassFixture<WebAppFact
         // A group name that doesn't exist yet makes that group.
         await browser.Get($"/Admin/DashboardReportCategory/CreateOrUpdate?reportid={report.ReportID}", ajax: true);
         Assert.Contains("value=\"گزارشهای پذیرش\"", browser.LastPage);
+        Assert.Contains("پذیرش های هر روز</textarea>", browser.LastPage);
         await browser.Post("/Admin/DashboardReportCategory/CreateOrUpdate", new()
         {
             ["ReportId"] = report.ReportID.ToString(), ["ReportName"] = "تعداد پذیرش روزانه", ["ParentReportName"] = "گزارشهای روزانه",

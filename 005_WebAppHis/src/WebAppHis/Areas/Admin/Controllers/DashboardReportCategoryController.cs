@@ -139,6 +139,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                         CanShowInManagementDashboard = s.CanShowInManagmentDashboard ?? false,
                         CalculatePercent = s.CalculatePercent ?? false,
                         RelatedLink = s.RelatedLink,
+                        Description = s.Description,
                         ReportCategoryType = s.ReportCategoryType ?? ReportCategoryType.Medical
                     }).FirstOrDefaultAsync();
 
