@@ -139,6 +139,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                         CanShowInManagementDashboard = s.CanShowInManagmentDashboard ?? false,
                         CalculatePercent = s.CalculatePercent ?? false,
                         RelatedLink = s.RelatedLink,
+                        Description = s.Description,
                         ReportCategoryType = s.ReportCategoryType ?? ReportCategoryType.Medical
                     }).FirstOrDefaultAsync();
 
@@ -215,6 +216,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                             ReportPeriodType = vm.ReportPeriodType,
                             ReportResultType = vm.ReportResultType,
                             ReportAxis = vm.ReportAxis,
+                            Description = vm.Description,
                             CanShowInManagmentDashboard = vm.CanShowInManagementDashboard,
                             CalculatePercent = vm.CalculatePercent,
                             RelatedLink = vm.RelatedLink,
