@@ -71,23 +71,34 @@ public class AdminPushSyncTests(WebAppFactory factory) : IClassFixture<WebAppFac
     }
 
     [Fact]
-    public async Task SyncDoctorsTakesTheServersDoctorsAndSendsTheLocalOnes()
+    public async Task SyncUserAndSyncDoctorsSendTheScreensDoctorWithItsUserOnceAndTakeTheServersDoctor()
     {
         var browser = await SignedIn();
         Server(db => db.Add(new Doctors { FirstName = "سعید", LastName = "مرکزی", RegisterationNo = 5001, NationalCode = "0011111111", User = Person("0011111111", "سعید") }));
-        var local = factory.Add(new Doctors { FirstName = "حمید", LastName = "محلی", RegisterationNo = 5002, NationalCode = "0022222222", User = Person("0022222222", "حمید") });
+        var code = NationalCodes.New();
+        await browser.Get("/HISAdmin/Doctors/Create");
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.Post("/HISAdmin/Doctors/Create", new()
+        {
+            ["FirstName"] = "حمید", ["LastName"] = "محلی", ["RegisterationNo"] = "5002", ["NationalCode"] = code, ["Gender"] = "Male", ["EducationLevel"] = "General",
+            ["PhoneNumber"] = "09121234567", ["PersianBirthDate"] = "1360/05/10", ["DoctorJobCategoryId"] = "1", ["DoctorFieldCategoryId"] = "1", ["IsActive"] = "true"
+        })).StatusCode);
 
-        await browser.Get("/Admin/PushDataToServer/SyncDoctors?clientName=درمانگاه", ajax: true);
-        await browser.Get("/Admin/PushDataToServer/SyncDoctors?clientName=درمانگاه", ajax: true);
+        for (var i = 0; i < 2; i++)
+        {
+            Assert.Equal(HttpStatusCode.OK, (await browser.Get("/Admin/PushDataToServer/SyncUser?clientName=درمانگاه", ajax: true)).StatusCode);
+            await browser.Get("/Admin/PushDataToServer/SyncDoctors?clientName=درمانگاه", ajax: true);
+            Assert.DoesNotContain("False", browser.LastPage);
+        }
 
         var pulled = factory.Query(db => db.Doctors.Include(d => d.User).Single(d => d.RegisterationNo == 5001));
         Assert.Equal("0011111111", pulled.User.UserName);
         Assert.Equal("درمانگاه", pulled.ClientName);
-        Assert.NotNull(pulled.PushedDateTime);
+        var local = factory.Query(db => db.Doctors.Single(d => d.RegisterationNo == 5002));
+        Assert.NotNull(local.PushedDateTime);
         var pushed = Server(db => db.Doctors.Include(d => d.User).Single(d => d.RegisterationNo == 5002));
-        Assert.Equal("0022222222", pushed.User.NationalCode);
-        Assert.Equal(local.Id, pushed.BaseTableTraceId);
-        Assert.Equal(1, factory.Query(db => db.Doctors.Count(d => d.RegisterationNo == 5001)));
+        Assert.Equal((code, local.Id), (pushed.User.UserName, pushed.BaseTableTraceId));
+        Assert.Equal(1, Server(db => db.Users.Count(u => u.UserName == code)));
+        Assert.NotNull(factory.Query(db => db.Users.Single(u => u.UserName == code).PushedDateTime));
     }
 
     [Fact]
@@ -98,15 +109,17 @@ public class AdminPushSyncTests(WebAppFactory factory) : IClassFixture<WebAppFac
         var localUser = factory.Add(Person("0055555555", "پرستار محلی"));
 
         await browser.Get("/Admin/PushDataToServer/SyncUser?clientName=درمانگاه", ajax: true);
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get("/Admin/PushDataToServer/SyncUser?clientName=درمانگاه", ajax: true)).StatusCode);
 
         Assert.Equal(localUser.Id, Server(db => db.Users.Single(u => u.UserName == "0055555555").BaseTableTraceId));
+        Assert.NotNull(factory.Query(db => db.Users.Single(u => u.UserName == "0055555555").PushedDateTime));
         var pulled = factory.Query(db => db.Users.Single(u => u.UserName == "0044444444"));
         Assert.Equal(serverUser.Id, pulled.Id);
         Assert.NotNull(pulled.PushedDateTime);
     }
 
     [Fact]
-    public async Task SyncMasterServiceExchangesServicesByIntegratedCodeOnceBothSidesHaveSome()
+    public async Task SyncMasterServiceSendsEachLocalServiceOnceAndTakesTheServersOnce()
     {
         var browser = await SignedIn();
         var group = factory.Add(new MasterServiceGroupCategory { GroupCategoryName = "گروه همسان", IsActive = true });
@@ -117,23 +130,23 @@ public class AdminPushSyncTests(WebAppFactory factory) : IClassFixture<WebAppFac
         }));
         MasterService Service(string name, string code) => new() { ServiceName = name, IntegratedCode = code, GroupCategoryId = group.Id, SubCategoryId = sub.Id, IsActive = true };
 
-        await browser.Get("/Admin/PushDataToServer/SyncMasterService?clientName=درمانگاه", ajax: true);
-        Assert.Equal("Local Services are not valid or synced true .... ", Json(browser).GetProperty("message").GetString());
         factory.Add(Service("ویزیت محلی", "L-100"));
         await browser.Get("/Admin/PushDataToServer/SyncMasterService?clientName=درمانگاه", ajax: true);
-        Assert.Equal("Base Services are not valid .... ", Json(browser).GetProperty("message").GetString());
-        Assert.Equal(0, Server(db => db.MasterServices.Count()));
+        Assert.Equal("درمانگاه", Server(db => db.MasterServices.Single(s => s.IntegratedCode == "L-100").ClientName));
 
         var serverService = Server(db => db.Add(Service("ویزیت مرکز", "S-100")).Entity);
+        factory.Add(Service("نوار قلب محلی", "L-200"));
         await browser.Get("/Admin/PushDataToServer/SyncMasterService?clientName=درمانگاه", ajax: true);
-        Assert.Equal("درمانگاه", Server(db => db.MasterServices.Single(s => s.IntegratedCode == "L-100").ClientName));
+        await browser.Get("/Admin/PushDataToServer/SyncMasterService?clientName=درمانگاه", ajax: true);
+        Assert.Equal(1, Server(db => db.MasterServices.Count(s => s.IntegratedCode == "L-200")));
+        Assert.Equal(1, factory.Query(db => db.MasterServices.Count(s => s.IntegratedCode == "L-100")));
         var pulled = factory.Query(db => db.MasterServices.Single(s => s.IntegratedCode == "S-100"));
         Assert.Equal(serverService.Id, pulled.BaseTableTraceId);
-        Assert.NotNull(pulled.PushedDateTime);
+        Assert.Equal(0, factory.Query(db => db.MasterServices.Count(s => s.PushedDateTime == null)));
     }
 
     [Fact]
-    public async Task PushAdmissionSendsEachLocalAdmissionOnceWhenTheServerHasAdmissions()
+    public async Task PushAdmissionSendsEachLocalAdmissionOnceTheServerHoldsTheRowsItsIdsPointAt()
     {
         var browser = await SignedIn();
         var adminId = factory.Query(db => db.Users.Single(u => u.NormalizedUserName == "ADMIN").Id);
@@ -156,16 +169,15 @@ public class AdminPushSyncTests(WebAppFactory factory) : IClassFixture<WebAppFac
         Assert.Contains(" اطلاعات پذیرش : 1", browser.LastPage);
 
         await browser.Get("/Admin/PushDataToServer/PushAdmission?clinetName=درمانگاه", ajax: true);
-        Assert.Equal("Base Services are not valid .... ", Json(browser).GetProperty("message").GetString());
+        Assert.Equal("Sync Services data Error !!!  .... ", Json(browser).GetProperty("message").GetString());
 
-        // The server knows the ward, the doctor and the patient by the same ids, and has an admission.
+        // The server knows the ward, the doctor and the patient by the same ids.
         Server(db =>
         {
             db.Add(new Locations { Id = admission.LocationID, LocationName = "درمانگاه ارسال", LocationTypeID = 1, LocationActivityTypeID = 1 });
-            db.Add(new Patient { Id = admission.PatientID, FirstName = "مریم", LastName = "بیمار", NationalCode = "0012345678" });
             if (db.Doctors.Find(admission.DoctorID) == null)
                 db.Add(new Doctors { Id = admission.DoctorID, FirstName = "علی", LastName = "پزشک", RegisterationNo = 5101 });
-            return db.Add(new Admission { LocationID = admission.LocationID, PatientID = admission.PatientID, DoctorID = admission.DoctorID, VisitDate = DateTime.Today, DateIn = DateTime.Today });
+            return db.Add(new Patient { Id = admission.PatientID, FirstName = "مریم", LastName = "بیمار", NationalCode = "0012345678" });
         });
         await browser.Get("/Admin/PushDataToServer/PushAdmission?clinetName=درمانگاه", ajax: true);
         Assert.True(Json(browser).GetProperty("isSuccess").GetBoolean());

@@ -204,13 +204,13 @@ public class PushDataToServerController : BaseAdminController
 
         await _context.SaveChangesWithoutChangeAuditFiledAsync();
 
-        return new SyncResult(false, "Sync doctors complete .... ");
+        return new SyncResult(true, "Sync doctors complete .... ", insertToLocal.Count);
     }
 
     /// <summary>
     /// Pushes local doctors missing on the server, matched by RegisterationNo. A doctor whose
     /// national code has no server user takes a copy of its local user, with the same Id;
-    /// otherwise it is linked to that server user.
+    /// otherwise it is linked to that server user. The local doctors sent are marked pushed.
     /// </summary>
     public async Task<SyncResult> PushDoctor1(string clientName)
     {
@@ -283,7 +283,7 @@ public class PushDataToServerController : BaseAdminController
                         BirthPlace = item.User.BirthPlace,
                         Code = item.User.Code,
                         NationalCode = item.User.NationalCode,
-                        UserName = item.User.NationalCode,
+                        UserName = item.User.UserName,
                         AssistType = item.User.AssistType,
                         Description = item.User.Description,
                         EducationLevel = item.User.EducationLevel,
@@ -307,6 +307,7 @@ public class PushDataToServerController : BaseAdminController
                     newDoctor.UserID = localUser.FirstOrDefault(f => f.NationalCode == item.NationalCode)?.Id;
 
                 insertToLocal.Add(newDoctor);
+                item.PushedDateTime = DateTime.Now;
             }
         }
 
@@ -314,7 +315,9 @@ public class PushDataToServerController : BaseAdminController
 
         await _pushData.SaveChangesWithoutChangeAuditFiledAsync();
 
-        return new SyncResult(false, "Local doctors are not valid or synced .... ");
+        await _context.SaveChangesWithoutChangeAuditFiledAsync();
+
+        return new SyncResult(true, "Sync Doctors down ", insertToLocal.Count);
     }
 
 
@@ -680,15 +683,12 @@ public class PushDataToServerController : BaseAdminController
         // either.
         if (localUsers.Any() == false)
             return new SyncResult(false, "Local users are not valid or synced true .... ");
-        // Despite the name, this holds UserName values, which is the key used for matching in both
-        // directions.
-        var localUsersNationalCode = localUsers.Select(s => s.UserName).ToList();
+        // Despite the name, this holds the UserName values of all local users, which is the key
+        // used for matching in both directions.
+        var localUsersNationalCode = await _context.Users.Select(s => s.UserName).ToListAsync();
 
         var serverUsers =
             await _pushData.Users.ToListAsync();
-
-        if (serverUsers.Any() == false)
-            return new SyncResult(false, "Base Users are not valid .... ");
 
 
         var serverUserNationalCode =
@@ -758,9 +758,9 @@ public class PushDataToServerController : BaseAdminController
 
         var newToLocal = new List<User>();
 
-        // This compares against the pending local names captured before the push. Server rows that
-        // were just created from those local users are therefore excluded, and are not copied back
-        // as duplicates.
+        // This compares against all local names captured before the push. Server rows that were
+        // just created from local users, or pulled before, are therefore excluded, and are not
+        // copied back as duplicates.
         foreach (var item in serverUsers
                      .Where(w => localUsersNationalCode.Contains(w.UserName) == false))
         {
@@ -811,15 +811,16 @@ public class PushDataToServerController : BaseAdminController
 
 
         // A server user that matches a pending local user with no BaseTableTraceId stamps only the
-        // first local user with that UserName: it gets the server Id and PupDateTime. When a
-        // server user has no such match, every loaded local user still lacking PushedDateTime has
-        // it set.
+        // first local user with that UserName: it gets the server Id, PupDateTime and
+        // PushedDateTime, since its row is on the server. When a server user has no such match,
+        // every loaded local user still lacking PushedDateTime has it set.
         foreach (var item in serverUsers)
         {
             if (localUsers.FirstOrDefault(w => w.UserName == item.UserName && w.BaseTableTraceId == null) != null)
             {
                 localUsers.FirstOrDefault(f => f.UserName == item.UserName).BaseTableTraceId = item.Id;
                 localUsers.FirstOrDefault(f => f.UserName == item.UserName).PupDateTime = DateTime.Now;
+                localUsers.FirstOrDefault(f => f.UserName == item.UserName).PushedDateTime = DateTime.Now;
             }
             else
                 foreach (var user in localUsers.Where(w => w.PushedDateTime == null))
@@ -841,7 +842,7 @@ public class PushDataToServerController : BaseAdminController
     /// <summary>
     /// Two-way service sync keyed on IntegratedCode. It follows the same steps as SyncUser, but the
     /// server list is not reloaded after the push. It returns early when no local service is
-    /// pending or the server table is empty.
+    /// pending. The services sent are marked pushed.
     /// </summary>
     public async Task<SyncResult> SyncMasterService(string clientName)
     {
@@ -853,14 +854,11 @@ public class PushDataToServerController : BaseAdminController
         if (localMasterServices.Any() == false)
             return new SyncResult(false, "Local Services are not valid or synced true .... ");
 
-        var localMasterServicesIntegratedCode = localMasterServices
-            .Select(s => s.IntegratedCode).ToList();
+        var localMasterServicesIntegratedCode = await _context.MasterServices
+            .Select(s => s.IntegratedCode).ToListAsync();
 
         var serverMasterServices =
             await _pushData.MasterServices.ToListAsync();
-
-        if (serverMasterServices.Any() == false)
-            return new SyncResult(false, "Base Services are not valid .... ");
 
 
         var serverUserIntegratedCode =
@@ -915,6 +913,7 @@ public class PushDataToServerController : BaseAdminController
                 BaseTableTraceId = item.Id
             };
             newToServer.Add(newUser);
+            item.PushedDateTime = DateTime.Now;
         }
 
         await _pushData.AddRangeAsync(newToServer);
@@ -923,8 +922,7 @@ public class PushDataToServerController : BaseAdminController
 
         var newToLocal = new List<MasterService>();
 
-        // This compares against the pending local codes only. A server service whose local copy
-        // was already pushed is not in that list.
+        // This compares against the codes of all local services, pushed or pulled before.
         foreach (var item in serverMasterServices
                      .Where(w => localMasterServicesIntegratedCode.Contains(w.IntegratedCode) == false))
         {
@@ -1005,8 +1003,9 @@ public class PushDataToServerController : BaseAdminController
     }
 
     /// <summary>
-    /// Pushes at most 50 local admissions per call and marks them pushed. Any exception is logged
-    /// and reported as a failed result with count 0.
+    /// Pushes at most 50 local admissions per call and marks them pushed. Their ids (patient,
+    /// location, insurers, doctors, providers) are the local ones, so the server must hold rows
+    /// with those ids. Any exception is logged and reported as a failed result with count 0.
     /// </summary>
     public async Task<SyncResult> PushAdmission(string clinetName)
 
@@ -1026,8 +1025,7 @@ public class PushDataToServerController : BaseAdminController
                     .ThenInclude(serviceEvent => serviceEvent.UpdaterUser)
                     .ToListAsync();
 
-            // An empty local batch or an empty server Admissions table ends the call before
-            // anything is written.
+            // An empty local batch ends the call before anything is written.
             if (localAdmissions.Any() == false)
                 return new SyncResult(false, "Local Services are not valid or synced true .... ");
 
@@ -1037,8 +1035,6 @@ public class PushDataToServerController : BaseAdminController
 
             var serverAdmissions =
                 await _pushData.Admissions.ToListAsync();
-            if (serverAdmissions.Any() == false)
-                return new SyncResult(false, "Base Services are not valid .... ");
 
 
             var serverUserIntegratedCode =

@@ -321,6 +321,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                             Description = "پزشک : " + vm.EducationLevel.GetEnumDisplayName(),
                             IsActive = true,
                             UserName = vm.NationalCode,
+                            NationalCode = vm.NationalCode,
                             
                         };
                         doctors.User = row;
