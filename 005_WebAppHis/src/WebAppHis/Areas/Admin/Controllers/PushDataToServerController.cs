@@ -1013,7 +1013,7 @@ public class PushDataToServerController : BaseAdminController
         try
         {
             var localAdmissions =
-                await _context.Admissions.Take(50).Where(w => w.PushedDateTime == null)
+                await _context.Admissions.Where(w => w.PushedDateTime == null).Take(50)
                     .Include(i => i.ServiceEvents)
                     .ThenInclude(serviceEvent => serviceEvent.MasterService)
                     .Include(admission => admission.AdmissionWardDetails)
