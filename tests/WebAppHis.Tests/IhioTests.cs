@@ -95,8 +95,8 @@ public class IhioTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
         var subPartner = (await Json(browser, "/HIS/Ihio/SubPartner")).GetProperty("info")[0].GetProperty("subPartnerItemId").GetString();
         var cparty = await Json(browser, $"/HIS/Ihio/FetchCparty?id={subPartner}");
         Assert.Equal($"{subPartner}-1", cparty.GetProperty("info")[0].GetProperty("cpartyItemId").GetString());
-        // The screen's Rasa button sends the placeholder login of the code, which the service refuses.
-        Assert.Equal("invalid_grant", (await Json(browser, "/HIS/Ihio/RasaToken")).GetProperty("error").GetString());
+        // The screen's Rasa button sends the login written in the code, which the stand-in takes.
+        Assert.False(string.IsNullOrEmpty((await Json(browser, "/HIS/Ihio/RasaToken")).GetProperty("access_token").GetString()));
     }
 
     [Fact]
