@@ -278,6 +278,7 @@ public class HisCataloguesTests(WebAppFactory factory) : IClassFixture<WebAppFac
         var (admissionId, wardId, eventId) = MakeAdmission("آزمایشگاه مرکزی", LocationReceptionType.ServicesReception, "قند خون", "کلسترول");
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HIS/PatientServiceAnswering")).StatusCode);
         Assert.Contains("RenderAnswering1", browser.LastPage);
+        Assert.Contains("/HIS/Admissions/_ServiceList?admissionid=", browser.LastPage);
         await browser.Get($"/HIS/PatientServiceAnswering/GetData?offset=0&limit=50&locationId={wardId}", ajax: true);
         Assert.Contains("صبوری - مریم", browser.LastPage);
 
@@ -298,5 +299,10 @@ public class HisCataloguesTests(WebAppFactory factory) : IClassFixture<WebAppFac
         Assert.Equal(HttpStatusCode.OK, (await browser.Client.SendAsync(request)).StatusCode);
         var results = factory.Query(db => db.Set<ServiceEventResult>().Where(r => r.ServiceEventId == eventId).OrderBy(r => r.MasterServiceResultId).Select(r => new { r.MasterServiceResultId, r.Amount }).ToList());
         Assert.Equal(fields.Select(f => f.Id).Zip(new[] { "95", "180" }).Select(p => new { MasterServiceResultId = p.First, Amount = p.Second }), results);
+
+        // The table's results button shows what was saved.
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/PatientServiceAnswering/ViewAnswering?id={admissionId}&locationid={wardId}", ajax: true)).StatusCode);
+        Assert.Matches("<td>قند خون</td>\\s*<td>95</td>\\s*<td>mg/dl</td>", browser.LastPage);
+        Assert.Matches("<td>کلسترول</td>\\s*<td>180</td>", browser.LastPage);
     }
 }

@@ -206,7 +206,7 @@ Write(controller);
             WriteLiteral(" + \'&reportUsageType=11\' + \' title=\"چاپ\"><i class=\"fa fa-print\"></i></button>\';\r\n\r\n        var activeButton = false;\r\n\r\n        if (row.IsActive && row.AccountStatusType === 0) {\r\n            activeButton = true;\r\n        }\r\n\r\n        access = access + \'<button type=\"button\" class=\"btn btn-link \' + (row.IsActive == true ? \" text-black \" : \" text-danger \") + \'\" data-toggle=\"ajax-modal\" data-url=");
 #nullable restore
 #line 170 "I:\3.0.1.1\WebAppHis\Areas\HIS\Views\PatientServiceAnswering\_Table.cshtml"
-                                                                                                                                                                                                                                                                                                                Write(Url.Action("RenderService", "Admissions"));
+                                                                                                                                                                                                                                                                                                                Write(Url.Action("_ServiceList", "Admissions"));
 
 #line default
 #line hidden

@@ -338,6 +338,17 @@ namespace WebAppHis.Areas.HIS.Controllers
         }
 
 
+        public async Task<IActionResult> ViewAnswering(long id)
+        {
+            var results = await _context.Set<ServiceEventResult>()
+                .Include(i => i.MasterService)
+                .Include(i => i.MasterServiceResult)
+                .Where(w => w.ServiceEvent.AdmissionId == id)
+                .OrderBy(o => o.ServiceEventId).ThenBy(o => o.Id)
+                .ToListAsync();
+            return PartialView("_ViewAnswering", results);
+        }
+
         public async Task<IActionResult> RenderAnswering2(long id)
         {
             return PartialView("_RenderAnswering");
