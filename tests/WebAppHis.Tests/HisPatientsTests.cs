@@ -254,4 +254,21 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
         Assert.Contains("سابقه بیماری بیمار", browser.LastPage);
         Assert.Equal(HttpStatusCode.NotFound, (await browser.Get("/HIS/PatientDiseaseHistories/InsertPatientDiseaseHistory/0")).StatusCode);
     }
+
+    [Fact]
+    public async Task TheMenuOpensTheHomeCareListWithTheWardsAndDoctorsOfTheWorkPlace()
+    {
+        var browser = new Browser(factory);
+        var centre = await browser.SignInAtFirstCentre();
+        var link = factory.Add(new LocationsDoctors
+        {
+            Locations = new Locations { LocationName = "درمان در منزل", ParentLocationID = centre.Id, LocationTypeID = 1, LocationActivityTypeID = 1, LocationReceptionType = LocationReceptionType.HomeTreatment },
+            Doctors = new Doctors { FirstName = "سارا", LastName = "خانگی", RegisterationNo = 4321 }
+        });
+        await browser.Get("/UserPanel/WorkTable");
+        Assert.Contains("href=\"/HIS/DoctorPatientList\"", browser.LastPage);
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HIS/DoctorPatientList")).StatusCode);
+        Assert.Contains($"<option value=\"{link.LocationId}\">درمان در منزل</option>", browser.LastPage);
+        Assert.Contains($"<option value=\"{link.DoctorId}\">خانگی سارا : 4321</option>", browser.LastPage);
+    }
 }

@@ -78,7 +78,6 @@ namespace WebAppHis.Areas.HIS.Controllers
                 }).ToListAsync();
 
             ViewData["DoctorId"] = new SelectList(doctors, "Id", "Name");
-            ViewBag.DoctorId = 2;
 
 
             return View("IndexPublic1");
@@ -94,7 +93,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
 
           
-            dynamic total = model.Count();
+            dynamic total = model.Count;
 
 
             if (limit == 0)
