@@ -65,6 +65,7 @@ public class HisCataloguesTests(WebAppFactory factory) : IClassFixture<WebAppFac
         Assert.Equal(centre.Id, reason.LocationID);
         await browser.Get($"/HIS/AdmissionReasons/GetData?offset=0&limit=50&locationid={centre.Id}", ajax: true);
         Assert.Contains("\"علت مراجعه\":\"تصادف\"", browser.LastPage);
+        Assert.Contains($"\"وضعیت\":{reason.IsActive.ToString().ToLower()}", browser.LastPage);
 
         await browser.Get($"/HIS/AdmissionReasons/Render?locationid={centre.Id}&id={reason.Id}", ajax: true);
         Assert.Contains("value=\"تصادف\"", browser.LastPage);

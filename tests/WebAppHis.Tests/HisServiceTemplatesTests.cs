@@ -116,6 +116,23 @@ public class HisServiceTemplatesTests(WebAppFactory factory) : IClassFixture<Web
     }
 
     [Fact]
+    public async Task TheMenuOpensTheTemplatesAutomaticServicesAndReasonsOfAClinicWardOfTheWorkPlace()
+    {
+        var browser = await SignedIn();
+        var centreId = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName).Id);
+        var ward = factory.Add(new Locations { LocationName = "درمانگاه منو", ParentLocationID = centreId, LocationTypeID = 1, LocationActivityTypeID = 1, LocationReceptionType = LocationReceptionType.Clinic });
+        foreach (var (label, controller) in new[] { ("تعریف خدمات روتین / الگو", "RoutineService"), ("تعریف خدمات خودکار", "AutomaticService"), ("علت مراجعه", "AdmissionReasons") })
+        {
+            await browser.Get("/UserPanel/WorkTable");
+            var menu = System.Text.RegularExpressions.Regex.Match(browser.LastPage, $"href=\"([^\"]+)\">{label}</a>").Groups[1].Value;
+            Assert.Equal(HttpStatusCode.OK, (await browser.Get(menu)).StatusCode);
+            Assert.Contains($"href=\"/HIS/{controller}?LocationId={ward.Id}\"", browser.LastPage);
+            Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/{controller}?LocationId={ward.Id}")).StatusCode);
+            Assert.Contains($"/HIS/{controller}/GetData?LocationId={ward.Id}", browser.LastPage, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+
+    [Fact]
     public async Task AdminMakesARoutineTemplateWithItsServices()
     {
         var browser = await SignedIn();

@@ -350,11 +350,11 @@ namespace ViewModels.HIS
 
 
         /// <summary>
-        /// Serialized under its Persian caption like Row, so renaming the display text without also
-        /// renaming this key changes the JSON contract.
+        /// Serialized under the Persian caption of the reasons table's state column, which that
+        /// table (AdmissionReasons/_Table) reads.
         /// </summary>
         [Display(Name = "وضعیت فعال / غیر فعال")]
-        [JsonPropertyName("وضعیت فعال / غیر فعال")]
+        [JsonPropertyName("وضعیت")]
         public bool IsActive { get; set; }
 
     }
