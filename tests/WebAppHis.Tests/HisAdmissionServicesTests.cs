@@ -135,6 +135,33 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
         Assert.Contains("<td class=\"service-total\">220,000</td>", browser.LastPage);
     }
 
+    [Fact]
+    public async Task TheAdmissionsServicesAndTheServiceGroupsAnswerTheirJson()
+    {
+        var visit = await Admit("جیسون خدمات");
+        await AddService(visit, visit.Desk.Service1, 1);
+        var group = factory.Query(db => db.MasterServices.Single(s => s.Id == visit.Desk.Service1).GroupCategoryId);
+
+        await visit.Browser.Get($"/HIS/Admissions/AdmissionServicesList?admissionId={visit.AdmissionId}", ajax: true);
+        var list = JsonSerializer.Deserialize<JsonElement>(visit.Browser.LastPage);
+        Assert.Equal((1, visit.Desk.Service1), (list.GetProperty("total").GetInt32(), list.GetProperty("rows")[0].GetProperty("ش-خدمت").GetInt64()));
+        foreach (var url in new[] { "/HIS/Admissions/GetGroupCategory?id=0", $"/HIS/Admissions/GetGroupCategory_Test?doctorFiledId=0&locationId={visit.Desk.CentreId}" })
+        {
+            await visit.Browser.Get(url, ajax: true);
+            Assert.Contains(JsonSerializer.Deserialize<JsonElement[]>(visit.Browser.LastPage), g => g.GetProperty("id").GetInt32() == group);
+        }
+    }
+
+    [Fact]
+    public async Task TheServicesOfSubcategoriesAreLookedUp()
+    {
+        var visit = await Admit("خدمات دسته");
+        var subCategory = factory.Query(db => db.MasterServices.Single(s => s.Id == visit.Desk.Service1).SubCategoryId);
+        Assert.Equal(HttpStatusCode.OK, (await visit.Browser.Get($"/HIS/Admissions/GetMasterService?subCategoriesId={subCategory}", ajax: true)).StatusCode);
+        var services = JsonSerializer.Deserialize<JsonElement[]>(visit.Browser.LastPage);
+        Assert.Equal([visit.Desk.Service1, visit.Desk.Service2], services.Select(s => s.GetProperty("id").GetInt64()).Order());
+    }
+
     /// <summary>
     /// A second primary insurer of the centre, at 90%, with its own tariff for the desk's services.
     /// </summary>

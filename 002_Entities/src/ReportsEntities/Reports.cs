@@ -80,6 +80,9 @@ namespace Entities.ReportsEntities
     public class ReportsData
     {
 
+        // left out of JSON: a chart point is read by its lowercase names, and the program's
+        // case-insensitive camelCase names would make this "id" beside id below
+        [System.Text.Json.Serialization.JsonIgnore]
         public int Id { get; set; }
 
         [System.ComponentModel.DataAnnotations.MaxLength(500)]

@@ -189,7 +189,7 @@ public class CustomerController : BaseCrmController
         var plid = GetParentLocationIdFromSession();
         var model = _context.CrmCustomers.Include(i=>i.CrmSMS).Where(w=>w.CrmSMS.LocationId == plid).Where(w=> w.Patient.PhoneNumber.Contains(search) || w.Patient.NationalCode.Contains(search) || w.Patient.LastName.Contains(search)).OrderByDescending(o => o.InsertDate).Skip(offset).Take(limit);
         var total = await model.CountAsync();
-        // the row's own columns: the CrmCustomer entity graph can't be written as JSON (ReportsData's Id and id collide)
+        // the row's own columns
         var list = await model.Select(s => new { s.Id, s.CrmSMSId, s.PatientId, s.SubLocationId, s.IsSent, s.IsDelivered, s.DeliveryDateTime }).ToListAsync();
         if (string.IsNullOrWhiteSpace(search)) search = "";
         if (limit == 0) limit = total;

@@ -165,6 +165,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             string jsonList = Newtonsoft.Json.JsonConvert.SerializeObject(model);
             return jsonList;
         }
+        [NonAction]
         public async Task<List<MasterService>> GetMasterService(int subCategoryId)
         {
             if (subCategoryId == 0)
