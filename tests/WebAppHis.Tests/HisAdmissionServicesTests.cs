@@ -115,11 +115,11 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
         Assert.True(Event(visit.AdmissionId, desk.Service1).IsActive);
         Assert.Contains("<td class=\"service-total\">180,000</td>", browser.LastPage);
 
-        // One more: recomputed from the stored unit prices; the secondary's share from its own unit amount, none here.
+        // One more: recomputed from the stored unit prices, as the pricing gives 3: the secondary's 50% of what the primary leaves.
         await browser.Get(ListAction(visit, "ChangeServiceQty", desk.Service2, "&qty=1"), ajax: true);
         var ecg = Event(visit.AdmissionId, desk.Service2);
-        Assert.Equal((3m, 120000m, 120000m, 84000m, 36000m, 36000m), (ecg.Qty, ecg.TotalAmount, ecg.Insurer1TotalAmount, ecg.Insurer1ShareAmount, ecg.PatientAmount, ecg.PayAmount));
-        Assert.Equal(0m, ecg.Insurer2ShareAmount);
+        Assert.Equal((3m, 120000m, 120000m, 84000m, 36000m, 18000m), (ecg.Qty, ecg.TotalAmount, ecg.Insurer1TotalAmount, ecg.Insurer1ShareAmount, ecg.PatientAmount, ecg.PayAmount));
+        Assert.Equal(18000m, ecg.Insurer2ShareAmount);
 
         // Not covered: the insurers pay nothing, the patient all.
         await browser.Get(ListAction(visit, "ChangeServiceToNotInsurerCovered", desk.Service1), ajax: true);

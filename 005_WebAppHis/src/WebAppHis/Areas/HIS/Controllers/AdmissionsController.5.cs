@@ -587,13 +587,16 @@ public partial class AdmissionsController : BaseHisController
         //بیمه پایه
         var insurer1TotalAmount = (service.Insurer1Amount ?? 0) * newQty;
         var insurer1ShareAmount = (service.Insurer1Amount ?? 0) * newQty * service.Insurer1Percent / 100;
+        var temp_insurer1ShareAmount = insurer1ShareAmount;
         insurer1ShareAmount = insurer1ShareAmount >= maxCredit1 ? Convert.ToDecimal(maxCredit1) : insurer1ShareAmount;
         decimal patientAmount = insurer1TotalAmount - insurer1ShareAmount;
 
         //بیمه تکمیلی
         var insurer2Percent = service.Insurer2Percent ?? 0;
         var insurer2TotalAmount = (service.Insurer2Amount ?? 0) * newQty;
-        decimal insurer2ShareAmount = Math.Round(insurer2TotalAmount * insurer2Percent / 100 < 0 ? 0 : insurer2TotalAmount * insurer2Percent / 100, MidpointRounding.AwayFromZero);
+        // as the pricing does: with a tariff of insurer 2, its percent of what insurer 1's uncapped share leaves
+        var insurer2Base = service.InsurerHistoryDetailId2 != null ? totalAmount - temp_insurer1ShareAmount : insurer2TotalAmount;
+        decimal insurer2ShareAmount = Math.Round(insurer2Base * insurer2Percent / 100 < 0 ? 0 : insurer2Base * insurer2Percent / 100, MidpointRounding.AwayFromZero);
         var naKhaleshBimeh2 = totalAmount - insurer1ShareAmount < 0 ? 0 : totalAmount - insurer1ShareAmount;
         insurer2ShareAmount = insurer2ShareAmount >= naKhaleshBimeh2 ? naKhaleshBimeh2 : insurer2ShareAmount;
         insurer2ShareAmount = insurer2ShareAmount >= maxCredit2 ? Convert.ToDecimal(maxCredit2) : insurer2ShareAmount;
