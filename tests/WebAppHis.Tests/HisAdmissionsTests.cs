@@ -43,6 +43,22 @@ public class HisAdmissionsTests(WebAppFactory factory) : IClassFixture<WebAppFac
         Assert.Contains("\"FullName\":\"صبوری - مریم\"", browser.LastPage);
     }
 
+    [Fact]
+    public async Task TheMenuLeadsToTheRedCrescentAndVeteransQuotaDesks()
+    {
+        var browser = new Browser(factory);
+        await browser.SignInAtFirstCentre();
+        foreach (var (type, title) in new[] { (LocationReceptionType.Quanoria, "پذیرش مطب هلال"), (LocationReceptionType.Quota, "سهمیه جانبازان") })
+        {
+            var desk = ClinicDesk.Make(factory, "منو " + type);
+            factory.Query(db => db.Locations.Where(l => l.Id == desk.WardId).ExecuteUpdate(s => s.SetProperty(l => l.LocationReceptionType, type)));
+            await browser.Get("/UserPanel/WorkTable");
+            var link = System.Text.RegularExpressions.Regex.Match(browser.LastPage, $"href=\"([^\"]+)\">{title}</a>").Groups[1].Value;
+            Assert.Equal(HttpStatusCode.OK, (await browser.Get(link)).StatusCode);
+            Assert.Contains($"/HIS/Admissions/Reception/{desk.WardId}\"", browser.LastPage);
+        }
+    }
+
     /// <summary>
     /// An insurer (the Admin area's screen makes it) linked to the work place on the HISAdmin
     /// screens, with a tariff of one fixed price for the services of a subcategory.

@@ -118,7 +118,10 @@ public class HisQuanoriaVisitTests(WebAppFactory factory) : IClassFixture<WebApp
         var (browser, desk) = (office.Browser, office.Desk);
         var admission = await Receive(office, "0012345717", "رضایی");
 
-        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Admissions/Reception/{desk.WardId}?doctorVisit=true")).StatusCode);
+        // the ward's desk leads to the doctor's list
+        await browser.Get($"/HIS/Admissions/Reception/{desk.WardId}");
+        Assert.Contains($"href=\"/HIS/Admissions/Reception/{desk.WardId}?doctorVisit=True\"", browser.LastPage);
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Admissions/Reception/{desk.WardId}?doctorVisit=True")).StatusCode);
         Assert.Contains($"GetData?locationid={desk.WardId}&UserId=All", browser.LastPage);
         Assert.Contains($"<option selected=\"selected\" value=\"{desk.DoctorId}\">", browser.LastPage);
         Assert.Contains("MatabQuanoriaVisit?id=", browser.LastPage);
