@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.RegularExpressions;
 using Data;
 using Entities.Drugstores;
 using Entities.HIS;
@@ -208,6 +209,31 @@ public class HisQuanoriaVisitTests(WebAppFactory factory) : IClassFixture<WebApp
         await browser.Get($"/Drugstore/MatabPresc/Render?id={admission.Id}", ajax: true);
         await browser.Post("/Drugstore/MatabPresc/Render", new() { ["AdmissionId"] = admission.Id.ToString() });
         Assert.Equal(DrugStatusType.Delivered, factory.Query(db => db.Admissions.Single(a => a.Id == admission.Id).DrugStatusType));
+    }
+
+    [Fact]
+    public async Task AnOfficeReceptionWithItsReasonIsOneAdmissionFromTheVisitToThePharmacy()
+    {
+        var office = await MakeOffice("یک پذیرش");
+        var (browser, desk) = (office.Browser, office.Desk);
+        await browser.Get($"/HIS/Admissions/CreateMatabQuanoria?id={desk.WardId}");
+        Assert.Contains($"<option value=\"{desk.ReasonId}\">بیماری یک پذیرش</option>", browser.LastPage);
+        var admission = await Receive(office, "0012345784", "توکلی");
+
+        // the visit page's form as the browser posts it back: its hidden fields, the reason and the vital signs
+        var visitForm = Regex.Match(browser.LastPage, "CreateMatabQuanoria\\?locationid=.*?</form>", RegexOptions.Singleline).Value;
+        var form = Regex.Matches(visitForm, "<input type=\"hidden\"[^>]* name=\"(\\w+)\" value=\"([^\"]*)\"").ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+        Assert.Equal((admission.Id.ToString(), admission.PatientID.ToString(), desk.DoctorId.ToString()), (form["AdmissionId_V"], form["PatientId_V"], form["DoctorId_V"]));
+        form["ReasonId_V"] = desk.ReasonId.ToString();
+        form["Fever"] = "38";
+        await browser.Post($"/HIS/Admissions/CreateMatabQuanoria?locationid={desk.WardId}", form);
+        await browser.Post("/HIS/Admissions/CommitAjaxDrugsQuanoria", Drug(admission, office, office.DrugId));
+        await browser.Post($"/HIS/Admissions/SendMatabQuanoriaToDrug/{admission.Id}", new());
+
+        var admissions = factory.Query(db => db.Admissions.Where(a => a.PatientID == admission.PatientID).ToList());
+        Assert.Equal(("38", DoctorVisitType.Visited, (int?)desk.ReasonId), (Assert.Single(admissions).Fever, admissions[0].DoctorVisitType, admissions[0].AdmissionReasonID));
+        await browser.Get("/Drugstore/MatabPresc/GetDataMatabPresc?offset=0&limit=50&statusType=0", ajax: true);
+        Assert.Contains($"\"Id\":{admission.Id},", browser.LastPage);
     }
 
     [Fact]

@@ -299,6 +299,8 @@ public partial class AdmissionsController: BaseHisController
         ViewData["MasterServiceId"] = new SelectList(await GetMasterServicesNoDrug(15), "MasterServiceId", "Name", 1);
         ViewData["DoctorId"] = new SelectList(await _context.Doctors.Where(w => w.UserID == providerId)
             .Select(s => new { s.Id, Name = s.LastName + " " + s.FirstName + " " + s.RegisterationNo }).ToListAsync(), "Id", "Name");
+        ViewData["ReasonID"] = new SelectList(await _context.AdmissionReasons.Where(w => w.IsActive)
+            .OrderBy(o => o.ReasonName).ToListAsync(), "Id", "ReasonName");
 
         var vm = new AdmissionQuanoriaViewModel(id)
         {

@@ -165,6 +165,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                         vm.DoctorId_V = vm.DoctorId;
                         vm.ReasonId_V = vm.ReasonId ?? 1;
                         vm.EditMode = true;
+                        // the visit page shows these ids, not the reception form's posted zeros
+                        ModelState.Clear();
                         vm.HistoryServicePerformed = await GetServicesPerformedData(vm.PatientId_V, vm.LocationId, true);
                         vm.LastAdmissions = await GetLastAdmissions(vm.PatientId);
 
