@@ -115,11 +115,11 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
         Assert.True(Event(visit.AdmissionId, desk.Service1).IsActive);
         Assert.Contains("<td class=\"service-total\">180,000</td>", browser.LastPage);
 
-        // One more: recomputed from the stored unit prices; the secondary's share from its own unit amount, none here.
+        // One more: recomputed from the stored unit prices, as the pricing gives 3: the secondary's 50% of what the primary leaves.
         await browser.Get(ListAction(visit, "ChangeServiceQty", desk.Service2, "&qty=1"), ajax: true);
         var ecg = Event(visit.AdmissionId, desk.Service2);
-        Assert.Equal((3m, 120000m, 120000m, 84000m, 36000m, 36000m), (ecg.Qty, ecg.TotalAmount, ecg.Insurer1TotalAmount, ecg.Insurer1ShareAmount, ecg.PatientAmount, ecg.PayAmount));
-        Assert.Equal(0m, ecg.Insurer2ShareAmount);
+        Assert.Equal((3m, 120000m, 120000m, 84000m, 36000m, 18000m), (ecg.Qty, ecg.TotalAmount, ecg.Insurer1TotalAmount, ecg.Insurer1ShareAmount, ecg.PatientAmount, ecg.PayAmount));
+        Assert.Equal(18000m, ecg.Insurer2ShareAmount);
 
         // Not covered: the insurers pay nothing, the patient all.
         await browser.Get(ListAction(visit, "ChangeServiceToNotInsurerCovered", desk.Service1), ajax: true);
@@ -133,6 +133,33 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
 
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Admissions/ReloadServiceEvent?admissionid={visit.AdmissionId}", ajax: true)).StatusCode);
         Assert.Contains("<td class=\"service-total\">220,000</td>", browser.LastPage);
+    }
+
+    [Fact]
+    public async Task TheAdmissionsServicesAndTheServiceGroupsAnswerTheirJson()
+    {
+        var visit = await Admit("جیسون خدمات");
+        await AddService(visit, visit.Desk.Service1, 1);
+        var group = factory.Query(db => db.MasterServices.Single(s => s.Id == visit.Desk.Service1).GroupCategoryId);
+
+        await visit.Browser.Get($"/HIS/Admissions/AdmissionServicesList?admissionId={visit.AdmissionId}", ajax: true);
+        var list = JsonSerializer.Deserialize<JsonElement>(visit.Browser.LastPage);
+        Assert.Equal((1, visit.Desk.Service1), (list.GetProperty("total").GetInt32(), list.GetProperty("rows")[0].GetProperty("ش-خدمت").GetInt64()));
+        foreach (var url in new[] { "/HIS/Admissions/GetGroupCategory?id=0", $"/HIS/Admissions/GetGroupCategory_Test?doctorFiledId=0&locationId={visit.Desk.CentreId}" })
+        {
+            await visit.Browser.Get(url, ajax: true);
+            Assert.Contains(JsonSerializer.Deserialize<JsonElement[]>(visit.Browser.LastPage), g => g.GetProperty("id").GetInt32() == group);
+        }
+    }
+
+    [Fact]
+    public async Task TheServicesOfSubcategoriesAreLookedUp()
+    {
+        var visit = await Admit("خدمات دسته");
+        var subCategory = factory.Query(db => db.MasterServices.Single(s => s.Id == visit.Desk.Service1).SubCategoryId);
+        Assert.Equal(HttpStatusCode.OK, (await visit.Browser.Get($"/HIS/Admissions/GetMasterService?subCategoriesId={subCategory}", ajax: true)).StatusCode);
+        var services = JsonSerializer.Deserialize<JsonElement[]>(visit.Browser.LastPage);
+        Assert.Equal([visit.Desk.Service1, visit.Desk.Service2], services.Select(s => s.GetProperty("id").GetInt64()).Order());
     }
 
     /// <summary>
