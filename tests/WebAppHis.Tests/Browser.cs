@@ -53,6 +53,17 @@ public class Browser(WebAppFactory factory)
         return centre;
     }
 
+    /// <summary>
+    /// Makes a location of the type under the parent on the centres screen and answers its id.
+    /// </summary>
+    public async Task<int> AddLocation(string name, Entities.LocationsEntities.LocationReceptionType type, int parentId)
+    {
+        var parent = factory.Query(db => db.Locations.Single(l => l.Id == parentId).LocationName);
+        await Get("/Admin/Locations/RenderLocations?locationID=0", ajax: true);
+        await Post("/Admin/Locations/CreateOrUpdate", new() { ["LocationName"] = name, ["ParentLocationName"] = $"{parent}`{parentId}", ["LocationReceptionType"] = type.ToString() });
+        return factory.Query(db => db.Locations.Single(l => l.LocationName == name).Id);
+    }
+
     public async Task ChooseWorkPlace(int locationId, string locationName)
     {
         await Get("/VELTEVEX/BaseVELTEVEX/ChangeWorkPlace", ajax: true);

@@ -172,6 +172,18 @@ public class HisInpatientAdmissionTests(WebAppFactory factory) : IClassFixture<W
     }
 
     [Fact]
+    public async Task TheBackOfficeFormOffersAWardWhoseBedIsMadeOnTheCentresScreen()
+    {
+        var browser = new Browser(factory);
+        var centre = await browser.SignInAtFirstCentre();
+        var ward = await browser.AddLocation("بخش مرکزی", LocationReceptionType.Ward, centre.Id);
+        await browser.AddLocation("تخت مرکزی", LocationReceptionType.Bed, await browser.AddLocation("اتاق مرکزی", LocationReceptionType.Room, ward));
+
+        await browser.Get($"/HIS/InpAdmission/Create?locationId={ward}", ajax: true);
+        Assert.Contains($"<option value=\"{ward}\">بخش مرکزی</option>", browser.LastPage);
+    }
+
+    [Fact]
     public async Task ANurseEditsTheAdmissionsDoctorsAndInsuranceNumbers()
     {
         var s = await OpenStation("ویرایش");

@@ -119,6 +119,18 @@ public class HisInpatientStayTests(WebAppFactory factory) : IClassFixture<WebApp
     }
 
     [Fact]
+    public async Task ThePatientMovesToABedMadeOnTheCentresScreen()
+    {
+        var stay = await Admit("تخت نو", NationalCodes.New());
+        var bed = await stay.Browser.AddLocation("تخت نو مرکز", LocationReceptionType.Bed, stay.Rooms[1]);
+
+        await stay.Browser.Get($"/HIS/InpAdmission/ChangeBed?id={stay.Admission.Id}", ajax: true);
+        await stay.Browser.Post("/HIS/InpAdmission/ChangeBed", MoveForm(stay, stay.Rooms[1], bed));
+        Assert.Contains(Valid, stay.Browser.LastPage);
+        Assert.Equal(BedStatusType.InUse, Status(bed));
+    }
+
+    [Fact]
     public async Task ThePatientIsDischargedAndTheBedFreed()
     {
         var stay = await Admit("ترخیص", "0012345687");

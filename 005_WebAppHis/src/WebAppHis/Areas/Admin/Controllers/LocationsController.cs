@@ -300,7 +300,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                             MaxPrintCashierFish = vm.MaxPrintCashierFish,
                             DayToShowServiceList = vm.DayToShowServiceList,
                             EnableAutomaticServiceOnReception = vm.EnableAutomaticServiceOnReception == true ? true : null,
-                            BedStatusType = vm.LocationReceptionType == Entities.LocationsEntities.LocationReceptionType.ServicesReception ? Entities.LocationsEntities.BedStatusType.Block : null,
+                            BedStatusType = vm.LocationReceptionType == Entities.LocationsEntities.LocationReceptionType.ServicesReception ? Entities.LocationsEntities.BedStatusType.Block : vm.LocationReceptionType == Entities.LocationsEntities.LocationReceptionType.Bed ? Entities.LocationsEntities.BedStatusType.Empty : null,
                             EnableDoctorVisit = vm.EnableDoctorVisit == true ? true : null,
                             DefaultGenderType = vm.DefaultGenderType == Entities.Person.GenderType.UnDefined ? null : vm.DefaultGenderType,
                         };
