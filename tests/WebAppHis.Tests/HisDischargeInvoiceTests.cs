@@ -1,4 +1,5 @@
 using System.Net;
+using Common.Utilities;
 using System.Text.Json;
 using Entities.HIS;
 using Entities.LocationsEntities;
@@ -13,7 +14,7 @@ namespace WebAppHis.Tests;
 /// The discharge invoice of an inpatient admission (DischargeInvoiceController: its totals and lines,
 /// a line's quantity changed or the line deactivated with the shares recomputed) and the
 /// operating-room admission (OpAdmissionController: the wards, a ward's reception list, the
-/// angiography form whose post saves nothing).
+/// angiography form whose post saves the admission).
 /// </summary>
 public class HisDischargeInvoiceTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
@@ -199,17 +200,20 @@ public class HisDischargeInvoiceTests(WebAppFactory factory) : IClassFixture<Web
         Assert.Contains($"action=\"/HIS/OpAdmission/CreateAngioAdmission?locationid={room.Id}\"", browser.LastPage);
         Assert.Contains($"<option value=\"{subCategoryId}\">دسته اتاق عمل</option>", browser.LastPage);
 
-        // a known patient: the form comes back and nothing is saved
+        // a known patient: the admission is saved at the room with its stay and service, and listed there
         var patient = factory.Add(new Patient { FirstName = "حمید", LastName = "آنژیو", NationalCode = "0499370899" });
-        var counts = () => factory.Query(db => (db.Admissions.Count(), db.ServiceEvents.Count(), db.Set<OpAdmission>().Count()));
-        var before = counts();
         Assert.Equal(HttpStatusCode.OK, (await browser.Post($"/HIS/OpAdmission/CreateAngioAdmission?locationid={room.Id}", new()
         {
             ["LocationId"] = room.Id.ToString(), ["PatientId"] = patient.Id.ToString(), ["NationalCode"] = patient.NationalCode, ["SubCategoryID"] = subCategoryId.ToString(),
-            ["MasterServiceId"] = desk.Service1.ToString(), ["Qty"] = "1", ["InsurerID"] = desk.PrimaryId.ToString(), ["InsurerID2"] = desk.SecondId.ToString()
+            ["MasterServiceId"] = desk.Service1.ToString(), ["Qty"] = "1", ["InsurerID"] = desk.PrimaryId.ToString(), ["InsurerID2"] = desk.SecondId.ToString(),
+            ["FirstName"] = patient.FirstName, ["LastName"] = patient.LastName, ["PhoneNumber"] = "09121234567", ["PersianVisitDate"] = DateTime.Today.ConvertMiladiToShamsi(),
+            ["ProviderId"] = factory.Query(db => db.Users.Single(u => u.NormalizedUserName == "ADMIN").Id)
         })).StatusCode);
-        Assert.DoesNotContain("شناسه بیمار و کد ملی هم خوانی ندارد", browser.LastPage);
-        Assert.Equal(before, counts());
+        Assert.Contains("name=\"IsValid\" type=\"hidden\" value=\"True\"", browser.LastPage);
+        var admission = factory.Query(db => db.Admissions.Include(a => a.ServiceEvents).Include(a => a.OpAdmission).Single(a => a.PatientID == patient.Id));
+        Assert.Equal((room.Id, desk.Service1, 100000m, 1), (admission.LocationID, admission.ServiceEvents.Single().MasterServiceId, admission.ServiceEvents.Single().TotalAmount, admission.OpAdmission.Count));
+        await browser.Get($"/HIS/Admissions/GetData?offset=0&limit=50&locationid={room.Id}", ajax: true);
+        Assert.Contains("\"FullName\":\"آنژیو - حمید\"", browser.LastPage);
     }
 
     [Fact]

@@ -250,6 +250,8 @@ public class OpAdmissionController : BaseHisController
             vm.PatientId = 0;
         }
 
+        // The form asks no reason, as the reception with a service (CreateAdmissionWithService).
+        ModelState.Remove("ReasonID");
 
         if (!ModelState.IsValid)
         {
@@ -275,6 +277,23 @@ public class OpAdmissionController : BaseHisController
                 InsurerId2 = vm.InsurerID2,
                 Qty = vm.Qty
             };
+
+            // The procedure stay and its priced service are saved with an admission at this ward,
+            // which its reception list shows.
+            var admission = new Admission
+            {
+                AdmissionType = AdmissionType.Clinic, PatientID = patient.Id, LocationID = locationid, DoctorID = admit.DoctorId,
+                InsurerID = vm.InsurerID == 0 ? 1 : vm.InsurerID, InsurerID2 = vm.InsurerID2 == 0 ? 1 : vm.InsurerID2,
+                ProviderID = vm.ProviderId, ProviderID2 = vm.ProviderId2, DateIn = admit.DateIn, VisitDate = admit.DateIn, OpAdmission = [admit]
+            };
+            var serviceEvent = await CreateServiceEventEntity(serviceEventViewmodel, new AdmissionForServiceEventviewmodel
+            {
+                InsurerId = admission.InsurerID.Value, InsurerId2 = admission.InsurerID2.Value, VisitDate = admission.VisitDate
+            });
+            serviceEvent.Admission = admission;
+            serviceEvent.OpAdmission = admit;
+            await _context.AddAsync(serviceEvent);
+            await _context.SaveChangesAsync();
         }
         catch (Exception)
         {
