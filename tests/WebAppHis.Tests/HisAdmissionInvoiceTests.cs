@@ -21,7 +21,7 @@ public class HisAdmissionInvoiceTests(WebAppFactory factory) : IClassFixture<Web
     /// Signed in at the first centre, with the clinic of ClinicDesk and an inpatient ward, and a
     /// patient with two admissions added directly (the screens that make them belong to other
     /// jobs): an inpatient one of three days ago, discharged today at 09:00, with two services
-    /// (140000 in all, 42000 payable) and its account waiting for employer 777 at the primary
+    /// (140000 in all, 42000 payable) and its account open at the primary
     /// insurer; and an outpatient one of today at the clinic.
     /// </summary>
     private async Task<Desk> Admit(string name, string nationalCode)
@@ -35,7 +35,7 @@ public class HisAdmissionInvoiceTests(WebAppFactory factory) : IClassFixture<Web
             LocationReceptionType = LocationReceptionType.Ward, InPatientAdmit = true, IsActive = true
         });
         var patient = factory.Add(new Patient { FirstName = "مریم", LastName = "صبوری " + name, NationalCode = nationalCode });
-        var inpatient = AddInpatient(clinic, ward.Id, patient, 777);
+        var inpatient = AddInpatient(clinic, ward.Id, patient);
         var outpatient = factory.Add(new Admission
         {
             AdmissionType = AdmissionType.Clinic, LocationID = clinic.WardId, DoctorID = clinic.DoctorId, PatientID = patient.Id,
@@ -44,11 +44,11 @@ public class HisAdmissionInvoiceTests(WebAppFactory factory) : IClassFixture<Web
         return new Desk(browser, clinic, ward.Id, patient, inpatient, outpatient);
     }
 
-    private Admission AddInpatient(ClinicDesk clinic, int wardId, Patient patient, int employerId) => factory.Add(new Admission
+    private Admission AddInpatient(ClinicDesk clinic, int wardId, Patient patient) => factory.Add(new Admission
     {
         AdmissionType = AdmissionType.Inpatient, LocationID = wardId, DoctorID = clinic.DoctorId, PatientID = patient.Id,
         InsurerID = clinic.PrimaryId, InsurerID2 = clinic.SecondId, VisitDate = DateTime.Today.AddDays(-3), DateIn = DateTime.Today.AddDays(-3),
-        DateOut = DateTime.Today.AddHours(9), IsDraft = true, EmployerId = employerId,
+        DateOut = DateTime.Today.AddHours(9),
         ServiceEvents =
         [
             new ServiceEvent { MasterServiceId = clinic.Service1, Qty = 1, Amount = 100000, TotalAmount = 100000, PayAmount = 30000, IsActive = true },
@@ -132,10 +132,9 @@ public class HisAdmissionInvoiceTests(WebAppFactory factory) : IClassFixture<Web
     }
 
     [Fact]
-    public async Task TheWaitingInpatientsOfAnEmployerAreClosedAtOnce()
+    public async Task TheDischargedInpatientsOfAnInsurerAreClosedAtOnce()
     {
         var desk = await Admit("بستن حساب", "0078901235");
-        var otherEmployer = AddInpatient(desk.Clinic, desk.WardId, desk.Patient, 888);
 
         Assert.Equal(HttpStatusCode.OK, (await desk.Browser.Get("/HIS/AdmissionInvoice/CloseMultipleAdmissionsAccountStatus", ajax: true)).StatusCode);
         Assert.Contains("بخش بستن حساب", desk.Browser.LastPage);
@@ -151,7 +150,7 @@ public class HisAdmissionInvoiceTests(WebAppFactory factory) : IClassFixture<Web
         var closed = Row(desk.Inpatient.Id);
         Assert.Equal((AccountStatusType.Complete, DateCoordinatorForReport.PersianMonthEnum.مرداد, "ارسال مرداد"),
             (closed.AccountStatusType, closed.InsuranceSectionMonthEnum, closed.InsuranceSectionComment));
-        Assert.Equal(AccountStatusType.Open, Row(otherEmployer.Id).AccountStatusType);
+        Assert.Equal(AccountStatusType.Open, Row(desk.Outpatient.Id).AccountStatusType);
         Assert.True(factory.Query(db => db.UserLogs.Any(l => l.ActionName == "CloseMultipleAdmissionsAccountStatus")));
     }
 

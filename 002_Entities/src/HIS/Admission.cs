@@ -75,15 +75,6 @@ namespace Entities.HIS
         /// </summary>
         public string? InsuranceSystemSectionComment { get; set; }
         public PersianMonthEnum InsuranceSectionMonthEnum { get; set; }
-        /// <summary>
-        /// An inpatient admission whose account waits to be sent to the insurer with the others of
-        /// its employer (the invoice screen's close of many accounts picks these).
-        /// </summary>
-        public bool? IsDraft { get; set; }
-        /// <summary>
-        /// The insurer's employer code of the admission.
-        /// </summary>
-        public int? EmployerId { get; set; }
 
         public int? TurnNo { get; set; }
         public int? PrintRates { get; set; }

@@ -96,7 +96,7 @@ namespace ViewModels.HIS
         public int DoctorId { get; set; }
 
         /// <summary>
-        /// The insurer's employer code of the admissions to close; 0 when none was given.
+        /// The insurer's employer code, asked and logged with the close; 0 when none was given.
         /// </summary>
         [Display(Name = "کد کارفرما")]
         public int EmployerId { get; set; }

@@ -131,8 +131,8 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (this.ModelState.IsValid)
             {
-                var allDraftAdmissions = await _context.Admissions.Where(w => w.IsActive && w.IsDraft == true && w.AccountStatusType == AccountStatusType.Open
-                && w.InsurerID == vm.InsurerId && w.EmployerId == vm.EmployerId &&
+                var allDraftAdmissions = await _context.Admissions.Where(w => w.IsActive && w.AccountStatusType == AccountStatusType.Open
+                && w.InsurerID == vm.InsurerId &&
                 w.AdmissionType == AdmissionType.Inpatient && w.DateOut != null).ToListAsync();
 
                 allDraftAdmissions.ForEach(w => w.InsuranceSectionComment = vm.InsuranceSectionComment);
