@@ -147,6 +147,35 @@ public class DrugstorePharmacyTests(WebAppFactory factory) : IClassFixture<WebAp
     }
 
     [Fact]
+    public async Task APatientReceivedAtThePharmacyWithADrugIsInBothListsAndDelivered()
+    {
+        var pharmacy = await MakePharmacy("پذیرش داروخانه");
+        var browser = pharmacy.Browser;
+        var adminId = factory.Query(db => db.Users.Single(u => u.NormalizedUserName == "ADMIN").Id);
+
+        // the pharmacy's own reception desk, its admission with the drug as first service
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Admissions/Reception/{pharmacy.StoreId}")).StatusCode);
+        await browser.Get($"/HIS/Admissions/CreateAdmissionWithService?locationId={pharmacy.StoreId}", ajax: true);
+        await browser.Post($"/HIS/Admissions/CreateAdmissionWithService?locationid={pharmacy.StoreId}", new()
+        {
+            ["LocationId"] = pharmacy.StoreId.ToString(), ["AdmissionType"] = "Clinic", ["PatientId"] = "0", ["NationalCode"] = NationalCodes.New(),
+            ["FirstName"] = "رضا", ["LastName"] = "داروخانه ای", ["PhoneNumber"] = "09121234567", ["Gender"] = "Male", ["FamilyRelationId"] = "1",
+            ["InsurerID"] = "1", ["InsurerID2"] = "1", ["DoctorId"] = pharmacy.Desk.DoctorId.ToString(), ["ProviderId"] = adminId,
+            ["MasterServiceId"] = pharmacy.DrugId.ToString(), ["Qty"] = "2"
+        });
+        var id = factory.Query(db => db.Admissions.Single(a => a.LocationID == pharmacy.StoreId).Id);
+
+        foreach (var list in new[] { $"Drugstores/GetDataMatabPresc?drugStatusType=0&locationId={pharmacy.StoreId}", "PrescriptionManagement/GetData?statusType=100" })
+        {
+            await browser.Get($"/Drugstore/{list}&offset=0&limit=50", ajax: true);
+            Assert.Contains($"\"Id\":{id},", browser.LastPage);
+        }
+        await browser.Get($"/Drugstore/MatabPresc/Render?id={id}", ajax: true);
+        await browser.Post("/Drugstore/MatabPresc/Render", new() { ["AdmissionId"] = id.ToString() });
+        Assert.Equal(DrugStatusType.Delivered, factory.Query(db => db.Admissions.Single(a => a.Id == id).DrugStatusType));
+    }
+
+    [Fact]
     public async Task ADrugStoreTakesAnIncomingDocumentWithItsDrugs()
     {
         var pharmacy = await MakePharmacy("انبار", LocationReceptionType.DrugWarehouse);

@@ -143,6 +143,7 @@ public partial class AdmissionsController : BaseHisController
                     DoctorID = vm.DoctorId == 0 ? 1 : vm.DoctorId,
                     VisitDate = DateTime.Now,
                     LocationID = vm.LocationId,
+                    AdmissionReasonID = vm.ReasonID ?? 1,
                     ProviderID = vm.ProviderId,
                     ProviderID2 = vm.ProviderId2,
                     DischargeType = DischargeType.Bedriden,

@@ -125,7 +125,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             ViewData["AdmissionUsers"] = new SelectList(await AdmissionUsers(thisLocationId, "Admissions"), nameof(Entities.Person.PersonFullName.PersonId), nameof(Entities.Person.PersonFullName.FullName), User.Identity?.GetUserId());
             var work = await _workTable.CreateUserPageHistory(vm.LocationName ?? "",
                               areaName, controllerName, $"{actionName}/{id}");
-            if (currentLocation.LocationReceptionType.Value < LocationReceptionType.Clinic || currentLocation.LocationReceptionType.Value >= LocationReceptionType.Cash)
+            if ((currentLocation.LocationReceptionType.Value < LocationReceptionType.Clinic || currentLocation.LocationReceptionType.Value >= LocationReceptionType.Cash) && (currentLocation.LocationReceptionType.Value < LocationReceptionType.DrugstoreWard || currentLocation.LocationReceptionType.Value > LocationReceptionType.DrugWarehouse))
             {
                 return RedirectToAction("Index", "WorkTable", new { UserPanel = "بخش تعریف نشده و یا دسترسی شما خوانده نشده است !!" });
             }
