@@ -168,7 +168,7 @@ public class AssetsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
     }
 
     [Fact]
-    public async Task TheIncomingTablesAddLeadsToANewDocumentAndARowsEditOpensItsForm()
+    public async Task TheIncomingTablesAddLeadsToANewDocumentAndARowsEditIsSaved()
     {
         var (browser, centre) = await AdminAtWork();
         var shop = factory.Add(new Shops { ShopName = "فروشگاه ویرایش", LocationID = centre.Id });
@@ -179,6 +179,12 @@ public class AssetsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/Assets/IncomeAssetsDocuments/Edit?id={document.AssetsDocumentsID}&row=undefined", ajax: true)).StatusCode);
         Assert.Equal(("IN-EDIT", "1403/02/10"), (Field(browser.LastPage, "DocNo"), Field(browser.LastPage, "DocDate")));
         Assert.Contains($"<option selected=\"selected\" value=\"{shop.ShopID}\">فروشگاه ویرایش</option>", browser.LastPage);
+        await browser.Post($"/Assets/IncomeAssetsDocuments/Edit/{document.AssetsDocumentsID}", new()
+        {
+            ["AssetsDocumentsID"] = document.AssetsDocumentsID.ToString(), ["DocNo"] = "IN-EDIT2", ["DocDate"] = "1403/02/11", ["AssetsDocumentType"] = "2", ["ShopID"] = ""
+        });
+        var saved = factory.Query(db => db.AssetsDocuments.Single(d => d.AssetsDocumentsID == document.AssetsDocumentsID));
+        Assert.Equal(("IN-EDIT2", new DateTime(2024, 4, 30), AssetsDocumentType.Permanent, (int?)null), (saved.DocNo, saved.DocDate.Date, saved.AssetsDocumentType, saved.ShopID));
     }
 
     [Fact]

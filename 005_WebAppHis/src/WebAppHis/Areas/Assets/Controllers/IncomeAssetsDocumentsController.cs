@@ -188,7 +188,14 @@ namespace WebAppHis.Areas.Assets.Controllers
             {
                 try
                 {
-                  
+                    var doc = await _Context.AssetsDocuments.FirstOrDefaultAsync(m => m.AssetsDocumentsID == id && m.LocationID == plid);
+                    if (doc == null) return NotFound();
+                    doc.DocDate = viewmodel.DocDate.ConvertShamsiToMiladi().Value;
+                    doc.DocNo = viewmodel.DocNo;
+                    doc.Description = viewmodel.Description;
+                    doc.AssetsDocumentType = viewmodel.AssetsDocumentType;
+                    doc.ShopID = viewmodel.ShopID;
+                    await _Context.SaveChangesAsync();
                 }
                 catch (DbUpdateConcurrencyException)
                 {
