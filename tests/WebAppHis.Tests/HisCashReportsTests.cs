@@ -71,11 +71,7 @@ public class HisCashReportsTests(WebAppFactory factory) : IClassFixture<WebAppFa
     /// </summary>
     private async Task<(int Desk, Admission Admission)> CashDesk(Browser browser, Locations centre, string name)
     {
-        await browser.Get("/Admin/Locations/RenderLocations?locationID=0", ajax: true);
-        await browser.Post("/Admin/Locations/CreateOrUpdate", new()
-        {
-            ["LocationName"] = "صندوق " + name, ["ParentLocationName"] = $"{centre.LocationName}`{centre.Id}", ["LocationReceptionType"] = "Cash"
-        });
+        var desk = await browser.AddLocation("صندوق " + name, LocationReceptionType.Cash, centre.Id);
         var clinic = ClinicDesk.Make(factory, name);
         var admission = factory.Add(new Admission
         {
@@ -83,7 +79,7 @@ public class HisCashReportsTests(WebAppFactory factory) : IClassFixture<WebAppFa
             Patients = new Patient { FirstName = "سارا", LastName = "بدهکار " + name, NationalCode = "0012345679" },
             ServiceEvents = [new() { MasterServiceId = clinic.Service1, Qty = 1, PayAmount = 30000 }, new() { MasterServiceId = clinic.Service2, Qty = 1, PayAmount = 24000 }]
         });
-        return (factory.Query(db => db.Locations.Single(l => l.LocationName == "صندوق " + name).Id), admission);
+        return (desk, admission);
     }
 
     private static Dictionary<string, string> Payment(Admission admission, int desk, string paymentType, string pcPosId = "0") => new()
