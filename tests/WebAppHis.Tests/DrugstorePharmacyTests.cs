@@ -238,8 +238,12 @@ public class DrugstorePharmacyTests(WebAppFactory factory) : IClassFixture<WebAp
         Assert.Contains("خطا در خواندن داده ها", browser.LastPage);
         Assert.Contains("name=\"IsValid\" type=\"hidden\" value=\"False\"", browser.LastPage);
 
-        // a pharmacy's reception needs a pharmacy
+        // a pharmacy's reception needs a pharmacy: another ward is sent back to the work table
         Assert.Equal(HttpStatusCode.NotFound, (await browser.Get("/Drugstore/Drugstores/Reception/0")).StatusCode);
+        MakeOffice(pharmacy.Desk);
+        var office = await browser.Get($"/Drugstore/Drugstores/Reception/{pharmacy.Desk.WardId}");
+        Assert.Equal(HttpStatusCode.Redirect, office.StatusCode);
+        Assert.StartsWith("/UserPanel/WorkTable?Err=", office.Headers.Location!.OriginalString);
     }
 
     [Fact]

@@ -55,7 +55,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             var actionName = ControllerContext.RouteData.Values["action"]?.ToString();
             var controllerName = ControllerContext.RouteData.Values["controller"]?.ToString();
             var location = await GetHasAccessLocationsDrugstores(id);
-            if (location == null)
+            if (location == null || location.Count == 0)
                 return RedirectToAction("Index", "WorkTable",
                     new
                     {
