@@ -25,7 +25,7 @@ public class ApplyDrugsRequestDetailsMapping : IEntityTypeConfiguration<DrugsReq
         builder.Property(p => p.RequestQty).HasPrecision(18, 2);
         builder.Property(p => p.ResponseQty).HasPrecision(18, 2);
         builder.HasOne(p => p.DrugsRequest).WithMany(m => m.DrugsRequestDetails).HasForeignKey(x => x.DrugsRequestId);
-        builder.HasOne(p => p.MasterService).WithMany(m => m.DrugsRequestDetails).HasForeignKey(x => x.Id);
+        builder.HasOne(p => p.MasterService).WithMany(m => m.DrugsRequestDetails).HasForeignKey(x => x.MasterServiceId);
     }
 
     #region Constructor
