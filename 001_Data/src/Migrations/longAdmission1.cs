@@ -65,7 +65,7 @@ namespace Data.Migrations
                 name: "IX_LocationsProviderUsers_UserID",
                 schema: "UIS",
                 table: "LocationsProviderUsers",
-                column: "UserID");
+                column: "UsersUserID");
 
             // Every existing LocationID must match a Locations row, or adding the key fails. With
             // Restrict, a location that still has patient records cannot be deleted.
@@ -179,7 +179,7 @@ namespace Data.Migrations
                 name: "IX_ProviderLocationsUsers_UserID",
                 schema: "UIS",
                 table: "ProviderLocationsUsers",
-                column: "UserID");
+                column: "UsersUserID");
         }
     }
 }
