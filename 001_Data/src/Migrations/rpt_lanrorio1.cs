@@ -44,6 +44,9 @@ FROM     HIS.Admission AS a INNER JOIN
 
 				  WHERE a.DateIn >= @fromDate
 				  AND a.DateIn <= @toDate
+				  AND a.LocationID = @locationId
+				  AND (@userId IS NULL OR a.InsertedBy IN (SELECT value FROM STRING_SPLIT(@userId, ',')))
+				  AND (@DoctorIds IS NULL OR a.DoctorID IN (SELECT value FROM STRING_SPLIT(@DoctorIds, ',')))
 
 GROUP BY d.FirstName, d.LastName, d.RegisterationNo, d.NationalCode, ms.ServiceName, ms.DisplayServiceName, ms.PersianName, UIS.AppUsers.LastName, UIS.AppUsers.UserName, ISNULL(ms.IsDrug, 0), dbo.Locations.LocationName, 
                   Locations_1.LocationName
