@@ -18,9 +18,10 @@ namespace Data.Migrations
         {
            
             // CREATE OR ALTER lets this run whether or not the procedure exists, and Down leaves
-            // it in place. Only @fromDate and @toDate filter, both inclusive; the Persian dates
-            // are echoed back as the first two columns. The inner joins to the parent location
-            // drop admissions whose location has no parent. Doctor and nurse are outer joins, so
+            // it in place. It filters by the location, the dates (both inclusive) and, when given,
+            // the comma-separated users and doctors; the Persian dates are echoed back as the first
+            // two columns. The inner joins to the parent location drop admissions whose location
+            // has no parent. Doctor and nurse are outer joins, so
             // their columns can be NULL. Rows are also split by NationalCode and
             // DisplayServiceName, which are not returned.
             migrationBuilder.Sql(@"CREATE or  ALTER   PROCEDURE [dbo].[rpt_GetDrugList]  @locationId int,  @fromDate NVARCHAR(MAX), 
@@ -43,6 +44,9 @@ namespace Data.Migrations
   LEFT OUTER JOIN  UIS.AppUsers ON a.ProviderID = UIS.AppUsers.Id 
   LEFT OUTER JOIN  HIS.Doctors AS d ON a.DoctorID = d.Id            
   WHERE a.DateIn >= @fromDate            AND a.DateIn <= @toDate 
+  AND a.LocationID = @locationId
+  AND (@userId IS NULL OR a.InsertedBy IN (SELECT value FROM STRING_SPLIT(@userId, ',')))
+  AND (@DoctorIds IS NULL OR a.DoctorID IN (SELECT value FROM STRING_SPLIT(@DoctorIds, ',')))
   GROUP BY d.FirstName, d.LastName, d.RegisterationNo, d.NationalCode, ms.ServiceName, ms.DisplayServiceName
   , ms.PersianName, UIS.AppUsers.LastName, UIS.AppUsers.UserName,
   ISNULL(ms.IsDrug, 0), dbo.Locations.LocationName,  Locations_1.LocationName 
