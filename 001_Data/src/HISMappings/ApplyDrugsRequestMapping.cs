@@ -18,7 +18,7 @@ namespace Data.HISMappings
 
             builder.HasOne(p => p.Admission)
                 .WithMany(m => m.DrugsRequests)
-                .HasForeignKey(x => x.Id);
+                .HasForeignKey(x => x.AdmissionId);
         }
     }
 }
