@@ -450,13 +450,13 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             dic.Add("@PersianToDate", tDate.ConvertMiladiToShamsi());
 
             if (doctorIds?.Length > 0) dic.Add("@doctorIds", doctorIds);
-            if (userIds?.Length > 0) dic.Add("@userIds", userIds);
+            if (userIds?.Length > 0) dic.Add("@userId", userIds);
 
 
             List<string> dicParams = new List<string>();
             foreach (var entry in dic)
             {
-                dicParams.Add(entry.Key);
+                dicParams.Add(entry.Key + "=" + entry.Key);
             }
 
             var data = await RunQuery("exec rpt_GetDrugList " + string.Join(",", dicParams), dic, cancellationToken);
