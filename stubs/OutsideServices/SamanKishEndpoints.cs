@@ -7,7 +7,7 @@ namespace OutsideServices;
 
 public static class SamanKishEndpoints
 {
-    // The login that the program's client (003_SamanKish) is written with: its Basic client
+    // The login that the program's client (SamanKish) is written with: its Basic client
     // credential and the password grant's user. Any other is refused.
     private const string ClientCredentials = "<client-credentials>";
     private const string UserName = "<username>";

@@ -1,4 +1,4 @@
-// Example: Saman's PC-POS client (003_SamanKish) against the stand-in (stubs/OutsideServices): a
+// Example: Saman's PC-POS client (SamanKish) against the stand-in (stubs/OutsideServices): a
 // token, a started payment and its inquiry, each answer printed. Start the stand-in first with
 //     dotnet run --project stubs/OutsideServices --urls http://127.0.0.1:5080
 // then run this with
