@@ -13,9 +13,9 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// ADMIN-13 (insurers), ADMIN-14 (links to local applications with their logos), ADMIN-16 (a
-/// centre's dashboard procedures), ADMIN-17 (a location's reports), ADMIN-20 (a centre's logo and
-/// SMS account), ADMIN-22 (POS terminals) and ADMIN-25 (system report files). Insurance funds and
+/// Admin: insurers, links to local applications with their logos, a centre's dashboard
+/// procedures, a location's reports, a centre's logo and SMS account, POS terminals and system
+/// report files. Insurance funds and
 /// dashboard report categories belong to other screens: they are added through PortalDbContext.
 /// </summary>
 public class AdminCentreSettingsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>

@@ -8,11 +8,11 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// Admin: the imports from a legacy HIS or the "Exam" SQL Server (ADMIN-1..5), whose forms open
+/// Admin: the imports from a legacy HIS or the "Exam" SQL Server, whose forms open
 /// and turn back a post without the server's login (no SQL Server can be had here; the doctor API's
-/// import is tested against the stand-in in PaymentAndImportServicesTests), and the fix-ups on this database after a conversion (ADMIN-6):
+/// import is tested against the stand-in in PaymentAndImportServicesTests), and the fix-ups on this database after a conversion:
 /// roles, insurers of the centres and the admissions' letter information; and a centre's staff from
-/// its payroll server (ADMIN-21), which refuses here. Doctors, users, roles,
+/// its payroll server, which refuses here. Doctors, users, roles,
 /// insurers and admissions come from other jobs' screens: they are added through PortalDbContext.
 /// </summary>
 public class AdminImportsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>

@@ -15,9 +15,9 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// The API (API-1..5: a JWT token for a user's name and password, then with it an admission's
-/// account, the permitted centres and a centre's debtors) and the medical files (MED-1: the
-/// scanned pages of an admission shown, printed and exported as PDF; MED-2: a scanned PDF uploaded
+/// The API (a JWT token for a user's name and password, then with it an admission's
+/// account, the permitted centres and a centre's debtors) and the medical files (the
+/// scanned pages of an admission shown, printed and exported as PDF, and a scanned PDF uploaded
 /// through the API and its images stored; V1/File.Upload).
 /// </summary>
 public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
@@ -62,7 +62,7 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         return client;
     }
 
-    /// <summary>Stores scanned pages of an admission as the upload (MED-2) stores them.</summary>
+    /// <summary>Stores scanned pages of an admission as the upload stores them.</summary>
     private void AddScans(Admission admission, ClinicDesk clinic, int count)
     {
         using var scope = factory.Services.CreateScope();
@@ -90,7 +90,6 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         return stream.ToArray();
     }
 
-    // API-1
     [Fact]
     public async Task AUserGetsATokenForTheirNameAndPassword()
     {
@@ -103,7 +102,6 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.False(string.IsNullOrEmpty(data.GetProperty("access_token").GetString()));
     }
 
-    // API-2
     [Fact]
     public async Task TheTokenReadsAPatientsAccountByNationalCode()
     {
@@ -120,7 +118,6 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal(54000m, account.GetProperty("Mandeh").GetDecimal());
     }
 
-    // API-3
     [Fact]
     public async Task TheTokenListsThePermittedCentres()
     {
@@ -131,7 +128,6 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
             l => l.GetProperty("LocationName").GetString() == DatabaseStartup.FirstCentreName);
     }
 
-    // API-4, API-5
     [Fact]
     public async Task TheTokenListsTheDebtorsOfACentre()
     {
@@ -144,7 +140,7 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         var debtor = (await Json(answer)).GetProperty("data").EnumerateArray().Single(d => d.GetProperty("AdmissionId").GetInt64() == admission.Id);
         Assert.Equal("0023456781", debtor.GetProperty("NationalCode").GetString());
         Assert.Equal(54000m, debtor.GetProperty("Mandeh").GetDecimal());
-        // API-5 has no body yet: it only answers success.
+        // CreatePatient has no body yet: it only answers success.
         Assert.Equal(HttpStatusCode.OK, (await client.PostAsync("/api/v1/Admit/CreatePatient", null)).StatusCode);
     }
 
@@ -170,7 +166,6 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal(HttpStatusCode.BadRequest, (await api.GetAsync("/api/v1/Admit/GetIndebted/0")).StatusCode);
     }
 
-    // MED-1
     [Fact]
     public async Task TheScannedPagesOfAnAdmissionAreShownAndPrinted()
     {
@@ -199,7 +194,6 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/MedicalFiles/ScanMedicalRecords/CreateScannedRecordFromAdmissionx?AdmissionID={admission.Id}&LocationID={clinic.WardId}")).StatusCode);
     }
 
-    // MED-1, the PDF
     [Fact]
     public async Task TheScannedPagesOfAnAdmissionAreExportedAsOnePdf()
     {
@@ -218,7 +212,6 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal(600, pdf.Pages[0].Width.Point, 1);
     }
 
-    // MED-2
     [Fact]
     public async Task AScannedPdfUploadedThroughTheApiHasItsImagesStored()
     {

@@ -10,9 +10,9 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// The IT area: today's admissions with their chart (FAVA-1), the change log with its document
-/// kept in the database (FAVA-2), the phone book (FAVA-3) and the training files, kept in the
-/// TrainingFile table (FAVA-4).
+/// The IT area: today's admissions with their chart, the change log with its document
+/// kept in the database, the phone book and the training files, kept in the
+/// TrainingFile table.
 /// </summary>
 public class FavaTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

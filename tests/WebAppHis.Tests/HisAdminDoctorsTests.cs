@@ -11,9 +11,9 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// HISAdmin: doctors and their centres (HISADMIN-7), a doctor's IHIO settings per location
-/// (HISADMIN-8), service subcategories per specialty (HISADMIN-6) and per provider (HISADMIN-17)
-/// in a ward, and the service groups of a ward's prescription list (HISADMIN-16).
+/// HISAdmin: doctors and their centres, a doctor's IHIO settings per location,
+/// service subcategories per specialty and per provider
+/// in a ward, and the service groups of a ward's prescription list.
 /// </summary>
 public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

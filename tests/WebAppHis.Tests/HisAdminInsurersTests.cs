@@ -9,9 +9,9 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// HISADMIN-10 (insurers of a centre), HISADMIN-11 (tariff histories and their periods, in
-/// InsurersLocations and in InsurerHistories1) and HISADMIN-13 (services of a tariff and their
-/// accounting codes). The insurers themselves belong to the Admin area's screen, and the service
+/// HISAdmin: insurers of a centre, tariff histories and their periods (in InsurersLocations and
+/// in InsurerHistories1) and services of a tariff and their accounting codes. The insurers
+/// themselves belong to the Admin area's screen, and the service
 /// catalogue to other HISAdmin jobs: they are added through PortalDbContext.
 /// </summary>
 public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebAppFactory>

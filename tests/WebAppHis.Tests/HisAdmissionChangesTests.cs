@@ -12,10 +12,10 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// HIS outpatient admissions, the forms a row of the reception desk opens: the header (ADM-6), the
-/// doctor and providers (ADM-7), the extra information (ADM-8), one insurance number on all
-/// admissions (ADM-14), the account opened, closed and confirmed (ADM-15), the cancel (ADM-16) and
-/// the balance (ADM-22).
+/// HIS outpatient admissions, the forms a row of the reception desk opens: the header, the
+/// doctor and providers, the extra information, one insurance number on all
+/// admissions, the account opened, closed and confirmed, the cancel and
+/// the balance.
 /// </summary>
 public class HisAdmissionChangesTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

@@ -9,9 +9,9 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// HIS invoices (AdmissionInvoiceController): the admissions to invoice with their filters
-/// (HIS-11), the invoice form of an admission (HIS-12), many accounts closed or opened at once
-/// (HIS-13) and an inpatient's discharge date and type (HIS-14).
+/// HIS invoices (AdmissionInvoiceController): the admissions to invoice with their filters,
+/// the invoice form of an admission, many accounts closed or opened at once
+/// and an inpatient's discharge date and type.
 /// </summary>
 public class HisAdmissionInvoiceTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

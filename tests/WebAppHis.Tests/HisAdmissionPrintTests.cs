@@ -9,7 +9,7 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// HIS outpatient admissions, printing (ADM-21): the print menu of a reception desk row lists the
+/// HIS outpatient admissions, printing: the print menu of a reception desk row lists the
 /// ward's reports, and the chosen one prints the admission through the Stimulsoft stand-in.
 /// </summary>
 public class HisAdmissionPrintTests(WebAppFactory factory) : IClassFixture<WebAppFactory>

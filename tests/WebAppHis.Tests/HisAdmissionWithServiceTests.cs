@@ -11,7 +11,7 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// ADM-4: an outpatient admission with its first service priced (AdmissionsController
+/// An outpatient admission with its first service priced (AdmissionsController
 /// CreateAdmissionWithService GET; its POST is Create of .24), priced or registered by the
 /// insurer's web service through the stand-in (stubs/OutsideServices), and the full-service form
 /// with its confirmation step (CreateFullService). The providers of a ward, the insurers' web-service

@@ -9,9 +9,9 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// HIS inpatients, the forms a row of the nurse station opens: a move to another bed, room or ward
-/// (HIS-4), the discharge (HIS-5), the ward's period roll-over (HIS-6), the services of an
-/// admission (HIS-7), and the inpatient dashboard (HIS-8).
+/// HIS inpatients, the forms a row of the nurse station opens: a move to another bed, room or ward,
+/// the discharge, the ward's period roll-over, the services of an
+/// admission, and the inpatient dashboard.
 /// </summary>
 public class HisInpatientStayTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

@@ -14,8 +14,8 @@ namespace WebAppHis.Tests;
 
 /// <summary>
 /// The patient look-ups of the reception desk (AdmissionsController): find a patient by national
-/// code with their debt and the insurer's answer from the stand-in (ADM-17), a patient's earlier
-/// services (ADM-18) and the cars and drivers of ambulance missions (ADM-26). Patients, their
+/// code with their debt and the insurer's answer from the stand-in, a patient's earlier
+/// services and the cars and drivers of ambulance missions. Patients, their
 /// visits and bills, the insurers' web-service settings and the cars belong to other screens: they
 /// are added through PortalDbContext.
 /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// The Red Crescent ("هلال") clinic reception desk (AdmissionsController, ADM-23): a ward of
+/// The Red Crescent ("هلال") clinic reception desk (AdmissionsController): a ward of
 /// LocationReceptionType Quanoria, its desk, the reception of a new or known patient, the day's
 /// list and the edit of a reception.
 /// </summary>

@@ -57,7 +57,6 @@ public class HumanResourcesTests(WebAppFactory factory) : IClassFixture<WebAppFa
         return report;
     }
 
-    // HR-1
     [Fact]
     public async Task AnOfficerOpensAPayslipMonthAndClosesIt()
     {
@@ -92,7 +91,6 @@ public class HumanResourcesTests(WebAppFactory factory) : IClassFixture<WebAppFa
         Assert.False(factory.Query(db => db.ActivateFishSalary.Any(f => f.Description == "سال میلادی")));
     }
 
-    // HR-2
     [Fact]
     public async Task AStaffMemberAsksForAPayslipOfAMonthNotOpen()
     {
@@ -112,7 +110,6 @@ public class HumanResourcesTests(WebAppFactory factory) : IClassFixture<WebAppFa
         Assert.Contains("Fish1", browser.LastPage);
     }
 
-    // HR-3
     [Fact]
     public async Task AStaffMemberFilesARequestEditsAndDeletesIt()
     {
@@ -171,7 +168,6 @@ public class HumanResourcesTests(WebAppFactory factory) : IClassFixture<WebAppFa
         Assert.True(factory.Query(db => db.HrRequest.Any(r => r.Id == othersRequest.Id)));
     }
 
-    // HR-4
     [Fact]
     public async Task AnOfficerReviewsConfirmsAndPrintsAStaffRequest()
     {
@@ -221,7 +217,6 @@ public class HumanResourcesTests(WebAppFactory factory) : IClassFixture<WebAppFa
         Assert.Contains("گزارش تعریف نشده است", browser.LastPage);
     }
 
-    // HR-5
     [Fact]
     public async Task TheHrPageShowsTheStaffBirthdaysAndMarriages()
     {
@@ -236,7 +231,6 @@ public class HumanResourcesTests(WebAppFactory factory) : IClassFixture<WebAppFa
         Assert.Contains("تازه داماد", browser.LastPage);
     }
 
-    // HR-6
     [Fact]
     public async Task AnOfficerPrintsTheStaffPerformanceReport()
     {

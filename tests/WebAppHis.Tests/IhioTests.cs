@@ -12,8 +12,8 @@ namespace WebAppHis.Tests;
 /// <summary>
 /// The health insurer's (IHIO) service, answered by the stand-in (stubs/OutsideServices: the right
 /// password is the user name backwards; users named otp… are two-step, their code the last four
-/// characters of the name): a user's IHIO login and token (HIS-23), the test screen of the outside
-/// services (HIS-24), the doctors' IHIO look-ups (HISADMIN-8) and a centre's partner id (ADMIN-21).
+/// characters of the name): a user's IHIO login and token, the test screen of the outside
+/// services, the doctors' IHIO look-ups and a centre's partner id.
 /// </summary>
 public class IhioTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

@@ -10,7 +10,7 @@ namespace WebAppHis.Tests;
 /// <summary>
 /// Two jobs that call outside web services, run against the stand-in: Saman's PC-POS client
 /// (SamanKish) as the program registers it, and the doctor import from another HIS's REST API
-/// (ADMIN-4, /Admin/Convert/CreateFromExamDoctor).
+/// (/Admin/Convert/CreateFromExamDoctor).
 /// </summary>
 public class PaymentAndImportServicesTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

@@ -12,9 +12,9 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// The turn ratings (TurnRatings area): reception turns (TURN-2), veterans' quotas (TURN-3), the goods
-/// of a turn (TURN-4), the look-ups (TURN-5), the goods list of the stock server (TURN-1) and the
-/// patient-list report (TURN-6). The stock server is another SQL Server that can't be had: the centre
+/// The turn ratings (TurnRatings area): reception turns, veterans' quotas, the goods
+/// of a turn, the look-ups, the goods list of the stock server and the
+/// patient-list report. The stock server is another SQL Server that can't be had: the centre
 /// names none, so the code that reads it answers as it does when the server is down.
 /// </summary>
 public class TurnRatingsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>

@@ -6,8 +6,8 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// VX-6 (the HR dashboard), VX-7 (the overall dashboard), VX-8 (the integrated dashboard), VX-9
-/// (Rahkaran's orthosis invoices) and VX-10 (the treatment deputy's live dashboard). The figures
+/// VELTEVEX: the HR dashboard, the overall dashboard, the integrated dashboard, Rahkaran's
+/// orthosis invoices and the treatment deputy's live dashboard. The figures
 /// and procedures come from the centres' own servers and Rahkaran, which can't be had here: the
 /// stored figures (ReportsData), the report categories and a centre's procedures are added directly.
 /// </summary>

@@ -10,8 +10,8 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// The management area's finance screens: bank accounts (VX-2), daily bank balances (VX-3), the
-/// payments to and receipts from the company (VX-4) and the insurance claims (VX-5).
+/// The management area's finance screens: bank accounts, daily bank balances, the
+/// payments to and receipts from the company and the insurance claims.
 /// </summary>
 public class VeltevexFinanceTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
