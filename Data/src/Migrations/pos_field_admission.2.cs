@@ -1,9 +1,0 @@
-using Microsoft.EntityFrameworkCore.Infrastructure;
-using Microsoft.EntityFrameworkCore.Migrations;
-
-namespace Data.Migrations
-{
-    public partial class pos_field_admission : Migration
-    {
-    }
-}
