@@ -12,7 +12,7 @@ namespace WebAppHis.Tests;
 
 /// <summary>
 /// An outpatient admission with its first service priced (AdmissionsController
-/// CreateAdmissionWithService GET; its POST is Create of .24), priced or registered by the
+/// CreateAdmissionWithService GET; its POST is Create in .CreateWithService), priced or registered by the
 /// insurer's web service through the stand-in (stubs/OutsideServices), and the full-service form
 /// with its confirmation step (CreateFullService). The providers of a ward, the insurers' web-service
 /// settings and a user's IHIO login belong to other screens: they are added through PortalDbContext.
