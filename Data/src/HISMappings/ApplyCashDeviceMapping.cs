@@ -39,7 +39,7 @@ public class ApplyCashSessionMapping : IEntityTypeConfiguration<CashSession>
     {
         builder.HasKey(k => k.SessionId);
 
-        builder.ToTable("Cash", "HIS");
+        builder.ToTable("CashSession", "HIS");
         builder.Property(x => x.Description).HasMaxLength(300);
 
         builder.Property(t => t.InsertDate).
