@@ -130,7 +130,7 @@ namespace Data.Migrations
                     Id = table.Column<int>(type: "int", nullable: false)
                         .Annotation("SqlServer:Identity", "1, 1"),
                     EducationCode = table.Column<string>(type: "nvarchar(50)", maxLength: 50, nullable: true),
-                    EducationName = table.Column<string>(type: "nvarchar(3)", maxLength: 3, nullable: true),
+                    EducationName = table.Column<string>(type: "nvarchar(50)", maxLength: 50, nullable: true),
                     Description = table.Column<string>(type: "nvarchar(500)", maxLength: 500, nullable: true),
                     InsertBy = table.Column<string>(type: "nvarchar(450)", maxLength: 450, nullable: true),
                     InsertedBy = table.Column<string>(type: "nvarchar(450)", maxLength: 450, nullable: true),
