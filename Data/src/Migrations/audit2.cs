@@ -32,7 +32,7 @@ namespace Data.Migrations
 
             // SQL binds AND tighter than OR, so the WHERE has three alternatives: the admission's
             // own rows, or ServiceEvent rows whose new or old values contain "AdmissionId":
-            // followed by the key. CREATE OR ALTER replaces an existing procedure instead of
+            // followed by the key and a non-digit. CREATE OR ALTER replaces an existing procedure instead of
             // failing.
             migrationBuilder.Sql(
                 """
@@ -50,11 +50,11 @@ namespace Data.Migrations
                 AND cl.IdKey = @IdKey
 
                 OR cl.TableName = 'ServiceEvent'
-                AND cl.NewValues like '%"AdmissionId":' + @IdKey + '%'
+                AND cl.NewValues like '%"AdmissionId":' + @IdKey + '[^0-9]%'
 
 
                 OR cl.TableName = 'ServiceEvent'
-                AND cl.oldValues like '%"AdmissionId":' + @IdKey + '%'
+                AND cl.oldValues like '%"AdmissionId":' + @IdKey + '[^0-9]%'
 
                 ORDER BY cl.DateTime desc
 
