@@ -69,7 +69,7 @@ public partial class chg_sp_closeOpenMultiAdmit : Migration
                                         AND(InsurerID IS NULL OR InsurerID IN(SELECT value    FROM STRING_SPLIT(@InsurerIds, ',')))
 
 
-                                        AND(DoctorID IS NULL OR DoctorID IN(SELECT value  FROM STRING_SPLIT(@DoctorIds, ',')))
+                                        AND(@DoctorIds IS NULL OR DoctorID IS NULL OR DoctorID IN(SELECT value  FROM STRING_SPLIT(@DoctorIds, ',')))
 
 
                                         AND(@UserIds IS NULL OR InsertedBy IN(SELECT value    FROM STRING_SPLIT(@UserIds, ',')))
@@ -99,7 +99,7 @@ public partial class chg_sp_closeOpenMultiAdmit : Migration
                                     --AND(InsurerID IS NULL OR InsurerID IN(SELECT value  FROM STRING_SPLIT(@InsurerIds, ',')))
 
 
-                                        AND(DoctorID IS NULL OR DoctorID IN(SELECT value  FROM STRING_SPLIT(@DoctorIds, ',')))
+                                        AND(@DoctorIds IS NULL OR DoctorID IS NULL OR DoctorID IN(SELECT value  FROM STRING_SPLIT(@DoctorIds, ',')))
 
 
                                         AND(@UserIds IS NULL OR InsertedBy IN(SELECT value    FROM STRING_SPLIT(@UserIds, ',')))
