@@ -81,7 +81,7 @@ END", false);
             migrationBuilder.Sql(@"CREATE OR ALTER PROCEDURE SP_InsertServiceEvent
 @admissionId BIGINT,
 @MasterServiceId BIGINT,
-@qty DECIMAL,
+@qty DECIMAL(18,2),
 @insertDate DATETIME,
 @updateDate DATETIME,
 @isActive BIT,
@@ -133,7 +133,7 @@ BEGIN
 		INNER JOIN HIS.MasterServiceGroupCategory msgc ON ms.GroupCategoryId = msgc.Id
 
 		WHERE ms.IsDrug = 1
-		AND a.LocationID = 2
+		AND a.LocationID = @locationId
 		AND se.InsertDate >=  @fromDate
 		AND se.InsertDate <= @toDate
 
