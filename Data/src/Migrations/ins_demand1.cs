@@ -30,8 +30,8 @@ namespace Data.Migrations
                 {
                     InsuranceDamandId = table.Column<int>(type: "int", nullable: false)
                         .Annotation("SqlServer:Identity", "1, 1"),
-                    InsurerId = table.Column<double>(type: "float", nullable: false),
-                    LocationID = table.Column<double>(type: "float", nullable: false),
+                    InsurerId = table.Column<int>(type: "int", nullable: false),
+                    LocationID = table.Column<int>(type: "int", nullable: false),
                     CartId = table.Column<string>(type: "nvarchar(450)", maxLength: 450, nullable: true),
                     InsuranceType = table.Column<DateTime>(type: "datetime2", nullable: true),
                     Description = table.Column<string>(type: "nvarchar(200)", maxLength: 200, nullable: true),
