@@ -77,8 +77,8 @@ HAVING        (ms.IsDrug = 1) AND (a.IsActive = 1)");
 
 
 			// Both date bounds are inclusive, and the Persian dates are only echoed into the
-			// output. A NULL @DoctorIds or @userId skips its filter. Each given comma list must
-			// contain a.DoctorID.
+			// output. A NULL @DoctorIds or @userId skips its filter. A given @DoctorIds list must
+			// contain a.DoctorID, and a given @userId list must contain a.InsertedBy.
 			migrationBuilder.Sql(@"CREATE OR ALTER  PROCEDURE [dbo].[rpt_GetDrugList]
 @locationId int,
 @fromDate NVARCHAR(MAX),
@@ -104,7 +104,7 @@ BEGIN
 
 		AND (@DoctorIds IS NULL OR a.DoctorID IN (SELECT value	FROM STRING_SPLIT(@DoctorIds, ',')))
 
-		AND (@userId IS NULL OR a.DoctorID IN (SELECT value	FROM STRING_SPLIT(@userId, ',')))
+		AND (@userId IS NULL OR a.InsertedBy IN (SELECT value	FROM STRING_SPLIT(@userId, ',')))
 
 		GROUP BY ms.ServiceName , l.LocationName
 	
