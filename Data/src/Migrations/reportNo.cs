@@ -65,7 +65,7 @@ ALTER   PROCEDURE [dbo].[OpenOrCloseMultipeAdmissionStatus]
 AS
 BEGIN
 	
-	IF(@InsurerIds=0)
+	IF(@InsurerIds='0')
 		UPDATE HIS.Admission
 			SET AccountStatusType = @AccountStatusType ,
 			InsuranceSystemSectionComment = ISNULL(InsuranceSystemSectionComment,'') +  ' + Close : ' + CAST( GETDATE() AS VARCHAR(MAX) ) + ' By : ' + @ChangeStatusBy ,
@@ -80,9 +80,9 @@ BEGIN
 				AND a.VisitDate >= @FromDate 
 				AND a.VisitDate <= @ToDate
 											
-				AND (a.InsurerID IS NULL OR a.InsurerID IN (SELECT value	FROM STRING_SPLIT(@InsurerIds, ',')))
+				AND (@InsurerIds = '0' OR a.InsurerID IS NULL OR a.InsurerID IN (SELECT value	FROM STRING_SPLIT(@InsurerIds, ',')))
 
-				AND (a.DoctorID IS NULL OR a.DoctorID IN (SELECT value	FROM STRING_SPLIT(@DoctorIds, ',')))
+				AND (@DoctorIds IS NULL OR a.DoctorID IS NULL OR a.DoctorID IN (SELECT value	FROM STRING_SPLIT(@DoctorIds, ',')))
 
 				AND (@UserIds IS NULL OR a.InsertedBy IN (SELECT value	FROM STRING_SPLIT(@UserIds, ',')))
 
@@ -105,7 +105,7 @@ BEGIN
 				
 				AND (a.InsurerID IS NULL OR a.InsurerID IN (SELECT value	FROM STRING_SPLIT(@InsurerIds, ',')))
 
-				AND (a.DoctorID IS NULL OR a.DoctorID IN (SELECT value	FROM STRING_SPLIT(@DoctorIds, ',')))
+				AND (@DoctorIds IS NULL OR a.DoctorID IS NULL OR a.DoctorID IN (SELECT value	FROM STRING_SPLIT(@DoctorIds, ',')))
 
 				AND (@UserIds IS NULL OR a.InsertedBy IN (SELECT value	FROM STRING_SPLIT(@UserIds, ',')))
 		)
