@@ -4,6 +4,8 @@ using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Common.Utilities;
 using System.Text.Json;
 using System.Linq;
+using System.Reflection;
+using System.ComponentModel.DataAnnotations;
 
 namespace Entities.BaseEntities
 {
@@ -73,9 +75,9 @@ namespace Entities.BaseEntities
                     // A DeleteBy change marks a related-table change instead of ending with a
                     // semicolon.
                     audit.CommitValue += " " + item.Key + " : " + item.Value + " -> " + (newItem.Value ?? "") + (item.Key == "DeleteBy" ? "تغییر در جداول مرتبط " : ";\n");
-                    // GetDisplayProperty is called on the key's string type, not on the entity's
-                    // property.
-                    audit.PCommitValue += " " + item.Key.GetType().GetDisplayProperty() + " : " + item.Value + " -> " + newItem.Value + "; \n";
+                    // The label is the entity property's Display name, or the property name when it
+                    // has none.
+                    audit.PCommitValue += " " + (Entry.Entity.GetType().GetProperty(item.Key)?.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? item.Key) + " : " + item.Value + " -> " + newItem.Value + "; \n";
                 }
             }
             // With no differing pair, such as on an insert, the text says a new record was
