@@ -155,6 +155,27 @@ public class HisPatientsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
     }
 
     [Fact]
+    public async Task APatientsNationalityIsKeptAsChosen()
+    {
+        var browser = new Browser(factory);
+        var centre = await browser.SignInAtFirstCentre();
+        var patient = await CreatePatient(browser, centre.Id, NationalCodes.New(), "ملکی");
+
+        await browser.Get($"/HIS/Patients/Edit?id={patient.Id}&locationid={centre.Id}", ajax: true);
+        var form = PatientForm(patient.NationalCode, "ملکی");
+        form["PatientId"] = patient.Id.ToString();
+        form["LocationID"] = centre.Id.ToString();
+        form["RecordNo"] = patient.PatientRecords.Single().RecordNo;
+        form["Nationality"] = "Pakistan";
+        await browser.Post("/HIS/Patients/Update", form);
+        Assert.Contains("name=\"IsValid\" type=\"hidden\" value=\"True\"", browser.LastPage);
+
+        await browser.Get($"/HIS/Patients/Edit?id={patient.Id}&locationid={centre.Id}", ajax: true);
+        Assert.Matches("selected=\"selected\" value=\"\\d+\">پاکستان<", browser.LastPage);
+        Assert.DoesNotMatch("selected=\"selected\" value=\"\\d+\">افغان<", browser.LastPage);
+    }
+
+    [Fact]
     public async Task ATakenRecordNumberOrADeathWithoutItsTimeIsRefused()
     {
         var browser = new Browser(factory);

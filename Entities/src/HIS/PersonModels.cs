@@ -17,11 +17,11 @@ namespace Entities.HIS
         [Display(Name = "افغان")]
         Afghan = 4,
         [Display(Name = "پاکستان")]
-        Pakistan = 4,
+        Pakistan = 5,
         [Display(Name = "هند")]
-        India = 4,
+        India = 6,
         [Display(Name = "سایر")]
-        Other = 4
+        Other = 7
     }
 
     /// <summary>
