@@ -174,6 +174,21 @@ public class HisServiceTemplatesTests(WebAppFactory factory) : IClassFixture<Web
     }
 
     [Fact]
+    public async Task AnAutomaticServiceChargedAfterSixHoursIsNotSavedAsDaily()
+    {
+        var browser = await SignedIn();
+        var (wardId, _) = MakeWardAndPricedService("بخش شش ساعت", "تخت شش ساعت", "903007");
+        await browser.Get($"/HIS/AutomaticService/Render?locationId={wardId}&id=0", ajax: true);
+        await browser.Post("/HIS/AutomaticService/CreateOrUpdate", new()
+        {
+            ["Id"] = "0", ["LocationId"] = wardId.ToString(), ["Title"] = "تخت کوتاه", ["AutomaticServicePeriod"] = "Over6"
+        });
+        Assert.NotEqual(AutomaticServicePeriod.Daily, factory.Query(db => db.AutomaticService.Single(a => a.LocationId == wardId).AutomaticServicePeriod));
+        await browser.Get($"/HIS/AutomaticService/GetData?offset=0&limit=50&LocationId={wardId}", ajax: true);
+        Assert.Contains("\"PeriodName\":\"بیشتر از 6 ساعت\"", browser.LastPage);
+    }
+
+    [Fact]
     public async Task AdminMakesAnAutomaticServiceWithItsServices()
     {
         var browser = await SignedIn();

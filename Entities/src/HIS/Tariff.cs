@@ -57,7 +57,7 @@ namespace Entities.HIS
         [Display(Name = "روزانه / هر 24 ساعت")]
         Daily = 0,
         [Display(Name = "بیشتر از 6 ساعت")]
-        Over6 = 0,
+        Over6 = 2,
         [Display(Name = "در هنگام پذیرش")]
         OnReception = 1,
     }
