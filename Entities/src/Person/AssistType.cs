@@ -17,7 +17,7 @@ public enum AssistType
     Sherkati = 3,
 
     [Display(Name = "طرف قرارداد")]
-    GhararDad = 3,
+    GhararDad = 5,
 
     /// <summary>
     /// A patient, not staff: the rows the turn-rating patient-list report reads.
