@@ -51,7 +51,6 @@ namespace Entities.TaxEntities
 
         [DisplayName("الگوی صورتحساب")]
         [Description("سرآمد")]
-        [MaxLength(2)]
         public int inp { get; set; }
 
         [DisplayName("موضوع صورتحساب")]
@@ -95,7 +94,6 @@ namespace Entities.TaxEntities
 
         [DisplayName("نوع پرواز")]
         [Description("سرآمد")]
-        [MaxLength(1)]
         public int ft { get; set; }
 
         [DisplayName("شماره گذرنامه خریدار")]
@@ -140,22 +138,18 @@ namespace Entities.TaxEntities
         /// </summary>
         [DisplayName("مجموع مبلغ قبل از کسرتخفیف")]
         [Description("سرآمد")]
-        [MaxLength(18)]
         public double tprdis { get; set; }
 
         [DisplayName("مجموع تخفیفات")]
         [Description("سرآمد")]
-        [MaxLength(18)]
         public double tdis { get; set; }
 
         [DisplayName("مجموع مبلغ پس از کسر تخفیف")]
         [Description("سرآمد")]
-        [MaxLength(18)]
         public double tadis { get; set; }
 
         [DisplayName("مجموع مالیات بر ارزش افزوده")]
         [Description("سرآمد")]
-        [MaxLength(18)]
         public double tvam { get; set; }
 
         [DisplayName("مجموع سایر مالیات، عوارض و وجوه قانونی")]
