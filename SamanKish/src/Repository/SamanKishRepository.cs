@@ -173,14 +173,14 @@ namespace SamanKish.Repository
 
                     request.AddParameter("application/json", body, ParameterType.RequestBody);
                     RestResponse<SamanKish.Model.SamankishPaymentViewmodel> response = await client.ExecuteAsync<SamanKish.Model.SamankishPaymentViewmodel>(request);
-                    // Deserialized before the status check, so an empty or non-JSON body throws
-                    // here before anything is logged.
-                    var result = System.Text.Json.JsonSerializer.Deserialize<SamanKish.Model.SamankishPaymentViewmodel>(response.Content);
                     if (!response.IsSuccessful || response?.StatusCode != System.Net.HttpStatusCode.OK || response.ResponseStatus != ResponseStatus.Completed)
                     {
                         _Logger.LogError($"SamanKish StartPaymentAsync(PosTransActionData vm) Error => TerminalId :{vm.TerminalID}"+ " AdmissionId : " + vm.ResNum, " ResponseStatus :  " + response.ResponseStatus + " ErrorException : " + response.ErrorException + " ErrorMessage : " + response.ErrorMessage + "  Content : " + response.Content);
 
                     }
+                    // Deserialized after the status check, so a failure is logged before an empty
+                    // or non-JSON body is parsed.
+                    var result = System.Text.Json.JsonSerializer.Deserialize<SamanKish.Model.SamankishPaymentViewmodel>(response.Content);
 
                     return result;
 
@@ -205,8 +205,11 @@ namespace SamanKish.Repository
             var client = new RestClient(options);
             var request = new RestRequest("/v1/PcPosTransaction/Inquery", Method.Post);
             request.AddHeader("Content-Type", "application/json");
-            // GetTokenAsync returns null on failure, and this method dereferences it without a
-            // check.
+            // GetTokenAsync returns null on failure, and this method then returns null.
+            if (tokenResult == null)
+            {
+                return null;
+            }
             request.AddHeader("Authorization", "bearer " + tokenResult.access_token);
             var body = Newtonsoft.Json.JsonConvert.SerializeObject(new SamanKish.Model.RequestInqueryModel
             {
@@ -229,6 +232,10 @@ namespace SamanKish.Repository
         public async Task<IdentifierResponseModel> InqueryAsync(string terminalId, long admissionid)
         {
             SamanKish.Model.SamanKishToken tokenResult = await GetTokenAsync();
+            if (tokenResult == null)
+            {
+                return null;
+            }
 
 
             var options = new RestClientOptions(_pcPosUrl);
@@ -247,7 +254,7 @@ namespace SamanKish.Repository
 
             // An HTML body signals a gateway or error page rather than JSON; it is logged and
             // turned into null so deserialization is not attempted on it.
-            if (response.Content.Contains("<html>"))
+            if (response.Content == null || response.Content.Contains("<html>"))
             {
                 _Logger.LogError($"SamanKish InqueryAsync Error => TerminalId :{terminalId}" +  " AdmissionId : " + admissionid.ToString(), " ResponseStatus :  " + response.ResponseStatus + " ErrorException : " + response.ErrorException + " ErrorMessage : " + response.ErrorMessage + "  Content : " + response.Content);
 
@@ -274,13 +281,13 @@ namespace SamanKish.Repository
             var request = new RestRequest("/v1/PcPosTransaction/Inquery", Method.Post);
             request.AddHeader("Content-Type", "application/json");
             // The same task result is read twice, so only one token request is made.
-            request.AddHeader("Authorization", "bearer " + tokenResultTask.Result.access_token);
+            request.AddHeader("Authorization", "bearer " + tokenResultTask.Result?.access_token);
             var body = Newtonsoft.Json.JsonConvert.SerializeObject(new SamanKish.Model.RequestInqueryModel
             {
                 TerminalID = model.TerminalID,
                 Identifier = model.Identifier,
                 CancelPendingRequest = cancel,
-                access_token = tokenResultTask.Result.access_token
+                access_token = tokenResultTask.Result?.access_token
             });
             request.AddParameter("application/json", body, ParameterType.RequestBody);
 
