@@ -12,8 +12,8 @@ namespace ViewModels.Assets
     public class CreateAssetsDocumentsViewmodel
     {
         /// <summary>
-        /// AssetsDocumentID and DetailID both map to JSON "Id". Serializing this type as is would
-        /// give two properties with one name, which System.Text.Json rejects.
+        /// AssetsDocumentID maps to JSON "Id". DetailID carries the same name but is ignored in JSON,
+        /// so System.Text.Json sees only one property with that name.
         /// </summary>
         [Display(Name = "شناسه")]
         [JsonPropertyName("Id")]
@@ -72,6 +72,7 @@ namespace ViewModels.Assets
 
         [Display(Name = "شناسه")]
         [JsonPropertyName("Id")]
+        [JsonIgnore]
         public long DetailID { get; set; }
 
 
