@@ -164,11 +164,11 @@ namespace ViewModels.HIS
         [JsonIgnore]
         public int SubCategoryID { get; set; }
         /// <summary>
-        /// The JSON key "MSID" is the same as the name of the MSID list below, so the two names
-        /// must not both serialize to one key.
+        /// The JSON key is kept apart from the name of the MSID list below, so the two names
+        /// do not both serialize to one key.
         /// </summary>
         [Display(Name = "نام خدمت")]
-        [JsonPropertyName("MSID")]
+        [JsonPropertyName("MasterServiceId")]
         [Required(ErrorMessage = "خدمت را انتخاب نمایید")]
         [Range(1, long.MaxValue)]
         public long MasterServiceId { get; set; }
