@@ -38,8 +38,8 @@ namespace ViewModels.HIS
             LocationId = locationId;
             LocationId_D = locationId;
             HistoryServicePerformed = serviceHistory ?? new List<ServicesPerformedCount>();
-            ServicesPerformed = serviceHistory ?? new List<ServicesPerformedCount>();
-            DrugPerformed = serviceHistory ?? new List<ServicesPerformedCount>();
+            ServicesPerformed = serviceHistory != null ? new List<ServicesPerformedCount>(serviceHistory) : new List<ServicesPerformedCount>();
+            DrugPerformed = serviceHistory != null ? new List<ServicesPerformedCount>(serviceHistory) : new List<ServicesPerformedCount>();
             IsAdmitNurse = isAdmitNurse;
         }
 
