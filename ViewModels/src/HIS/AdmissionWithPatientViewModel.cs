@@ -345,12 +345,12 @@ namespace ViewModels.HIS
         [JsonIgnore]
         public int SubCategoryID { get; set; }
         /// <summary>
-        /// The JSON key "MSID" is the same as the name of the MSID list property below. Both cannot
+        /// The JSON key "MasterServiceId" differs from the name of the MSID list property below. Both cannot
         /// serialize under one key without a conflict, so keep the two distinct when changing
         /// either.
         /// </summary>
         [Display(Name = "نام خدمت")]
-        [JsonPropertyName("MSID")]
+        [JsonPropertyName("MasterServiceId")]
         [Required(ErrorMessage = "خدمت را انتخاب نمایید")]
         [Range(1, long.MaxValue)]
         public long MasterServiceId { get; set; }
