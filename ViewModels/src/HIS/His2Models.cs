@@ -102,14 +102,13 @@ namespace ViewModels.HIS
         /// because the default 0 is not null.
         /// </summary>
         [Display(Name = "نام خدمت")]
-        [JsonPropertyName("MSID")]
+        [JsonPropertyName("MasterServiceId")]
         [Required(ErrorMessage = "خدمت را انتخاب نمایید")]
         [Range(1, long.MaxValue)]
         public long MasterServiceId { get; set; }
 
         /// <summary>
-        /// This list has no JSON attribute, so it serializes as "MSID", the same name
-        /// MasterServiceId is given.
+        /// This list has no JSON attribute, so it serializes as "MSID".
         /// </summary>
         public List<long> MSID { get; set; }
 
