@@ -66,9 +66,11 @@ namespace ViewModels.HIS.HisAdmin
         [Display(Name = "کاربر سرویس")]
         public string WebServiceUserName { get; set; }
         /// <summary>
-        /// Serialized as-is under its property name since nothing ignores it.
+        /// Not written to JSON output.
         /// </summary>
-        [Display(Name = "کلمه عبور")]public string WebServicePassword { get; set; }
+        [Display(Name = "کلمه عبور")]
+        [JsonIgnore]
+        public string WebServicePassword { get; set; }
         [Display(Name = "کد اقتصادی  / کد مرکز")]
         public string WebServiceEconomicCode { get; set; }
         [Display(Name = "کد ارسال کننده")]
