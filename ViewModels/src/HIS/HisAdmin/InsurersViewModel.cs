@@ -71,8 +71,8 @@ namespace ViewModels.HIS.HisAdmin
         [Display(Name = "%متفاوت")]
         public bool? MultiValue { get; set; }
         /// <summary>
-        /// Web-service fields have no JsonIgnore, so they are serialized with their property names,
-        /// credentials included.
+        /// Web-service fields other than the password have no JsonIgnore, so they are serialized
+        /// with their property names.
         /// </summary>
         public string WebServiceAddress { get; set; }
         [Display(Name = "رسا - کد نوع بیمه")]
@@ -91,6 +91,7 @@ namespace ViewModels.HIS.HisAdmin
         [Display(Name = "نوع وب")]
         public string InsuranceWebServiceTypeName { get; set; }
         public string WebServiceUserName { get; set; }
+        [JsonIgnore]
         public string WebServicePassword { get; set; }
         public string WebServiceEconomicCode { get; set; }
         public bool WebServiceIsActive { get; set; }
