@@ -83,14 +83,14 @@ namespace ViewModels.HIS.HisAdmin
         /// set more than one records!
         /// </summary>
         [Display(Name = "قسمت")]
-        [JsonPropertyName("LocationId")]
+        [JsonPropertyName("LocationIds")]
         public int[] LocationIds { get; set; }
         /// <summary>
         /// set more than one records!
         /// </summary>
 
         [Display(Name = "قسمت")]
-        [JsonPropertyName("LocationName")]
+        [JsonPropertyName("LocationNames")]
         public string[] LocationNames { get; set; }
         /// <summary>
         /// شناسه زیر شریک کاری سامانه سلامت
