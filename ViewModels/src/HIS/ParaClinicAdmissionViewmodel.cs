@@ -61,8 +61,8 @@ public class ParaClinicAdmissionViewmodel
     public decimal? MaxCreditInsurer2 { get; set; }
 
     /// <summary>
-    /// Only the single service id is bound to JSON key "MSID". The MSID list property has no
-    /// attribute of its own, so the two can clash in serialization.
+    /// Only the single service id is bound to JSON key "MSID". The MSID list property is bound to
+    /// its own key, so the two do not clash in serialization.
     /// </summary>
     [Display(Name = "نام خدمت")]
     [JsonPropertyName("MSID")]
@@ -70,6 +70,7 @@ public class ParaClinicAdmissionViewmodel
     [Range(1 , long.MaxValue)]
     public long MasterServiceId { get; set; }
 
+    [JsonPropertyName("MSIDList")]
     public List<long> MSID { get; set; }
 
     /// <summary>
