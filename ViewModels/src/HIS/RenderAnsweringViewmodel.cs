@@ -89,7 +89,7 @@ public class MasterServiceResultAnsweringViewmodel
     [JsonPropertyName("ServiceResultType")]
     public ServiceResultType ServiceResultType { get; set; }
     [Display(Name = "نوع داده")]
-    [JsonPropertyName("ServiceResultType")]
+    [JsonPropertyName("ServiceResultTypeName")]
     public string ServiceResultTypeName { get; set; }
 
     [Display(Name = "واحد")]
