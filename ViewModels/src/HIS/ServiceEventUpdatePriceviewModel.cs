@@ -41,7 +41,7 @@ namespace ViewModels.HIS
         /// The JSON keys "%_مکمل" and "%مکمل" differ by one character. System.Text.Json rejects two
         /// properties that share a JSON name, so these keys must stay distinct.
         /// </summary>
-        [Display(Name = "درصد بیمه مکمل")]
+        [Display(Name = "درصد بیمه پایه")]
         [JsonPropertyName("%_مکمل")]
         public int Insurer1Percent { get; set; }
 
