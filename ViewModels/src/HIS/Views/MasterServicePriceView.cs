@@ -10,10 +10,10 @@ namespace ViewModels.HIS.Views
     {
 
         /// <summary>
-        /// The pattern needs at least one digit, a dot, then at most two decimals. It checks the
-        /// text form of the value, so a whole number written as "100" without a dot fails.
+        /// The pattern needs at least one digit, then optionally a dot or comma and at most two decimals. It checks the
+        /// text form of the value, so a whole number written as "100" without a separator passes.
         /// </summary>
-        [RegularExpression(@"^\d+\.\d{0,2}$")]
+        [RegularExpression(@"^\d+([.,]\d{0,2})?$")]
         public decimal TotalAmount { get; set; }
 
         public decimal Total { get; set; }
