@@ -114,11 +114,11 @@ namespace ViewModels.Location
         public string ManagerTitle { get; set; }
 
         /// <summary>
-        /// Carries the same JSON key as TechnicalManagerTitle below. System.Text.Json rejects two
-        /// properties with one name, so serializing this type throws until one key changes.
+        /// Uses a JSON key distinct from TechnicalManagerTitle below, since System.Text.Json rejects
+        /// two properties with one name.
         /// </summary>
         [Display(Name = "عنوان مسئول فنی")]
-        [JsonPropertyName("عنوان مسئول فنی")]
+        [JsonPropertyName("نام مسئول فنی")]
         public string TechnicalManagerFirstName { get; set; }
 
         /// <summary>
