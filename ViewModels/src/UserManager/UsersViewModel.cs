@@ -305,7 +305,7 @@ namespace ViewModels.UserManager
         #region Ihio
 
         /// <summary>
-        /// These Ihio fields carry no JsonIgnore and are serialized with their Persian labels.
+        /// These Ihio fields, except the password, carry no JsonIgnore and are serialized with their Persian labels.
         /// </summary>
         [Display(Name = "نام کاربری Ihio")]
         [JsonPropertyName("نام کاربری Ihio")]
@@ -313,6 +313,7 @@ namespace ViewModels.UserManager
 
         [Display(Name = "کلمه عبور Ihio")]
         [JsonPropertyName("کلمه عبور Ihio")]
+        [JsonIgnore]
         public string IhioPassword { get; set; }
 
         [Display(Name = "احراز 2 مرحله ایIhio")]
