@@ -219,7 +219,7 @@ namespace AspNetCoreGeneratedDocument
                     field: 'وضعیت',
                     title: 'وضعیت',
                     sortable: true,
-                    footerFormatter: isActiveFormatter
+                    formatter: isActiveFormatter
                 }]
             ]
         })
