@@ -169,14 +169,18 @@ namespace AspNetCoreGeneratedDocument
             return res
         }
 
+         function escapeDetail(s) {
+            return String(s).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;')
+        }
+
          function detailFormatter(index, row) {
             var html = []
             $.each(row, function (key, value) {
                 if (key != ""state"" && key != ""Id"" && key!=""ردیف"" && key!=""کوئری""  && key!=""Status"" )
-                    html.push('<p><b>' + key + ':</b> ' + value + '</p>')
+                    html.push('<p><b>' + escapeDetail(key) + ':</b> ' + escapeDetail(value) + '</p>')
 
                 if(key == 'کوئری'){
-                    html.push('<br><hr/><p><b>' + key + ':</b>' + value + '</p>')
+                    html.push('<br><hr/><p><b>' + escapeDetail(key) + ':</b>' + escapeDetail(value) + '</p>')
                 }
             })
             return html.join('')
