@@ -173,7 +173,7 @@ WriteAttributeValue("", 783, 2, 783, 26, false);
         var html = []
         $.each(row, function (key, value) {
             if (key != ""state"" && key != ""Id"" && key != ""نماد"" && key != ""ردیف"" && key != """" && key != ""PID"")
-                html.push('<p><b>' + key + ':</b> ' + value + '</p>')
+                html.push('<p><b>' + $('<div>').text(String(key)).html() + ':</b> ' + $('<div>').text(String(value)).html() + '</p>')
         })
         return html.join('')
     }
