@@ -162,7 +162,7 @@ using Entities;
 
 
 <br>
-<forms action=""/Examinations/Edit"" enctype=""multipart/form-data"" method=""post"">
+<form action=""/Examinations/Edit"" enctype=""multipart/form-data"" method=""post"">
     <input id=""qs"" name=""qs"" type=""hidden"" value="""">    <div class=""row"">
         <div class=""col-md-4"">
 
@@ -1087,7 +1087,7 @@ using Entities;
 
     </div>
  
-</forms>
+</form>
 <link href=""/exam/ChangeColorTextbox.css"" rel=""stylesheet"">
 <script src=""/exam/InputFile.js""></script>
 <link href=""/exam/InputFile.css"" rel=""stylesheet"">
