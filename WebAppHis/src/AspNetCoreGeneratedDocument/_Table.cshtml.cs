@@ -107,7 +107,7 @@ WriteLiteral("\"\r\n       data-response-handler=\"responseHandler\">\r\n</table
 " -1\r\n        })\r\n        return res\r\n    }\r\n\r\n     function detailFormatter(index, " +
 "row) {\r\n        var html = []\r\n        $.each(row, function (key, value) {\r\n         " +
 "   if (key != \"state\" && key != \"Id\" && key!=\"نماد\" && key!=\"ردیف\" && key!=\"\" && key!=" +
-" \"PID\")\r\n                html.push(\'<p><b>\' + key + \':</b> \' + value + \'</p>\')\r\n" +
+" \"PID\")\r\n                html.push(\'<p><b>\' + key + \':</b> \' + $(\'<div>\').text(String(value)).html() + \'</p>\')\r\n" +
 "            if (key == \'نماد\') {\r");
 // The status column has field '', so its formatter reads row.IsActive directly. Any falsy value,
 // such as false, null, 0 or a missing field, shows the red inactive badge.
