@@ -145,6 +145,14 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
     }
 
     [Fact]
+    public async Task TheTestAccountCallAsksForAToken()
+    {
+        var answer = await factory.CreateClient().GetAsync("/api/v1/Admit/GetTest");
+
+        Assert.Equal(HttpStatusCode.Unauthorized, answer.StatusCode);
+    }
+
+    [Fact]
     public async Task TheApiAnswersAWrongPasswordAMissingTokenAndAWrongInputWithTheirErrors()
     {
         var client = factory.CreateClient();

@@ -36,7 +36,7 @@ namespace WebAppHis.Areas.API.Controllers.V1
             _jwtService = jwtService;
         }
         [HttpGet]
-        [AllowAnonymous]
+        [JwtAuthentication(Policy = "DynamicPermission")]
         public async Task<ApiResult<BillingAccountViewmodelApi>> GetTest()
         {
             var model = await _billingAccount.GetBillingAccountByNationalCodeApi("1111111111", 1221107);
