@@ -41,7 +41,7 @@ namespace WebAppHis.Areas.API.Controllers.V1
 			var user = await _userManager.FindByNameAsync(vm.username);
 			if (user == null)
 				return BadRequest("شناسایی کاربر انجام نشد");
-            var isPasswordValid = await _userManager.CheckPasswordAsync(user, vm.password);
+            var isPasswordValid = (await _signInManager.CheckPasswordSignInAsync(user, vm.password, lockoutOnFailure: true)).Succeeded;
 			// A wrong password throws instead of returning, so the response comes from whatever
 			// handles BadRequestException.
 			if (!isPasswordValid)
