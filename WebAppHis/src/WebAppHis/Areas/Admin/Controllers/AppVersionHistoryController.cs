@@ -148,7 +148,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                         model.MajorVersion = vm.MajorVersion;
                         model.MinorVersion = vm.MinorVersion;
                         model.UpdateType = vm.UpdateType;
-                        model.PublishDate = vm.PersianPublishDate.ConvertShamsiToMiladi() ?? DateTime.Now;
+                        model.PublishDate = vm.PersianPublishDate.ConvertShamsiToMiladi() ?? model.PublishDate;
                         await _context.UpdateAsync(model);
                     }
                 }
