@@ -158,7 +158,7 @@ public partial class ConvertController : Controller
         var role = await _context.Roles.Where(w => w.Description.Contains("Nurses")).FirstOrDefaultAsync();
         if (role == null) return Json("نقش پزشک پیدا نشد");
 
-        var users = await _context.Users.ToListAsync();
+        var users = await _context.Users.Where(w => !_context.Doctors.Any(d => d.UserID == w.Id)).ToListAsync();
         var usesrRoleIds = await _context.UserRoles.Select(s => s.UserId).ToListAsync();
 
         List<UserRole>? userRoles = new();
