@@ -30,7 +30,7 @@ public partial class ConvertController : Controller
 
         if (validNationalCode == null || validNationalCode.Count() == 0)
         {
-            return null;
+            return Ok();
         }
 
         var getPatientList =await Data.SqlDataHelper.CollectionFromSql(connection, SqlQuery, new Dictionary<string, object>
@@ -39,7 +39,7 @@ public partial class ConvertController : Controller
         });
         if (getPatientList == null || getPatientList.Count() == 0)
         {
-            return null;
+            return Ok();
         }
         var existPatient = await _context.Patients.Select(s => s.NationalCode).ToListAsync();
 
@@ -65,7 +65,7 @@ public partial class ConvertController : Controller
                 var data = getPatientList.FirstOrDefault(w => w.NationalCode == nationalNo);
                 
                 string PBirthdate = data?.BirthDate;
-                string phone = Regex.Match(data?.PhoneNumber, @"\d+").Value;
+                string phone = Regex.Match(data?.PhoneNumber ?? string.Empty, @"\d+").Value;
 
                 phone=Common.Utilities.StringExtensions.CleanString(phone);
                 Patient pt = new()
@@ -75,7 +75,7 @@ public partial class ConvertController : Controller
                     LastName=data?.LastName,
                     FatherName=data?.FatherName,
                     Gender = data?.Gender == 1 ? GenderType.Male : GenderType.Female,
-                    PhoneNumber=data?.PhoneNumber,
+                    PhoneNumber=phone,
                     NationalCode = nationalNo,
                     IsActive = true,
                     BirthDate = Common.Utilities.DateTimeExtensions.ConvertShamsiToMiladi(PBirthdate) ?? DateTime.Today,
@@ -110,6 +110,6 @@ public partial class ConvertController : Controller
         }
         _context.Patients.AddRange(patient);
         await _context.SaveChangesAsync();
-        return null;
+        return Ok();
     }
 }
