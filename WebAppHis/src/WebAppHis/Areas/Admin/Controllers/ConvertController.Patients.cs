@@ -98,14 +98,14 @@ namespace WebAppHis.Areas.Admin.Controllers
             
             if (validNationalCode == null || !validNationalCode.Any())
             {
-                return null;
+                return Ok();
             }
 
             var getPatientList = await SqlDataHelper.CollectionFromSql(connection, SqlQuery, new Dictionary<string, object>() { { "1", "1" } });
 
             if (getPatientList == null || !getPatientList.Any())
             {
-                return null;
+                return Ok();
             }
 
             var existPatient = await _context.Patients.Select(s => s.NationalCode).ToListAsync();
@@ -168,7 +168,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             _context.Patients.AddRange(patient);
             await _context.SaveChangesAsync();
 
-            return null;
+            return Ok();
 
         }
         #endregion
