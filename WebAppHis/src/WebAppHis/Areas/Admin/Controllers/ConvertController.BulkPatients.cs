@@ -29,7 +29,7 @@ public partial class ConvertController : Controller
         });
         if (getPatientList == null || getPatientList.Count() == 0)
         {
-            return null;
+            return Ok();
         }
 
         List<CollectPatients >patient = new List<CollectPatients >() ;
@@ -72,6 +72,7 @@ public partial class ConvertController : Controller
 
         _context.CollectPatients.AddRange(patient);
         await _context.SaveChangesAsync();
+        return Ok();
 
         
        
