@@ -42,7 +42,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
             if (getPatientList == null || getPatientList.Count() == 0)
             {
-                return null;
+                return Ok();
             }
 
             List<CollectPatients> patient = new List<CollectPatients>();
@@ -85,7 +85,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
             await _context.SaveChangesAsync();
 
-            return null;
+            return Ok();
         }
     }
 }
