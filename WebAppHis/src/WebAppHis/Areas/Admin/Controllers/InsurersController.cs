@@ -70,7 +70,7 @@ public class InsurersController : BaseController
         if (!search.HasValue()) search = "";
         if (limit == 0) limit = total;
         var insurer = await GetPaginateInsurerAsync(offset, limit, "InsurerName", search);
-        if (search != "") total = insurer.Count();
+        if (search != "") total = await _context.Insurers.CountAsync(c => c.InsurerName.Contains(search));
         return Json(new { total = total, rows = insurer });
     }
     public async Task<List<InsurersViewModel>> GetPaginateInsurerAsync(int offset, int limit, string orderBy, string searchText)
