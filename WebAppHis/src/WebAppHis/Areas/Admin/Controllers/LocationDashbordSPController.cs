@@ -89,7 +89,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                 if (order == "asc")
                     dashbordSPs = await GetPaginateLocationDashboardSPAsync(offset, limit, "ProcedureName", searchText, locationID);
                 else
-                    dashbordSPs = await GetPaginateLocationDashboardSPAsync(offset, limit, "ProcecdureName desc", searchText, locationID);
+                    dashbordSPs = await GetPaginateLocationDashboardSPAsync(offset, limit, "ProcedureName desc", searchText, locationID);
             }
             else if (sort == "DbName")
             {
@@ -104,7 +104,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             }
             ;
             if (searchText != "")
-                total = dashbordSPs.Count();
+                total = await _context.LocationDashbordSP.Where(w => w.LocationID == locationID).Where(l => (l.ProcedureName.Contains(searchText) || l.IPAddress.Contains(searchText) || l.DbName.Contains(searchText))).CountAsync();
             var response = new
             {
                 total = total,
@@ -382,7 +382,13 @@ namespace WebAppHis.Areas.Admin.Controllers
         /// <returns></returns>
         private async Task<List<LocationDashboardSPViewModels>> GetPaginateLocationDashboardSPAsync(int offset, int limit, string orderBy, string searchText, int locationid)
         {
-            var model = await _context.LocationDashbordSP.Where(l => l.LocationID == locationid).Where(l => (l.ProcedureName.Contains(searchText) || l.IPAddress.Contains(searchText) || l.DbName.Contains(searchText))).Include(i => i.locations).Skip(offset).Take(limit).Select(s => new LocationDashboardSPViewModels
+            IQueryable<LocationDashbordSP> query = _context.LocationDashbordSP.Where(l => l.LocationID == locationid).Where(l => (l.ProcedureName.Contains(searchText) || l.IPAddress.Contains(searchText) || l.DbName.Contains(searchText))).Include(i => i.locations);
+            var descending = orderBy != null && orderBy.EndsWith(" desc");
+            if (orderBy == "ProcedureName" || orderBy == "ProcedureName desc")
+                query = descending ? query.OrderByDescending(l => l.ProcedureName).ThenBy(l => l.ProcedureID) : query.OrderBy(l => l.ProcedureName).ThenBy(l => l.ProcedureID);
+            else
+                query = descending ? query.OrderByDescending(l => l.DbName).ThenBy(l => l.ProcedureID) : query.OrderBy(l => l.DbName).ThenBy(l => l.ProcedureID);
+            var model = await query.Skip(offset).Take(limit).Select(s => new LocationDashboardSPViewModels
             {
                 ProcedureID = s.ProcedureID,
                 LocationID = s.LocationID,
