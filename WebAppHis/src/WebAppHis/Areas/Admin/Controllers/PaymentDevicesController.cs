@@ -60,7 +60,10 @@ public class PaymentDevicesController : BaseAdminController
             limit = total;
         var data = await GetPaginateDataAsync(offset, limit, sort, searchText,LocationId);
         if (searchText != "")
-            total = data.Count();
+            total = await _context.CashPaymentDevices
+                .Where(w => w.LocationId == LocationId)
+                .Where(w => w.TerminalId.Contains(searchText) || w.IPAddress.Contains(searchText))
+                .CountAsync();
 
         return Json(new
         {
