@@ -295,6 +295,20 @@ public class AdminCentreSettingsTests(WebAppFactory factory) : IClassFixture<Web
     }
 
     [Fact]
+    public async Task AnEditedSystemReportKeepsItsNewDescription()
+    {
+        var (browser, centre) = await SignedIn();
+        var report = factory.Add(new Reports { DisplayName = "گزارش کاربران", FileName = "Users.mrt", UsageType = ReportUsageType.Cashier, Description = "قدیمی" });
+        await browser.Get($"/Admin/ReportsManager/Render?id={report.Id}", ajax: true);
+        await browser.Post("/Admin/ReportsManager/CreateOrUpdate", new()
+        {
+            ["Id"] = report.Id.ToString(), ["DisplayName"] = "گزارش کاربران", ["ReportFileName"] = "Users.mrt", ["ReportUsageType"] = ((int)ReportUsageType.Cashier).ToString(),
+            ["StoredProcedureName"] = "sp_Users", ["ParentLocationName"] = centre.LocationName + "`" + centre.Id, ["Description"] = "گزارش روزانه"
+        });
+        Assert.Equal("گزارش روزانه", factory.Query(db => db.Reports.Single(r => r.Id == report.Id).Description));
+    }
+
+    [Fact]
     public async Task AdminUploadsASystemReportFile()
     {
         var (browser, centre) = await SignedIn();

@@ -67,7 +67,9 @@ namespace WebAppHis.Areas.Admin.Controllers
         [HttpGet()]
         public async Task<JsonResult> GetData(string search, string order, int offset, int limit, string sort, int usageType)
         {
-            var total = await _context.Reports.CountAsync();
+            var total = await _context.Reports
+                .Where(w => (usageType != 0) ? w.UsageType == (ReportUsageType)usageType : w.Id > 0)
+                .CountAsync();
 
             if (string.IsNullOrWhiteSpace(search)) search = "";
             else search = search.CleanString();
@@ -93,7 +95,11 @@ namespace WebAppHis.Areas.Admin.Controllers
                 allUsers = await GetPaginateAsync(offset, limit, "UsageType desc", search, usageType);
 
             if (search != "")
-                total = allUsers.Count();
+                total = await _context.Reports.Where(t =>
+                        t.FileName.Contains(search) || t.DisplayName.Contains(search) ||
+                        t.StoredProcedureName.Contains(search) || t.ReportNo.Contains(search))
+                    .Where(w => (usageType != 0) ? w.UsageType == (ReportUsageType)usageType : w.Id > 0)
+                    .CountAsync();
 
             return Json(new { total, rows = allUsers });
         }
@@ -180,6 +186,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                     model.FileName = vm.ReportFileName;
                     model.UsageType = vm.ReportUsageType;
                     model.DisplayName = vm.DisplayName;
+                    model.Description = vm.Description;
                     model.IsUsingStoredProcedure = true;
                     model.StoredProcedureName = vm.StoredProcedureName;
                     model.IsActive = vm.IsActive;
@@ -192,6 +199,11 @@ namespace WebAppHis.Areas.Admin.Controllers
                 {
                     var reportPath =
                         await UploadReport(vm.ReportUsageType, vm.File, vm.ReportFileName, ReportType.General);
+                    if (reportPath == null)
+                    {
+                        ModelState.AddModelError("", "بارگذاری فایل انجام نشد");
+                        return PartialView("_Render", vm);
+                    }
 
                     var report = new Reports()
                     {
