@@ -111,6 +111,20 @@ public class AssetsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
     }
 
     [Fact]
+    public async Task TheGoodsTypesListGivesOnlyTheAskedPage()
+    {
+        var (browser, _) = await AdminAtWork();
+        foreach (var name in new[] { "صفحه الف", "صفحه ب", "صفحه پ" })
+            factory.Add(new GoodsType { TypeName = name });
+
+        await browser.Get("/Assets/GoodsTypes/GetData?search=صفحه&offset=1&limit=1", ajax: true);
+        Assert.Contains("\"total\":3", browser.LastPage);
+        Assert.Contains("صفحه ب", browser.LastPage);
+        Assert.DoesNotContain("صفحه الف", browser.LastPage);
+        Assert.DoesNotContain("صفحه پ", browser.LastPage);
+    }
+
+    [Fact]
     public async Task AdminAddsAGoodsUnitAndRenamesIt()
     {
         var (browser, _) = await AdminAtWork();

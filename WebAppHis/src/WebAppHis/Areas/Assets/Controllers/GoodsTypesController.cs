@@ -43,8 +43,8 @@ namespace WebAppHis.Areas.Assets.Controllers
                 TypeName = s.TypeName,
                 TypeID = s.TypeID,
                 IsActive = s.IsActive
-            }).ToListAsync().ConfigureAwait(false);
-            if (search != "") total = model.Count();
+            }).Skip(offset).Take(limit).ToListAsync().ConfigureAwait(false);
+            if (search != "") total = await _Context.GoodsTypes.CountAsync(w => w.TypeName.Contains(search)).ConfigureAwait(false);
 
             foreach (var item in model.ToList())
                 item.Row = ++offset;
