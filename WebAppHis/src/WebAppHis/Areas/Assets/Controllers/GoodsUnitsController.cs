@@ -38,13 +38,13 @@ namespace WebAppHis.Areas.Assets.Controllers
             if (String.IsNullOrWhiteSpace(search)) search = "";
             if (limit == 0) limit = total;
 
-            List<GoodsUnitViewmodel> model = await _Context.GoodsUnits.Where(w => w.UnitName.Contains(search)).OrderBy(o => o.UnitName).Select(s => new GoodsUnitViewmodel()
+            List<GoodsUnitViewmodel> model = await _Context.GoodsUnits.Where(w => w.UnitName.Contains(search)).OrderBy(o => o.UnitName).Skip(offset).Take(limit).Select(s => new GoodsUnitViewmodel()
             {
                 UnitName = s.UnitName,
                 Id = s.Id,
                 IsActive = s.IsActive
             }).ToListAsync().ConfigureAwait(false);
-            if (search != "") total = model.Count();
+            if (search != "") total = await _Context.GoodsUnits.CountAsync(w => w.UnitName.Contains(search)).ConfigureAwait(false);
 
             foreach (var item in model.ToList())
                 item.Row = ++offset;
