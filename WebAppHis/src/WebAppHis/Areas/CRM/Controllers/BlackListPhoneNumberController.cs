@@ -53,7 +53,7 @@ namespace WebAppHis.Areas.CRM.Controllers
             search = string.IsNullOrWhiteSpace(search) ? "" : search.CleanString();
             int plid = GetParentLocationIdFromSession();
 
-            var model = _context.BlackListPhoneNumber.Select(s => new BlackListPhoneNumberViewmodel
+            var model = _context.BlackListPhoneNumber.Where(s => search == "" || s.PhoneNumber.Contains(search)).Select(s => new BlackListPhoneNumberViewmodel
             {
                 Id = s.Id,
                 PhoneNumber = s.PhoneNumber,
@@ -68,8 +68,6 @@ namespace WebAppHis.Areas.CRM.Controllers
             if (limit == 0) limit = total;
 
             var list = await model.Skip(offset).Take(limit).ToListAsync();
-
-            if (search != "") total = list.Count();
 
             return Json(new { total = total, rows = list });
         }
