@@ -99,9 +99,9 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                     AccountingPhone = s.AccountingPhone,
                     Description = s.Description
                 }).Skip(offset).Take(limit).ToListAsync();
-            // With a search term, total becomes the number of rows on this page, not the count
-            // computed above, so the grid's page count follows from the page it just received.
-            if (search != "") totalcount = list.Count();
+            // With a search term, total is recounted with the same filter as the page query, so
+            // the grid's page count covers every match, including PhoneNumber matches.
+            if (search != "") totalcount = await _context.DrugCompany.Where(w => w.Name.Contains(search) || w.PhoneNumber.Contains(search)).CountAsync();
             foreach (var item in list)
             {
                 // Row numbers continue from the page offset. For example, offset 20 with three
