@@ -247,6 +247,11 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                 model = model.Where(w => w.PrescriptionStatusType == PrescriptionStatusType.Requested || w.PrescriptionStatusType == PrescriptionStatusType.Approved);
             if (locId >0)
                     model = model.Where(w => w.Admission.LocationID == locId);
+            if (search != "")
+                model = model.Where(w => w.Admission.Patients.LastName.Contains(search) ||
+                                         w.Admission.Patients.FirstName.Contains(search) ||
+                                         w.Admission.Patients.NationalCode.Contains(search) ||
+                                         w.Id.ToString().Contains(search));
 
             var total = await model.CountAsync();
             var list = await model.Select(s => new EMGPrescIndexViewmodel()
