@@ -64,14 +64,13 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             var model = _context.PatientHasDrugView.Where(w => w.DateIn.Date >= insertDate).Where(w => (w.FullName.Contains(search) || w.NationalCode.Contains(search) || w.Id.ToString().Contains(search))).Where(w => (statusType == 100) ? w.Id > 0 : w.AccountStatusType == statusType).Where(w => locationIds.Contains(w.LocationID)
             ).OrderByDescending(o => o.DateIn)
                     .ThenBy(u => u.FullName);
-            List<PatientHasDrugView> list = await model.ToListAsync();
-
-            var q = list?.Count() ?? 0;
+            var q = await model.CountAsync();
             int total = q;
             if (search != "")
                 total = model.Count();
             if (limit == 0)
                 limit = total;
+            List<PatientHasDrugView> list = await model.Skip(offset).Take(limit).ToListAsync();
             foreach (PatientHasDrugView vm in list)
             {
                 // Numbering continues from the page offset, so an offset of 20 labels the rows 21,
