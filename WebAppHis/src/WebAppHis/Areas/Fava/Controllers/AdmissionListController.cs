@@ -95,7 +95,7 @@ namespace WebAppHis.Areas.Fava.Controllers
             }//for sequential
 
             if (search != "")
-                total = list.Count();
+                total = await model.Where(w => w.Patients.FirstName.Contains(search) || w.Patients.LastName.Contains(search) || w.InsuranceNo.Contains(search) || w.InsuranceSerialNo.Contains(search) || w.Patients.NationalCode.Contains(search)).CountAsync();
 
             return Json(new
             {
