@@ -188,6 +188,8 @@ namespace WebAppHis.Areas.Fava.Controllers
             return File(file.Data, file.FileType, file.FileName + file.Extension);
         }
 
+        [DisplayName("حذف")]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> DeleteFileFromDatabase(int id)
         {
             var file = await _context.AppChangeLog.Where(x => x.Id == id).FirstOrDefaultAsync();
