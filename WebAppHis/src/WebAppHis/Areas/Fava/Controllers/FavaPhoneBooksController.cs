@@ -63,7 +63,10 @@ namespace WebAppHis.Areas.Fava.Controllers
             else
                 list = await GetPaginateFavaPhoneBookAsync(offset, limit, "LastName desc", search);
 
-            if (search != "") total = list.Count();
+            if (search != "") total = await _context.FavaPhoneBook.CountAsync(t =>
+                    t.FirstName.Contains(search) ||
+                    t.LastName.Contains(search) || t.Phone1.Contains(search) || t.Phone2.Contains(search)
+                    || t.Description.Contains(search));
 
             return
                 Json(new { total, rows = list }); //پاس دادن مجموع و ردیفهای جدول به بوت استرپ برای صفحه بندی
