@@ -57,6 +57,8 @@ namespace WebAppHis.Areas.HIS.Controllers
         
 
       
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<IActionResult> GetOpenMultipleAdmissionAccountStatus(CloseMultipleAdmissionAccountStatusViewmodel vm, CancellationToken cancellationToken)
         {
             if (vm.LocationId == 0)
