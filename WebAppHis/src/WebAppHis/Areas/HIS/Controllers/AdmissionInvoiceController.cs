@@ -81,6 +81,11 @@ namespace WebAppHis.Areas.HIS.Controllers
                 {
                     admitToDate = paramDate["ToDate"]?.ConvertShamsiToMiladi()?.AddHours(23).AddMinutes(59).AddSeconds(59) ?? DateTime.Today.AddHours(23).AddMinutes(59).AddSeconds(59);
                 }
+                else
+                {
+                    admitToDate = endDate.ConvertShamsiToMiladi()?.AddHours(23).AddMinutes(59).AddSeconds(59) ??
+                                  DateTime.Today.AddHours(23).AddMinutes(59).AddSeconds(59);
+                }
             }
             else
             {
@@ -95,6 +100,11 @@ namespace WebAppHis.Areas.HIS.Controllers
                 if (string.IsNullOrWhiteSpace(dischargeTo))
                 {
                     dischargeToDate = paramDate["ToDate"]?.ConvertShamsiToMiladi()?.AddHours(23).AddMinutes(59).AddSeconds(59) ?? DateTime.Today.AddHours(23).AddMinutes(59).AddSeconds(59);
+                }
+                else
+                {
+                    dischargeToDate = dischargeTo.ConvertShamsiToMiladi()?.AddHours(23).AddMinutes(59).AddSeconds(59) ??
+                                      DateTime.Today.AddHours(23).AddMinutes(59).AddSeconds(59);
                 }
             }
             else
@@ -146,7 +156,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     if (item != "0") ins1.Add(int.Parse(item));
                 }
 
-                model = model.Where(w => ins1.Contains(w.InsurerID??0));
+                if (ins1.Count > 0) model = model.Where(w => ins1.Contains(w.InsurerID??0));
 
             }
 
@@ -456,6 +466,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         [HttpPost]
         [ValidateAntiForgeryToken]
         [AjaxOnly]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> OpenMultipleAdmissionsAccountStatus(
             CloseMultipleAdmissionAccountStatusViewmodel vm,CancellationToken cancellationToken)
         {
@@ -486,6 +497,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         [HttpPost]
         [ValidateAntiForgeryToken]
         [AjaxOnly]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> CloseMultipleAdmissionsAccountStatus(
             CloseMultipleAdmissionAccountStatusViewmodel vm,
             CancellationToken cancellationToken)
@@ -598,7 +610,9 @@ namespace WebAppHis.Areas.HIS.Controllers
                 return PartialView("_Discharge", vm);
             }
 
+            var plid = GetParentLocationIdFromSession();
             var model = await _context.Admissions
+                .Where(w => w.Locations.ParentLocationID == plid)
                 .Include(i => i.Patients).FirstOrDefaultAsync(f => f.Id == id);
             if (model == null)
             {
