@@ -72,8 +72,9 @@ namespace WebAppHis.Areas.HIS.Controllers
             if (limit == 0) limit = total;
 
             var model = await _Context.AdmissionReasons
-                .Where(w => w.LocationID == locationid)
+                .Where(w => w.LocationID == locationid && (search == "" || w.ReasonName.Contains(search)))
                 .OrderBy(o => o.ReasonName)
+                .Skip(offset).Take(limit)
                 .Select(s => new AdmissionReasonViewmodel()
                 {
                     Id = s.Id,
@@ -81,7 +82,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     ReasonName = s.ReasonName,
                     LocationID = s.LocationID ?? 1
                 }).ToListAsync();
-            if (search != "") total = model.Count();
+            if (search != "") total = await _Context.AdmissionReasons.Where(w => w.LocationID == locationid && w.ReasonName.Contains(search)).CountAsync();
 
             foreach (var item in model)
             {
