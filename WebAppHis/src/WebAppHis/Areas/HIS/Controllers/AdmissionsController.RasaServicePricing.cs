@@ -151,7 +151,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             serviceEvent.Insurer1ShareAmount = (insurer1ShareAmount != 0) ? insurer1ShareAmount : null;
             serviceEvent.Insurer1Percent = insurer1Percent;
             serviceEvent.PatientAmount = insurer1TotalAmount - insurer1ShareAmount;
-            serviceEvent.Insurer2Amount = (insurer2Amount != 0) ? insurer2ShareAmount : null; ;
+            serviceEvent.Insurer2Amount = (insurer2Amount != 0) ? insurer2Amount : null; ;
             serviceEvent.Insurer2TotalAmount = (insurer2TotalAmount != 0) ? insurer2TotalAmount : null; ;
             serviceEvent.Insurer2ShareAmount = (insurer2ShareAmount != 0) ? insurer2ShareAmount : null; ;
             serviceEvent.Insurer2Percent = ((insurer2Percent == 0) ? null : insurer2Percent);
