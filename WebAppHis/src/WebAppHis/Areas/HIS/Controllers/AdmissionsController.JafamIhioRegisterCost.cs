@@ -167,7 +167,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                             : 0; 
                         // The quantity is raised to the covered count when that is larger, and
                         // never lowered.
-                        item.Qty = Convert.ToInt32(price.info.price.calculated.maxSupportCoveredCount) > item.Qty
+                        item.Qty = price.info != null && Convert.ToInt32(price.info.price.calculated.maxSupportCoveredCount) > item.Qty
                             ? Convert.ToInt32(price.info.price.calculated.maxSupportCoveredCount)
                             : item.Qty;
                         item.PatientAmount = price.info != null ? Convert.ToDecimal(price.info.price.calculated.insuredAmount) : 0;
@@ -175,6 +175,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                         // For example, 500000 - 350000 = 150000, and shares above the total give
                         // 0.
                         item.PayAmount = item.TotalAmount - ((item.Insurer1ShareAmount ?? 0) + (item.Insurer2ShareAmount ?? 0)) < 0 ? 0 : item.TotalAmount - ((item.Insurer1ShareAmount ?? 0) + (item.Insurer2ShareAmount ?? 0));
+                        if (price.info != null)
                         foreach (var msg in price.info.resultMessage)
                         {
                             // The interpolated "\\n" writes a backslash and an n as text, not a
