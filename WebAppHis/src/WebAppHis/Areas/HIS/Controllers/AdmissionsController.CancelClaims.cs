@@ -305,6 +305,7 @@ namespace WebAppHis.Areas.HIS.Controllers
         [HttpPost]
         [ValidateAntiForgeryToken]
         [AjaxOnly]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> ChangeAllInsuranceNo(ViewModels.HIS.HisAdmin.ChangeAllAdmissionPatientInsuranceNo vm)
         {
             if (vm.PatientID == 0)
