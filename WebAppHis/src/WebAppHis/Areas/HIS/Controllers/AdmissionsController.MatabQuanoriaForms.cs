@@ -147,10 +147,11 @@ public partial class AdmissionsController: BaseHisController
                         serviceEvent.Insurer1TotalAmount = price.info != null ? Convert.ToDecimal(price.info.price.calculated.total) : 0;
                         serviceEvent.Insurer1ShareAmount = price.info != null ? Convert.ToDecimal(price.info.price.calculated.orgAmount) : 0;
                         serviceEvent.Insurer1Percent = price.info != null && Convert.ToDecimal(price.info.price.calculated.orgAmount) > 0 ? Convert.ToInt32(price.info.price.calculated.orgSharePercentage) : 0;
-                        serviceEvent.Qty = Convert.ToInt32(price.info.price.calculated.maxSupportCoveredCount) > serviceEvent.Qty ? Convert.ToInt32(price.info.price.calculated.maxSupportCoveredCount) : serviceEvent.Qty;
+                        serviceEvent.Qty = price.info != null && Convert.ToInt32(price.info.price.calculated.maxSupportCoveredCount) > serviceEvent.Qty ? Convert.ToInt32(price.info.price.calculated.maxSupportCoveredCount) : serviceEvent.Qty;
                         serviceEvent.PatientAmount = price.info != null ? Convert.ToDecimal(price.info.price.calculated.insuredAmount) : 0;
                         serviceEvent.PayAmount = ((serviceEvent.TotalAmount - ((serviceEvent.Insurer1ShareAmount ?? decimal.Zero) + (serviceEvent.Insurer2ShareAmount ?? decimal.Zero))) < 0 ? 0 : (serviceEvent.TotalAmount - ((serviceEvent.Insurer1ShareAmount ?? decimal.Zero) + (serviceEvent.Insurer2ShareAmount ?? decimal.Zero))));
                         string stringMsg = "";
+                        if (price.info != null)
                         foreach (var item in price.info.resultMessage)
                         {
                             stringMsg += $"Type: {item.type} + Text: {item.text} \\n";
