@@ -346,9 +346,13 @@ public partial class AdmissionsController : BaseHisController
             return PartialView("_EditQuanoriaReception", vm);
         }
 
+        if (model.DoctorID != vm.DoctorId)
+        {
+            model.TurnNo = await GetTurnNo(vm.LocationId, vm.DoctorId);
+        }
+
         model.DoctorID = vm.DoctorId;
         model.AdmissionReasonID = vm.ReasonId;
-        model.TurnNo = await GetTurnNo(vm.LocationId, vm.DoctorId);
 
         await _context.UpdateAsync(model);
 
@@ -476,6 +480,7 @@ public partial class AdmissionsController : BaseHisController
         };
     }
 
+    [AjaxOnly]
     public async Task<IActionResult> ChangeServiceQtyQuanoria(long id, long seId, int qty, int ptId, int drug)
     {
         if (id == 0 || seId == 0) return NotFound();
