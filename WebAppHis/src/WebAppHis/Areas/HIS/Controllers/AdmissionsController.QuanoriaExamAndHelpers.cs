@@ -72,7 +72,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .Select(s => new ConsumerAdmissionReason()
                 {
                     Name = s.ReasonName,
-                    Id = s.Id
+                    Id = s.Id,
+                    CounterId = s.Admissions.Any() ? s.Admissions.Count : 0
                 }
                 ).Distinct().OrderByDescending(o => o.CounterId).Take(retrieveRecord)
                 .ToListAsync();
