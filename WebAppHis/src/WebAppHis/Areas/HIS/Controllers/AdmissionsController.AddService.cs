@@ -55,8 +55,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                     ModelState.AddModelError("", "خطا در خواندن داده های بیمار ");
                     return PartialView("_ServiceList", viewmodel);
                 }
-                // Missing insurer ids fall back to 1 and missing percents to 0. Insurers and
-                // Insurers2 must have loaded, or the InsurerType reads throw.
+                // Missing insurer ids fall back to 1 and missing percents to 0. Insurers must
+                // have loaded, or the InsurerType1 read throws.
                 AdmissionForServiceEventviewmodel admissionForServiceEventviewmodel = new AdmissionForServiceEventviewmodel
                 {
                     AdmissionId = admission.Id,
@@ -65,7 +65,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     InsurerId2 = admission.InsurerID2 ?? 1,
                     VisitFamilyType = admission.VisitFamilyType,
                     InsurerType1 = admission.Insurers.InsurerType,
-                    InsurerType2 = admission.Insurers2.InsurerType,
+                    InsurerType2 = admission.Insurers2?.InsurerType ?? default,
                     Insurer1Percent = admission.Insurer1Percent ?? 0,
                     Insurer2Percent = admission.Insurer2Percent ?? 0,
                     VisitDate = admission.VisitDate,
