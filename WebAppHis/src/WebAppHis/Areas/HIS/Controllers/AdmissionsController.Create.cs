@@ -92,7 +92,7 @@ public partial class AdmissionsController : BaseHisController
                 if (secondaryInsurer?.MultiValue ?? false)
                     model.Insurer2Percent = vm.Insurer2Percent != 0 ? vm.Insurer2Percent : secondaryInsurer.OutPatientPercentage;
                 else
-                    model.Insurer2Percent = secondaryInsurer.OutPatientPercentage;
+                    model.Insurer2Percent = secondaryInsurer?.OutPatientPercentage;
 
                 if (vm.EnableSaveRelatedAdmissionInfo)
                 {
