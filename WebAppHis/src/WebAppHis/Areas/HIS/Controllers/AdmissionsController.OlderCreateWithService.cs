@@ -142,7 +142,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                         admission.Insurer2Percent = vm.Insurer2Percent == 0 ? insurerInfo2?.OutPatientPercentage : vm.Insurer2Percent;
                     else admission.Insurer2Percent = insurerInfo2?.OutPatientPercentage;
 
-                    if (patient is not null)
+                    if (patient is not null && patient.Id != 0)
                     {
                         admission.PatientID = patient.Id;
                         if (vm.NationalCode != "0000000000")
@@ -317,9 +317,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                                     serviceEvent.FranchiseAmount = basicInsurer_FranchiseAmount;
                                     serviceEvent.Insurer2Percent = oppisiteInsurerFranchisePercent;
                                     decimal coveredAmount = 0;
-                                    // coveredAmount is computed here but not assigned afterwards.
-                                    // The supplementary share below is set from the franchise and
-                                    // gross values instead.
+                                    // coveredAmount is the supplementary share used below when a
+                                    // franchise applies.
                                     if (serviceEvent.Insurer1ShareAmount <= basicInsurer_FranchiseAmount)
                                     {
                                         coveredAmount = basicInsurer_FranchiseAmount - (serviceEvent.Insurer1ShareAmount ?? 0);
@@ -331,14 +330,14 @@ namespace WebAppHis.Areas.HIS.Controllers
                                     }
                                     // With no franchise, the supplementary insurer takes
                                     // everything the main insurer left. Otherwise it takes the
-                                    // gross at the web-service percent.
+                                    // covered amount.
                                     if (basicInsurer_FranchiseAmount == 0)
                                     {
                                         serviceEvent.Insurer2ShareAmount = (serviceEvent.TotalAmount) - (serviceEvent.Insurer1ShareAmount ?? 0);
                                     }
                                     else
                                     {
-                                        serviceEvent.Insurer2ShareAmount = basicInsurer_Gross;
+                                        serviceEvent.Insurer2ShareAmount = coveredAmount;
                                     }
                                     // The patient's payment is clamped at zero, so insurer shares
                                     // adding up to more than TotalAmount never produce a negative
