@@ -71,6 +71,11 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                 try
                 {
+                    if (patient.id == 0)
+                    {
+                        await _db.patient.AddAsync(patient);
+                        await _db.SaveChangesAsync();
+                    }
                     var responseInsurer = await _db.InsurersPatient.
                         Where(it => it.insurerLocationsId == insurersLocationId
                         && it.patientsId == patient.id
@@ -97,7 +102,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             #region Section 3 : Admit Person
             Admission admission = new Admission();
-            admission.id = vm.patient.Id;
+            admission.id = 0;
             admission.DoctorPersonId = vm.admission.DoctorPersonId;
             admission.ReceptionTypeId = (int)EnumReceptionType.Daroo;
             admission.patient = patient;
