@@ -89,7 +89,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
                         InsurerID2 = vm.NationalCode == "0000000000" ? 1 : vm.InsurerID2 == 0 ? 1 : vm.InsurerID2,
                         InsuranceNo2 = vm.InsurerID2 != 1 ? vm.InsuranceNo2.HasValue(true) ? vm.InsuranceNo2 : null : null,
-                        InsuranceSerialNo2 = vm.InsurerID2 != 1 ? vm.InsuranceNo2.HasValue(true) ? vm.InsuranceNo2 : null : null,
+                        InsuranceSerialNo2 = vm.InsurerID2 != 1 ? vm.InsuranceSerialNo2.HasValue(true) ? vm.InsuranceSerialNo2 : null : null,
 
                         DoctorID = vm.DoctorId,
                         VisitDate = vm.PersianVisitDate.ConvertShamsiToMiladi() ?? DateTime.Today,
@@ -116,8 +116,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                     admissionEntity.Insurer2Percent = insurer2?.MultiValue == true ? vm.Insurer2Percent == 0 ? insurer2.Insurers?.OutPatientPercentage : vm.Insurer2Percent : insurer2?.Insurers?.OutPatientPercentage;
 
                     // When no national code is posted, this is still the unsaved instance from
-                    // above, so the admission points at its Id and no new patient is created.
-                    if (patientEntity != null)
+                    // above with Id 0, so it goes down the create-patient branch.
+                    if (patientEntity != null && patientEntity.Id != 0)
                     {
                         admissionEntity.PatientID = patientEntity.Id;
                         // Stored details are left unchanged for the all-zero national code. The
