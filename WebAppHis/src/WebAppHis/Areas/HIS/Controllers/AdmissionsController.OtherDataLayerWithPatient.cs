@@ -189,14 +189,17 @@ namespace WebAppHis.Areas.HIS.Controllers
                     LocationId = vm.AdmissionInfo.LocationId,
                     ReferralId = serviceEventviewmodel.ServiceEvents.FirstOrDefault()?.ServiceEventId,
                     SourceDoctorId = vm.AdmissionInfo.OrginEmployeeId ?? vm.AdmissionInfo.DoctorEmployeeId,
-                    Category = vm.PatientMedicalInfo.R4LocationInfo.Category,
-                    CostCenterId = vm.PatientMedicalInfo.R4LocationInfo.CostCenterId,
-                    DoctorName = vm.PatientMedicalInfo.R4LocationInfo.DoctorName,
-                    LocationName = vm.PatientMedicalInfo.R4LocationInfo.LocationName,
-                    SEventDate = vm.PatientMedicalInfo.R4LocationInfo.SEventDate,
                     R4Date = vm.AdmissionInfo.R4Date,
                     R4Description = vm.AdmissionInfo.R4Description
                 };
+                if (vm.PatientMedicalInfo?.R4LocationInfo != null)
+                {
+                    R4info.Category = vm.PatientMedicalInfo.R4LocationInfo.Category;
+                    R4info.CostCenterId = vm.PatientMedicalInfo.R4LocationInfo.CostCenterId;
+                    R4info.DoctorName = vm.PatientMedicalInfo.R4LocationInfo.DoctorName;
+                    R4info.LocationName = vm.PatientMedicalInfo.R4LocationInfo.LocationName;
+                    R4info.SEventDate = vm.PatientMedicalInfo.R4LocationInfo.SEventDate;
+                }
             }
             #region _upsertServiceEvent
             // The admission is saved before the patient, so a failed patient save below still
@@ -299,10 +302,10 @@ namespace WebAppHis.Areas.HIS.Controllers
                         iraninsurance?.centrallCode,
                         (long)vm.AdmissionInfo.InsurerIrId,
                         iraninsurance?.shareBime,
-                        (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.First().Tariff : iraninsurance?.shareBime ?? 0,
+                        (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.FirstOrDefault()?.Tariff ?? upsertResults.FileName.serviceEvent.Tariff : iraninsurance?.shareBime ?? 0,
                         (long)upsertResults.FileName.admission.AdmissionId,
                         (long)upsertResults.FileName.serviceEvent.ServiceEventId,
-                        (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.First().Tariff : iraninsurance?.score ?? 0,
+                        (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.FirstOrDefault()?.Tariff ?? upsertResults.FileName.serviceEvent.Tariff : iraninsurance?.score ?? 0,
                         cancellationToken);
                 }
                 else
@@ -319,16 +322,16 @@ namespace WebAppHis.Areas.HIS.Controllers
                         iraninsurance?.centrallCode,
                         (long)vm.AdmissionInfo.InsurerIrId,
                         iraninsurance?.shareBime,
-                        (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.First().Tariff : iraninsurance?.shareBime ?? 0,
+                        (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.FirstOrDefault()?.Tariff ?? upsertResults.FileName.serviceEvent.Tariff : iraninsurance?.shareBime ?? 0,
                         (long)upsertResults.FileName.serviceEvent.ServiceEventId,
-                        (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.First().Tariff : iraninsurance?.score ?? 0,
+                        (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.FirstOrDefault()?.Tariff ?? upsertResults.FileName.serviceEvent.Tariff : iraninsurance?.score ?? 0,
                         cancellationToken);
                     }
                 }
                 #endregion
             }
             //جهت ارسال به کنترلر آزاد
-            if (vm.AdmissionInfo.DoctorEmployeeId != null && vm.AdmissionInfo.OrginEmployeeId != null &&
+            if (vm.AdmissionInfo.DoctorEmployeeId != null && vm.AdmissionInfo.OrginEmployeeId != null && vm.AdmissionInfo.InsurerIbId != null &&
                 (bankinsurance?.isEmergency == true) && upsertResults.FileName?.serviceEvent != null)
             {
                 if (vm.AdmissionInfo.AdmissionReasonId != 3)
@@ -337,7 +340,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                          bankinsurance?.insurerCode, bankinsurance?.centrallCode,
                            (long)vm.AdmissionInfo.InsurerIbId, bankinsurance?.shareBime,
                           null, (long)upsertResults.FileName.admission.AdmissionId, (long)upsertResults.FileName.serviceEvent.ServiceEventId,
-                            (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.First().Tariff : bankinsurance?.score ?? 0,
+                            (vm.AdmissionInfo.SelfCost ?? false) ? serviceEventviewmodel.ServiceEvents.FirstOrDefault()?.Tariff ?? upsertResults.FileName.serviceEvent.Tariff : bankinsurance?.score ?? 0,
                          cancellationToken);
                 }
             }
@@ -345,7 +348,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
 
             hisService.AddInfoLog($"AdmissionWithPatient updated | AdmissionId: {vm.AdmissionInfo.AdmissionId} | PatientId: {vm.PatientInfo.PatientId} ");
-            hisService.AddInfoLog($"PatientInfo: " + System.Text.Json.JsonSerializer.Serialize(vm));
+            hisService.AddInfoLog($"PatientInfo: AdmissionId: {vm.AdmissionInfo.AdmissionId} | PatientId: {vm.PatientInfo.PatientId}");
 
             // The returned id is the one submitted, so a newly created admission returns null here
             // rather than its new id.
