@@ -328,10 +328,9 @@ public partial class AdmissionsController : BaseHisController
                                     // the event and the admission.
                                     serviceEvent.Insurer1Percent = (inquiryCostResult.info is not null && Convert.ToDecimal(inquiryCostResult.info.price.calculated.orgAmount) > 0) ? Convert.ToInt32(inquiryCostResult.info.price.calculated.orgSharePercentage) : 0;
                                     admission.Insurer1Percent = (inquiryCostResult.info is not null && Convert.ToDecimal(inquiryCostResult.info.price.calculated.orgAmount) > 0) ? Convert.ToInt32(inquiryCostResult.info.price.calculated.orgSharePercentage) : 0;
-                                    // This line and the message loop below read info without the
-                                    // null check used above. A null info throws here and goes to
-                                    // the catch.
-                                    serviceEvent.Qty = Convert.ToInt32(inquiryCostResult.info.price.calculated.maxSupportCoveredCount) > serviceEvent.Qty
+                                    // This line and the message loop below use the same null
+                                    // check on info as above.
+                                    serviceEvent.Qty = inquiryCostResult.info is not null && Convert.ToInt32(inquiryCostResult.info.price.calculated.maxSupportCoveredCount) > serviceEvent.Qty
                                         ? Convert.ToInt32(inquiryCostResult.info.price.calculated.maxSupportCoveredCount)
                                         : serviceEvent.Qty;
                                     serviceEvent.PatientAmount = inquiryCostResult.info is not null ? Convert.ToDecimal(inquiryCostResult.info.price.calculated.insuredAmount) : decimal.Zero;
@@ -344,6 +343,7 @@ public partial class AdmissionsController : BaseHisController
                                         ((serviceEvent.Insurer1ShareAmount ?? decimal.Zero) +
                                          (serviceEvent.Insurer2ShareAmount ?? decimal.Zero));
                                     string messagStr = "";
+                                    if (inquiryCostResult.info is not null)
                                     foreach (var resultMessage in inquiryCostResult.info.resultMessage)
                                     {
                                         messagStr += "Type: " + resultMessage.type + " + " + "Text: " + resultMessage.text + " \\n";
@@ -571,12 +571,19 @@ public partial class AdmissionsController : BaseHisController
                                 outPutViewmodels.InsurerId2 = 1;
                                 admission.InsurerID = 1;
                                 admission.InsurerID2 = 1;
+                                serviceEvent.Insurer1Percent = 0;
+                                serviceEvent.Insurer1ShareAmount = decimal.Zero;
+                                serviceEvent.Insurer2Percent = 0;
+                                serviceEvent.Insurer2ShareAmount = decimal.Zero;
                             }
                             else if (vm.InsurerID2 == 3)
                             {
                                 outPutViewmodels.InsurerId2 = 1;
                                 admission.InsurerID2 = 1;
+                                serviceEvent.Insurer2Percent = 0;
+                                serviceEvent.Insurer2ShareAmount = decimal.Zero;
                             }
+                            serviceEvent.PayAmount = (serviceEvent.TotalAmount - (serviceEvent.Insurer1ShareAmount ?? decimal.Zero) - (serviceEvent.Insurer2ShareAmount ?? decimal.Zero)) <= decimal.Zero ? decimal.Zero : serviceEvent.TotalAmount - (serviceEvent.Insurer1ShareAmount ?? decimal.Zero) - (serviceEvent.Insurer2ShareAmount ?? decimal.Zero);
                             // The Rasa error is shown in the success notification, and the
                             // admission is still saved.
                             errorMessage = InquiryRasaInfo.Error;
