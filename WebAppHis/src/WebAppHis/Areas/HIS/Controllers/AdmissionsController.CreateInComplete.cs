@@ -36,7 +36,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var plId = GetParentLocationIdFromSession();
 
-            Patient? patient = new Patient();
+            Patient? patient = null;
 
 
             #region validation
@@ -170,8 +170,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                         InsuranceNo2 = (vm.InsurerID2 == 1 ? null : (vm.InsuranceNo2.HasValue(true)
                                 ? vm.InsuranceNo2
                                 : null)),
-                        InsuranceSerialNo2 = (vm.InsurerID2 == 1 ? null : (vm.InsuranceNo2.HasValue(true)
-                            ? vm.InsuranceNo2
+                        InsuranceSerialNo2 = (vm.InsurerID2 == 1 ? null : (vm.InsuranceSerialNo2.HasValue(true)
+                            ? vm.InsuranceSerialNo2
                             : null)),
 
 
