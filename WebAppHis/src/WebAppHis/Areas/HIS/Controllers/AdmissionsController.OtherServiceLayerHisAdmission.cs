@@ -235,9 +235,10 @@ namespace WebAppHis.Areas.HIS.Controllers
                     admission.ServiceStartAt = DateTime.Now;
                     admission.UserObjectionStatus = false;
                     admission.TemplateConditionCode = conCase?.TemplateConditionCode;
+                    AdmissionTransfer transfer = null;
                     if (model.TransferDateShamsi != null)
                     {
-                        var transfer = new AdmissionTransfer
+                        transfer = new AdmissionTransfer
                         {
                             AdmissionId = model.Id,
                             TransferDate = ((DateTime)model.TransferDateShamsi).FullDateWithSubmit(),
@@ -268,7 +269,6 @@ namespace WebAppHis.Areas.HIS.Controllers
                             RefusalTime = model.RefusalTime,
                             RefusalDescription = model.RefusalDescription
                         };
-                        _context.AdmissionTransfers.Add(transfer);
                     }
 
                     #region worklist
@@ -302,6 +302,13 @@ namespace WebAppHis.Areas.HIS.Controllers
                     {
                         await _admissionRepository.RollbackTransaction(transaction);
                         return BadRequest("خطا در ثبت سرویس");
+                    }
+
+                    if (transfer != null)
+                    {
+                        transfer.AdmissionId = res.Id;
+                        _context.AdmissionTransfers.Add(transfer);
+                        await _context.SaveChangesAsync();
                     }
 
                     // اضافه کردن  بیمه تامین اجتماعی
