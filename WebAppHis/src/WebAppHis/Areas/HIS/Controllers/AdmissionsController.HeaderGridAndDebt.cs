@@ -29,11 +29,12 @@ public partial class AdmissionsController : BaseHisController
             .Where(w => w.LocationId == locationId && w.DoctorFieldId == doctorFiledId)
             .Include(i => i.MasterServiceSubCategory)
             .ThenInclude(i => i.MasterServiceGroupCategories)
-            .Select(s => new { s.MasterServiceSubCategory.MasterServiceGroupCategories.Id }).ToListAsync();
+            .Select(s => s.MasterServiceSubCategory.MasterServiceGroupCategories.Id).ToListAsync();
 
         var MasterServiceGroupCategory = await _context.MasterServiceGroupCategory
             .Where(w => w.IsActive)
             .Where(w => servicesGroupId.Contains(w.Id))
+            .Where(w => ListMasterServiceSubCategories.Contains(w.Id))
             .AsNoTracking()
             .OrderBy(o => o.GroupCategoryName)
             .ToListAsync();
