@@ -104,6 +104,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                         var receptionIds = doctorPrescriptionReceptionIds.Except(doctorPrescriptionAdmissionReceptionIds);
                         if (receptionIds.Any())
                             data = data.Where(w => receptionIds.Contains(w.ActiveReceptionId));
+                        else
+                            data = data.Where(w => false);
                         
                     }
              }
