@@ -141,6 +141,26 @@ public class HisInsurerClaimsTests(WebAppFactory factory) : IClassFixture<WebApp
     }
 
     [Fact]
+    public async Task ARefusedRasaAsPrimaryLeavesTheAdmissionFreeAndTheWholeTotalToThePatient()
+    {
+        var visit = await Admit("رسا پایه", insurerId2: 1);
+        var rasaId = 3;
+        WebService(rasaId, InsuranceWebServiceType.Rasa, password: "wrong");
+        Change(db =>
+        {
+            db.Admissions.Find(visit.AdmissionId)!.InsurerID = rasaId;
+            db.MasterServices.Find(visit.Desk.Service1)!.RasaServiceCode = "R-901";
+        });
+
+        Assert.Equal(("", "نام کاربری یا رمز عبور وب سرویس رسا نادرست است", 0), await Result(visit, "RegisterCostService"));
+        var admission = Admission(visit.AdmissionId);
+        Assert.Equal((1, 1), (admission.InsurerID, admission.InsurerID2));
+        // Rasa was the primary: its share is cleared too, and the patient pays the whole 100000.
+        var visitEvent = Event(visit.AdmissionId, visit.Desk.Service1);
+        Assert.Equal(((decimal?)null, (decimal?)null, 100000m), (visitEvent.Insurer1ShareAmount, visitEvent.Insurer2ShareAmount, visitEvent.PayAmount));
+    }
+
+    [Fact]
     public async Task AJafamClaimIsRegisteredAndCancelled()
     {
         var visit = await Admit("جافام", services: 2, insurerId2: 1, prescriptionCode: "BMI-" + Guid.NewGuid().ToString("N")[..8]);

@@ -194,9 +194,9 @@ public partial class AdmissionsController : BaseHisController
                             {
                                 item.Insurer2Percent = (int)max100;
 
-                                // max100 is a 0–1 ratio here, so this multiplies the total by a
-                                // factor close to 100, not by a percent.
-                                item.FranchiseAmount = (item.TotalAmount * ((100 - max100)));
+                                // max100 is a 0–1 ratio here, so the franchise is the part of
+                                // the total outside the covered ratio.
+                                item.FranchiseAmount = (item.TotalAmount * ((1 - max100)));
 
                                 if (patientPayeAmount == 0)
                                 {
@@ -204,9 +204,9 @@ public partial class AdmissionsController : BaseHisController
                                 }
                                 else
                                 {
-                                    // This assigns the share computed for the sum of all events to
-                                    // each single event.
-                                    item.Insurer2ShareAmount = regionInsurencecoverPercentageShare;
+                                    // Each event receives its proportional part of the share for all
+                                    // events, limited by the remaining coverage.
+                                    item.Insurer2ShareAmount = always == 0 ? 0 : Math.Min(regionInsurencecoverPercentageShare, regionInsurencecover) * item.TotalAmount / always;
                                 }
 
                                 decimal remainingAmount = item.TotalAmount - (item.Insurer1ShareAmount ?? 0) - (item.Insurer2ShareAmount ?? 0);
@@ -305,6 +305,7 @@ public partial class AdmissionsController : BaseHisController
                 {
                     // If coverage is refused or used up, insurer 3 is replaced by 1. When it was
                     // primary, the second insurer is cleared as well.
+                    bool rasaWasPrimary = admission.InsurerID == 3;
                     if (admission.InsurerID == 3)
                     {
                         admission.InsurerID = 1;
@@ -321,14 +322,13 @@ public partial class AdmissionsController : BaseHisController
 
                     foreach (var item in serviceEvents)
                     {
-                        // This checks the admission's updated InsurerID. Because 3 was already
-                        // replaced above, these conditions do not clear the first insurer's
-                        // amounts.
-                        item.Insurer1Percent = item.Admission.InsurerID == 3 ? 0 : item.Insurer1Percent;
-                        item.Insurer1Amount = item.Admission.InsurerID == 3 ? null : item.Insurer1Amount;
-                        item.Insurer1TotalAmount = item.Admission.InsurerID == 3 ? null : item.Insurer1TotalAmount;
-                        item.Insurer1ShareAmount = item.Admission.InsurerID == 3 ? null : item.Insurer1ShareAmount;
-                        item.PatientAmount = item.Admission.InsurerID == 3 ? null : item.PatientAmount;
+                        // This checks whether insurer 3 was primary before the reset above,
+                        // and clears the first insurer's amounts in that case.
+                        item.Insurer1Percent = rasaWasPrimary ? 0 : item.Insurer1Percent;
+                        item.Insurer1Amount = rasaWasPrimary ? null : item.Insurer1Amount;
+                        item.Insurer1TotalAmount = rasaWasPrimary ? null : item.Insurer1TotalAmount;
+                        item.Insurer1ShareAmount = rasaWasPrimary ? null : item.Insurer1ShareAmount;
+                        item.PatientAmount = rasaWasPrimary ? null : item.PatientAmount;
 
                         // The second insurer's amounts are always cleared on this path, and the
                         // patient then pays everything not covered by the first insurer.
