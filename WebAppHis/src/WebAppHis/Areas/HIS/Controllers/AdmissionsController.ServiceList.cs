@@ -58,8 +58,8 @@ namespace WebAppHis.Areas.HIS.Controllers
             // web-service lookup below.
             model.InsurerId = admission.InsurerID ?? 1;
             model.InsurerId2 = admission.InsurerID2 ?? 1;
-            model.Insurer1ServiceType = admission.Insurers.InsuranceWebServiceType ?? 0;
-            model.Insurer2ServiceType = admission.Insurers2.InsuranceWebServiceType ?? 0;
+            model.Insurer1ServiceType = admission.Insurers?.InsuranceWebServiceType ?? 0;
+            model.Insurer2ServiceType = admission.Insurers2?.InsuranceWebServiceType ?? 0;
             var parentlocationId = GetParentLocationIdFromSession();
             // A missing web-service record counts as inactive.
             model.IsActiveWebService1 = HasWebService(admission.InsurerID ?? 1).Result?.WebServiceIsActive ?? false;
