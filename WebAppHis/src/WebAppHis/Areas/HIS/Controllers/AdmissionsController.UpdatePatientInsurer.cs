@@ -124,10 +124,10 @@ namespace WebAppHis.Areas.HIS.Controllers
 
 						}
 					}
-					else
+					else if (!(viewmodel.InsurerId1 == 1 && (insuranceBoxId == 3 || insuranceBoxId == 4 || insuranceBoxId == 5)))
 					{
-						amount = prlist.FirstOrDefault(w => w.InsurerID == viewmodel.InsurerId1)?.TotalAmount ?? decimal.Zero;
-						insurer1TotalAmount = (prlist.FirstOrDefault(w => w.InsurerID == viewmodel.InsurerId1)?.TotalAmount ?? decimal.Zero) * item.Qty;
+						amount = (prlist.FirstOrDefault(w => w.InsurerID == viewmodel.InsurerId1)?.TotalAmount ?? decimal.Zero) / FamilyMember;
+						insurer1TotalAmount = (prlist.FirstOrDefault(w => w.InsurerID == viewmodel.InsurerId1)?.TotalAmount ?? decimal.Zero) / FamilyMember * item.Qty;
 						Insurer1ShareAmount = prlist.Where(w => w.InsurerID == viewmodel.InsurerId1).Select(s => s.TotalAmount).FirstOrDefault();
 
 					}
@@ -171,6 +171,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 						//در صورتی که سهم بیمه تکمیلی <= هزینه بیمار باشد،
 						//این مبلغ عیناً منظور می گردد و اگر بزرگتر از هزینه بیمار باشد
 						//مبلغ هزینه بیمار منظور می گردد.
+						if (Insurer3ShareAmount > TotalAmount - Insurer1ShareAmount) Insurer3ShareAmount = TotalAmount - Insurer1ShareAmount;
 						item.Insurer2ShareAmount = Insurer3ShareAmount > item.PayAmount ? item.PayAmount : Insurer3ShareAmount;
 
 
