@@ -88,17 +88,17 @@ namespace WebAppHis.Areas.HIS.Controllers
                         {
                             if (admission1RemainingShareAmount > 0)
                             {
-                                var allInsurer1ShareAmount = admission1RemainingShareAmount - us;
+                                var allInsurer1ShareAmount = vm.MaxCreditInsurer1 - us;
                                 if (allInsurer1ShareAmount > 0)
-                                    admission1RemainingShareAmount = admission1RemainingShareAmount - us;
+                                    admission1RemainingShareAmount = vm.MaxCreditInsurer1 - us;
                                 if (allInsurer1ShareAmount < 0)
                                     admission1RemainingShareAmount = (vm.MaxCreditInsurer1 ?? 0) - us;
                             }
                             if (admission2RemainingShareAmount > 0)
                             {
-                                var allInsurer2ShareAmount = admission2RemainingShareAmount - y;
+                                var allInsurer2ShareAmount = vm.MaxCreditInsurer2 - y;
                                 if (allInsurer2ShareAmount > 0)
-                                    admission2RemainingShareAmount = admission2RemainingShareAmount - y;
+                                    admission2RemainingShareAmount = vm.MaxCreditInsurer2 - y;
                                 if (allInsurer2ShareAmount < 0)
                                     admission2RemainingShareAmount = (vm.MaxCreditInsurer2 ?? 0) - y;
                             }
