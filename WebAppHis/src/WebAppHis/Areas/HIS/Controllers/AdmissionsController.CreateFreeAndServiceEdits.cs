@@ -242,6 +242,8 @@ public partial class AdmissionsController : BaseHisController
 #endif
 
 #if LEGACY_MODEL
+    [HttpPost]
+    [ValidateAntiForgeryToken]
     public async Task<IActionResult> CommitService(ServiceEventViewmodel viewmodel)
     {
         if (viewmodel.SelectedItem[0] == 0)
@@ -353,7 +355,6 @@ public partial class AdmissionsController : BaseHisController
                     sum_Insurer1TotalAmount = Convert.ToDecimal(maxCredit1);
                 }
 
-                sum_Insurer1TotalAmount = sum_Insurer1TotalAmount * Quantity;
                 Insurer1ShareAmount = sum_Insurer1TotalAmount * percentPayment / 100;
 
                 if (maxCredit1 != 0 && Insurer1ShareAmount >= maxCredit1)
@@ -371,14 +372,11 @@ public partial class AdmissionsController : BaseHisController
                     sum_Insurer2TotalAmount = Convert.ToDecimal(maxCredit2);
                 }
 
-                sum_Insurer2TotalAmount = sum_Insurer2TotalAmount * Quantity;
                 Insurer2ShareAmount = Math.Round(sum_Insurer2TotalAmount * percentPayment2 / 100);
                 Insurer2ShareAmount =
-                    Math.Round(Convert.ToDecimal(
-                        Insurer2ShareAmount.ToString("#").Insert(Insurer2ShareAmount.ToString("#").Length - 1,
-                            CultureInfo.InstalledUICulture.NumberFormat.NumberDecimalSeparator)));
-                //شما قبلا مقدار فی را بدون در نظر گرفتن تعداد در Insurer1ShareAmount محاسبه کرده اید 
-                //پس لازمست مقدار قابل پوشش را با تعداد ضرب کنید
+                    Math.Round(Insurer2ShareAmount);
+                //مبلغ sumAmount قبلا با احتساب تعداد محاسبه شده است 
+                //پس نیازی به ضرب مجدد مقدار قابل پوشش در تعداد نیست
 
                 var naKhaleshBimeh2 = sumAmount - Insurer1ShareAmount < 0 ? 0 : sumAmount - Insurer1ShareAmount;
                 Insurer2ShareAmount =
