@@ -136,6 +136,18 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
     }
 
     [Fact]
+    public async Task DeductionsSetBackToZeroAreCleared()
+    {
+        var visit = await Admit("کسورات صفر");
+        await AddService(visit, visit.Desk.Service1, 1);
+        await visit.Browser.Get(ListAction(visit, "AddOrUpdateDeductionService", visit.Desk.Service1, "&amount1=5000&amount2=2000"), ajax: true);
+        Assert.Equal((5000m, 2000m), (Event(visit.AdmissionId, visit.Desk.Service1).DeductionsAmount1, Event(visit.AdmissionId, visit.Desk.Service1).DeductionsAmount2));
+
+        await visit.Browser.Get(ListAction(visit, "AddOrUpdateDeductionService", visit.Desk.Service1, "&amount1=0&amount2=0"), ajax: true);
+        Assert.Equal(((decimal?)null, (decimal?)null), (Event(visit.AdmissionId, visit.Desk.Service1).DeductionsAmount1, Event(visit.AdmissionId, visit.Desk.Service1).DeductionsAmount2));
+    }
+
+    [Fact]
     public async Task TheAdmissionsServicesAndTheServiceGroupsAnswerTheirJson()
     {
         var visit = await Admit("جیسون خدمات");

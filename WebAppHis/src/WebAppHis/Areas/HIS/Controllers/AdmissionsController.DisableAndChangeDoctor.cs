@@ -87,6 +87,11 @@ public partial class AdmissionsController : BaseHisController
             admission.CancelReasonID = vm.CancelReasonID;
             var result = await _context.UpdateAsync(admission);
 
+            if (!result)
+            {
+                ModelState.AddModelError("", $"اطلاعات توسط کاربر دیگری در حال ویرایش است. اطلاعات را بازخوانی نمایید.");
+                return View("_Disable", vm);
+            }
             
             var services = await _context.ServiceEvents.Where(w => w.AdmissionId == vm.AdmissionId).ToListAsync();
             if (services.Any())
@@ -98,12 +103,6 @@ public partial class AdmissionsController : BaseHisController
             }
 
             TempData["notification"] = EditSuccess;
-
-            if (!result)
-            {
-                ModelState.AddModelError("", $"اطلاعات توسط کاربر دیگری در حال ویرایش است. اطلاعات را بازخوانی نمایید.");
-                return View("_Disable", vm);
-            }
         }
         return View("_Disable", vm);
     }
@@ -381,8 +380,7 @@ public partial class AdmissionsController : BaseHisController
 
             model.DeductionsAmount1 = amount1 == 0 ? null : amount1;
             model.DeductionsAmount2 = amount2 == 0 ? null : amount2;
-            if (amount1 != 0 || amount2 != 0)
-                await _context.UpdateAsync(model);
+            await _context.UpdateAsync(model);
             return true;
         }
         return false;
