@@ -84,6 +84,8 @@ public class AutomaticServiceController : BaseHisController
         reports = reports.OrderBy(o => o.Title);
 
         var res = await reports
+            .Skip(offset)
+            .Take(limit)
             .Select(s => new AutomaticServiceViewmodel(LocationId)
             {
                 Id = s.Id,
@@ -96,7 +98,7 @@ public class AutomaticServiceController : BaseHisController
             }).ToListAsync();
 
         if (search != "")
-            total = res.Count();
+            total = await reports.CountAsync();
 
         foreach (var item in res) item.Row = ++offset;
 
