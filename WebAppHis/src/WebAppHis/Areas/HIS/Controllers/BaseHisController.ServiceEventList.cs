@@ -44,6 +44,7 @@ public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXContro
                     TotalAmount = 0,
                     PatientAmount = 0,
                     PayAmount = 0,
+                    MasterServiceId = item,
                     Qty = vm.Qtys[index]
                 };
                 serviceEvent.Add(se);
@@ -229,7 +230,7 @@ public partial class BaseHisController : VELTEVEX.Controllers.BaseVELTEVEXContro
             TempInsurer2Amount = Math.Round(TempInsurer2Amount / visitFamily, MidpointRounding.AwayFromZero);
             var insurerTotalAmount2 = TempInsurer2Amount * qty;
 
-            isDiffrentInsurerPercent = priceList?.Where(w => w.InsurerId == admission.InsurerId)
+            isDiffrentInsurerPercent = priceList?.Where(w => w.InsurerId == admission.InsurerId2)
                                            ?.FirstOrDefault()?.IsDiffrentInsurerPercent ?? false;
             if (isDiffrentInsurerPercent)
             {
