@@ -154,7 +154,7 @@ public partial class BaseHisController : BaseVELTEVEXController
     }
 
     /// <summary>
-    /// Returns users holding any role linked to the location. Distinct works on the id and name
+    /// Returns users holding any admissions role linked to the location. Distinct works on the id and name
     /// pair, so each user appears once. Names are last name first.
     /// </summary>
     public async Task<List<PersonFullName>> AdmissionUsers_bug(int locationId)
@@ -165,6 +165,7 @@ public partial class BaseHisController : BaseVELTEVEXController
             .Include(i => i.Role)
             .ThenInclude(i => i.Claims.Where(w => w.ClaimValue.Contains("Admissions")))
             .Where(w => w.LocationId == locationId)
+            .Where(w => w.Role.Claims.Any(c => c.ClaimValue.Contains("Admissions")))
             .Select(s => s.RoleID)
             .ToListAsync();
 
