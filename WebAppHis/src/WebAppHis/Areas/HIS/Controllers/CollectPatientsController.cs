@@ -61,9 +61,10 @@ namespace WebAppHis.Areas.HIS.Controllers
             patients = await _Context.CollectPatients.AsNoTracking()
                     .Where(w => w.LastName.Contains(search) || w.RecordNo.Contains(search) || w.NationalCode.Contains(search) || w.JanbazCode.Contains(search))
                     .OrderBy(o => o.LastName).ThenBy(o => o.FirstName).ThenByDescending(o => o.ReceptionDate)
+                    .Skip(offset).Take(limit)
                     .ToListAsync();
             if (search != "")
-                total = patients.Count();
+                total = await _Context.CollectPatients.CountAsync(w => w.LastName.Contains(search) || w.RecordNo.Contains(search) || w.NationalCode.Contains(search) || w.JanbazCode.Contains(search));
             foreach (var item in patients)
                 item.Row = ++offset;
             return Json(new { totals = total, lists = patients });
