@@ -136,12 +136,13 @@ public class HisDischargeInvoiceTests(WebAppFactory factory) : IClassFixture<Web
     [Fact]
     public async Task ThePrimarysShareStaysWithinWhatIsLeftOfItsCredit()
     {
-        // credit 250000; the lines' shares take 196000 of it
+        // credit 250000; the other lines' shares take 168000 of it (the line's own old share is
+        // replaced, not spent)
         var stay = await Admit("سقف بیمه", maxCredit1: 250000);
         await stay.Browser.Get($"/HIS/DischargeInvoice/ChangeServiceEventQtys?serviceEventId={stay.EcgLine}&admissionId={stay.AdmissionId}", ajax: true);
         await ChangeQty(stay, stay.EcgLine, "5");
         var ecg = Line(stay.EcgLine);
-        Assert.Equal((200000m, 54000m, 146000m, 30000m, 116000m), (ecg.TotalAmount, ecg.Insurer1ShareAmount, ecg.PatientAmount, ecg.Insurer2ShareAmount, ecg.PayAmount));
+        Assert.Equal((200000m, 82000m, 118000m, 30000m, 88000m), (ecg.TotalAmount, ecg.Insurer1ShareAmount, ecg.PatientAmount, ecg.Insurer2ShareAmount, ecg.PayAmount));
     }
 
     [Fact]

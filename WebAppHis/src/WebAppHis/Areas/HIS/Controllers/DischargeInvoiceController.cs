@@ -58,12 +58,13 @@ namespace WebAppHis.Areas.HIS.Controllers
             TableFieldsViewModel vm = new TableFieldsViewModel(areaName, controllerName, EnumExtensions.GetClassDescription(typeof(Locations)), 0, "", id.ToString(), "_Tabs", "");
             if (id != 0)
             {
+                int plid = GetParentLocationIdFromSession();
                 var model = await _context.Admissions
                 .Include(i => i.Patients)
                 .Include(i => i.Locations).ThenInclude(t => t.locations)
                 .Include(i => i.Insurers)
                 .Include(i => i.Insurers2)
-                .FirstOrDefaultAsync(w => w.Id == id);
+                .FirstOrDefaultAsync(w => w.Id == id && w.Locations.ParentLocationID == plid);
 
                 if (model != null)
                 {
@@ -183,7 +184,9 @@ namespace WebAppHis.Areas.HIS.Controllers
 
         public async Task<IActionResult> RenderService(long id)
         {
+            int plid = GetParentLocationIdFromSession();
             var model = await _context.Admissions.Where(w => w.Id == id)
+             .Where(w => w.Locations.ParentLocationID == plid)
              .Include(i => i.Patients)
              .Include(i => i.ServiceEvents)
              .FirstOrDefaultAsync();
@@ -271,7 +274,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var maxCredit1 = service.Admission.MaxCreditInsurer1;
             var maxCredit2 = service.Admission.MaxCreditInsurer2;
-            var serviceAmount = model.Select(s => new { s.Insurer1ShareAmount, s.Insurer2ShareAmount });
+            var serviceAmount = model.Where(w => w.IsActive && w.Id != service.Id).Select(s => new { s.Insurer1ShareAmount, s.Insurer2ShareAmount });
             if (serviceAmount.Any())
             {
                 maxCredit1 = maxCredit1 > 0 ? maxCredit1 - serviceAmount.Sum(c => (decimal?)c.Insurer1ShareAmount) : maxCredit1;
