@@ -44,6 +44,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                 var inpAdmissions = new List<AdmissionWardDetail>();
                 foreach (var item in currentAdmissions)
                 {
+                    if (!admissionWardDetails.Any(w => w.AdmissionId == item.Id))
+                        continue;
                     var admission = new Admission
                     {
                         PatientID = item.PatientID,
