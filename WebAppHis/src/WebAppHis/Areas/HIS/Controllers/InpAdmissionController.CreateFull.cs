@@ -78,7 +78,11 @@ namespace WebAppHis.Areas.HIS.Controllers
                     // parent location. Either one may be missing from the result.
                     var insurers = await _context.InsurersLocations.Where(w => w.LocationId == plid).Where(w => w.InsurerId == viewmodel.InsurerId || w.InsurerId == viewmodel.InsurerId2).Include(i => i.Insurers).ToListAsync();
                     if (!insurers.Any())
+                    {
+                        TempData["notification"] = "پذیرش انجام نشد. خطا هنگام ذخیره سازی";
                         ModelState.AddModelError("", "خطا در خواندن اطلاعات پذیرش بیمار. اطلاعات بیمه مرکز خوانده نشده است.");
+                        return PartialView("_CreateFull", viewmodel);
+                    }
                     // InsurerId 0 is stored as 1. The "0000000000" national code forces id 1 on
                     // both insurers.
                     Admission admit = new Admission
@@ -93,7 +97,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                         ValidityDate = viewmodel.PersianInsurerValidityDate.ConvertShamsiToMiladi(),
                         InsurerID2 = viewmodel.NationalCode == "0000000000" ? 1 : viewmodel.InsurerId2 == 0 ? 1 : viewmodel.InsurerId2,
                         InsuranceNo2 = viewmodel.InsurerId2 == 1 ? null : viewmodel.InsuranceNo2.HasValue(true) ? viewmodel.InsuranceNo2 : null,
-                        InsuranceSerialNo2 = viewmodel.InsurerId2 == 1 ? null : viewmodel.InsuranceNo2.HasValue(true) ? viewmodel.InsuranceNo2 : null,
+                        InsuranceSerialNo2 = viewmodel.InsurerId2 == 1 ? null : viewmodel.InsuranceSerialNo2.HasValue(true) ? viewmodel.InsuranceSerialNo2 : null,
                         DoctorID = viewmodel.DoctorId,
                         AdmittingDoctorId = viewmodel.AdmittingDoctorId,
                         ReferringDoctorId = viewmodel.ReferringDoctorId,
