@@ -144,8 +144,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                                 : null,
                         InsuranceSerialNo2 = viewmodel.InsurerId2 == 1
                             ? null
-                            : viewmodel.InsuranceNo2.HasValue(true)
-                                ? viewmodel.InsuranceNo2
+                            : viewmodel.InsuranceSerialNo2.HasValue(true)
+                                ? viewmodel.InsuranceSerialNo2
                                 : null,
 
                         //Doctor
@@ -306,14 +306,14 @@ namespace WebAppHis.Areas.HIS.Controllers
 
 
                     var bed = bed_ward.Where(w=>w.Id==viewmodel.BedId).SingleOrDefault();
-                    if (bed == null)
+                    if (bed == null || (bed.BedStatusType ?? BedStatusType.Empty) != BedStatusType.Empty)
                     {
                         TempData["notification"] = "پذیرش انجام نشد. خطا هنگام ذخیره سازی";
                         ModelState.AddModelError("", "پذیرش انجام نشد. خطا هنگام ذخیره سازی");
                         return PartialView("_CreateAldavo", viewmodel);
                     }
 
-                    // Only beds in Normal status are offered in the bed list below, so a reserved
+                    // Only beds in Empty status are offered in the bed list below, so a reserved
                     // bed drops out of the choices.
                     bed.BedStatusType = BedStatusType.Block;
                     _context.Update(bed);
