@@ -254,4 +254,18 @@ public class HisInpatientAdmissionTests(WebAppFactory factory) : IClassFixture<W
         Assert.Contains("پذیرش انجام نشد. خطا هنگام ذخیره سازی", s.Browser.LastPage);
         Assert.Empty(factory.Query(db => db.Admissions.Where(a => a.PatientID == other.Id).ToList()));
     }
+
+    [Fact]
+    public async Task TheBackOfficeFormKeepsTheRecordAWardWithItsOwnDocumentsGaveThePatient()
+    {
+        var s = await OpenStation("سند بخش");
+        factory.Query(db => db.Locations.Where(l => l.Id == s.WardId).ExecuteUpdate(u => u.SetProperty(l => l.IsSepratedDocuments, true)));
+        var patient = AddPatient("سند دار");
+        factory.Add(new PatientRecords { RecordNo = "770", NationalCode = patient.NationalCode, PatientID = patient.Id, LocationID = s.WardId });
+
+        await s.Browser.Get($"/HIS/InpAdmission/Create?locationId={s.WardId}", ajax: true);
+        await s.Browser.Post($"/HIS/InpAdmission/CreateInpQuanoria?locationId={s.WardId}", Form(s, s.Beds[0], Known(patient)));
+        Assert.Contains(Valid, s.Browser.LastPage);
+        Assert.Equal("770", Assert.Single(factory.Query(db => db.PatientRecords.Where(r => r.PatientID == patient.Id).ToList())).RecordNo);
+    }
 }

@@ -114,7 +114,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 var locId = location.IsSepratedDocuments.GetValueOrDefault() ? location.Id :
                         location.ParentLocationID.GetValueOrDefault(1);
 
-                var recordNo = await _context.PatientRecords.Where(w => w.NationalCode == vm.NationalCode && w.LocationID == plid).FirstOrDefaultAsync();
+                var recordNo = await _context.PatientRecords.Where(w => w.NationalCode == vm.NationalCode && w.LocationID == locId).FirstOrDefaultAsync();
 
                 if (recordNo == null)
                 {
@@ -181,7 +181,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
 
                 var bed = bed_ward.Where(w => w.Id == vm.BedId).SingleOrDefault();
-                if (bed == null)
+                if (bed == null || (bed.BedStatusType ?? BedStatusType.Empty) != BedStatusType.Empty)
                 {
                     TempData["notification"] = "پذیرش انجام نشد. خطا هنگام ذخیره سازی";
                     ModelState.AddModelError("", "پذیرش انجام نشد. خطا هنگام ذخیره سازی");
