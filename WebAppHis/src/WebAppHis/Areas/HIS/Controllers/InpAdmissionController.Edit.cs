@@ -155,6 +155,7 @@ public partial class InpAdmissionController : BaseHisController
             }
 
             model.UnknownPatientName = vm.UnknownPatientName;
+            model.Insurer2Percent = vm.Insurer2Percent;
             model.InsuranceNo = vm.InsuranceNo;
             model.InsuranceSerialNo = vm.InsuranceSerialNo1;
             model.InsuranceNo2 = vm.InsuranceNo2;
