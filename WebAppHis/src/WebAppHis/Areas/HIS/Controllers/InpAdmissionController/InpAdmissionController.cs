@@ -41,11 +41,11 @@ namespace WebAppHis.Areas.HIS.Controllers
             // does not match.
             ViewBag.IsReceptionist = false;
 
-            ViewBag.IsValidGetIndicators = User.IsInRole("SuperAdmin|Manager");
+            ViewBag.IsValidGetIndicators = User.IsInRole("SuperAdmin") || User.IsInRole("Manager");
 
             // The receptionist view applies only to users who are not also in the
-            // "SuperAdmin|Manager" role checked above.
-            if (User.IsInRole("Receptionist") && !User.IsInRole("SuperAdmin|Manager"))
+            // "SuperAdmin" or "Manager" role checked above.
+            if (User.IsInRole("Receptionist") && !User.IsInRole("SuperAdmin") && !User.IsInRole("Manager"))
             {
                 ViewBag.IsReceptionist = true;
             }
