@@ -52,8 +52,9 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             var model = await _context.JanbazOffice.Where(w => w.JanbazOfficeName.Contains(search))
                .OrderBy(o => o.JanbazOfficeName)
+               .Skip(offset).Take(limit)
                .ToListAsync();
-            if (search != "") total = model.Count();
+            if (search != "") total = await _context.JanbazOffice.CountAsync(w => w.JanbazOfficeName.Contains(search));
 
 
             foreach (var item in model)
