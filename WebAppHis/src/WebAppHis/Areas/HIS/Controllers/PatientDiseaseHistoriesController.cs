@@ -32,7 +32,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .Where(w=>w.PatientId == id)
                 .FirstOrDefaultAsync();
             
-            return View();
+            return View(model);
         }
 
         [HttpPost]
