@@ -110,10 +110,14 @@ namespace WebAppHis.Areas.HIS.Controllers
                     .Include(p => p.Patients)
                     .ThenInclude(t => t.PatientRecords)
                     .Where(w => w.LocationID == locationId)
-                    .Where(w => userId != null ? w.InsertedBy.Contains(userId) :
-                        w.InsertedBy != null)
                     .Where(w => w.InsertDate.Date == insertDate.Date)
+                    .Where(w => w.Patients.FirstName.Contains(search) ||
+                                w.Patients.LastName.Contains(search) ||
+                                w.UnknownPatientName.Contains(search) ||
+                                w.Patients.NationalCode.Contains(search) ||
+                                w.Id.ToString() == search)
                     .CountAsync();
+            if (limit == 0) limit = total;
 
             if (sort == "نام بیمار")
             {
@@ -165,8 +169,6 @@ namespace WebAppHis.Areas.HIS.Controllers
                     insertDate, userId);
 
 
-            if (search != "") total = model.Count;
-            if (limit == 0) limit = total;
 
             return Json(new { total = total, rows = model });
         }
@@ -184,6 +186,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .ThenInclude(t => t.PatientRecords)
                 .Include(i => i.InserterUser)
                 .Where(w => w.LocationID == locationid)
+                .Where(w => w.InsertDate.Date == insertdate.Date)
                 .Where(w => w.ServiceEvents.Any(w => w.IsActive))
                 .Where(w => w.IsActive)
                 .Where(w => w.Patients.FirstName.Contains(searchText) ||
@@ -261,7 +264,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     NationalCode = s.Patients.NationalCode,
                     LocationName = s.Locations.LocationName,
                     ServiceEvents = s.ServiceEvents.Any()
-                        ? s.ServiceEvents.Select(s => new RenderServiceEventAnsweringViewmodel()
+                        ? s.ServiceEvents.Where(w => w.IsActive).Select(s => new RenderServiceEventAnsweringViewmodel()
                         {
                             ServiceEventId = s.Id,
                             MasterServiceId = s.MasterServiceId,
