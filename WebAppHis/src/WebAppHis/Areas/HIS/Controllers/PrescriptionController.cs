@@ -96,9 +96,6 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
                 model = await GetPaginateData(offset, limit, "InsertDate desc", search, locationId, fromDate, toDate, inBedIds);
                 break;
         }
-        if (search != "")
-            total = model.Count();
-
         if (limit == 0)
             limit = total;
 
@@ -118,6 +115,8 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
             .Where(w => w.Admission.DischargeType == DischargeType.Bedriden)
             .Where(w => w.Admission.Patients.LastName.Contains(searchText) || w.AdmissionId.ToString() == searchText)
             .OrderBy(orderBy)
+            .Skip(offset)
+            .Take(limit > 0 ? limit : int.MaxValue)
             .Select(s => new PrescriptionIndexViewmodel
             {
                 AdmissionId = s.AdmissionId,
@@ -650,7 +649,7 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
         foreach (var item in prescriptionSettings)
         {
             ViewData[$"SubCate{item.GroupCategoryId}"] =
-            new SelectList(subCategories.Where(w => w.IsDrug == item.IsDrugGroup),
+            new SelectList(subCategories.Where(w => w.IsDrug == item.IsDrugGroup).Where(w => w.GroupCategoryID == item.GroupCategoryId),
             "Id", "SubCategoryName", 1);
         }
         return PartialView(prescriptionSettings);
