@@ -72,13 +72,14 @@ public class RoutineServiceController : BaseHisController
         if (limit == 0) limit = item;
         var filter = item;
         var listOfItems  = await _context.RoutineService.Where(w => w.LocationId == LocationId).Include(i => i.Locations)
-            .Where(w => w.Title.Contains(search)).OrderBy(o => o.Title)
+            .Where(w => w.Title.Contains(search)).OrderBy(o => o.Title).Skip(offset).Take(limit)
             .Select(s => new RoutineServiceViewmodel(LocationId)
             {
                 Id = s.Id, IsActive = s.IsActive, Title = s.Title, LocationId = s.LocationId
             })
             .ToListAsync();
-        if (search != "") filter = listOfItems.Count();
+        if (search != "") filter = await _context.RoutineService.Where(w => w.LocationId == LocationId)
+            .Where(w => w.Title.Contains(search)).CountAsync();
         foreach (var item1 in listOfItems)
         {
             var row = offset + 1;
