@@ -70,8 +70,6 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
 
 
 
-            if (search != "")
-                totalcount = list.Count();
             foreach (var item in list)
                 item.Row = ++offset;
 
