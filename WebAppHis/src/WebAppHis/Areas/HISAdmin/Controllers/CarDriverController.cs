@@ -80,7 +80,7 @@ public class CarDriverController : BaseController
                 })
                 .Skip(offset).Take(limit).ToListAsync();
             if (search != "")
-                totalCount = list.Count();
+                totalCount = Math.Max(totalCount, list.Count());
             foreach (var item in list)
                 item.Row = ++offset;
             return Json(new { total = totalCount, rows = list });
