@@ -83,7 +83,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                     PersianTableName = s.PersianTableName,
                     PersianInsertDate = s.DateTime.ConvertMiladiToShamsi("")
                 }).Skip(offset).Take(limit).ToListAsync();
-            if (search != "") totalcount = list.Count();
+            if (search != "") totalcount = Math.Max(totalcount, list.Count());
             foreach (var item in list)
                 item.Row = ++offset;
 
