@@ -146,6 +146,17 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
     }
 
     [Fact]
+    public async Task ASearchReportsAllItsMatchesNotOnlyThoseOfThePage()
+    {
+        var (browser, _) = await AdminAtWork();
+        foreach (var name in new[] { "آسم خفیف", "آسم شدید", "آسم مزمن" })
+            factory.Add(new DiseaseHistory { DiseaseName = name });
+
+        await browser.Get("/HISAdmin/DiseaseHistories/GetData?offset=0&limit=2&search=آسم", ajax: true);
+        Assert.StartsWith("{\"total\":3,", browser.LastPage);
+    }
+
+    [Fact]
     public async Task AdminBuildsTheSurgeryHistoryTree()
     {
         var (browser, _) = await AdminAtWork();

@@ -86,9 +86,8 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             else
                 list = await GetPaginateAsync(offset, limit, "DiseaseName ", search);
 
-            // When a search is given, total is replaced by the number of rows in the returned
-            // page.
-            if (search != "") total = list.Count();
+            // When a search is given, total is replaced by the number of matching rows.
+            if (search != "") total = await _Context.DiseaseHistory.CountAsync(w => w.DiseaseName.Contains(search));
 
             var tm = new { total = total, rows = list };
             return Json(tm);
