@@ -67,13 +67,13 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             }).
                Skip(offset).Take(limit).ToListAsync();
 
-            // total is the number of rows in the returned page, and 0 when the page is empty.
-            int total = list.Any() ? list.Count : 0;
+            // total is the number of rows matching the filter, across all pages.
+            int total = await _context.DoctorFieldCategories.CountAsync(w => search != "" ? w.FieldName.Contains(search) : w.Id > 0);
 
             search = string.IsNullOrEmpty(search) ? "" : search.CleanString();
             if (limit == 0) limit = total;
             if (search != "")
-                total = list.Count();
+                total = await _context.DoctorFieldCategories.CountAsync(w => w.FieldName.Contains(search));
             foreach (var item in list)
             {
                 // Row numbers continue from offset, so the second page of 10 starts at 11.
