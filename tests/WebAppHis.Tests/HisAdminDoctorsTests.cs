@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.Json;
 using Data;
 using Entities.HIS;
 using Entities.IdentityEntities;
@@ -163,6 +164,20 @@ public class HisAdminDoctorsTests(WebAppFactory factory) : IClassFixture<WebAppF
         Assert.Contains($"name=\"DoctorFieldId\" value=\"{field.Id}\"", browser.LastPage);
         await browser.Post("/HISAdmin/DoctorFieldServices/Delete", new(keys));
         Assert.False(factory.Query(db => db.DoctorFieldServices.Any(d => d.LocationId == ward.Id)));
+    }
+
+    [Fact]
+    public async Task TheSpecialtiesOfAWardArePagedAndTheTotalCountsThemAll()
+    {
+        var (browser, centre) = await SignIn();
+        var ward = AddWard(centre, "بخش گوش و حلق");
+        var (_, sub, _) = AddServiceGroup("شنوایی");
+        foreach (var name in new[] { "گوش و حلق و بینی", "گوش شناسی" })
+            factory.Add(new DoctorFieldService { LocationId = ward.Id, SubCategoryId = sub.Id, DoctorFieldId = factory.Add(new DoctorFieldCategory { FieldName = name }).Id });
+
+        await browser.Get("/HISAdmin/DoctorFieldServices/GetData?offset=0&limit=1&search=گوش", ajax: true);
+        var page = JsonDocument.Parse(browser.LastPage).RootElement;
+        Assert.Equal((2, 1), (page.GetProperty("total").GetInt32(), page.GetProperty("list").GetArrayLength()));
     }
 
     [Fact]

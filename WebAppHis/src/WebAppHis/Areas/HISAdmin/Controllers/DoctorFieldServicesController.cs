@@ -63,7 +63,7 @@ public class DoctorFieldServicesController : BaseVELTEVEXController
             DoctorFieldId = s.DoctorFieldId,
         }).Distinct().CountAsync();
 
-        var list = await model.Include(i => i.DoctorFieldCategory).Select(s => new DoctorFieldServiceViewmodel
+        var query = model.Include(i => i.DoctorFieldCategory).Select(s => new
         {
             DoctorFieldId = s.DoctorFieldCategory.Id,
             DoctorFieldCategoryName = s.DoctorFieldCategory.FieldName,
@@ -73,14 +73,29 @@ public class DoctorFieldServicesController : BaseVELTEVEXController
             IsActive = s.IsActive,
             ParentLocationId = s.Locations.ParentLocationID,
             LocationName =s.Locations.LocationName,
-            PersianUpdateDate = s.UpdateDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
-            PersianInsertDate = s.InsertDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
-        }).Where(w => w.DoctorFieldCategoryName.Contains(search)).Distinct().OrderBy(o => o.LocationName).ThenBy(o => o.DoctorFieldCategoryName).ToListAsync();
+            UpdateDate = s.UpdateDate,
+            InsertDate = s.InsertDate,
+        }).Where(w => w.DoctorFieldCategoryName.Contains(search)).Distinct();
 
         if (search != "")
         {
-            total = list.Count;
+            total = await query.CountAsync();
         }
+
+        var list = (await query.OrderBy(o => o.LocationName).ThenBy(o => o.DoctorFieldCategoryName).Skip(offset).Take(limit == 0 ? int.MaxValue : limit).ToListAsync())
+            .Select(s => new DoctorFieldServiceViewmodel
+            {
+                DoctorFieldId = s.DoctorFieldId,
+                DoctorFieldCategoryName = s.DoctorFieldCategoryName,
+                LocationId = s.LocationId,
+                InsertBy = s.InsertBy,
+                UpdateBy = s.UpdateBy,
+                IsActive = s.IsActive,
+                ParentLocationId = s.ParentLocationId,
+                LocationName = s.LocationName,
+                PersianUpdateDate = s.UpdateDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
+                PersianInsertDate = s.InsertDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
+            }).ToList();
         foreach (var fl in list)
         {
             fl.Row = ++offset;
