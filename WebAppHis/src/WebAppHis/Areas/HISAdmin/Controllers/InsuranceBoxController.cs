@@ -69,7 +69,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                     Code = s.Code,
                     Description = s.Description
                 }).Skip(offset).Take(limit).ToListAsync();
-            if (search != "") totalcount = list.Count();
+            if (search != "") totalcount = await _context.InsuranceBox.Where(w => w.Name.Contains(search)).CountAsync();
             foreach (var item in list)
                 item.Row = ++offset;
             return Json(new { total = totalcount, rows = list });
