@@ -85,7 +85,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                     ? (s.InsurerHistoryDetails.FirstOrDefault()!.IsDiffrentInsurerPercent ?? false) ? (s.InsurerHistoryDetails.FirstOrDefault()!.DiffrentInsurerPercent ?? 0) : 0
                     : 0
             }).ToListAsync();
-            int total = model.Count();
+            int total = await _context.InsurerHistories.Where(w => w.InsurersLocationsId == insurerLocationId && w.InsurerId == insurerId).Where(w => w.HistoryName.Contains(search)).CountAsync();
 
             if (limit == 0)
                 limit = total;
@@ -94,7 +94,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 item.Row = ++offset;
             }
             if (search != "")
-                total = model.Count();
+                total = await _context.InsurerHistories.Where(w => w.InsurersLocationsId == insurerLocationId && w.InsurerId == insurerId).Where(w => w.HistoryName.Contains(search)).CountAsync();
             return Json(new { total, rows = model });
         }
         [HttpGet]
