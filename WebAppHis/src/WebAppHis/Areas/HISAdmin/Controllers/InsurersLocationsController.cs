@@ -68,7 +68,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             string controllerName = ControllerContext.RouteData.Values["controller"]?.ToString();
             var work = await _workTable.CreateUserPageHistory(typeof(InsurersLocations).GetClassDescription(), areaName, controllerName, actionName);
             ViewBag.TableFieldsViewModel = new TableFieldsViewModel(areaName, controllerName, "اختصاص بیمه به مراکز", id,
-                validLocations.FirstOrDefault(f=>f.Id== id).LocationName,"","_Table","");
+                validLocations.FirstOrDefault(f=>f.Id== id)?.LocationName,"","_Table","");
             return View("IndexPublic1");
         }
         public async Task<IActionResult> GetData(string search, string order, int offset, int limit, string sort, int locationID)
@@ -83,7 +83,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
 
             var insurer = await GetPaginateInsurersLocationsAsync(offset, limit, "InsurerName", search, locationID);
 
-            if (search != "") total = insurer.Count();
+            if (search != "") total = await _context.InsurersLocations.Where(w => w.LocationId == locationID && w.Insurers.InsurerName.Contains(search)).CountAsync();
 
             return Json(new { total, rows = insurer });
         }
@@ -265,7 +265,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 InsurerName = model.Insurers.InsurerName
             };
 
-            return View();
+            return View(vm);
         }
 
         [HttpPost]
@@ -304,7 +304,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                     ModelState.AddModelError("", "بیمه اصلی داده ای برای کپی کردن ندارد");
                     return View();
                 }
-                var servicesOfContract = await _context.MasterServiceInsuranceContract.Where(w => w.InsurerlocationId == vm.InsurersLocationsID).ToListAsync();
+                var servicesOfContract = await _context.MasterServiceInsuranceContract.Where(w => w.InsurerlocationId == vm.DupblicationInsurerId).ToListAsync();
                 if (servicesOfContract.Any())
                 {
                     _context.MasterServiceInsuranceContract.RemoveRange(servicesOfContract);
@@ -414,7 +414,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                        .Where(w => w.HistoryName.Contains(search))
                        .OrderBy(o => o.HistoryName)
                        .Skip(offset)
-                       .Take(limit)
+                       .Take(limit == 0 ? int.MaxValue : limit)
                        .Select(s => new InsurerHistoriesViewModel()
                        {
                            InsurerHistoryID = s.Id,
@@ -442,13 +442,13 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                            : 0
                        })
                        .ToListAsync();
-            var total = model.Count();
+            var total = await _context.InsurerHistories.Where(w => w.InsurersLocationsId == insurerLocationId && w.InsurerId == insurerId).CountAsync();
 
             if (limit == 0)
                 limit = total;
             foreach (var item in model)
                 item.Row = ++offset;
-            if (search != "") total = model.Count();
+            if (search != "") total = await _context.InsurerHistories.Where(w => w.InsurersLocationsId == insurerLocationId && w.InsurerId == insurerId && w.HistoryName.Contains(search)).CountAsync();
 
             return Json(new { total, rows = model });
 
