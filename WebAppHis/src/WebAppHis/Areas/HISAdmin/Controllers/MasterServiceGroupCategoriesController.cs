@@ -83,7 +83,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 }).ToListAsync();
             if (search != "")
             {
-                total = model.Count();
+                total = await _context.MasterServiceGroupCategory.CountAsync(w => w.GroupCategoryName.Contains(search));
             }
 
             foreach (var item in model) { item.Row = ++offset; }
@@ -181,6 +181,10 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
 
                     }
 
+                }
+                else if (MasterServiceGroupCategoryNameExists(vm.GroupCategoryName))
+                {
+                    this.ModelState.AddModelError("", "نام تکراری است");
                 }
                 else
                 {
