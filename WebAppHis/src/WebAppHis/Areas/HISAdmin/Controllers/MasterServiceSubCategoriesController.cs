@@ -72,7 +72,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 .ToListAsync();
 
             if (search != "")
-                total = model.Count();
+                total = await _context.MasterServiceSubCategory.CountAsync(w => w.SubCategoryName.Contains(search));
 
             foreach (var item in model)
                 item.Row = ++offset;
@@ -206,7 +206,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             }
             else
             {
-                var groupCategoryID = new SelectList(await GetGroupCategory(), "Id", "GroupCategoryName", viewmodel.GroupCategoryID);
+                ViewBag.GroupCategoryID = new SelectList(await GetGroupCategory(), "Id", "GroupCategoryName", viewmodel.GroupCategoryID);
             }
             return View("_RenderCategory", viewmodel);
         }
