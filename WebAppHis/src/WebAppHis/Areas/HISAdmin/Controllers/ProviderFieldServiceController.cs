@@ -58,7 +58,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             int plid = GetParentLocationIdFromSession();
             search = string.IsNullOrWhiteSpace(search) ? "" : search.CleanString();
             var model = _context.ProviderFieldService.Include(l => l.Locations).Include(i => i.User).Where(w => w.Locations.ParentLocationID == plid).Where(w => w.User.LastName.Contains(search) || w.User.FirstName.Contains(search));
-            int total = await model.Select(s =>new ProviderFieldServiceViewmodel{ LocationId = s.LocationId }).Distinct().CountAsync();
+            int total = await model.Select(s =>new ProviderFieldServiceViewmodel{ LocationId = s.LocationId, UserId = s.UserId }).Distinct().CountAsync();
 
             var curr = await model.Select(s => new ProviderFieldServiceViewmodel
             {
@@ -72,9 +72,8 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 LocationName = s.Locations.LocationName,
                 UserId = s.UserId,
                 UserFullName = s.User.FirstName + " " + s.User.LastName
-            }).Distinct().OrderBy(o => o.LocationName).ThenBy(o => o.UserFullName).ToListAsync();
+            }).Distinct().OrderBy(o => o.LocationName).ThenBy(o => o.UserFullName).Skip(offset).Take(limit == 0 ? int.MaxValue : limit).ToListAsync();
             
-            if (search != "") { total = curr.Count(); }
             foreach (var pw in curr) pw.Row = ++offset;
             return Json(new { total, rows = curr });
 
