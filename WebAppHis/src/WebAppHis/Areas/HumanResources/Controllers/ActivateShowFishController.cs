@@ -60,7 +60,8 @@ namespace WebAppHis.Areas.HumanResources.Controllers
             }
             else
                 t = await GetPaginateActivateShowFishAsync(offset, limit, "Year_ desc , PersianMonth desc", search);
-            int total = t.Count();
+            var locationId = GetParentLocationIdFromSession();
+            int total = await _context.ActivateFishSalary.AsNoTracking().CountAsync(w => w.LocationId == locationId);
             if (limit == 0) limit = total;
             return Json(new { total = total, rows = t });
         }
