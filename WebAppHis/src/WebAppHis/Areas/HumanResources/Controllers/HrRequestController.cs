@@ -245,6 +245,7 @@ namespace WebAppHis.Areas.HumanResources.Controllers
 
 
         [HttpPost, ActionName("Delete")]
+        [ValidateAntiForgeryToken]
         public async Task<IActionResult> DeleteConfirmed(HrRequestViewmodel vm)
         {
             // The post re-reads the request instead of trusting the form, so a request that left
