@@ -81,8 +81,8 @@ public class HumanResourceController : BaseHumanResourceController
         var toDate = date.ToDate.ConvertMiladiToShamsi("yyyy/MM/dd");
         var marriageDate = await _context.Users
          .Where(m => m.MaritalStatus == Entities.Person.MaritalStatus.Married && m.MarriageDate != default(DateTime)
-             && m.MarriageDate >= (date.FromDate)
-             && m.MarriageDate <= (date.ToDate))
+             && ((DateTime)m.MarriageDate).Month == date.FromDate.Month
+             && ((DateTime)m.MarriageDate).Day == date.FromDate.Day)
          .Select(s => new UsersViewModel
          {
              PersianMarriageDate = s.MarriageDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
@@ -95,10 +95,12 @@ public class HumanResourceController : BaseHumanResourceController
         var viewModel = new BirthDateMarriageDateViewModel
         {
             BirthDate = await _context.Users
-            .Where(w => ((DateTime)w.BirthDate).Month == date.FromDate.Month &&
-                        ((DateTime)w.BirthDate).Day >= date.FromDate.Day ||
+            .Where(w => (((DateTime)w.BirthDate).Month == date.FromDate.Month &&
+                        ((DateTime)w.BirthDate).Day >= date.FromDate.Day &&
+                        (date.FromDate.Month != date.ToDate.Month || ((DateTime)w.BirthDate).Day <= date.ToDate.Day)) ||
 
-                        (((DateTime)w.BirthDate).Month == date.ToDate.Month &&
+                        (date.FromDate.Month != date.ToDate.Month &&
+                        ((DateTime)w.BirthDate).Month == date.ToDate.Month &&
                         ((DateTime)w.BirthDate).Day <= date.ToDate.Day))
             .Select(s => new UsersViewModel
             {
@@ -204,7 +206,6 @@ public class HumanResourceController : BaseHumanResourceController
         }).Skip(offset).Take(limit).ToListAsync();
 
         if (!result.Any()) return Json("");
-        if (search != "") totalCount = result.Count();
         foreach (var let in result)
         {
             let.Row = ++offset;
@@ -274,6 +275,8 @@ public class HumanResourceController : BaseHumanResourceController
     [HttpPost]
     [Common.Attributes.AjaxOnlyAttribute]
     [ValidateAntiForgeryToken]
+    [DisplayName("تایید درخواست")]
+    [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> CreateOrUpdateRequest(HrRequestCeViewmodel vm)
     {
          if (this.ModelState.IsValid)
@@ -368,6 +371,7 @@ public class HumanResourceController : BaseHumanResourceController
     }
 
    
+    [NonAction]
     public async Task<object> GetStoredProcedureDataByRequestId(int requestId, string storedProcedureName, CancellationToken cancellationToken)
     {
         var dic = new Dictionary<string, object>();
