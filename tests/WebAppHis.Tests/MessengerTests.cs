@@ -222,4 +222,18 @@ public class MessengerTests(WebAppFactory factory) : IClassFixture<WebAppFactory
         await admin.Get($"{Messenger}/RemoveFile?id={message.InternalMessageFile.Single().Id}&msgId={message.Id + 1}");
         Assert.Equal("false", admin.LastPage);
     }
+
+    [Fact]
+    public async Task AMessageOfAnotherUserIsNeitherShownNorItsFileGiven()
+    {
+        var (admin, _, clerkId) = await AdminAndClerk(NationalCodes.New(), "کاظمی");
+        await Compose(admin, clerkId, "سری", "ارسال", ("b.png", "image/png", Png));
+        var message = Message("سری");
+        var other = await AdminAndClerk(NationalCodes.New(), "حسینی");
+
+        Assert.Equal(HttpStatusCode.NotFound, (await other.Clerk.Get($"{Messenger}/Details?id={message.Id}", ajax: true)).StatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, (await other.Clerk.Get($"{Messenger}/GetMessageInfo?id={message.Id}", ajax: true)).StatusCode);
+        var download = await other.Clerk.Client.GetAsync($"{Messenger}/DownloadFileFromDatabase?id={message.InternalMessageFile.Single().Id}&msgId={message.Id}");
+        Assert.Equal(HttpStatusCode.NotFound, download.StatusCode);
+    }
 }

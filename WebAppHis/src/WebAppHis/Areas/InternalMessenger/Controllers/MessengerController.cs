@@ -79,9 +79,6 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
             else
                 model = await GetInboxDataAsync(offset, limit, "InternalMessage.SendDateTime desc", search, userId);
 
-            if (search != "")
-                total = model.Count();
-
             if (limit == 0)
                 limit = total;
             return Json(new { total, model });
@@ -158,9 +155,6 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
 
             else
                 model = await GetOutboxDataAsync(offset, limit, "SendDateTime desc", search, userId);
-
-            if (search != "")
-            total = model.Count();
 
             if (limit == 0)
                 limit = total;
@@ -314,6 +308,8 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
 
 
             InternalMessage model = await _context.InternalMessage.Where(w => w.Id == id).Include(i => i.SenderUser).FirstOrDefaultAsync();
+            if (model == null || !await CanAccessMessage(id, currentUserId))
+                return NotFound();
 
      
             List<InternalMessageReceiver> receivers = await _context.InternalMessageReceiver.Where(w => w.MessageId == id).Include(i => i.ReceiverUser).ToListAsync();
@@ -522,7 +518,8 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
             {
                
 
-                InternalMessageReceiver baseMessage = await _context.InternalMessageReceiver.Where(w => w.MessageId == vm.MessageId).Include(i=>i.InternalMessage).Where(f=>f.ReceiverUserId == vm.SenderUserId).FirstOrDefaultAsync();
+                var currentUserId = User?.Identity?.GetUserId()!;
+                InternalMessageReceiver baseMessage = await _context.InternalMessageReceiver.Where(w => w.MessageId == vm.MessageId).Include(i=>i.InternalMessage).Where(f=>f.ReceiverUserId == currentUserId).FirstOrDefaultAsync();
                 if (baseMessage == null)
                 {
 					this.ModelState.AddModelError("", "پیام معتبر نیست");
@@ -641,6 +638,8 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
         }
         public async Task<IActionResult> DownloadFileFromDatabase(long id,long msgId)
         {
+            if (!await CanAccessMessage(msgId, User?.Identity?.GetUserId()))
+                return NotFound();
             var file = await _context.InternalMessageFiles.Where(w => w.Id == id && w.MessageId == msgId).FirstOrDefaultAsync();
             if (file == null)
                 return  null!;
@@ -650,6 +649,8 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
 
         public async Task<IActionResult> GetMessageInfo(long id)
         {
+            if (!await CanAccessMessage(id, User?.Identity?.GetUserId()))
+                return NotFound();
             var model= await _context.InternalMessageReceiver.Include(i=>i.ReceiverUser).Where(w => w.MessageId == id).Select(s => new MessageInfoViewmodel() { Id = s.Id, PersianReadDateTime = DateTimeExtensions.ConvertMiladiToShamsi(s.ReadDateTime,"yyyy/MM/dd HH:mm"), PersianReplyDateTime = DateTimeExtensions.ConvertMiladiToShamsi(s.ReplyDateTime, "yyyy/MM/dd HH:mm"), ReceiverName = s.ReceiverUser.LastName + " - " + s.ReceiverUser.FirstName }).ToListAsync();
 
             return PartialView("_MessageInfo",model);
@@ -666,6 +667,13 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
            
             return true;
         }
+        private async Task<bool> CanAccessMessage(long messageId, string? userId)
+        {
+            if (userId == null)
+                return false;
+            return await _context.InternalMessage.AnyAsync(w => w.Id == messageId && (w.SenderUserId == userId || w.InternalMessageReceiver.Any(r => r.ReceiverUserId == userId)));
+        }
+
         private async Task<List<PersonFullName>> GetUserCanReceiveMessage()
         {
             BaseVELTEVEXController baseVeltevex = new BaseVELTEVEXController(_userManager, _context);
