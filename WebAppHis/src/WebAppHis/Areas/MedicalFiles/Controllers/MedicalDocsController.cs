@@ -264,7 +264,7 @@ namespace WebAppHis.Areas.MedicalFiles.Controllers
                 return File(memoryStream.ToArray(), "application/pdf",
                     admit.NationalCode + "_" + DateTime.Now.ConvertMiladiToShamsi("yyyy-MM-dd")+ ".pdf");
             }
-            return null;
+            return NotFound();
         }
 
         public class PrintScannedDocs
