@@ -293,6 +293,20 @@ public class TurnRatingsTests(WebAppFactory factory) : IClassFixture<WebAppFacto
     }
 
     [Fact]
+    public async Task TheStockServersGoodsListCountsTheGoodsBeyondItsPage()
+    {
+        var browser = new Browser(factory);
+        await browser.SignInAtFirstCentre();
+        QuotaWard("صفحه یک", "0023456720");
+        QuotaWard("صفحه دو", "0023456738");
+
+        await browser.Get("/TurnRatings/TurnRatingRKLots/GetData?offset=0&limit=1", ajax: true);
+        var list = JsonDocument.Parse(browser.LastPage).RootElement;
+        Assert.Equal(1, list.GetProperty("rows").GetArrayLength());
+        Assert.Equal(factory.Query(db => db.TurnRatingRKLots.Count()), list.GetProperty("total").GetInt32());
+    }
+
+    [Fact]
     public async Task ThePatientListReportIsAskedAndShownThroughTheReportEngine()
     {
         var browser = new Browser(factory);

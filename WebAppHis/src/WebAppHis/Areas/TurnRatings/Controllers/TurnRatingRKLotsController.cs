@@ -83,7 +83,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                 model = await GetPaginateAsync(offset, limit, "LotName desc", search);
 
 
-            total = model.Count();
+            total = await _Context.TurnRatingRKLots.CountAsync(w => w.LotCode.Contains(search) || w.LotName.Contains(search));
 
             if (limit == 0) limit = total;
 
@@ -99,7 +99,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
         {
 
             var PrntLocstionId = GetParentLocationIdFromSession();
-            if (PrntLocstionId == 0) return null;
+            if (PrntLocstionId == 0) return new List<TurnRatingRKLotsViemodel>();
 
             if (searchText.Length > 0) searchText = searchText.CleanString();
 
@@ -193,7 +193,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             }
 
 
-            foreach (var item in RKLots.Where(w => (w.IsActive == 1)))
+            foreach (var item in RKLots.Where(w => (w.IsActive == 1) && !existLotsId.Contains(w.LotId) && !lotsList.Contains(w)))
             {
                 try
                 {
