@@ -19,7 +19,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
 {
     public partial class TurnRatingReceptionController : BaseVELTEVEXController
     {
-        private async Task<JsonResult> ExecuteSPAsync(AdmissionParamsViewModel viewmodel)
+        private async Task<List<User>> ExecuteSPAsync(AdmissionParamsViewModel viewmodel)
         {
             string Sql = "TrunRatingPatientList  @f1 @f2 @f3 @f4 ";
             string connection = SqlDataHelper.CreateConnectionString("", "FishSalary", "Veltevex_FishSalary", "");
@@ -75,7 +75,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                 // A bare throw keeps the original stack trace after logging.
                 throw;
             }
-            return null;
+            return model;
         }
     }
 }
