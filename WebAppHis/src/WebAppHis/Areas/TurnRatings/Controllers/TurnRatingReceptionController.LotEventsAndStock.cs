@@ -118,7 +118,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                 throw;
             }
             
-            return null;
+            return model.FirstOrDefault();
 
         }
 
