@@ -35,6 +35,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             {
                 return null;
             }
+            searchText = searchText ?? string.Empty;
             if (searchText.Length > 0)
             {
                 // Arabic yeh and kaf are replaced with their Persian forms so a search typed
