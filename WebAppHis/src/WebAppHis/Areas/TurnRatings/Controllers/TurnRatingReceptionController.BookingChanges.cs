@@ -24,7 +24,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
 
         var ParentLocationId = GetParentLocationIdFromSession();
 
-        Patient? givernPatient = new();
+        Patient? givernPatient = null;
         if (!string.IsNullOrEmpty(viewmodel.NationalCode))
         {
             givernPatient = await _Context.Patients.Where(w => w.NationalCode == viewmodel.NationalCode)
@@ -56,7 +56,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
             if (viewmodel.RateId != 0)
             {
                 TurnRatingReception existingReception = await _Context.TurnRatingReception.FindAsync(viewmodel.RateId);
-                if (existingReception is null)
+                if (existingReception is null || existingReception.ParentLocationId != ParentLocationId)
                     return NotFound();
 
                 if (existingReception.TurnRateStatus != TurnRateStatus.Requested)
@@ -86,7 +86,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
                             InsurerId = viewmodel.InsurerId,
                             TurnDate = viewmodel.PersianTurnDate?.ConvertShamsiToMiladi() ?? DateTime.Now,
                             LocationId = viewmodel?.ReceptionLocationId ?? ParentLocationId,
-                            ParentLocationId = viewmodel?.ParentLocationID ?? ParentLocationId,
+                            ParentLocationId = ParentLocationId,
                             ReasonId = viewmodel?.ReasonID ?? 1,
                             ProviderId = viewmodel?.ProviderID,
                             SicknessTypeId = viewmodel?.SicknessTypeId,
