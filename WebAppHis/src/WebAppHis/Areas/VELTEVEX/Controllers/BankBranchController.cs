@@ -83,7 +83,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
 					   LocationId = s.LocationId,
 					   Id = s.Id
 				   }).Skip(offset).Take(limit).ToListAsync();
-			if(search!="")
+			if(search!="" && totalCount < list.Count())
 			totalCount=list.Count();
 			foreach (var fl in list)
 				fl.Row = ++offset;
@@ -144,6 +144,11 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
 				{
 					if (vm.Id == 0)
 					{
+						if (vm.LocationId == 0 || vm.LocationId != GetParentLocationIdFromSession())
+						{
+							ModelState.AddModelError("", "داده ها معتبر نیستند");
+							return PartialView("_Render", vm);
+						}
 						var newEntity = new BankBranch()
 						{
 							Description = vm.Description,
