@@ -89,7 +89,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                 LocationId = s.LocationId
             }).Skip(offset).Take(limit).ToListAsync();
 
-            if (search != "") Total = models1.Count();
+            if (search != "") Total = await models.CountAsync();
 
             foreach (var item in models1) item.Row = ++offset;
 
