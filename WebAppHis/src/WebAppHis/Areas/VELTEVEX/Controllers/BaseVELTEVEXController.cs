@@ -428,7 +428,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
         {
             var hasLocationRoleId = await _context.LocationRoles.Where(w => locationIds.Contains(w.LocationId))
             .Include(i => i.Role).ThenInclude(t => t.Claims).Where(w => w.Role.Claims.Any(w => w.ClaimValue!.Contains(controllersName1)) ||
-            w.Role.Claims.Any(w => w.ClaimValue!.Contains(controllersName2))).Select(s => s.RoleID).ToListAsync();
+            (!string.IsNullOrEmpty(controllersName2) && w.Role.Claims.Any(w => w.ClaimValue!.Contains(controllersName2)))).Select(s => s.RoleID).ToListAsync();
             if (!hasLocationRoleId.Any()) return new List<Entities.Person.PersonFullName>();
             var res = await _context.UserRoles.Where(w => hasLocationRoleId.Contains(w.RoleId))
                 .Include(i => i.User)
@@ -444,7 +444,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             dic.Add("@locationId", locationId);
             DateTime fDate = (persianFromDate.ConvertShamsiToMiladi() ?? DateTime.Now).Date.AddDays(-1).AddHours(16);
             dic.Add("@FromDate", fDate);
-            DateTime tDate = DateTime.Now.Date.AddHours(16);
+            DateTime tDate = (persianToDate.ConvertShamsiToMiladi() ?? DateTime.Now).Date.AddHours(16);
             dic.Add("@ToDate", tDate);
             dic.Add("@PersianFromDate", fDate.ConvertMiladiToShamsi());
             dic.Add("@PersianToDate", tDate.ConvertMiladiToShamsi());
@@ -478,7 +478,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             dic.Add("@locationId", locationId);
             DateTime fDate = (persianFromDate.ConvertShamsiToMiladi() ?? DateTime.Now).Date.AddDays(-1).AddHours(16);
             dic.Add("@FromDate", fDate);
-            DateTime tDate = DateTime.Now.Date.AddHours(16);
+            DateTime tDate = (persianToDate.ConvertShamsiToMiladi() ?? DateTime.Now).Date.AddHours(16);
             dic.Add("@ToDate", tDate);
             dic.Add("@PersianFromDate", fDate.ConvertMiladiToShamsi());
             dic.Add("@PersianToDate", tDate.ConvertMiladiToShamsi());
