@@ -90,6 +90,9 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
 
                 return null;
             }
+            var validlocation = await GetPermitListLocationsAsync();
+            if (!validlocation.Any(w => w.Id == locationid))
+                return null;
             int total = await _Context.Deposits.Where(w => w.LocationID == locationid).CountAsync();
 
             if (string.IsNullOrWhiteSpace(search))
