@@ -247,6 +247,29 @@ public class VeltevexFinanceTests(WebAppFactory factory) : IClassFixture<WebAppF
     }
 
     [Fact]
+    public async Task AnInsuranceClaimIsMovedToAnotherFund()
+    {
+        var (browser, centre) = await AdminAtWork();
+        var first = factory.Add(new InsuranceBox { Name = "بیمه سلامت", Code = 3 });
+        var second = factory.Add(new InsuranceBox { Name = "نیروهای مسلح", Code = 4 });
+        var year = factory.Add(new FinancialYear { Year_ = 1390 });
+        var claim = factory.Add(new InsuranceDemand
+        {
+            LocationID = centre, InsuranceBoxId = first.Id, FinancialYearID = year.FinancialYearId, Sent = 4000000, Acceptance = 4000000,
+            SettleDate = new DateTime(2024, 7, 5), PersianSettleDate = "1403/04/15", Description = "صندوق اشتباه"
+        });
+
+        await browser.Get($"/VELTEVEX/InsuranceDemands/Render?id={claim.InsuranceDemandId}", ajax: true);
+        await browser.Post("/VELTEVEX/InsuranceDemands/CreateOrUpdate", new()
+        {
+            ["InsuranceDemandId"] = claim.InsuranceDemandId.ToString(), ["LocationID"] = centre.ToString(), ["InsuranceBoxId"] = second.Id.ToString(),
+            ["FinancialYearID"] = year.FinancialYearId.ToString(), ["PersianMonth"] = "3", ["Sent"] = "4000000", ["Acceptance"] = "4000000", ["PersianSettleDate"] = "1403/04/15", ["Description"] = "صندوق اشتباه"
+        });
+        Assert.Contains(Valid, browser.LastPage);
+        Assert.Equal(second.Id, factory.Query(db => db.InsuranceDemands.Single(d => d.InsuranceDemandId == claim.InsuranceDemandId).InsuranceBoxId));
+    }
+
+    [Fact]
     public async Task InsuranceClaimFormRefusesZeroAmountsAndAMissingDate()
     {
         var (browser, centre) = await AdminAtWork();

@@ -144,11 +144,13 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             if (locationid == 0)
                 return null;
             // تبدیل کردن مدل ورودی به مدل مورد نظر در بریگننگ سامانه مطالبات
-            var models =await _context.InsuranceDemands.Include(i => i.InsuranceBoxes).Include(i => i.FinancialYear).Include(i => i.Locations)
+            var query = _context.InsuranceDemands.Include(i => i.InsuranceBoxes).Include(i => i.FinancialYear).Include(i => i.Locations)
                 .Where(w => w.LocationID == locationid)
-                .OrderByDescending(o => o.FinancialYear.Year_)
-                .ThenBy(o => o.PersianMonth)
-                .ThenBy(o => o.InsuranceBoxes.Name)
+                .Where(w => searchText == "" || w.InsuranceBoxes.Name.Contains(searchText));
+            var ordered = orderBy == "Name" ? query.OrderBy(o => o.InsuranceBoxes.Name)
+                : orderBy == "Name desc" ? query.OrderByDescending(o => o.InsuranceBoxes.Name)
+                : query.OrderByDescending(o => o.FinancialYear.Year_).ThenBy(o => o.PersianMonth).ThenBy(o => o.InsuranceBoxes.Name);
+            var models =await ordered
                 .Select(s => new InsuranceDemandsViewModel()
                 {
                     Acceptance = s.Acceptance,
@@ -204,6 +206,8 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             if (id > 0)
             {
                 var demand = await _context.InsuranceDemands.Include(i => i.InsuranceBoxes).FirstOrDefaultAsync(w => w.InsuranceDemandId == id);
+                if (demand != null && !validlocation.Any(w => w.Id == demand.LocationID))
+                    return NotFound();
                 if (demand != null)
                 {
                     model = new InsuranceDemandsViewModel()
@@ -279,6 +283,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                     demand.FinancialYearID = viewmodel?.FinancialYearID ?? 1400;
                     demand.Remaining = viewmodel?.Remaining ?? 0;
                     demand.PersianMonth = viewmodel?.PersianMonth ?? 0;
+                    demand.InsuranceBoxId = viewmodel.InsuranceBoxId;
 
 
                     _context.InsuranceDemands.Update(demand);
