@@ -91,7 +91,7 @@ public class VeltevexDashboardsTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Matches(@"<td>مرکز الف</td>\s*<td>12</td>", browser.LastPage);
         Assert.Equal(HttpStatusCode.OK, (await browser.Get("/VELTEVEX/VeltevexIntegratedDashboard/Index2")).StatusCode);
         Assert.Contains("<td>مرکز الف81</td>", browser.LastPage);
-        Assert.Contains("[&#x27;بستری&#x27;7]", browser.LastPage);
+        Assert.Contains("[&#x27;بستری&#x27;,7]", browser.LastPage);
     }
 
     [Fact]

@@ -122,7 +122,7 @@ public class VeltevexIntegratedDashboardController : BaseVELTEVEXController
                 ReportsData data = new ReportsData();
                 data.drilldown = s.LocationName + s.ReportID.ToString();
                 data.id = s.LocationName + s.ReportID.ToString();
-                data.data = "['" + s.name + "'" + s.y.ToString() + "]";
+                data.data = "['" + s.name + "'," + s.y.ToString() + "]";
                 return data;
             }).ToList();
             ReportIndexedViewModel vm = new ReportIndexedViewModel
@@ -165,6 +165,7 @@ public class VeltevexIntegratedDashboardController : BaseVELTEVEXController
     }
 
     [HttpGet]
+    [Authorize(Policy = "DynamicPermission")]
     public async Task<bool> RemoveReportsData()
     {
         List<ReportsData> model = await _Context.ReportsData.ToListAsync();
