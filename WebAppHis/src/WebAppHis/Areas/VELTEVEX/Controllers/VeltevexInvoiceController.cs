@@ -55,6 +55,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
 
 
         [HttpGet]
+        [Authorize]
         public async Task<JsonResult> GetData(string search, string order, int offset, int limit, string sort)
         {
             List<VeltevexInVoice> invoice = new List<VeltevexInVoice>();
