@@ -109,7 +109,7 @@ END", false);
             // bounds, both inclusive. Text bounds are converted implicitly, so a date-only @toDate
             // means midnight at the start of that day. A NULL @toDate becomes the current time.
             // The Persian date parameters are only echoed back as output columns. @DoctorIds and
-            // @userId are comma-separated lists, and both are matched against DoctorID; NULL skips
+            // @userId are comma-separated lists, matched against DoctorID and InsertedBy; NULL skips
             // that filter.
             migrationBuilder.Sql(@"CREATE OR ALTER PROCEDURE rpt_GetDrugList
 @locationId int,
@@ -139,7 +139,7 @@ BEGIN
 
 		AND (@DoctorIds IS NULL OR a.DoctorID IN (SELECT value	FROM STRING_SPLIT(@DoctorIds, ',')))
 
-		AND (@userId IS NULL OR a.DoctorID IN (SELECT value	FROM STRING_SPLIT(@userId, ',')))
+		AND (@userId IS NULL OR a.InsertedBy IN (SELECT value	FROM STRING_SPLIT(@userId, ',')))
 
 		GROUP BY ms.ServiceName , l.LocationName
 	
