@@ -76,7 +76,7 @@ GROUP BY a.Id, p.FirstName, p.LastName, p.NationalCode, ar.ReasonName, d.LastNam
          a.DoctorVisitType, a.DrugStatusType, a.DrugDeliveredDateTime
 HAVING ms.IsDrug = 1 AND a.IsActive = 1;
 
--- ConsumerServicesView: migration reasonStandard (20240801), TOP (100) as LIMIT 100. The view type
+-- ConsumerServicesView: migration reasonStandard (20240801), TOP (100) PERCENT, so no limit. The view type
 -- also has Name, which the T-SQL lacks: it is built as the callers build it ("ServiceName - PersianName").
 CREATE VIEW IF NOT EXISTS ConsumerServicesView AS
 SELECT se.MasterServiceId, ms.ServiceName || IFNULL(' - ' || NULLIF(ms.PersianName, ''), '') AS Name, ms.ServiceName, ms.PersianName, a.DoctorID,
@@ -87,8 +87,7 @@ INNER JOIN ServiceEvent AS se ON ms.Id = se.MasterServiceId
 INNER JOIN Admission AS a ON se.AdmissionId = a.Id
 INNER JOIN MasterServiceGroupCategory AS msgc ON ms.GroupCategoryId = msgc.Id
 WHERE se.IsActive = 1
-GROUP BY ms.ServiceName, ms.PersianName, a.DoctorID, IFNULL(msgc.IsDrugGroup, 0), se.MasterServiceId, a.LocationID, ms.DisplayServiceName, ms.GroupCategoryId, ms.SubCategoryId
-LIMIT 100;
+GROUP BY ms.ServiceName, ms.PersianName, a.DoctorID, IFNULL(msgc.IsDrugGroup, 0), se.MasterServiceId, a.LocationID, ms.DisplayServiceName, ms.GroupCategoryId, ms.SubCategoryId;
 
 -- MasterServiceWithInsuranceHistory (helper of MasterServicePriceView): migration prive_view_isDrug
 -- (20230607). Each service under each insurer tariff of a location, with its RVU coefficients.

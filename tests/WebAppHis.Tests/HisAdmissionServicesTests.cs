@@ -354,4 +354,31 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
         await browser.Get("/HIS/Admissions/GetExpert", ajax: true);
         Assert.Equal("1", browser.LastPage);
     }
+
+    [Fact]
+    public async Task ADoctorsMostUsedServicesComeFromAllOfTheirHistory()
+    {
+        var visit = await Admit("پرمصرف");
+        var desk = visit.Desk;
+        var service1 = factory.Query(db => db.MasterServices.Single(s => s.Id == desk.Service1));
+        // A hundred and one other services used by the same doctor, in a group of their own,
+        // before the ward's visit.
+        var group = new MasterServiceGroupCategory { GroupCategoryName = "گروه دیگر پرمصرف", ServiceType = "12", IsDrugGroup = false };
+        var sub = new MasterServiceSubCategory { SubCategoryName = "دسته دیگر پرمصرف", MasterServiceGroupCategories = group };
+        factory.Query(db =>
+        {
+            db.AddRange(Enumerable.Range(1, 101).Select(i => new ServiceEvent
+            {
+                AdmissionId = visit.AdmissionId, Qty = 1, IsActive = true,
+                MasterService = new MasterService { ServiceName = $"S{i:000}", DisplayServiceName = $"S{i:000}", GroupCategory = group, SubCategory = sub, IsDrug = false }
+            }));
+            db.Add(new ServiceEvent { AdmissionId = visit.AdmissionId, MasterServiceId = desk.Service1, Qty = 1, IsActive = true });
+            return db.SaveChanges();
+        });
+
+        // The visit comes from the doctor's history (used once), not from the group's catalogue.
+        await visit.Browser.Get($"/HIS/Admissions/GetConsumerServices?doctorId={desk.DoctorId}&isDrug=false&retrieveRecord=5&categoryId={service1.GroupCategoryId}", ajax: true);
+        var used = Assert.Single(JsonSerializer.Deserialize<JsonElement[]>(visit.Browser.LastPage));
+        Assert.Equal((desk.Service1, 1), (used.GetProperty("masterServiceId").GetInt64(), used.GetProperty("counterId").GetInt32()));
+    }
 }
