@@ -85,6 +85,16 @@ public class HisAdmissionWithServiceTests(WebAppFactory factory) : IClassFixture
     }
 
     [Fact]
+    public async Task TheInsurersWebServicePasswordIsNotSentToTheBrowser()
+    {
+        var (browser, desk) = await Desk("گذرواژه");
+        WebService(desk, InsuranceWebServiceType.Rasa, "stand-in-user", "stand-in-password");
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Admissions/HasWebService?insurerId={desk.PrimaryId}", ajax: true)).StatusCode);
+        Assert.Contains("stand-in-user", browser.LastPage);
+        Assert.DoesNotContain("stand-in-password", browser.LastPage);
+    }
+
+    [Fact]
     public async Task AnIhioInsurerPricesTheServiceAndRegistersTheReceptionInSamad()
     {
         var (browser, desk) = await Desk("سلامت");

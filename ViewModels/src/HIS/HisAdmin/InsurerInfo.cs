@@ -49,6 +49,7 @@ namespace ViewModels.HIS.HisAdmin
         /// </summary>
         public InsuranceWebServiceType InsuranceWebServiceType { get; set; }
         public string WebServiceUserName { get; set; }
+        [JsonIgnore]
         public string WebServicePassword { get; set; }
         public string WebServiceEconomicCode { get; set; }
         public bool WebServiceIsActive { get; set; }
