@@ -32,7 +32,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             var connection = SqlDataHelper.CreateConnectionString(dbName, dbUserName, dbPassword, ipAddress);
             var validNationalCode = await connection.CollectionFromSql(validNatinalcodeQuery, new Dictionary<string, object>() { { "1", "1" } });
             if (validNationalCode == null || validNationalCode.Count() == 0)
-                return null;
+                return Ok();
             var existPatient = await _context.Patients.Select(s => s.NationalCode).ToListAsync();
             var counter = 0;
             var patient = new List<Entities.HIS.Patient>();
@@ -80,7 +80,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
             _context.Patients.AddRange(patient);
             await _context.SaveChangesAsync();
-            return null;
+            return Ok();
         }
         #endregion
     }
