@@ -54,7 +54,7 @@ WHERE LEN(r.NationalNo)= 10 AND dbo.[ValidateNationalCode](r.NationalNo) = 1";
 
             if (validNationalCode == null || validNationalCode.Count() == 0)
             {
-                return null;
+                return Ok();
             }
 
             var getPatientList = await connection.CollectionFromSql(SqlQuery, new Dictionary<string, object>() {
@@ -63,7 +63,7 @@ WHERE LEN(r.NationalNo)= 10 AND dbo.[ValidateNationalCode](r.NationalNo) = 1";
 
             if (getPatientList == null || getPatientList.Count() == 0)
             {
-                return null;
+                return Ok();
             }
 
             var existPatient = await _context.Patients.Select(s => s.NationalCode).ToListAsync();
@@ -136,7 +136,7 @@ WHERE LEN(r.NationalNo)= 10 AND dbo.[ValidateNationalCode](r.NationalNo) = 1";
 
             _context.Patients.AddRange(patient);
             await _context.SaveChangesAsync();
-            return null;
+            return Ok();
         }
 
     }
