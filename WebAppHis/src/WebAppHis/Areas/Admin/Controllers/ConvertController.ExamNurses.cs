@@ -39,7 +39,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                      }
             );
 
-            if (fetchData == null || !fetchData.Any()) return null;
+            if (fetchData == null || !fetchData.Any()) return Ok();
 
             var existData = await _context.Users.Select(s => s.UserName).ToListAsync();
 
