@@ -42,7 +42,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
 
 
-                if (List is null || !List.Any()) return null;
+                if (List is null || !List.Any()) return Ok();
 
                 var existService = await _context.MasterServices.Select(s => s.UserCode).ToListAsync();
 
