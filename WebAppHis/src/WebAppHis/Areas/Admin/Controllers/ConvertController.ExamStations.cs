@@ -24,7 +24,7 @@ public partial class ConvertController : Controller
         var x = 1;
         var connection = SqlDataHelper.CreateConnectionString(vm.DbName, vm.DbUserName, vm.DbPassword, vm.IPAddress);
         var fetchData = await connection.CollectionFromSql(fetchDataQuery, new Dictionary<string, object>() { { "1", "1" } });
-        if (fetchData == null || !fetchData.Any()) return null;
+        if (fetchData == null || !fetchData.Any()) return Ok();
 
         var existData = await  _context.Locations.ToListAsync();
         var existLocationName = existData.Select(s => s.LocationName).ToList();
