@@ -114,7 +114,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
                     return Json($"{countDb}  تعداد رکوردهای خوانده شده");
                 }
-                return null;
+                return Ok();
             }
 
             ViewBag.location = new SelectList(await _context.Locations.Where(w => w.ParentLocationID == null).ToListAsync(), "Id", "LocationName");
