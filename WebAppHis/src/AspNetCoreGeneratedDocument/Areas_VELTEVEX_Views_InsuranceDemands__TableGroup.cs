@@ -124,7 +124,7 @@ namespace AspNetCoreGeneratedDocument
                 "        var html = []\r\n" +
                 "        $.each(row, function (key, value) {\r\n" +
                 "            if (key != \"state\" && key != \"Id\" && key != \"نماد\" && key != \"ردیف\" && key != \"\" && key != \"PID\")\r\n" +
-                "                html.push('<p><b>' + key + ':</b> ' + numberWithCommas(value) + '</p>')\r\n" +
+                "                html.push('<p><b>' + $('<div>').text(key).html() + ':</b> ' + $('<div>').text(numberWithCommas(value)).html() + '</p>')\r\n" +
                 "        })\r\n" +
                 "        return html.join('')\r\n" +
                 "    }\r\n" +
