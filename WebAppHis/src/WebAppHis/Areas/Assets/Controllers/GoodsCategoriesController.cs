@@ -49,9 +49,10 @@ public class GoodsCategoriesController : WebAppHis.Areas.VELTEVEX.Controllers.Ba
                 CategoryID = s.CategoryID,
                 IsActive = s.IsActive
             })
+            .Skip(offset).Take(limit)
             .ToListAsync();
         if (search != "")
-            total = model.Count();
+            total = await _context.GoodsCategories.CountAsync(w => w.CategoryName.Contains(search));
         foreach (var item in model)
         {
             item.Row = offset + 1;
