@@ -64,6 +64,7 @@ public class GoodsController : BaseVELTEVEXController
             .Include(i => i.AssetsType)
             .Where(w=>w.Name.Contains(search))
             .OrderBy(o => o.Name)
+            .Skip(offset).Take(limit)
             .Select(s => new GoodsViewmodel
             {
                 Name = s.Name,
@@ -88,7 +89,7 @@ public class GoodsController : BaseVELTEVEXController
             })
 
             .ToListAsync();
- if (search!="")  rows = query.Count();
+ if (search!="")  rows = await _Context.Goods.CountAsync(w => w.Name.Contains(search));
  foreach(var item in query)
  {
      item.Row = ++offset;
