@@ -50,7 +50,7 @@ namespace WebAppHis.Areas.Assets.Controllers
             if (string.IsNullOrWhiteSpace(search)) search = "";
             if (limit == 0) limit = count;
 
-            var model = await _Context.AssetsDocuments.Where(w => w.LocationID == plid && w.DocNo.Contains(search)).OrderBy(o => o.DocDate).Select(s => new AssetsDocumentsViewmodel()
+            var model = await _Context.AssetsDocuments.Where(w => w.LocationID == plid && w.DocNo.Contains(search)).OrderBy(o => o.DocDate).Skip(offset).Take(limit).Select(s => new AssetsDocumentsViewmodel()
             {
                 AssetsDocumentsID = s.AssetsDocumentsID,
                 LocationID = s.LocationID,
@@ -69,7 +69,7 @@ namespace WebAppHis.Areas.Assets.Controllers
             })
                 .ToListAsync();
 
-            if (search != "") count = model.Count();
+            if (search != "") count = await _Context.AssetsDocuments.CountAsync(w => w.LocationID == plid && w.DocNo.Contains(search));
             foreach (var item in model) item.Row = ++offset;
             return Json(new
             {
