@@ -56,6 +56,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                 .Where(w => w.LocationID == plid || w.Locations.ParentLocationID == plid)
                 .Where(w => w.DocNo.Contains(search))
                 .OrderBy(o => o.DocDate)
+                .Skip(offset).Take(limit)
                 .Select(s => new AssetsDocumentsViewmodel
                 {
                     AssetsDocumentsID = s.AssetsDocumentsID,
@@ -76,7 +77,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                 .ToListAsync();
             List<AssetsDocumentsViewmodel> items = model;
             if (search != "")
-                total = items.Count();
+                total = await _Context.AssetsDocuments.Where(w => w.LocationID == plid || w.Locations.ParentLocationID == plid).CountAsync(w => w.DocNo.Contains(search));
             foreach (AssetsDocumentsViewmodel item in items)
             {
                 item.Row = ++offset;
