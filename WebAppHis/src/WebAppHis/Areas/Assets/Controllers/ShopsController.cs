@@ -58,11 +58,11 @@ namespace WebAppHis.Areas.Assets.Controllers
                     PhoneNumber = s.PhoneNumber,
                     ShopID = s.ShopID,
                     IsActive = s.IsActive
-                }).ToListAsync();
+                }).Skip(offset).Take(limit).ToListAsync();
             // With a search term the total becomes the filtered count, so the pager reflects the
             // matches only.
             if (search != "")
-                total = model.Count();
+                total = await _Context.Shops.Where(w => w.LocationID == plid).CountAsync(w => w.ShopName.Contains(search));
             // Row numbers continue from the offset: offset 20 numbers the rows 21, 22, 23 and so
             // on.
             foreach (var item in model)
