@@ -87,8 +87,6 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                 .Take(limit)
                 .ToListAsync();
 
-            if (search != "") totalcount = list.Count();
-
             foreach (var item in list)
                 item.Row = ++offset;
 
