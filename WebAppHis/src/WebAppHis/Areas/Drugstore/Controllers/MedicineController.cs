@@ -108,9 +108,6 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                 entites = await GetPaginateAsync(offset, limit, "NationalCode ", search, GroupCategoryId);
             }
 
-            if (search != "")
-                total = entites.Count();
-
             return Json(new
             {
                 total,
