@@ -96,8 +96,6 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                     PersianDocDate = DateTimeExtensions.ConvertMiladiToShamsi(s.DocDate, "yyyy/MM/dd"),
                     Description = s.Description
                 }).Skip(offset).Take(limit).ToListAsync();
-            if (search != "")
-                totalRow = list.Count();
             foreach (var item in list)
                 item.Row = ++offset;
             return Json(new { total = totalRow, rows = list });
