@@ -104,12 +104,10 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             // must match DrugStatusType exactly. Rows are ordered by admission time, newest first,
             // then by patient name.
             var model = _context.PatientHasDrugView.Where(w => w.DateIn.Date >= insertDate).Where(w => w.FullName.Contains(search) || w.NationalCode.Contains(search) || w.Id.ToString().Contains(search)).Where(w => drugStatusType == 100 ? w.Id > 0 : w.DrugStatusType == drugStatusType).Where(w => locationIds.Contains(w.LocationID)).OrderByDescending(o => o.DateIn).ThenBy(u => u.FullName);
-            var list = await model.ToListAsync();
-            var total = list?.Count() ?? 0;
-            if (search != "")
-                total = model.Count();
+            var total = await model.CountAsync();
 
             if (limit == 0) limit = total;
+            var list = await model.Skip(offset).Take(limit).ToListAsync();
             // Row numbers continue from the paging offset, so offset 20 numbers the rows 21, 22,
             // 23 and so on.
             foreach (var add in list) add.Row = ++offset;
