@@ -79,12 +79,10 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                             && (locationIds.Contains(w.LocationID))
                 ).OrderByDescending(o => o.DateIn).ThenBy(u => u.FullName);
 
-            var list = await model.ToListAsync();
-            var total = list?.Count() ?? 0;
-            if (search != "")
-                total = model.Count();
+            var total = await model.CountAsync();
             if (limit == 0)
                 limit = total;
+            var list = await model.Skip(offset).Take(limit).ToListAsync();
 
             foreach (var add in list)
                 add.Row = ++offset;
@@ -254,7 +252,9 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                                          w.Id.ToString().Contains(search));
 
             var total = await model.CountAsync();
-            var list = await model.Select(s => new EMGPrescIndexViewmodel()
+            if (limit == 0)
+                limit = total;
+            var list = await model.Skip(offset).Take(limit).Select(s => new EMGPrescIndexViewmodel()
             {
                 Id = s.Id,
                 AdmissionId = s.AdmissionId,
@@ -266,10 +266,6 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                 PersianRequestDate = s.InsertDate.ConvertMiladiToShamsi("")
             }).ToListAsync();
 
-                if(search !="")
-                total = model.Count();
-            if (limit == 0)
-                limit = total;
 
             foreach (var app in list)
                 app.Row = ++offset;
