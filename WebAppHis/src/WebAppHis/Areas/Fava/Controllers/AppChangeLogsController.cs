@@ -55,15 +55,15 @@ namespace WebAppHis.Areas.Fava.Controllers
             else
                 search = "";
 
+            var query = _context.AppChangeLog.Where(w => 
+            w.Title.Contains(search) ||
+            w.Description.Contains(search));
+            total = await query.CountAsync();
+
             if (limit == 0)
                 limit = total;
 
-            var model = await _context.AppChangeLog.Where(w => 
-            w.Title.Contains(search) ||
-            w.Description.Contains(search)).OrderBy(o => o.InsertDate).ToListAsync();
-
-            if (search != "")
-                total = model.Count();
+            var model = await query.OrderBy(o => o.InsertDate).Skip(offset).Take(limit).ToListAsync();
 
 
             foreach (var item in model)
@@ -184,7 +184,7 @@ namespace WebAppHis.Areas.Fava.Controllers
         public async Task<IActionResult> DownloadFileFromDatabase(int id)
         {
             var file = await _context.AppChangeLog.Where(x => x.Id == id).FirstOrDefaultAsync();
-            if (file == null) return null;
+            if (file == null) return NotFound();
             return File(file.Data, file.FileType, file.FileName + file.Extension);
         }
 
