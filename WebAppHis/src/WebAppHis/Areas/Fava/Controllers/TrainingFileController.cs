@@ -59,13 +59,13 @@ namespace WebAppHis.Areas.Fava.Controllers
                 search = "";
             }
 
+            var query = _context.TrainingFile.Where(w =>
+                    w.Title.Contains(search) || w.Description.Contains(search));
+            total = await query.CountAsync();
+
             if (limit == 0) limit = total;
 
-            var model = await _context.TrainingFile.Where(w =>
-                    w.Title.Contains(search) || w.Description.Contains(search))
-                .OrderBy(o => o.InsertDate).ToListAsync();
-
-            if (search != "") total = model.Count();
+            var model = await query.OrderBy(o => o.InsertDate).Skip(offset).Take(limit).ToListAsync();
 
             foreach (var item in model)
             {
@@ -161,10 +161,11 @@ namespace WebAppHis.Areas.Fava.Controllers
         {
             var file = await _context.TrainingFile.Where(x => x.Id == id).FirstOrDefaultAsync();
             if (file == null)
-                return null;
+                return NotFound();
             return File(file.Data, file.FileType, file.FileName + file.Extension);
         }
 
+        [DisplayName("حذف"), Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> DeleteFileFromDatabase(int id)
         {
             var file = await _context.TrainingFile.Where(x => x.Id == id).FirstOrDefaultAsync();
