@@ -642,7 +642,7 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
                 return NotFound();
             var file = await _context.InternalMessageFiles.Where(w => w.Id == id && w.MessageId == msgId).FirstOrDefaultAsync();
             if (file == null)
-                return  null!;
+                return NotFound();
 
             return File(file.DataBytes, file.FileType, (file.FileName + System.DateTime.Now.ConvertMiladiToShamsi("yyyy_MM_dd") + file.Extension));
         }
