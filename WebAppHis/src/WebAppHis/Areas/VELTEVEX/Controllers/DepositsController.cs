@@ -110,8 +110,6 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             }
             else
                 deposit = await GetPaginateDepositsAsync(offset, limit, "InsertDate desc", search, locationid);
-            if (search != "")
-                total = deposit.Count();
 
             var tm = new { total, rows = deposit };
             return Json(new { total, rows = deposit });
