@@ -134,7 +134,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             }
 
             if (search != "")
-                total = ins.Count();
+                total = await _context.InsuranceDemands.Where(w => w.LocationID == locationid && w.InsuranceBoxes.Name.Contains(search)).CountAsync();
 
             return Json(new { total, rows = ins });
         }
