@@ -60,7 +60,7 @@ public partial class AdmissionsController : BaseHisController
                     ValidityDate = vm.PersianInsurerValidityDate.ConvertShamsiToMiladi(),
                     InsurerID2 = vm.InsurerID2,
                     InsuranceNo2 = vm.InsuranceNo2,
-                    InsuranceSerialNo2 = vm.InsuranceNo2,
+                    InsuranceSerialNo2 = vm.InsuranceSerialNo2,
                     DoctorID = vm.DoctorId,
                     VisitDate = vm.PersianVisitDate.ConvertShamsiToMiladi() ?? DateTime.Today,
                     LocationID = vm.LocationId,
