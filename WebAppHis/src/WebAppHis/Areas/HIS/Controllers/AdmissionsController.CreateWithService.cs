@@ -478,8 +478,8 @@ public partial class AdmissionsController : BaseHisController
                                 serviceEvent.Insurer2Percent = insurerPercentRasa;
                                 var firstInsurerData = 0m;
                                 #region InsurerShareAmount
-                                // This value is only computed. The second insurer's share below
-                                // does not use it.
+                                // The second insurer's share: the gap up to the franchise, or its
+                                // part less what the first insurer pays above the franchise.
                                 if (serviceEvent.Insurer1ShareAmount <= insurerDiscountShare)
                                 {
                                     firstInsurerData = insurerDiscountShare - (serviceEvent.Insurer1ShareAmount ?? decimal.Zero);
@@ -489,7 +489,7 @@ public partial class AdmissionsController : BaseHisController
                                     firstInsurerData = insurerShareMain - ((serviceEvent.Insurer1ShareAmount ?? decimal.Zero) - insurerDiscountShare);
                                 }
                                 // With no franchise, the second insurer takes everything the first
-                                // insurer left. Otherwise it takes the Rasa main share, and the
+                                // insurer left. Otherwise it takes the share computed above, and the
                                 // pay amount below is floored at zero.
                                 if (insurerDiscountShare == decimal.Zero)
                                 {
@@ -498,7 +498,7 @@ public partial class AdmissionsController : BaseHisController
                                 }
                                 else
                                 {
-                                    serviceEvent.Insurer2ShareAmount = insurerShareMain;
+                                    serviceEvent.Insurer2ShareAmount = firstInsurerData;
                                 }
 
                                 // The pay amount is clamped at zero, because the two shares can
