@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Common.Attributes;
 using Entities.HIS;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
@@ -13,6 +14,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 {
     public partial class AdmissionsController : BaseHisController
     {
+        [AjaxOnly]
         public async Task<IActionResult> DisableServiceByServiceEventIdQuanoria(long seId, long id, int ptId, int drug)
         {
             if (seId == 0 || id == 0) return NotFound();
