@@ -169,7 +169,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     if (item != "0") locIds.Add(int.Parse(item));
                 }
 
-                model = model.Where(w => locIds.Contains(w.LocationID));
+                if (locIds.Count > 0) model = model.Where(w => locIds.Contains(w.LocationID));
 
             }
 
