@@ -510,6 +510,7 @@ public class PrescriptionController(IApplicationUserManager userManager, PortalD
 
         var subCategories = (await GetSubCategoriesWithOutSelectGroupsAndDoctorField(false))
                    .Where(w => !w.IsDrug)
+                   .Where(w => w.GroupCategoryID == vm.GroupCategoryId)
                    .OrderBy(o => o.SubCategoryName).ToList();
 
 
