@@ -268,4 +268,21 @@ public class HisInpatientAdmissionTests(WebAppFactory factory) : IClassFixture<W
         Assert.Contains(Valid, s.Browser.LastPage);
         Assert.Equal("770", Assert.Single(factory.Query(db => db.PatientRecords.Where(r => r.PatientID == patient.Id).ToList())).RecordNo);
     }
+
+    [Fact]
+    public async Task TheFullAndTheBackOfficeFormsRefuseABedAlreadyInUse()
+    {
+        var s = await OpenStation("تخت اشغال", beds: 1);
+        await AdmitFull(s, s.Beds[0], Known(AddPatient("اول تخت")));
+        Assert.Contains(Valid, s.Browser.LastPage);
+
+        var second = AddPatient("دوم تخت");
+        await AdmitFull(s, s.Beds[0], Known(second));
+        Assert.Contains("پذیرش انجام نشد. خطا هنگام ذخیره سازی", s.Browser.LastPage);
+        var third = AddPatient("سوم تخت");
+        await s.Browser.Get($"/HIS/InpAdmission/Create?locationId={s.WardId}", ajax: true);
+        await s.Browser.Post($"/HIS/InpAdmission/CreateInpQuanoria?locationId={s.WardId}", Form(s, s.Beds[0], Known(third)));
+        Assert.Contains("پذیرش انجام نشد. خطا هنگام ذخیره سازی", s.Browser.LastPage);
+        Assert.False(factory.Query(db => db.Admissions.Any(a => a.PatientID == second.Id || a.PatientID == third.Id)));
+    }
 }

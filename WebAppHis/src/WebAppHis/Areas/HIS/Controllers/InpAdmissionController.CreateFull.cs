@@ -201,7 +201,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                     // Single throws when the bed id is not among the loaded rows, and that
                     // exception is handled by the catch below.
                     var bed = bed_ward.Where(w => w.Id == viewmodel.BedId).Single();
-                    if (bed == null)
+                    if (bed == null || (bed.BedStatusType ?? BedStatusType.Empty) != BedStatusType.Empty)
                     {
                         TempData["notification"] = "پذیرش انجام نشد. خطا هنگام ذخیره سازی";
                         ModelState.AddModelError("", "پذیرش انجام نشد. خطا هنگام ذخیره سازی");
