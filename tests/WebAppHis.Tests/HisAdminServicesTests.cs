@@ -99,6 +99,19 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
     }
 
     [Fact]
+    public async Task ANewGroupOrSubCategoryWithAnothersNameIsRefused()
+    {
+        var browser = await SignedIn();
+        await MakeGroup(browser, "ویزیت");
+        Assert.Contains("نام تکراری است", browser.LastPage);
+        Assert.Equal(1, factory.Query(db => db.MasterServiceGroupCategory.Count(g => g.GroupCategoryName == "ویزیت")));
+
+        await MakeSubCategory(browser, "MRI", 1);
+        Assert.Contains("نام تکراری است", browser.LastPage);
+        Assert.Equal(1, factory.Query(db => db.MasterServiceSubCategory.Count(s => s.SubCategoryName == "MRI")));
+    }
+
+    [Fact]
     public async Task AdminMakesASubCategoryOfAGroup()
     {
         var browser = await SignedIn();

@@ -190,6 +190,10 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                         }
                     }
                 }
+                else if (MasterServiceSubCategoriesExists(viewmodel.SubCategoryName))
+                {
+                    ModelState.AddModelError("", "نام تکراری است");
+                }
                 else
                 {
                     var service = new MasterServiceSubCategory()
