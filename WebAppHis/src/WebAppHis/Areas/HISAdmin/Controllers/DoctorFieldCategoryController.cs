@@ -65,7 +65,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 FieldName = s.FieldName, Id = s.Id,
                 Description=s.Description, IsActive=s.IsActive, IhioDoctorFieldType=s.IhioDoctorFieldType?? IhioDoctorFieldType.خیر,
             }).
-               Skip(offset).Take(limit).ToListAsync();
+               Skip(offset).Take(limit == 0 ? int.MaxValue : limit).ToListAsync();
 
             // total is the number of rows matching the filter, across all pages.
             int total = await _context.DoctorFieldCategories.CountAsync(w => search != "" ? w.FieldName.Contains(search) : w.Id > 0);
