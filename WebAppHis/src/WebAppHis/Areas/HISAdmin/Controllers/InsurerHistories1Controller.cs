@@ -63,7 +63,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             else
                 search = search.CleanString();
 
-            var model = await _context.InsurerHistories.Where(w=>w.InsurersLocationsId == insurerLocationId && w.InsurerId==insurerId).Where(w => w.HistoryName.Contains(search)).OrderBy(o => o.HistoryName).Skip(offset).Take(limit).Select(s => new InsurerHistoriesViewModel
+            var model = await _context.InsurerHistories.Where(w=>w.InsurersLocationsId == insurerLocationId && w.InsurerId==insurerId).Where(w => w.HistoryName.Contains(search)).OrderBy(o => o.HistoryName).Skip(offset).Take(limit == 0 ? int.MaxValue : limit).Select(s => new InsurerHistoriesViewModel
             {
                 InsurerHistoryID = s.Id,
                 HistoryName = s.HistoryName,
