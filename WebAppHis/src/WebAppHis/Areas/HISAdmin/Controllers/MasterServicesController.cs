@@ -77,9 +77,6 @@ public class MasterServicesController : BaseVELTEVEXController
         else
             items = await GetPaginateAsync(offset, limit, "NationalCode ", search, GroupCategoryId);
 
-        if (search != "")
-            total = items.Count();
-
         return Json(new
         {
             total,
