@@ -63,7 +63,7 @@ public class SurgeryHistoriesController : BaseVELTEVEXController
             list = await GetPaginateAsync(offset, limit, "SurgeryName ", search);
 
         if (search != "")
-            total = list.Count();
+            total = await _Context.SurgeryHistories.CountAsync(w => w.SurgeryName.Contains(search));
 
         return Json(new { total, rows = list });
     }
