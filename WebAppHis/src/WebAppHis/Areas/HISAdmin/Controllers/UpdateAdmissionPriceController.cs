@@ -76,7 +76,8 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 filter = "NationalCode ";
             }
             var list = await GetPaginateAsync(offset, limit, filter, search, GroupCategoryId);
-            if (search != "") total = list.Count();
+            if (search != "") total = await _context.MasterServices.Where(w => GroupCategoryId == 0 ? w.GroupCategoryId != 0 : w.GroupCategoryId == GroupCategoryId)
+                .Where(w => w.NationalCode.Contains(search) || w.UserCode.Contains(search) || w.ServiceName.Contains(search) || w.DisplayServiceName.Contains(search)).CountAsync();
             return Json(new { total, rows = list });
         }
 
