@@ -73,10 +73,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 LocationName = s.Locations.LocationName,
                 PersianUpdateDate = s.UpdateDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
                 PersianInsertDate = s.InsertDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
-            }).Distinct().ToListAsync();
-
-            if (search != "")
-                total = list.Count();
+            }).Distinct().OrderBy(o => o.LocationName).Skip(offset).Take(limit == 0 ? int.MaxValue : limit).ToListAsync();
 
             foreach (var item in list)
             {
