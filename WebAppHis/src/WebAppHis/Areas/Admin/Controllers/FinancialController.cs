@@ -87,8 +87,6 @@ namespace WebAppHis.Areas.Admin.Controllers
             #endregion
             #region
 
-            if (search != "")
-                totalcount = list.Count();
             foreach (var z in list)
                 z.Row = ++offset;
             #endregion
