@@ -379,8 +379,8 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
 
             ins = await GetGroupListDataAsync(search, grouping, year_);
 
-            if (search != "")
-                total = ins.Count();
+            total = ins.Count();
+            ins = ins.Skip(offset).Take(limit == 0 ? total : limit).ToList();
 
             return Json(new { total, rows = ins });
         }
