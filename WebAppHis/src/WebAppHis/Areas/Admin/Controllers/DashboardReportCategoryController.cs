@@ -82,7 +82,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
 
             if (search != "")
-                total = reports.Count;
+                total = await _context.DashboardReportCategories.CountAsync(w => w.ReportName.Contains(search) || w.Parent.ReportName.Contains(search));
             return Json(new { total, rows = reports });
         }
 
