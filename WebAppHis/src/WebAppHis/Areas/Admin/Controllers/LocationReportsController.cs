@@ -82,7 +82,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                 limit = total;
             var report = await GetPaginateLocationsReportsAsync(offset, limit, "InsurerName", searchText, locationID);
             if (searchText != "")
-                total = report.Count();
+                total = await _context.Reports.CountAsync(w => w.LocationId == locationID && w.FileName.Contains(searchText));
             return Json(new { total, rows = report, });
         }
 
