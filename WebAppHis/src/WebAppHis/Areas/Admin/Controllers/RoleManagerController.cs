@@ -117,9 +117,6 @@ namespace WebAppHis.Areas.Admin.Controllers
                 .Distinct()
                 .ToListAsync();
 
-            if (search != "")
-                total = list.Count();
-
             return Json(new { total, rows = list });
         }
 
