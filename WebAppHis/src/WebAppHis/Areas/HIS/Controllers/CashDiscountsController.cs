@@ -75,7 +75,12 @@ namespace WebAppHis.Areas.HIS.Controllers
             else
                 cash = await GetPaginateAsync(offset, limit, "InsertDate desc", search, locationid, startdate, enddate, discountTypeId);
 
-            total = cash.Count();
+            var plid = GetParentLocationIdFromSession();
+            var fromDate = startdate != null ? startdate.ConvertShamsiToMiladi() : System.DateTime.Today.AddDays(-10);
+            var toDate = enddate != null ? enddate.ConvertShamsiToMiladi()?.Date.AddHours(23).AddMinutes(59).AddSeconds(59) : System.DateTime.Today.AddHours(23).AddMinutes(59).AddSeconds(59);
+            total = await _Context.BillingAccounts.Where(w => w.Admission.Locations.ParentLocationID == plid && w.CashOperationType == CashOperationType.Discount)
+                .Where(w => locationid == 0 || w.Admission.LocationID == locationid)
+                .CountAsync(w => w.InsertDate >= fromDate && w.InsertDate <= toDate);
 
             if (limit == 0)
                 limit = total;
@@ -126,7 +131,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 billings = billings.Where(w => w.InsertDate <=  longToday );
             }
 
-            var data = billings.OrderBy(orderBy);
+            var data = billings.OrderBy(orderBy).Skip(offset).Take(limit == 0 ? int.MaxValue : limit);
             var sortqury = await data.Select(s => new ViewModels.HIS.CashierDiscountViewmodel
             {
                 Id= s.Id,
