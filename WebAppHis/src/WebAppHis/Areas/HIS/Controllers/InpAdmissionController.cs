@@ -150,7 +150,13 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (search != "")
             {
-                total = model.Count();
+                total = await _context.Admissions.Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden)
+                    .SelectAdmissionInpatientViewmodel()
+                    .CountAsync(w => (w.PatientName + " " + w.PatientFamily).Contains(search)
+                            || (w.PatientFamily + " " + w.PatientName).Contains(search)
+                            || w.IssueTrackingCode == search
+                            || w.RasaServiceId == search
+                            || w.NationalCode.Contains(search));
             }
 
             if (limit == 0)
@@ -239,7 +245,13 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (search != "")
             {
-                total = model.Count();
+                total = await _context.Admissions.Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden)
+                    .SelectAdmissionInpatientViewmodel()
+                    .CountAsync(w => (w.PatientName + " " + w.PatientFamily).Contains(search)
+                            || (w.PatientFamily + " " + w.PatientName).Contains(search)
+                            || w.IssueTrackingCode == search
+                            || w.RasaServiceId == search
+                            || w.NationalCode.Contains(search));
             }
 
             if (limit == 0)
