@@ -164,7 +164,7 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
             list = await GetPaginateAsync(offset, limit, "InsertDate desc", search, locationid, startDate, endDate);
 
         if (search != "")
-            total = model.Count();
+            total = await model.SearchFor(search).CountAsync();
 
         if (limit == 0)
             limit = total;
@@ -391,8 +391,8 @@ public partial class TurnRatingReceptionController : BaseVELTEVEXController
         else
             model = await GetPaginateQoutaDataAsync(offset, limit, "InsertDate desc", search, locationid, FromDate, ToDate);
 
-        if (search != "")
-            total = model.Count();
+        total = await _Context.TurnRatingReception.Where(w => w.ParentLocationId == GetParentLocationIdFromSession()).Where(w => w.LocationId == locationid)
+            .Where(w => w.TurnDate >= FromDate && w.TurnDate <= ToDate).Where(p => p.TurnRatingType == TurnRatingType.Qouta).SearchFor(search).CountAsync();
 
         if (limit == 0)
             limit = total;
