@@ -67,12 +67,11 @@ public class CustomerController : BaseCrmController
                 ParentLocationName = s.Locations.LocationName,
                 SubLocationName = s.SubLocationsName,
             });
-        var total = await model.CountAsync();
+        var total = await _context.CrmSMS.Where(w => w.LocationId == plid).Where(w => w.ContactType == CrmSMSContactType.Customer).CountAsync(w => w.Title.Contains(search) || w.Content.Contains(search));
         var list = await model.ToListAsync();
         if (!list.Any()) return Json("");
         if (string.IsNullOrWhiteSpace(search)) search = "";
         if (limit == 0) limit = total;
-        if (search != "") total = list.Count();
         foreach (var app in list)
         {
             app.Row = ++app.Row;
@@ -191,12 +190,11 @@ public class CustomerController : BaseCrmController
         search = string.IsNullOrWhiteSpace(search) ? "" : search.CleanString();
         var plid = GetParentLocationIdFromSession();
         var model = _context.CrmCustomers.Include(i=>i.CrmSMS).Where(w=>w.CrmSMS.LocationId == plid).Where(w=> w.Patient.PhoneNumber.Contains(search) || w.Patient.NationalCode.Contains(search) || w.Patient.LastName.Contains(search)).OrderByDescending(o => o.InsertDate).Skip(offset).Take(limit);
-        var total = await model.CountAsync();
+        var total = await _context.CrmCustomers.Where(w => w.CrmSMS.LocationId == plid).CountAsync(w => w.Patient.PhoneNumber.Contains(search) || w.Patient.NationalCode.Contains(search) || w.Patient.LastName.Contains(search));
         // the row's own columns
         var list = await model.Select(s => new { s.Id, s.CrmSMSId, s.PatientId, s.SubLocationId, s.IsSent, s.IsDelivered, s.DeliveryDateTime }).ToListAsync();
         if (string.IsNullOrWhiteSpace(search)) search = "";
         if (limit == 0) limit = total;
-        if (search != "") total = list.Count();
         return Json(new { total, rows = list });
     }
 }
