@@ -116,12 +116,13 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                         IsActive = s.IsActive,
                         UserID = s.UserID ?? ""
                     })
+                    .OrderBy(o => o.FullName).Skip(offset).Take(limit == 0 ? int.MaxValue : limit)
                     .ToListAsync();
 
                 if (result.Any())
                 {
                     result.ForEach(s => s.Row = ++offset);
-                    total = result.Count;
+                    total = await query.CountAsync();
                 }
 
                 return Json(new { total, rows = result });
@@ -135,7 +136,8 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             if (limit == 0) limit = total;
             List<DoctorsViewmodel> data = await GetPaginateAsync(offset, limit, " LastName  ", search, locIds);
 
-            if (search != "") total = data.Count();
+            if (search != "") total = await _context.Doctors.Where(w => w.LocationsDoctors.Any(a => locIds.Contains(a.LocationId)))
+                .CountAsync(w => w.LastName.Contains(search) || w.FirstName.Contains(search) || w.RegisterationNo.ToString().Contains(search) || w.NationalCode.Contains(search));
 
             return Json(new { total, rows = data });
         }
@@ -168,6 +170,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 }).
                 Distinct()
                 .OrderBy(o => o.FullName)
+                .Skip(offset).Take(limit)
                 .AsNoTracking()
                 .ToListAsync();
 
