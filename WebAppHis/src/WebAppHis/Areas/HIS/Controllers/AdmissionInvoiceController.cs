@@ -195,6 +195,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             var total = await model.AsNoTracking().CountAsync();
 
             search = string.IsNullOrWhiteSpace(search) ? "" : search.CleanString();
+            if (search != "") total = await model.AsNoTracking().CountAsync(w => w.Patients.LastName.Contains(search) || w.Patients.FirstName.Contains(search) || w.Patients.NationalCode.Contains(search) || w.Id.ToString() == search);
 
             if (limit == 0) limit = total;
 
@@ -262,8 +263,6 @@ namespace WebAppHis.Areas.HIS.Controllers
                 data = await GetPaginateData(offset, limit,
                     "VisitDate desc", search, admitFromDate, admitToDate, statusType, ins1, locIds, admissionType,
                     searchByAdmitDate, searchByDischargeDate, dischargeFromDate, dischargeToDate, usersIds, admissionActivity);
-
-            if (search != "") total = data.Count();
 
             var myobj = new { total, rows = data };
             return Json(myobj);
