@@ -230,7 +230,12 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             else
                 model = await GetPaginateAsync(offset, limit, "InsertDate desc", search, locationid, insertDate, userId: UserId, doctorId: doctorId, visitType: visitType);
-            if (search != "") total = model.Count();
+            if (search != "") total = await _context.ReceptionTable.Where(w => w.LocationID == locationid).Where(w => w.InsertDate.Date == insertDate.Date)
+                .WhereIf(visitType != null, w => (int)(w.DoctorVisitType ?? 0) == visitType)
+                .WhereIf(UserId is not null, w => w.InsertedBy == UserId)
+                .WhereIf(doctorId > 0, w => w.DoctorID == doctorId || w.DoctorID == 1)
+                .CountAsync(w => w.FullName.Contains(search) || w.LastName.Contains(search) || w.NationalCode.Contains(search) || w.InsurerName1.Contains(search)
+                                 || w.InsurerName2.Contains(search) || w.Provider1.Contains(search) || w.PersianVisitDate.Contains(search));
 
             return Limit(model);
 
