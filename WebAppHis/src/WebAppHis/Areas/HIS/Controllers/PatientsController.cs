@@ -112,6 +112,8 @@ namespace WebAppHis.Areas.HIS.Controllers
             else
             {
                 query = query.Where(t => t.Patients.NationalCode.Contains(search) ||
+                           t.Patients.FirstName.Contains(search) ||
+                           t.Patients.LastName.Contains(search) ||
                            t.Patients.PhoneNumber.Contains(search) ||
                            t.UnknownPatientName.Contains(search));
             }
@@ -133,8 +135,6 @@ namespace WebAppHis.Areas.HIS.Controllers
                     break;
             }
 
-            if (search != "")
-                count = patients.Count();
             if (limit == 0)
                 limit = count;
             return Json(new { total = count, rows = patients });
@@ -984,6 +984,7 @@ namespace WebAppHis.Areas.HIS.Controllers
                 })
                 .OrderBy(o => o.LastName)
                 .ThenBy(t => t.FirstName)
+                .Skip(offset).Take(limit == 0 ? int.MaxValue : limit)
                 .ToListAsync();
             foreach (var ctx in patients)
             {
@@ -991,7 +992,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
 
             if (search != "")
-                count = patients.Count();
+                count = await query.CountAsync();
             if (limit == 0)
                 limit = count;
             return Json(new { total = count, rows = patients });
