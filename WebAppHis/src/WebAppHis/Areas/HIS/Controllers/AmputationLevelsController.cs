@@ -61,15 +61,14 @@ namespace WebAppHis.Areas.HIS.Controllers
             else
                 search = "";
 
+            total = await _Context.AmputationLevel.CountAsync(w => w.LevelName.Contains(search));
             if (limit == 0)
                 limit = total;
             var models = await _Context.AmputationLevel
                 .Where(w => w.LevelName.Contains(search))
                 .OrderBy(o => o.LevelName)
+                .Skip(offset).Take(limit)
                 .ToListAsync();
-
-            if (search != "")
-                total = models.Count();
 
             foreach (var item in models)
             {
