@@ -66,13 +66,14 @@ namespace WebAppHis.Areas.HisReports.Controllers
 
             var datas = await _context.Set<InsuranceFloppySetting>().AsNoTracking().Where(w => w.ParentLocationId == plid).WhereIf(search != "", w => w.Title.Contains(search) || w.Code.Contains(search) || w.FileName.Contains(search))
                 .Select(s => new InsuranceFloppySettingViewmodel { Id = s.Id, Title = s.Title, Code = s.Code, FileName = s.FileName, IsActive = s.IsActive, AdmitFloppyType = s.AdmitFloppyType, AdmitFloppyTypeName = s.AdmitFloppyType.GetEnumDisplayName() }).ToListAsync();
+            total = datas.Count();
+            datas = datas.Skip(offset).Take(limit == 0 ? total : limit).ToList();
 
             // Row numbers continue from the paging offset: with offset 20, rows are numbered 21,
             // 22, 23 and so on.
             foreach (var l in datas)
                 l.Row = ++offset;
 
-            total = datas.Count();
             if (limit == 0)
                 limit = total;
             // The row keys in this JSON are the JsonPropertyName values of the view model, not the
