@@ -73,7 +73,6 @@ namespace WebAppHis.Areas.Admin.Controllers
                 .Skip(offset).Take(limit);
             var data = await query.ToListAsync();
 
-            if (search != "") totalRow = data.Count();
             foreach (var item in data)
             {
                 item.Row = ++offset;
