@@ -87,6 +87,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
 
                 if (search != "")
                     total = invoice.Count();
+                invoice = invoice.Skip(offset).Take(limit == 0 ? total : limit).ToList();
               
 
                 var tm=new { total = total, rows = invoice };
