@@ -13,7 +13,7 @@ namespace WebAppHis.Tests;
 /// import is tested against the stand-in in PaymentAndImportServicesTests), and the fix-ups on this database after a conversion:
 /// roles, insurers of the centres and the admissions' letter information; and a centre's staff from
 /// its payroll server, which refuses here. Doctors, users, roles,
-/// insurers and admissions come from other jobs' screens: they are added through PortalDbContext.
+/// insurers and admissions come from screens tested elsewhere: they are added through PortalDbContext.
 /// </summary>
 public class AdminImportsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

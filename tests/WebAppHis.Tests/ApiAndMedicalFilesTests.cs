@@ -28,7 +28,7 @@ public class ApiAndMedicalFilesTests(WebAppFactory factory) : IClassFixture<WebA
 
     /// <summary>
     /// An admission of a new patient in a new clinic ward of the first centre, with two services
-    /// to pay (30000 + 24000) and nothing paid, added directly: its screens belong to other jobs.
+    /// to pay (30000 + 24000) and nothing paid, added directly: its screens are tested elsewhere.
     /// </summary>
     private (ClinicDesk Clinic, Admission Admission) Admit(string name, string nationalCode)
     {

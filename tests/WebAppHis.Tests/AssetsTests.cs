@@ -20,7 +20,7 @@ public class AssetsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
     }
 
     /// <summary>
-    /// A goods item of the centre with its category, type and unit (made by the other goods jobs).
+    /// A goods item of the centre with its category, type and unit (made by the other goods screens).
     /// </summary>
     private Goods AddGoods(int centreId, string name) => factory.Add(new Goods
     {

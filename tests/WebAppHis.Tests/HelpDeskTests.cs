@@ -18,7 +18,7 @@ public class HelpDeskTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {
     /// <summary>
     /// An asking ward and an answering ward of the first centre; the answering ward's role (made
-    /// on the roles screen of another job, so here directly) with one performer and one task.
+    /// on the roles screen, tested elsewhere, so here directly) with one performer and one task.
     /// </summary>
     private record Desk(int AskingWardId, int AnsweringWardId, string RoleId, string PerformerId, int TaskId);
 

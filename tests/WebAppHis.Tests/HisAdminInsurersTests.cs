@@ -12,7 +12,7 @@ namespace WebAppHis.Tests;
 /// HISAdmin: insurers of a centre, tariff histories and their periods (in InsurersLocations and
 /// in InsurerHistories1) and services of a tariff and their accounting codes. The insurers
 /// themselves belong to the Admin area's screen, and the service
-/// catalogue to other HISAdmin jobs: they are added through PortalDbContext.
+/// catalogue to other HISAdmin screens: they are added through PortalDbContext.
 /// </summary>
 public class HisAdminInsurersTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 {

@@ -24,7 +24,7 @@ public class HisAdmissionChangesTests(WebAppFactory factory) : IClassFixture<Web
     /// <summary>
     /// Signed in at the first centre with a clinic ward whose provider is the admin, and an admission
     /// of a new patient there at the primary and secondary insurers (added directly: the screens
-    /// that make admissions belong to other jobs). The reception desk is open.
+    /// that make admissions are tested elsewhere). The reception desk is open.
     /// </summary>
     private async Task<Desk> Admit(string name, string nationalCode)
     {

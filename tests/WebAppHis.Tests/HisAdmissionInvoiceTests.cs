@@ -19,8 +19,8 @@ public class HisAdmissionInvoiceTests(WebAppFactory factory) : IClassFixture<Web
 
     /// <summary>
     /// Signed in at the first centre, with the clinic of ClinicDesk and an inpatient ward, and a
-    /// patient with two admissions added directly (the screens that make them belong to other
-    /// jobs): an inpatient one of three days ago, discharged today at 09:00, with two services
+    /// patient with two admissions added directly (the screens that make them are tested
+    /// elsewhere): an inpatient one of three days ago, discharged today at 09:00, with two services
     /// (140000 in all, 42000 payable) and its account open at the primary
     /// insurer; and an outpatient one of today at the clinic.
     /// </summary>

@@ -16,7 +16,7 @@ public class HisAdmissionPrintTests(WebAppFactory factory) : IClassFixture<WebAp
 {
     /// <summary>
     /// Signed in at the first centre with a clinic ward, an admission of a new patient there with
-    /// its two services (added directly: the screens that make them belong to other jobs), and,
+    /// its two services (added directly: the screens that make them are tested elsewhere), and,
     /// unless told otherwise, a report of the ward for the admission table (OutpAdmission, the
     /// usage type the menu takes by default).
     /// </summary>

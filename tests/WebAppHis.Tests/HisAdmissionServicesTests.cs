@@ -22,7 +22,7 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
     private record Visit(Browser Browser, ClinicDesk Desk, long AdmissionId);
 
     /// <summary>
-    /// A clinic desk and an admission of today there (the admission forms belong to other jobs, so
+    /// A clinic desk and an admission of today there (the admission forms are tested elsewhere, so
     /// it goes in directly): the desk's primary and secondary insurers, the secondary at 50%.
     /// </summary>
     private async Task<Visit> Admit(string name, int? insurerId = null, int? insurerId2 = null, int? turnNo = null)

@@ -24,8 +24,8 @@ public class HisCashReportsTests(WebAppFactory factory) : IClassFixture<WebAppFa
     private string AdminId => factory.Query(db => db.Users.Single(u => u.NormalizedUserName == "ADMIN").Id);
 
     /// <summary>
-    /// A clinic ward with two admissions of today, made by the admission and cashier screens of
-    /// other jobs, so they go in directly: patient "paid name" with a payment of 100000 and a refund
+    /// A clinic ward with two admissions of today, made by the admission and cashier screens,
+    /// tested elsewhere, so they go in directly: patient "paid name" with a payment of 100000 and a refund
     /// of 20000 taken by the admin, and patient "other name" with a payment of 55000 taken by no user.
     /// </summary>
     private ClinicDesk Billing(string name)

@@ -23,7 +23,7 @@ public class HisCataloguesTests(WebAppFactory factory) : IClassFixture<WebAppFac
     /// <summary>
     /// A new ward of the first centre with one admission of today: one service worth 500000 whose
     /// master service has the given result fields, and a payment of 100000. Admissions, services,
-    /// payments and result fields are made by screens of other jobs, so they go in directly.
+    /// payments and result fields are made by screens tested elsewhere, so they go in directly.
     /// </summary>
     private (long AdmissionId, int WardId, long EventId) MakeAdmission(string wardName, LocationReceptionType? type = null, params string[] resultFields)
     {

@@ -22,7 +22,7 @@ public class HisDischargeInvoiceTests(WebAppFactory factory) : IClassFixture<Web
 
     /// <summary>
     /// An inpatient ward of the first centre and an admission there (the inpatient admission and its
-    /// services belong to other jobs, so they go in directly), priced by the desk's primary insurer
+    /// services are tested elsewhere, so they go in directly), priced by the desk's primary insurer
     /// at 70% and its secondary at 50% of the rest: the visit twice (200000) and the ECG on two days
     /// (40000 each).
     /// </summary>

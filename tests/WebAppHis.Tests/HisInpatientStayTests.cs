@@ -22,8 +22,8 @@ public class HisInpatientStayTests(WebAppFactory factory) : IClassFixture<WebApp
 
     /// <summary>
     /// Signed in at the first centre with an inpatient ward of two rooms and three beds, and a
-    /// patient admitted three days ago in its first bed (added directly: the admission forms belong
-    /// to another job).
+    /// patient admitted three days ago in its first bed (added directly: the admission forms are
+    /// tested elsewhere).
     /// </summary>
     private async Task<Stay> Admit(string name, string nationalCode)
     {

@@ -27,7 +27,7 @@ public class HisInsurerClaimsTests(WebAppFactory factory) : IClassFixture<WebApp
     /// <summary>
     /// A clinic desk and an admission of today there with the desk's visit service (100000, the
     /// primary paying 70000 and the secondary 15000) and, with two, its ECG too (40000: 28000 and
-    /// 6000); the admission forms and the service panel's adding belong to other jobs, so it goes
+    /// 6000); the admission forms and the service panel's adding are tested elsewhere, so it goes
     /// in directly.
     /// </summary>
     private async Task<Visit> Admit(string name, int services = 1, int? insurerId2 = null, string prescriptionCode = null)

@@ -8,7 +8,7 @@ using Xunit;
 namespace WebAppHis.Tests;
 
 /// <summary>
-/// Two jobs that call outside web services, run against the stand-in: Saman's PC-POS client
+/// Two features that call outside web services, run against the stand-in: Saman's PC-POS client
 /// (SamanKish) as the program registers it, and the doctor import from another HIS's REST API
 /// (/Admin/Convert/CreateFromExamDoctor).
 /// </summary>

@@ -38,7 +38,7 @@ public class WebAppFactory : WebApplicationFactory<Program>
     }
 
     /// <summary>
-    /// Saves a row that a screen of another job would make.
+    /// Saves a row directly, in place of the screen that would make it.
     /// </summary>
     public T Add<T>(T entity) where T : class
     {
