@@ -60,7 +60,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             // Free beds are those under the session's unit, found by walking bed, then room, then
             // ward, then unit. Only beds that are Empty and of Bed type are listed.
             var beds = await _context.Locations.Where(w => w.Parent.Parent.ParentLocationID == plid)
-                .Where(w => w.BedStatusType == (int)BedStatusType.Empty)
+                .Where(w => w.BedStatusType == BedStatusType.Empty)
                 .Where(w => w.LocationReceptionType == LocationReceptionType.Bed)
                 .Include(i => i.Parent)
                 .ThenInclude(t => t.Parent)
