@@ -223,7 +223,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             var model = await _context.Locations
                 .Where(w => w.ParentLocationID == id)
                 .Where(w => w.IsActive)
-                .Where(w => emptyBeds == null ? w.Id > 0 : (int)(w.BedStatusType ?? 0) == 0)
+                .Where(w => emptyBeds == null ? w.Id > 0 : (w.BedStatusType ?? 0) == 0)
                 .Select(s => new ViewModels.Location.LocationNameViewmodel()
                 {
                     LocationId = s.Id,

@@ -57,7 +57,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             ViewData["DoctorId"] = new SelectList(doctorId, "Id", "Name");
             // Reasons with a null or zero ReasonType are left out along with inactive ones.
             ViewData["ReasonID"] = new SelectList(await _context.AdmissionReasons.Where(w => w.IsActive)
-                .Where(p => p.ReasonType != null && (int)p.ReasonType.Value != 0)
+                .Where(p => p.ReasonType != null && p.ReasonType.Value != 0)
                 .OrderBy(o => o.ReasonName)
                 .ToListAsync(), "Id", "ReasonName");
 
