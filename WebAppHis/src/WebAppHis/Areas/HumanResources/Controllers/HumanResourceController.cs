@@ -167,7 +167,7 @@ public class HumanResourceController : BaseHumanResourceController
             .Where(w => locationIds.Contains(w.LocationId))
             .Where(w => (statusType != 0
                 ? w.HrRequestStatusType == (HrRequestStatusType)statusType
-                : w.HrRequestStatusType == 0));
+                : w.HrRequestStatusType == HrRequestStatusType.Requested));
 
         env = env.Where(w => search != ""
                              ? (w.Title.Contains(search)

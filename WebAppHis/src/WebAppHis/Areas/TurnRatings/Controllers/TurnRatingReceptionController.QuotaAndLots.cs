@@ -263,7 +263,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
                 return RedirectToAction(nameof(Index));
 
 
-            if (model.TurnRatingReception.TurnRateStatus != 0)
+            if (model.TurnRatingReception.TurnRateStatus != TurnRateStatus.Requested)
                 return ViewComponent("TurnRatingLotsList", rateid);
 
             model.Qty = qty == "-1" ? model.Qty - 1 : model.Qty + 1;
@@ -293,7 +293,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRatingReception.TurnRateStatus != 0)
+            if (model.TurnRatingReception.TurnRateStatus != TurnRateStatus.Requested)
                 return ViewComponent("TurnRatingLotsList", rateid);
 
             model.IsPrepared = true;
@@ -319,7 +319,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRatingReception.TurnRateStatus != 0)
+            if (model.TurnRatingReception.TurnRateStatus != TurnRateStatus.Requested)
                 return ViewComponent("TurnRatingLotsList", rateid);
 
             model.IsPrepared = false;
@@ -345,7 +345,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRatingReception.TurnRateStatus != 0)
+            if (model.TurnRatingReception.TurnRateStatus != TurnRateStatus.Requested)
                 return ViewComponent("TurnRatingLotsList", rateid);
 
             model.IsActive = false;
@@ -402,7 +402,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRateStatus != 0)
+            if (model.TurnRateStatus != TurnRateStatus.Requested)
                 return ViewComponent("TurnRatingLotsList", id);
 
             model.TurnRateStatus = TurnRateStatus.Completed;
@@ -452,7 +452,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             if (model == null)
                 return RedirectToAction(nameof(Index));
 
-            if (model.TurnRateStatus != 0)
+            if (model.TurnRateStatus != TurnRateStatus.Requested)
                 return ViewComponent("TurnRatingLotsList", id);
 
             model.TurnRateStatus = TurnRateStatus.Rejected;
