@@ -230,12 +230,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
             else
                 model = await GetPaginateAsync(offset, limit, "InsertDate desc", search, locationid, insertDate, userId: UserId, doctorId: doctorId, visitType: visitType);
-            if (search != "") total = await _context.ReceptionTable.Where(w => w.LocationID == locationid).Where(w => w.InsertDate.Date == insertDate.Date)
-                .WhereIf(visitType != null, w => (int)(w.DoctorVisitType ?? 0) == visitType)
-                .WhereIf(UserId is not null, w => w.InsertedBy == UserId)
-                .WhereIf(doctorId > 0, w => w.DoctorID == doctorId || w.DoctorID == 1)
-                .CountAsync(w => w.FullName.Contains(search) || w.LastName.Contains(search) || w.NationalCode.Contains(search) || w.InsurerName1.Contains(search)
-                                 || w.InsurerName2.Contains(search) || w.Provider1.Contains(search) || w.PersianVisitDate.Contains(search));
+            if (search != "") total = await ReceptionRows(search, locationid, insertDate, UserId, doctorId, visitType).CountAsync();
 
             return Limit(model);
 
@@ -254,19 +249,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             string userId, int doctorId, int? visitType
         )
         {
-            var model = await _context.ReceptionTable.AsNoTracking()
-                .Where(w => w.LocationID == locationId).Where(w => w.InsertDate.Date == insertDate.Date)
-                .WhereIf(visitType != null, w => (int)(w.DoctorVisitType ?? 0) == visitType)
-                .WhereIf(userId is not null, w => w.InsertedBy == userId)
-                .WhereIf(doctorId > 0, w => w.DoctorID == doctorId || w.DoctorID == 1)
-                .Where(w => (w.FullName.Contains(searchText))
-                            || (w.LastName.Contains(searchText))
-                            || (w.NationalCode.Contains(searchText))
-                            || (w.InsurerName1.Contains(searchText))
-                            || (w.InsurerName2.Contains(searchText))
-                            || (w.Provider1.Contains(searchText))
-                            || (w.PersianVisitDate.Contains(searchText))
-                      )
+            var model = await ReceptionRows(searchText, locationId, insertDate, userId, doctorId, visitType)
                 .OrderByDes(orderBy).Skip(offset).Take(limit).Select(w => new ReceptionTableView
                 {
                     Id = w.Id,
@@ -283,6 +266,26 @@ namespace WebAppHis.Areas.HIS.Controllers
                     DoctorVisitType = w.DoctorVisitType
                 }).ToListAsync();
             return model;
+        }
+
+        // The receptions of the day that the list shows and counts: filtered by location, user,
+        // doctor and visit type, and matching the search.
+        private IQueryable<ReceptionTableView> ReceptionRows(string searchText, int locationId, DateTime insertDate,
+            string userId, int doctorId, int? visitType)
+        {
+            return _context.ReceptionTable.AsNoTracking()
+                .Where(w => w.LocationID == locationId).Where(w => w.InsertDate.Date == insertDate.Date)
+                .WhereIf(visitType != null, w => (int)(w.DoctorVisitType ?? 0) == visitType)
+                .WhereIf(userId is not null, w => w.InsertedBy == userId)
+                .WhereIf(doctorId > 0, w => w.DoctorID == doctorId || w.DoctorID == 1)
+                .Where(w => (w.FullName.Contains(searchText))
+                            || (w.LastName.Contains(searchText))
+                            || (w.NationalCode.Contains(searchText))
+                            || (w.InsurerName1.Contains(searchText))
+                            || (w.InsurerName2.Contains(searchText))
+                            || (w.Provider1.Contains(searchText))
+                            || (w.PersianVisitDate.Contains(searchText))
+                      );
         }
 
         [HttpGet]

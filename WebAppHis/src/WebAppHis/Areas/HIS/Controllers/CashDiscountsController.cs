@@ -75,12 +75,7 @@ namespace WebAppHis.Areas.HIS.Controllers
             else
                 cash = await GetPaginateAsync(offset, limit, "InsertDate desc", search, locationid, startdate, enddate, discountTypeId);
 
-            var plid = GetParentLocationIdFromSession();
-            var fromDate = startdate != null ? startdate.ConvertShamsiToMiladi() : System.DateTime.Today.AddDays(-10);
-            var toDate = enddate != null ? enddate.ConvertShamsiToMiladi()?.Date.AddHours(23).AddMinutes(59).AddSeconds(59) : System.DateTime.Today.AddHours(23).AddMinutes(59).AddSeconds(59);
-            total = await _Context.BillingAccounts.Where(w => w.Admission.Locations.ParentLocationID == plid && w.CashOperationType == CashOperationType.Discount)
-                .Where(w => locationid == 0 || w.Admission.LocationID == locationid)
-                .CountAsync(w => w.InsertDate >= fromDate && w.InsertDate <= toDate);
+            total = await DiscountBillings(locationid, startdate, enddate).CountAsync();
 
             if (limit == 0)
                 limit = total;
@@ -88,10 +83,10 @@ namespace WebAppHis.Areas.HIS.Controllers
             return Json(retVal);
 
         }
-        public async Task<List<ViewModels.HIS.CashierDiscountViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy,
-            string searchText, int locationid, string startdate, string enddate, int discountTypeId)
+        // The centre's discounts in the chosen ward and dates (by default the last ten days), as
+        // the list pages and counts them.
+        private IQueryable<BillingAccount> DiscountBillings(int locationid, string startdate, string enddate)
         {
-
            int plid= GetParentLocationIdFromSession();
            
             var longToday = System.DateTime.Today.AddHours(23).AddMinutes(59).AddSeconds(59);
@@ -104,10 +99,6 @@ namespace WebAppHis.Areas.HIS.Controllers
                 .Include(i=>i.InserterUser).Include(i=>i.UpdaterUser)
                 .Where(w=>w.Admission.Locations.ParentLocationID == plid)
                 .Where(w => w.CashOperationType == CashOperationType.Discount);
-            if (!billings.Any())
-            {
-                return new List<ViewModels.HIS.CashierDiscountViewmodel>();
-            }
              
            if(locationid != 0)
             {
@@ -129,6 +120,17 @@ namespace WebAppHis.Areas.HIS.Controllers
             else
             {
                 billings = billings.Where(w => w.InsertDate <=  longToday );
+            }
+
+            return billings;
+        }
+        public async Task<List<ViewModels.HIS.CashierDiscountViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy,
+            string searchText, int locationid, string startdate, string enddate, int discountTypeId)
+        {
+            var billings = DiscountBillings(locationid, startdate, enddate);
+            if (!billings.Any())
+            {
+                return new List<ViewModels.HIS.CashierDiscountViewmodel>();
             }
 
             var data = billings.OrderBy(orderBy).Skip(offset).Take(limit == 0 ? int.MaxValue : limit);

@@ -150,13 +150,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (search != "")
             {
-                total = await _context.Admissions.Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden)
-                    .SelectAdmissionInpatientViewmodel()
-                    .CountAsync(w => (w.PatientName + " " + w.PatientFamily).Contains(search)
-                            || (w.PatientFamily + " " + w.PatientName).Contains(search)
-                            || w.IssueTrackingCode == search
-                            || w.RasaServiceId == search
-                            || w.NationalCode.Contains(search));
+                total = await CountInpatientsAsync(locationId, search);
             }
 
             if (limit == 0)
@@ -165,6 +159,18 @@ namespace WebAppHis.Areas.HIS.Controllers
             }
 
             return Json(new { Total = total, rows = model });
+        }
+
+        // The ward's inpatients that match the search as both paged lists filter them.
+        private Task<int> CountInpatientsAsync(int locationId, string search)
+        {
+            return _context.Admissions.Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden)
+                .SelectAdmissionInpatientViewmodel()
+                .CountAsync(w => (w.PatientName + " " + w.PatientFamily).Contains(search)
+                        || (w.PatientFamily + " " + w.PatientName).Contains(search)
+                        || w.IssueTrackingCode == search
+                        || w.RasaServiceId == search
+                        || w.NationalCode.Contains(search));
         }
 
         private async Task<List<AdmissionInpatientViewmodel>> GetPaginateInpatientDataAsync(int offset, int limit, string orderBy, string searchText, int locationId, string userId)
@@ -245,13 +251,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             if (search != "")
             {
-                total = await _context.Admissions.Where(w => w.LocationID == locationId && w.DischargeType == DischargeType.Bedriden)
-                    .SelectAdmissionInpatientViewmodel()
-                    .CountAsync(w => (w.PatientName + " " + w.PatientFamily).Contains(search)
-                            || (w.PatientFamily + " " + w.PatientName).Contains(search)
-                            || w.IssueTrackingCode == search
-                            || w.RasaServiceId == search
-                            || w.NationalCode.Contains(search));
+                total = await CountInpatientsAsync(locationId, search);
             }
 
             if (limit == 0)
