@@ -83,8 +83,6 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
 					   LocationId = s.LocationId,
 					   Id = s.Id
 				   }).Skip(offset).Take(limit).ToListAsync();
-			if(search!="" && totalCount < list.Count())
-			totalCount=list.Count();
 			foreach (var fl in list)
 				fl.Row = ++offset;
 
