@@ -79,6 +79,19 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
     }
 
     [Fact]
+    public async Task HelpersThatRunSqlOrSortByTheirTextAreNoActions()
+    {
+        var anonymous = new Browser(factory);
+        var admin = await AdminAtWork();
+        foreach (var browser in new[] { anonymous, admin })
+        {
+            Assert.Equal(HttpStatusCode.NotFound, (await browser.Get("/Admin/AppVersionHistory/RunQuery?sqlCommand=select 1", ajax: true)).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await browser.Post("/HisReports/CashReports/GetStoredProcedureData", new() { ["StoredProcedureName"] = "sp_who" })).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await browser.Get("/Admin/DashboardReportCategory/GetPaginateDashboardReportGroup?limit=1&orderBy=ReportID", ajax: true)).StatusCode);
+        }
+    }
+
+    [Fact]
     public async Task ACentreGivenToARoleBecomesAWorkPlaceOfItsUsers()
     {
         var admin = await AdminAtWork();

@@ -145,6 +145,7 @@ namespace WebAppHis.Controllers
             return model;
         }
 
+        [NonAction]
         public async Task<object> GetStoredProcedureData(AdmissionParamsViewModel viewmodel, CancellationToken cancellationToken)
         {
             var dic = new Dictionary<string, object>();
@@ -326,6 +327,7 @@ namespace WebAppHis.Controllers
             return !string.IsNullOrEmpty(procedureName) && Regex.IsMatch(procedureName, @"^[\w\.\[\]]+$");
         }
 
+        [NonAction]
         public async Task<object> RunQuery(string sqlCommand, Dictionary<string, object> parameters, CancellationToken cancellationToken)
         {
             await using var command = _context.Database.GetDbConnection().CreateCommand();
@@ -362,6 +364,7 @@ namespace WebAppHis.Controllers
             return records;
         }
 
+        [NonAction]
         public async Task<object> GetStoredProcedureDataForHumanResource(UserProccedsDoServiceViewmodel vm, CancellationToken cancellationToken)
         {
             var dic = new Dictionary<string, object>();

@@ -86,6 +86,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             return Json(new { total, rows = reports });
         }
 
+        [NonAction]
         public async Task<List<DashboardReportCategoryViewModel>> GetPaginateDashboardReportGroupAsync(int offset,
             int limit, string orderBy, string searchText)
         {

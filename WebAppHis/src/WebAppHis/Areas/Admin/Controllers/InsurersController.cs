@@ -73,6 +73,7 @@ public class InsurersController : BaseController
         if (search != "") total = await _context.Insurers.CountAsync(c => c.InsurerName.Contains(search));
         return Json(new { total = total, rows = insurer });
     }
+    [NonAction]
     public async Task<List<InsurersViewModel>> GetPaginateInsurerAsync(int offset, int limit, string orderBy, string searchText)
     {
         var items = await _context.Insurers.Where(c => c.InsurerName.Contains(searchText)).OrderBy(orderBy)

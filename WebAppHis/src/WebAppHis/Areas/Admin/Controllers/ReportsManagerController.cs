@@ -104,6 +104,7 @@ namespace WebAppHis.Areas.Admin.Controllers
             return Json(new { total, rows = allUsers });
         }
 
+        [NonAction]
         public async Task<List<LocationReportsViewModels>> GetPaginateAsync(int offset, int limit, string orderBy,
             string searchText, int usageType)
         {

@@ -115,6 +115,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             });
         }
 
+        [NonAction]
         public async Task<List<MasterServiceMedicineViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy, string searchText, int GroupCategoryId)
         {
 

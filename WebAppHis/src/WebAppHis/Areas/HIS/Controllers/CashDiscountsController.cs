@@ -124,6 +124,7 @@ namespace WebAppHis.Areas.HIS.Controllers
 
             return billings;
         }
+        [NonAction]
         public async Task<List<ViewModels.HIS.CashierDiscountViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy,
             string searchText, int locationid, string startdate, string enddate, int discountTypeId)
         {

@@ -96,6 +96,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
         /// orderBy is a System.Linq.Dynamic.Core expression applied only after the parent name, so
         /// children of one parent stay together.
         /// </summary>
+        [NonAction]
         public async Task<List<DiseaseHistoryViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy, string searchText)
         {
             // An empty search text matches every row, because Contains("") is always true.

@@ -84,6 +84,7 @@ public class MasterServicesController : BaseVELTEVEXController
         });
     }
 
+    [NonAction]
     public async Task<List<MasterServiceViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy, string searchText, int GroupCategoryId)
     {
         var model = await _context.MasterServices

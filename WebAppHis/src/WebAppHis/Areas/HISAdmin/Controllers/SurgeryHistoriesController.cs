@@ -68,6 +68,7 @@ public class SurgeryHistoriesController : BaseVELTEVEXController
         return Json(new { total, rows = list });
     }
 
+    [NonAction]
     public async Task<List<SurgeryHistoryViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy,
         string searchText)
     {

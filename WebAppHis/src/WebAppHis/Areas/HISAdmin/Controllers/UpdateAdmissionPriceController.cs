@@ -81,6 +81,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             return Json(new { total, rows = list });
         }
 
+        [NonAction]
         public async Task<List<MasterServiceViewmodel>> GetPaginateAsync(int offset, int limit, string orderBy, string searchText, int GroupCategoryId)
         {
             var model = await _context.MasterServices

@@ -169,8 +169,7 @@ namespace WebAppHis.Areas.HisReports.Controllers
             return PrintPage();
 
         }
-        [HttpPost]
-
+        [NonAction]
         public async Task<dynamic> GetStoredProcedureData(CashierParamsViewmodel vm, CancellationToken cancellationToken)
         {
             var dic = new Dictionary<string, object>();

@@ -25,6 +25,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
 {
     public partial class TurnRatingReceptionController : BaseVELTEVEXController
     {
+        [NonAction]
         public async Task<List<TurnRatingQoutaViewmodel>> TurnListQuotaDateFillter(int offset, int limit, string orderBy, string searchText, string userRoles, int locationid, DateTime datefrom, DateTime dateto)
         {
 

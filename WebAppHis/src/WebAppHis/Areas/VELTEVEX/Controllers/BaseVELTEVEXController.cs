@@ -182,6 +182,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
                 && System.Text.RegularExpressions.Regex.IsMatch(storedProcedureName, @"^[\w\.\[\]]+$");
         }
 
+        [NonAction]
         public async Task<object> GetStoredProcedureDataForAdmission(long admissionId, string storedProcedureName, CancellationToken cancellationToken)
         {
             Dictionary<string, object> dic = new();
@@ -199,6 +200,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             string.Join(",", dicparams), dic, cancellationToken);
             return data;
         }
+        [NonAction]
         public async Task<object> GetStoredProcedureDataForAdmissionsJson(long admissionId, string storedProcedureName, CancellationToken cancellationToken)
         {
             Dictionary<string, object> dic = new();
@@ -297,6 +299,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
             return json;
         }
 
+        [NonAction]
         public async Task<object> RunQueryOpenOrCloseMultipleAdmissionStatus(CloseMultipleAdmissionAccountStatusViewmodel viewmodel,CancellationToken cancellationToken)
         {
             Dictionary<string, object> dic = new();

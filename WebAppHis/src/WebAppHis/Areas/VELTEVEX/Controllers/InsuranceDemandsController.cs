@@ -386,6 +386,7 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
         }
 
         // لیست داده های گزارش قبل ساز مطالبات بیمه ای مرکز
+        [NonAction]
         public async Task<List<InsuranceDemandsViewModel>> GetGroupListDataAsync(string searchText, int grouping, int year_)
         {
             // شماره سطر
