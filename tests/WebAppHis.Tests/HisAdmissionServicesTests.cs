@@ -130,6 +130,10 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
         await browser.Get(ListAction(visit, "AddOrUpdateDeductionService", desk.Service2, "&amount1=5000&amount2=0"), ajax: true);
         Assert.Equal((5000m, (decimal?)null), (Event(visit.AdmissionId, desk.Service2).DeductionsAmount1, Event(visit.AdmissionId, desk.Service2).DeductionsAmount2));
         Assert.Contains("5,000 / 0", browser.LastPage);
+        // A plain link, as from another site, changes neither the deductions nor the service.
+        await browser.Get(ListAction(visit, "AddOrUpdateDeductionService", desk.Service2, "&amount1=9000&amount2=0"));
+        await browser.Get(ListAction(visit, "DisableServiceByServiceEventId", desk.Service2));
+        Assert.Equal((5000m, true), (Event(visit.AdmissionId, desk.Service2).DeductionsAmount1, Event(visit.AdmissionId, desk.Service2).IsActive));
 
         Assert.Equal(HttpStatusCode.OK, (await browser.Get($"/HIS/Admissions/ReloadServiceEvent?admissionid={visit.AdmissionId}", ajax: true)).StatusCode);
         Assert.Contains("<td class=\"service-total\">220,000</td>", browser.LastPage);

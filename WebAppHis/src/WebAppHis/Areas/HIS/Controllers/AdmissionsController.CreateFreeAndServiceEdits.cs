@@ -481,6 +481,7 @@ public partial class AdmissionsController : BaseHisController
 
     //حذف خدمت 
     [HttpGet]
+    [AjaxOnly]
     [DisplayName("حذف خدمت")]
     [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> DisableServiceByServiceEventId(long serviceevnetid, long admissionid, int? dayToShowServiceList)
@@ -493,6 +494,7 @@ public partial class AdmissionsController : BaseHisController
     }
 
     [HttpGet]
+    [AjaxOnly]
     [DisplayName("برگرداندن خدمت حذف شده")]
     [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> EnableServiceByServiceEventId(long serviceevnetid, long admissionid, int? dayToShowServiceList)
@@ -529,6 +531,7 @@ public partial class AdmissionsController : BaseHisController
 
     //تغییر تعداد خدمت - حذف خدمات با تعداد کاهش یافته
     [HttpGet]
+    [AjaxOnly]
     [DisplayName("کاهش یا افزایش تعداد خدمت")]
     [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> ChangeServiceQty(long serviceevnetid, long admissionid, int qty, int? dayToShowServiceList)
@@ -619,6 +622,7 @@ public partial class AdmissionsController : BaseHisController
     }
 
     [HttpGet]
+    [AjaxOnly]
     [DisplayName("تبدیل سرویس به غیر بیمه")]
     [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> ChangeServiceToNotInsurerCovered(long serviceevnetid, long admissionid, int? dayToShowServiceList, bool isNotCoveredByInsurer = false)

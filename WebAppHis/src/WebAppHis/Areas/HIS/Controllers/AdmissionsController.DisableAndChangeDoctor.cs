@@ -355,6 +355,7 @@ public partial class AdmissionsController : BaseHisController
 
 
     [HttpGet]
+    [AjaxOnly]
     [DisplayName("ثبت کسورات سرویس")]
     [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> AddOrUpdateDeductionService(long serviceevnetid, long admissionid, decimal amount1, decimal amount2, int? dayToShowServiceList)
