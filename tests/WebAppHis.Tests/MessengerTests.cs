@@ -165,7 +165,7 @@ public class MessengerTests(WebAppFactory factory) : IClassFixture<WebAppFactory
         await admin.Get($"{Messenger}/Details?id={message.Id}", ajax: true);
         Assert.DoesNotContain($"Edit/{message.Id}", admin.LastPage);
 
-        await admin.Get($"{Messenger}/RemoveFile?id={file.Id}&msgId={message.Id}");
+        await admin.Post($"{Messenger}/RemoveFile?id={file.Id}&msgId={message.Id}", new());
         Assert.Equal("true", admin.LastPage);
         Assert.False(factory.Query(db => db.InternalMessageFiles.Single(f => f.Id == file.Id).IsActive));
         await admin.Get($"{Messenger}/Details?id={message.Id}", ajax: true);
@@ -219,7 +219,7 @@ public class MessengerTests(WebAppFactory factory) : IClassFixture<WebAppFactory
 
         await admin.Get($"{Messenger}/Details?id=0", ajax: true);
         Assert.Contains("پیام معتبر نیست", admin.LastPage);
-        await admin.Get($"{Messenger}/RemoveFile?id={message.InternalMessageFile.Single().Id}&msgId={message.Id + 1}");
+        await admin.Post($"{Messenger}/RemoveFile?id={message.InternalMessageFile.Single().Id}&msgId={message.Id + 1}", new());
         Assert.Equal("false", admin.LastPage);
     }
 
@@ -235,5 +235,13 @@ public class MessengerTests(WebAppFactory factory) : IClassFixture<WebAppFactory
         Assert.Equal(HttpStatusCode.NotFound, (await other.Clerk.Get($"{Messenger}/GetMessageInfo?id={message.Id}", ajax: true)).StatusCode);
         var download = await other.Clerk.Client.GetAsync($"{Messenger}/DownloadFileFromDatabase?id={message.InternalMessageFile.Single().Id}&msgId={message.Id}");
         Assert.Equal(HttpStatusCode.NotFound, download.StatusCode);
+
+        // Nor may another user take the file off the message, with a form or with a plain link.
+        await other.Clerk.Get($"{Messenger}/Inbox");
+        var removeFile = $"{Messenger}/RemoveFile?id={message.InternalMessageFile.Single().Id}&msgId={message.Id}";
+        await other.Clerk.Post(removeFile, new());
+        Assert.Equal("false", other.Clerk.LastPage);
+        await other.Clerk.Get(removeFile);
+        Assert.True(factory.Query(db => db.InternalMessageFiles.Single(f => f.MessageId == message.Id).IsActive));
     }
 }

@@ -656,9 +656,12 @@ namespace WebAppHis.Areas.InternalMessenger.Controllers
             return PartialView("_MessageInfo",model);
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<bool> RemoveFile(long id,long msgId)
         {
-            var model = await _context.InternalMessageFiles.Where(w => w.MessageId == msgId).Where(w => w.Id == id).FirstOrDefaultAsync();
+            var userId = User?.Identity?.GetUserId();
+            var model = await _context.InternalMessageFiles.Where(w => w.MessageId == msgId && w.InternalMessage.SenderUserId == userId).Where(w => w.Id == id).FirstOrDefaultAsync();
             if (model == null)
                 return false;
 
