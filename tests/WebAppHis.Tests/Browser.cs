@@ -6,13 +6,26 @@ namespace WebAppHis.Tests;
 
 /// <summary>
 /// Drives the program over HTTP as a browser would: keeps the cookies, sends the antiforgery
-/// token of the last page with each form, and doesn't follow redirects.
+/// token of the last page that held one with each form (a script's answer that replaces a part
+/// of the page leaves the page's token), and doesn't follow redirects.
 /// </summary>
 public class Browser(WebAppFactory factory)
 {
     public HttpClient Client { get; } = factory.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
 
-    public string LastPage { get; private set; } = "";
+    public string LastPage
+    {
+        get => lastPage;
+        private set
+        {
+            lastPage = value;
+            var pageToken = Regex.Match(value, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
+            if (pageToken.Success)
+                token = pageToken.Groups[1].Value;
+        }
+    }
+
+    private string lastPage = "", token = "";
 
     public async Task<HttpResponseMessage> Get(string url, bool ajax = false)
     {
@@ -26,7 +39,6 @@ public class Browser(WebAppFactory factory)
 
     public async Task<HttpResponseMessage> Post(string url, Dictionary<string, string> form)
     {
-        var token = Regex.Match(LastPage, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
         form["__RequestVerificationToken"] = token;
         var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form) };
         request.Headers.Add("X-Requested-With", "XMLHttpRequest");

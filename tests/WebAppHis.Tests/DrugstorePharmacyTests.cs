@@ -210,6 +210,9 @@ public class DrugstorePharmacyTests(WebAppFactory factory) : IClassFixture<WebAp
         Assert.Equal(2, details.Count);
         Assert.Contains($"data-detail-id=\"{details[1].Id}\"", browser.LastPage);
 
+        // A plain link, as from another site, removes nothing; the page's button posts with its token.
+        await browser.Get($"/Drugstore/Warehouse/RemoveDocItem?id={doc.Id}&detailId={details[1].Id}");
+        Assert.Equal(2, factory.Query(db => db.DrugDocDetails.Count(d => d.DrugDocId == doc.Id)));
         await browser.Post($"/Drugstore/Warehouse/RemoveDocItem?id={doc.Id}&detailId={details[1].Id}", new());
         Assert.DoesNotContain("ایبوپروفن انبار", browser.LastPage);
         Assert.Contains("<td>استامینوفن انبار</td>", browser.LastPage);

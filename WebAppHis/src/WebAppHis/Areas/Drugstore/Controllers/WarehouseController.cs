@@ -74,7 +74,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
         [HttpGet]
         public async Task<JsonResult> GetData(string search, string order, int offset, int limit, string sort, int locationId, int docType)
         {
-            if(locationId == 0)
+            if(locationId == 0 || (await GetHasAccessLocationsDrugstores())?.Any(a => a.Id == locationId) != true)
             {
                 return Json("");
             }
@@ -145,6 +145,8 @@ namespace WebAppHis.Areas.Drugstore.Controllers
                 return RedirectToAction(nameof(InDocIndex), new { id = vm.LocationId });
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<IActionResult> CommitDrug(long id,long msId,decimal qty,decimal buyPrice,decimal salePrice,string mfDate,string expDate)
         {
             if (id == 0)
@@ -181,12 +183,16 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             }).ToListAsync();
             return PartialView("_DocListItems", model);
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        [DisplayName("حذف قلم سند")]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> RemoveDocItem(long id,long detailId)
         {
             if (id == 0 || detailId==0)
                 return NotFound();
             var doc = await _context.DrugDoc.Where(w => w.Id == id).FirstOrDefaultAsync();
-            if (doc == null)
+            if (doc == null || (await GetHasAccessLocationsDrugstores())?.Any(a => a.Id == doc.LocationId) != true)
                 return NotFound();
             var docItem = await _context.DrugDocDetails.Where(w => w.DrugDocId == id && w.Id == detailId).FirstOrDefaultAsync();
             if (docItem == null)
