@@ -32,6 +32,9 @@ public class CrmTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
         Assert.Contains("09121110001", browser.LastPage);
         await browser.Post("/CRM/BlackListPhoneNumber/CreateOrUpdate", new() { ["Id"] = id.ToString(), ["PhoneNumber"] = "09121110002" });
         Assert.Equal("09121110002", factory.Query(db => db.BlackListPhoneNumber.Single(b => b.Id == id).PhoneNumber));
+        // A plain link, as from another site, changes nothing.
+        await browser.Get($"/CRM/BlackListPhoneNumber/CreateOrUpdate?Id={id}&PhoneNumber=09121110003");
+        Assert.Equal("09121110002", factory.Query(db => db.BlackListPhoneNumber.Single(b => b.Id == id).PhoneNumber));
     }
 
     /// <summary>
@@ -87,6 +90,9 @@ public class CrmTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
         });
         Assert.Contains("value=\"True\"", browser.LastPage);
         Assert.Equal(("یادآوری دوم", "متن دوم"), factory.Query(db => db.CrmSMS.Where(s => s.Id == sms.Id).Select(s => ValueTuple.Create(s.Title, s.Content)).Single()));
+        // A plain link, as from another site, changes nothing.
+        await browser.Get($"/CRM/Customer/CreateOrUpdate?Id={sms.Id}&Title=x&Content=x&LocationIds={centre.Id}");
+        Assert.Equal("یادآوری دوم", factory.Query(db => db.CrmSMS.Single(s => s.Id == sms.Id).Title));
     }
 
     [Fact]

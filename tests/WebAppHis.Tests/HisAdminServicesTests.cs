@@ -173,6 +173,9 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
         await browser.Get($"/HISAdmin/MasterServices/ReloadView?id={service.Id}", ajax: true);
         Assert.Contains("<td>TSH</td>", browser.LastPage);
         Assert.Contains("<td>اعشاری</td>", browser.LastPage);
+        // A plain link, as from another site, adds no field.
+        await browser.Get($"/HISAdmin/MasterServices/CreateResult?MasterServiceId={service.Id}&Title=T4&ServiceResultType=Double");
+        Assert.Equal(1, factory.Query(db => db.MasterServiceResult.Count(r => r.MasterServiceId == service.Id)));
     }
 
     [Fact]

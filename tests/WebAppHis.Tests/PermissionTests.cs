@@ -79,6 +79,28 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
     }
 
     [Fact]
+    public async Task ASaveOrAListOfAPageIsRefusedToAUserWithoutItsGrant()
+    {
+        var admin = await AdminAtWork();
+        var userName = NationalCodes.New();
+        await RoleWithUser(admin, "بایگان", userName);
+        var clerk = new Browser(factory);
+        await clerk.SignIn(userName, "Nurse@123");
+        await clerk.Get("/Admin/User/AccessDenied");
+        var posts = new[]
+        {
+            "/Admin/AppVersionHistory/CreateOrUpdate?Name=نسخه بی اجازه&MajorVersion=1", "/Admin/LocationReports/CreateOrUpdate",
+            "/HISAdmin/RVUVersions/Delete/1", "/CRM/BlackListPhoneNumber/CreateOrUpdate?PhoneNumber=09121119999",
+            "/HISAdmin/MasterServices/CreateResult?MasterServiceId=1&Title=T", "/Drugstore/Warehouse/RemoveDocItem?id=1&detailId=1"
+        };
+        foreach (var url in posts)
+            Assert.Contains("/Admin/User/AccessDenied", (await clerk.Post(url, new())).Headers.Location?.OriginalString);
+        foreach (var url in new[] { "/VELTEVEX/InsuranceDemands/GetDataGroup?limit=10", "/Assets/IncomeAssetsDocuments/Indexold" })
+            Assert.Contains("/Admin/User/AccessDenied", (await clerk.Get(url, ajax: true)).Headers.Location?.OriginalString);
+        Assert.False(factory.Query(db => db.AppVersionHistories.Any(v => v.Name == "نسخه بی اجازه") || db.BlackListPhoneNumber.Any(b => b.PhoneNumber == "09121119999")));
+    }
+
+    [Fact]
     public async Task HelpersThatRunSqlOrSortByTheirTextAreNoActions()
     {
         var anonymous = new Browser(factory);

@@ -113,6 +113,8 @@ namespace WebAppHis.Areas.Admin.Controllers
 
         [HttpPost]
         [ValidateAntiForgeryToken]
+        [DisplayName("ذخیره")]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> CreateOrUpdate(AppVersionHistoryCreateOrEdit vm)
         {
             if (ModelState.IsValid)

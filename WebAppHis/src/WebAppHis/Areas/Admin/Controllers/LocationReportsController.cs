@@ -164,6 +164,8 @@ namespace WebAppHis.Areas.Admin.Controllers
         [HttpPost]
         [AjaxOnly]
         [ValidateAntiForgeryToken]
+        [DisplayName("ذخیره")]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> CreateOrUpdate(LocationReportsViewModels vm)
         {
            

@@ -91,9 +91,11 @@ namespace WebAppHis.Areas.Assets.Controllers
            
             return View("_RenderShop");
         }
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> Indexold()
         {
-            var portalDbContext = _Context.AssetsDocuments.Include(a => a.Locations).Include(a => a.AssetsDocumentsDetails);
+            var plid = GetParentLocationIdFromSession();
+            var portalDbContext = _Context.AssetsDocuments.Include(a => a.Locations).Include(a => a.AssetsDocumentsDetails).Where(m => m.LocationID == plid);
             return View(await portalDbContext.ToListAsync());
         }
 

@@ -113,6 +113,10 @@ namespace WebAppHis.Areas.CRM.Controllers
         #region CreateOrUpdate
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        [DisplayName("ذخیره")]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> CreateOrUpdate(BlackListPhoneNumberViewmodel vm)
         {
 

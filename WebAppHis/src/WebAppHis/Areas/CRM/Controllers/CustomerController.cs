@@ -117,6 +117,8 @@ public class CustomerController : BaseCrmController
         return PartialView("_Edit", vm);
 
     }
+    [HttpPost]
+    [ValidateAntiForgeryToken]
     public async Task<IActionResult> CreateOrUpdate(CrmSMSCEViewmodel vm)
     {
 

@@ -282,6 +282,10 @@ public class MasterServicesController : BaseVELTEVEXController
         return PartialView("_RenderResult", vm);
     }
 
+    [HttpPost]
+    [ValidateAntiForgeryToken]
+    [DisplayName("ثبت فیلد جوابدهی")]
+    [Authorize(Policy = "DynamicPermission")]
     public async Task<IActionResult> CreateResult(MasterServiceResultViewmodel vm)
     {
         if (vm.MasterServiceId == 0)

@@ -9,6 +9,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers;
 
 [Area("HISAdmin")]
 [DisplayName("تنظیمات HIS|کتاب ارزش نسبی")]
+[Authorize(Policy = "DynamicPermission")]
 public class RVUVersionsController : Controller
 {
     private readonly PortalDbContext _context;

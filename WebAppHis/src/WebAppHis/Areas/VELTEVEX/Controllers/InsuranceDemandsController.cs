@@ -366,6 +366,8 @@ namespace WebAppHis.Areas.VELTEVEX.Controllers
         }
 
         [HttpGet]
+        [DisplayName("داده های گزارش مراکز")]
+        [Authorize(Policy = "DynamicPermission")]
         public async Task<JsonResult> GetDataGroup(string search, string order, int offset, int limit, string sort, int grouping, int year_)
         {
 
