@@ -94,6 +94,11 @@ namespace WebAppHis.Controllers
             var session = await _userManager.GetAndSetSessionParentLocationAsync();
             return session;
         }
+        /// <summary>
+        /// The account of the payroll and stock servers (setting FishSalaryAccount).
+        /// </summary>
+        protected IConfigurationSection FishSalaryAccount => HttpContext.RequestServices.GetRequiredService<IConfiguration>().GetSection("FishSalaryAccount");
+
         public int GetParentLocationIdFromSession()
         {
             var parentLocationId = GetSessionViewmodel().Result.ParentLocationId;

@@ -73,7 +73,8 @@ public class TurnRatingLotsList : ViewComponent
         IEnumerable<dynamic> result;
         try
         {
-            var connection = SqlDataHelper.CreateConnectionString(location?.FishSalaryDbName, "FishSalary", "Veltevex_FishSalary",
+            var account = HttpContext.RequestServices.GetRequiredService<IConfiguration>().GetSection("FishSalaryAccount");
+            var connection = SqlDataHelper.CreateConnectionString(location?.FishSalaryDbName, account["UserName"], account["Password"],
                 location?.FishSalaryServerAddress);
             result = await connection.CollectionFromSql(Sql, new Dictionary<string, object>()
             {

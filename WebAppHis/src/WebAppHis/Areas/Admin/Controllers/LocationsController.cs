@@ -664,8 +664,8 @@ namespace WebAppHis.Areas.Admin.Controllers
             var Sql = $"{location.FishSalaryPersonSpName}" + "  @f1 ";
 
             var connection = Data.SqlDataHelper.CreateConnectionString(location.FishSalaryDbName,
-                "FishSalary",
-                "Veltevex_FishSalary", location.FishSalaryServerAddress);
+                FishSalaryAccount["UserName"],
+                FishSalaryAccount["Password"], location.FishSalaryServerAddress);
             IEnumerable<dynamic> result;
             try
             {

@@ -175,7 +175,7 @@ public class FishSalaryRahkaransController : BaseHumanResourceController
         // The procedure name comes from the location row. The date is sent in slash form, and the
         // user code is passed as both the second and third parameter.
         string Sql = location.FishSalarySpName + "  @f1 , @f2 , @f3 ";
-        string connection = SqlDataHelper.CreateConnectionString(location.FishSalaryDbName, "FishSalary", "Veltevex_FishSalary", location.FishSalaryServerAddress);
+        string connection = SqlDataHelper.CreateConnectionString(location.FishSalaryDbName, FishSalaryAccount["UserName"], FishSalaryAccount["Password"], location.FishSalaryServerAddress);
         IEnumerable<dynamic> result;
         try
         {

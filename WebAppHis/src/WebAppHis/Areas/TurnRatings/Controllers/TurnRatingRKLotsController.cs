@@ -241,7 +241,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
             {
 
                 var connection = SqlDataHelper.CreateConnectionString(location.FishSalaryDbName
-                 , "FishSalary", "Veltevex_FishSalary", location.FishSalaryServerAddress);
+                 , FishSalaryAccount["UserName"], FishSalaryAccount["Password"], location.FishSalaryServerAddress);
                 result = await connection.CollectionFromSql(Sql, parameters);
             }
             catch (Exception ex)

@@ -74,7 +74,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
 
             var Sql = $@"Veltevex_GetMojodiByListLotIds  @f1 ";
 
-            var connection = SqlDataHelper.CreateConnectionString(location.FishSalaryDbName, "FishSalary", "Veltevex_FishSalary",location.FishSalaryServerAddress);
+            var connection = SqlDataHelper.CreateConnectionString(location.FishSalaryDbName, FishSalaryAccount["UserName"], FishSalaryAccount["Password"],location.FishSalaryServerAddress);
 
             IEnumerable<dynamic> result;
             try

@@ -22,7 +22,7 @@ namespace WebAppHis.Areas.TurnRatings.Controllers
         private async Task<List<User>> ExecuteSPAsync(AdmissionParamsViewModel viewmodel)
         {
             string Sql = "TrunRatingPatientList  @f1 @f2 @f3 @f4 ";
-            string connection = SqlDataHelper.CreateConnectionString("", "FishSalary", "Veltevex_FishSalary", "");
+            string connection = SqlDataHelper.CreateConnectionString("", FishSalaryAccount["UserName"], FishSalaryAccount["Password"], "");
             IEnumerable<dynamic> result;
             try
             {
