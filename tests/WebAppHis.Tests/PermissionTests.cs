@@ -98,6 +98,13 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
         foreach (var url in new[] { "/VELTEVEX/InsuranceDemands/GetDataGroup?limit=10", "/Assets/IncomeAssetsDocuments/Indexold" })
             Assert.Contains("/Admin/User/AccessDenied", (await clerk.Get(url, ajax: true)).Headers.Location?.OriginalString);
         Assert.False(factory.Query(db => db.AppVersionHistories.Any(v => v.Name == "نسخه بی اجازه") || db.BlackListPhoneNumber.Any(b => b.PhoneNumber == "09121119999")));
+
+        // Nor are the documents of a drugstore that isn't theirs listed.
+        var centreId = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName).Id);
+        var company = factory.Add(new Entities.Drugstores.DrugCompany { Name = "پخش بی اجازه" });
+        factory.Add(new Entities.Drugstores.DrugDoc { LocationId = centreId, DrugCompanyId = company.Id, No = "F-900", DocDate = DateTime.Today });
+        await clerk.Get($"/Drugstore/Warehouse/GetData?offset=0&limit=10&locationId={centreId}", ajax: true);
+        Assert.DoesNotContain("F-900", clerk.LastPage);
     }
 
     [Fact]
