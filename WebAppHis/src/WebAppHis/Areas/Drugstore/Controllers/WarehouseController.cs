@@ -74,7 +74,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
         [HttpGet]
         public async Task<JsonResult> GetData(string search, string order, int offset, int limit, string sort, int locationId, int docType)
         {
-            if(locationId == 0 || (await GetHasAccessLocationsDrugstores())?.Any(a => a.Id == locationId) != true)
+            if(locationId == 0 || !(await GetHasAccessLocationsDrugstores(locationId)).Any())
             {
                 return Json("");
             }
@@ -192,7 +192,7 @@ namespace WebAppHis.Areas.Drugstore.Controllers
             if (id == 0 || detailId==0)
                 return NotFound();
             var doc = await _context.DrugDoc.Where(w => w.Id == id).FirstOrDefaultAsync();
-            if (doc == null || (await GetHasAccessLocationsDrugstores())?.Any(a => a.Id == doc.LocationId) != true)
+            if (doc == null || !(await GetHasAccessLocationsDrugstores(doc.LocationId)).Any())
                 return NotFound();
             var docItem = await _context.DrugDocDetails.Where(w => w.DrugDocId == id && w.Id == detailId).FirstOrDefaultAsync();
             if (docItem == null)
