@@ -91,13 +91,14 @@ public class PermissionTests(WebAppFactory factory) : IClassFixture<WebAppFactor
         {
             "/Admin/AppVersionHistory/CreateOrUpdate?Name=نسخه بی اجازه&MajorVersion=1", "/Admin/LocationReports/CreateOrUpdate",
             "/HISAdmin/RVUVersions/Delete/1", "/CRM/BlackListPhoneNumber/CreateOrUpdate?PhoneNumber=09121119999",
-            "/HISAdmin/MasterServices/CreateResult?MasterServiceId=1&Title=T", "/Drugstore/Warehouse/RemoveDocItem?id=1&detailId=1"
+            "/HISAdmin/MasterServices/CreateResult?MasterServiceId=1&Title=T", "/Drugstore/Warehouse/RemoveDocItem?id=1&detailId=1",
+            "/Fava/FavaPhoneBooks/CreateOrUpdate?FirstName=بی اجازه&LastName=ب&Phone1=0211"
         };
         foreach (var url in posts)
             Assert.Contains("/Admin/User/AccessDenied", (await clerk.Post(url, new())).Headers.Location?.OriginalString);
         foreach (var url in new[] { "/VELTEVEX/InsuranceDemands/GetDataGroup?limit=10", "/Assets/IncomeAssetsDocuments/Indexold" })
             Assert.Contains("/Admin/User/AccessDenied", (await clerk.Get(url, ajax: true)).Headers.Location?.OriginalString);
-        Assert.False(factory.Query(db => db.AppVersionHistories.Any(v => v.Name == "نسخه بی اجازه") || db.BlackListPhoneNumber.Any(b => b.PhoneNumber == "09121119999")));
+        Assert.False(factory.Query(db => db.AppVersionHistories.Any(v => v.Name == "نسخه بی اجازه") || db.BlackListPhoneNumber.Any(b => b.PhoneNumber == "09121119999") || db.FavaPhoneBook.Any(f => f.FirstName == "بی اجازه")));
 
         // Nor are the documents of a drugstore that isn't theirs listed.
         var centreId = factory.Query(db => db.Locations.Single(l => l.LocationName == DatabaseStartup.FirstCentreName).Id);

@@ -175,7 +175,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                     ExpirationDate = viewmodel.ExpirationDate.ConvertShamsiToMiladi(),
                 });
                 long retreiveInsertedDocID = 0;
-                var document = await _Context.AssetsDocuments.FindAsync(viewmodel.AssetsDocumentID);
+                var document = await _Context.AssetsDocuments.FirstOrDefaultAsync(m => m.AssetsDocumentsID == viewmodel.AssetsDocumentID && (m.LocationID == plid || m.Locations.ParentLocationID == plid));
                 if (document == null)
                 {
                     //مستر سند خروجی
@@ -186,7 +186,7 @@ namespace WebAppHis.Areas.Assets.Controllers
                         DocNo = viewmodel.DocNo,
                         AssetsDocumentType = viewmodel.AssetsDocumentType,
                         Description = viewmodel.DocDescription,
-                        LocationID = viewmodel.LocationID,
+                        LocationID = await _Context.Locations.AnyAsync(l => l.Id == viewmodel.LocationID && l.ParentLocationID == plid) ? viewmodel.LocationID : plid,
                         UserID = viewmodel.UserID,
                         AssetsDocumentsDetails = docDetail
                     };

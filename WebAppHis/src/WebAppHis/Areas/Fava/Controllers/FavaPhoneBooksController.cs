@@ -114,7 +114,7 @@ namespace WebAppHis.Areas.Fava.Controllers
             return PartialView("_Render", vm);
         }
 
-        [HttpPost]
+        [HttpPost, DisplayName("ذخیره"), Authorize(Policy = "DynamicPermission")]
         public async Task<IActionResult> CreateOrUpdate(FavaPhoneBook viewModel)
         {
             if (ModelState.IsValid)
