@@ -215,6 +215,21 @@ public class AdminPushSyncTests(WebAppFactory factory) : IClassFixture<WebAppFac
     }
 
     [Fact]
+    public async Task UsersTakenFromTheSyncTableAreStored()
+    {
+        var browser = await SignedIn();
+        factory.Add(new ViewModels.SyncDbViewmodel.SyncUsersView
+        {
+            Id = Guid.NewGuid().ToString(), UserName = "0066666666", NationalCode = "0066666666", FirstName = "سارا", LastName = "همگام",
+            RegisterationNo = "", FatherName = "", Bio = "", Code = "", Email = "", NormalizedEmail = "", PhoneNumber = "", Description = ""
+        });
+
+        await browser.Get("/Admin/SyncData/CreateFromSyncUsers", ajax: true);
+
+        Assert.True(factory.Query(db => db.Users.Any(u => u.NationalCode == "0066666666")));
+    }
+
+    [Fact]
     public async Task RolesAndClaimsAreRefusedWhileTheParentHasNoneAndLocalClaimsStay()
     {
         var browser = await SignedIn();

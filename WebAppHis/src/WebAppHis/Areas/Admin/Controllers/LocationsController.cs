@@ -499,6 +499,7 @@ namespace WebAppHis.Areas.Admin.Controllers
                         _context.Locations.Remove(location);
                     }
                 }
+                await _context.SaveChangesAsync();
                 TempData["notification"] = "حذف گروهی اطلاعات با موفقیت انجام شد.";
             }
             return PartialView("_DeleteGroup");

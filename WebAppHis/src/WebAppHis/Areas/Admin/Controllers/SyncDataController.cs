@@ -272,6 +272,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
             }
             await _context.AddRangeAsync(newUsers);
+            await _context.SaveChangesAsync();
 
             return true;
         }
@@ -310,6 +311,7 @@ namespace WebAppHis.Areas.Admin.Controllers
 
             }
             await _context.AddRangeAsync(newUsers);
+            await _context.SaveChangesAsync();
 
             return true;
         }
