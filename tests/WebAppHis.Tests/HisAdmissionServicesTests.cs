@@ -126,6 +126,8 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
         var visitEvent = Event(visit.AdmissionId, desk.Service1);
         Assert.Equal((true, 0m, 0m, 100000m), (visitEvent.IsNotCoverdByInsurer1, visitEvent.Insurer1ShareAmount, visitEvent.Insurer2ShareAmount, visitEvent.PayAmount));
         Assert.Contains("غیر بیمه</span>", browser.LastPage);
+        await browser.Get(ListAction(visit, "ChangeServiceToNotInsurerCovered", desk.Service1, "&isNotCoveredByInsurer=true"), ajax: true);
+        Assert.True(Event(visit.AdmissionId, desk.Service1).IsNotCoverdByInsurer1);
 
         await browser.Get(ListAction(visit, "AddOrUpdateDeductionService", desk.Service2, "&amount1=5000&amount2=0"), ajax: true);
         Assert.Equal((5000m, (decimal?)null), (Event(visit.AdmissionId, desk.Service2).DeductionsAmount1, Event(visit.AdmissionId, desk.Service2).DeductionsAmount2));
@@ -233,6 +235,26 @@ public class HisAdmissionServicesTests(WebAppFactory factory) : IClassFixture<We
         Assert.Equal((0m, 0m), (Event(visit.AdmissionId, desk.Service1).TotalAmount, Event(visit.AdmissionId, desk.Service1).PayAmount));
         var admission = factory.Query(db => db.Admissions.Single(a => a.Id == visit.AdmissionId));
         Assert.Equal((newInsurer, 90, 1), (admission.InsurerID, admission.Insurer1Percent, admission.InsurerID2));
+    }
+
+    [Fact]
+    public async Task ThePrimarysCreditIsSpentOnceAcrossTheServices()
+    {
+        var visit = await Admit("سقف اعتبار");
+        await AddService(visit, visit.Desk.Service1, 1);
+        await AddService(visit, visit.Desk.Service2, 2);
+        factory.Add(new ServiceEvent { AdmissionId = visit.AdmissionId, MasterServiceId = visit.Desk.Service1, Qty = 1 });
+        var newInsurer = AnotherPrimaryInsurer(visit.Desk, "بیمه سقف", 100000, 50000);
+
+        await visit.Browser.Get($"/HIS/Admissions/UpdateInsurerAndServiceEventPrice?id={visit.AdmissionId}", ajax: true);
+        await visit.Browser.Post("/HIS/Admissions/UpdateInsurerAndServiceEventPrice", new()
+        {
+            ["AdmissionId"] = visit.AdmissionId.ToString(), ["InsurerId1"] = newInsurer.ToString(), ["Insurer1Percent"] = "0", ["IsChangedInsurer1"] = "true",
+            ["MaxCreditInsurer1"] = "300000", ["InsurerId2"] = "1", ["Insurer2Percent"] = "0"
+        });
+
+        // 90% of each: three shares of 90000 stay under the credit of 300000.
+        Assert.Equal(270000m, factory.Query(db => db.ServiceEvents.Where(e => e.AdmissionId == visit.AdmissionId).Select(e => e.Insurer1ShareAmount).ToList().Sum()));
     }
 
     [Fact]

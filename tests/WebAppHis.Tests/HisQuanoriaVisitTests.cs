@@ -154,7 +154,7 @@ public class HisQuanoriaVisitTests(WebAppFactory factory) : IClassFixture<WebApp
         {
             ["LocationId"] = desk.WardId.ToString(), ["AdmissionId"] = admission.Id.ToString(), ["AdmissionId_V"] = admission.Id.ToString(),
             ["PatientId"] = admission.PatientID.ToString(), ["PatientId_V"] = admission.PatientID.ToString(), ["DoctorId_V"] = desk.DoctorId.ToString(),
-            ["NationalCode"] = "0012345725", ["NationalCode_V"] = "0012345725", ["FullName_V"] = "احمدی - علی", ["FirstName"] = "احمدی", ["LastName"] = "علی",
+            ["NationalCode"] = "0012345725", ["NationalCode_V"] = "0012345725", ["FullName_V"] = "احمدی - علی", ["FirstName"] = "علی", ["LastName"] = "احمدی",
             ["ReasonId_V"] = desk.ReasonId.ToString(), ["InitialBiography"] = "سردرد", ["Sys"] = "13", ["Dis"] = "9", ["PulseRate"] = "80", ["BS"] = "110", ["Fever"] = "37"
         });
         Assert.Contains("ویزیت مطب هلال: احمدی - علی", browser.LastPage);
@@ -272,6 +272,7 @@ public class HisQuanoriaVisitTests(WebAppFactory factory) : IClassFixture<WebApp
         Assert.Equal(HttpStatusCode.OK, (await browser.Get(VisitUrl(office, admission.Id, doctorVisit: false))).StatusCode);
         Assert.Contains("ثبت نهایی و پذیرش جدید", browser.LastPage);
         Assert.Contains("id=\"FullName\" name=\"FullName\" value=\"صالحی - زهرا\"", browser.LastPage);
+        Assert.Contains("id=\"FirstName\" name=\"FirstName\" value=\"زهرا\"", browser.LastPage);
         Assert.Contains("<td>تزریق پرستار</td>", browser.LastPage);
     }
 

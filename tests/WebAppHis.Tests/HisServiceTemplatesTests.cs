@@ -350,6 +350,7 @@ public class HisServiceTemplatesTests(WebAppFactory factory) : IClassFixture<Web
                  {
                      $"/HIS/BaseHis/GetSubCategoriesWithOutSelectGroupsJson?locationId={wardId}&doctorId={doctor.Id}",
                      $"/HIS/BaseHis/GetSubCategoriesByProviderJson?locationId={wardId}&doctorId={doctor.Id}&providerId={adminId}",
+                     $"/HIS/BaseHis/GetSubCategoriesByProviderJson?locationId={wardId}&doctorId={doctor.Id}&providerId=0",
                      $"/HIS/BaseHis/GetDoctorServiceByFieldId?locationId={wardId}&doctorId={doctor.Id}",
                      $"/HIS/BaseHis/GetServiceByLocationIdAndDoctorId?locationId={wardId}&doctorId={doctor.Id}"
                  })

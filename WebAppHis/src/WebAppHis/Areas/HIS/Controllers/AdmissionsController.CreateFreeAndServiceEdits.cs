@@ -625,7 +625,7 @@ public partial class AdmissionsController : BaseHisController
     [AjaxOnly]
     [DisplayName("تبدیل سرویس به غیر بیمه")]
     [Authorize(Policy = "DynamicPermission")]
-    public async Task<IActionResult> ChangeServiceToNotInsurerCovered(long serviceevnetid, long admissionid, int? dayToShowServiceList, bool isNotCoveredByInsurer = false)
+    public async Task<IActionResult> ChangeServiceToNotInsurerCovered(long serviceevnetid, long admissionid, int? dayToShowServiceList, bool isNotCoveredByInsurer = true)
     {
         if (serviceevnetid == 0 || admissionid == 0)
             return NotFound();

@@ -137,10 +137,10 @@ public partial class AdmissionsController : BaseHisController
                         // the credit to 0, this block is skipped and the credit stays 0.
                         if (insurer1MaxCredit > 0)
                         {
-                            diffInsurer1totalAmount = (insurer1MaxCredit - sumInsurer1TotalAmount).Value;
+                            diffInsurer1totalAmount = (vm.MaxCreditInsurer1 - sumInsurer1TotalAmount).Value;
                             if (diffInsurer1totalAmount > 0)
                             {
-                                insurer1MaxCredit = (insurer1MaxCredit - sumInsurer1TotalAmount);
+                                insurer1MaxCredit = (vm.MaxCreditInsurer1 - sumInsurer1TotalAmount);
                             }
 
                             // When the running sum exceeds the credit, restart from the requested
@@ -156,11 +156,11 @@ public partial class AdmissionsController : BaseHisController
                         // Same credit tracking for insurer 2, fed by sumInsurer2TotalAmount.
                         if (insurer2MaxCredit > 0)
                         {
-                            diffInsurer2totalAmount = ((decimal)insurer2MaxCredit - sumInsurer2TotalAmount);
+                            diffInsurer2totalAmount = ((decimal)vm.MaxCreditInsurer2 - sumInsurer2TotalAmount);
 
                             if (diffInsurer2totalAmount > 0)
                             {
-                                insurer2MaxCredit = (insurer2MaxCredit - sumInsurer2TotalAmount);
+                                insurer2MaxCredit = (vm.MaxCreditInsurer2 - sumInsurer2TotalAmount);
                             }
 
                             if (diffInsurer2totalAmount < 0)

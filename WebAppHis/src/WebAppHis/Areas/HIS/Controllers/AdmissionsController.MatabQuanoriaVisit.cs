@@ -96,8 +96,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                     AdmissionId = model.Id,
                     PatientId=model.PatientID,
                     FullName = model.Patients.LastName + " - " + model.Patients.FirstName,
-                    FirstName=model.Patients.LastName,
-                    LastName=model.Patients.FirstName,
+                    FirstName=model.Patients.FirstName,
+                    LastName=model.Patients.LastName,
                     PersianBirthDate=model.Patients.BirthDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
                     Age=model.Patients.BirthDate.GetAge(),
                     PhoneNumber=model.Patients.PhoneNumber,
@@ -143,8 +143,8 @@ namespace WebAppHis.Areas.HIS.Controllers
                     PulseRate = model.PulseRate,
                     Fever = model.Fever,
                     DoctorVisit=doctorVisit,
-                    FirstName=model.Patients.LastName,
-                    LastName=model.Patients.FirstName,
+                    FirstName=model.Patients.FirstName,
+                    LastName=model.Patients.LastName,
                     PersianBirthDate=model.Patients.BirthDate.ConvertMiladiToShamsi("yyyy/MM/dd"),
                     PhoneNumber=model.Patients.PhoneNumber
 

@@ -80,8 +80,8 @@ public partial class AdmissionsController : BaseHisController
             return false;
         }
 
-        model.IsNotCoverdByInsurer1 = isNotCoveredByInsurer ? null : true;
-        model.IsNotCoverdByInsurer2 = isNotCoveredByInsurer ? null : true;
+        model.IsNotCoverdByInsurer1 = isNotCoveredByInsurer ? true : null;
+        model.IsNotCoverdByInsurer2 = isNotCoveredByInsurer ? true : null;
         model.Insurer1Percent = 0;
         model.Insurer2Percent = 0;
         model.Insurer1TotalAmount = 0;

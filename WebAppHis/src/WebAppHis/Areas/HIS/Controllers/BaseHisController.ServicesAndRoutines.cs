@@ -115,9 +115,9 @@ namespace WebAppHis.Areas.HIS.Controllers
                .FirstOrDefaultAsync(w => w.Id == providerId);
 
             Guid providerUserId = Guid.Empty;
-            string providerName = "  " + (!String.IsNullOrEmpty(user.LastName) ? user.LastName : "");
+            string providerName = "  " + (!String.IsNullOrEmpty(user?.LastName) ? user.LastName : "");
 
-            if (user.UsreContractorId != null)
+            if (user?.UsreContractorId != null)
             {
                 providerUserId = (Guid)user.UsreContractorId;
             }

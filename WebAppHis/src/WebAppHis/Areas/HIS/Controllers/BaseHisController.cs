@@ -279,7 +279,8 @@ public partial class BaseHisController : BaseVELTEVEXController
 
     /// <summary>
     /// This has no location filter and covers active services everywhere. Rows are distinct per
-    /// group, subcategory and drug flag, so a subcategory can repeat across groups.
+    /// group, subcategory and drug flag, so a subcategory can repeat across groups. isDrug keeps
+    /// the drug rows alone; without it, drug and other rows are both returned.
     /// </summary>
     public async Task<List<MasterServiceSubCategoryViewmodel>> GetSubCategoriesWithOutSelectGroupsAndDoctorField(bool isDrug = false)
     {
@@ -287,6 +288,7 @@ public partial class BaseHisController : BaseVELTEVEXController
             .AsNoTracking()
             .Include(i => i.SubCategory)
             .Where(w => w.IsActive)
+            .Where(w => !isDrug || w.IsDrug == true)
             .Select(s => new MasterServiceSubCategoryViewmodel
             {
                 GroupCategoryID = s.GroupCategoryId,
