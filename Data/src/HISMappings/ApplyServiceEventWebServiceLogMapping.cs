@@ -21,11 +21,10 @@ namespace Data.HISMappings
             builder.Property(p => p.ContractNumber).HasMaxLength(100);
             builder.Property(p => p.FirstInsuranceCompany).HasMaxLength(100);
             builder.Property(p => p.CoverageName).HasMaxLength(100);
-            // The foreign key is Id itself, so a log row's Id must equal an existing
-            // ServiceEvent's Id. That event cannot be deleted while the log remains.
+            // An event keeps any number of logs; it cannot be deleted while one remains.
             builder.HasOne(c => c.ServiceEvents)
                 .WithMany(a => a.ServiceEventWebServiceLogs)
-                .HasForeignKey(f => f.Id)
+                .HasForeignKey(f => f.ServiceEventId)
                 .OnDelete(DeleteBehavior.Restrict);
         }
     }

@@ -42,7 +42,7 @@ namespace AspNetCoreGeneratedDocument
     int locationId = info.LocationId;
     var controller = info.controller;
     var area = info.area;
-       string dayToShowServiceList = (info?.Field1 == "") ? "2" : info?.Field1 ;
+       string dayToShowServiceList = string.IsNullOrEmpty(info.Field1) ? "2" : info.Field1 ;
 
 #line default
 #line hidden
