@@ -287,11 +287,11 @@ public class AssetsTests(WebAppFactory factory) : IClassFixture<WebAppFactory>
 
         // Another centre's document takes no goods from here.
         var other = factory.Add(new Locations { LocationName = "مرکز دیگر اموال", LocationTypeID = 1, LocationActivityTypeID = 1 });
-        var foreign = factory.Add(new AssetsDocuments { AssetsDocumentKind = AssetsDocumentKind.Issued, DocNo = "OUT-8", DocDate = DateTime.Today, LocationID = other.Id });
+        var foreign = factory.Add(new AssetsDocuments { AssetsDocumentKind = AssetsDocumentKind.Issued, DocNo = "OUT-19", DocDate = DateTime.Today, LocationID = other.Id });
         await browser.Get($"/Assets/IssuedAssetsDocuments/AddGoods?documentid={foreign.AssetsDocumentsID}", ajax: true);
         await browser.Post("/Assets/IssuedAssetsDocuments/AddGoods", new()
         {
-            ["AssetsDocumentID"] = foreign.AssetsDocumentsID.ToString(), ["DocNo"] = "OUT-8", ["DocDate"] = "1403/03/01", ["LocationID"] = other.Id.ToString(),
+            ["AssetsDocumentID"] = foreign.AssetsDocumentsID.ToString(), ["DocNo"] = "OUT-19", ["DocDate"] = "1403/03/01", ["LocationID"] = other.Id.ToString(),
             ["GoodsID"] = chair.GoodsID.ToString(), ["Qty"] = "1"
         });
         Assert.False(factory.Query(db => db.AssetsDocumentsDetails.Any(l => l.AssetsDocumentID == foreign.AssetsDocumentsID) || db.AssetsDocuments.Count(d => d.LocationID == other.Id) > 1));
