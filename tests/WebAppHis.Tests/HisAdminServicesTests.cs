@@ -323,6 +323,33 @@ public class HisAdminServicesTests(WebAppFactory factory) : IClassFixture<WebApp
     }
 
     [Fact]
+    public async Task TheOlderUpdateRepricesEachAdmissionByItsOwnInsurer()
+    {
+        var browser = await SignedIn();
+        var groupId = await MakeGroup(browser, "خدمات دو بیمه");
+        var subId = await MakeSubCategory(browser, "تزریقات", groupId);
+        var service = await MakeService(browser, "تزریق عضلانی", "903001", groupId, subId);
+        var (wardId, insuredEvent) = MakeAdmission("درمانگاه دو بیمه", service, MakeTariffs(service));
+        var free = factory.Add(new Admission
+        {
+            LocationID = wardId, DoctorID = factory.Query(db => db.Admissions.Single(a => a.LocationID == wardId).DoctorID),
+            Patients = new Patient { FirstName = "رضا", LastName = "آزاد", NationalCode = "0012345679", IsActive = true },
+            VisitDate = DateTime.Today.AddHours(10), DateIn = DateTime.Today.AddHours(10), IsActive = true,
+            ServiceEvents = [new ServiceEvent { MasterServiceId = service.Id, Qty = 2, Amount = 1, TotalAmount = 2, PayAmount = 2, IsActive = true }]
+        });
+
+        await browser.Get("/HISAdmin/UpdateAdmissionPrice");
+        await browser.Post("/HISAdmin/UpdateAdmissionPrice/UpdateServicesPrice1", new()
+        {
+            ["PersianVisitDateFrom"] = Persian(DateTime.Today), ["PersianVisitDateTo"] = Persian(DateTime.Today), ["LocationIds"] = wardId.ToString()
+        });
+
+        // The insured admission keeps its insurer's 70% share; the free one pays the free tariff, 150000 a unit.
+        Assert.Equal(112000m, factory.Query(db => db.ServiceEvents.Single(e => e.Id == insuredEvent).Insurer1ShareAmount));
+        Assert.Equal(300000m, factory.Query(db => db.ServiceEvents.Single(e => e.AdmissionId == free.Id).PayAmount));
+    }
+
+    [Fact]
     public async Task UpdatingPricesWithoutWardsOrWithNothingToUpdateIsAnswered()
     {
         var browser = await SignedIn();

@@ -542,7 +542,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 int insurerId1 = admit.InsurerID ?? 1;
                 int insurerId2 = admit.InsurerID2 ?? 1;
                 int insurer1Percent = 0, insurer2Percent = 0;
-                foreach (var item in serviceEvents)
+                foreach (var item in serviceEvents.Where(w => w.AdmissionId == admit.Id))
                 {
                     decimal qty = item.Qty;
                     int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
@@ -690,6 +690,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
             IQueryable<Entities.HIS.Admission> model = _context.Admissions
                .Where(w => w.IsActive)
                .Include(i => i.Locations)
+               .Include(i => i.Insurers)
                .Where(w => locationsIds.Contains(w.LocationID));
             if (!string.IsNullOrEmpty(vm.PersianVisitDateFrom))
                 model = model.Where(w => w.VisitDate >= vm.PersianVisitDateFrom.ConvertShamsiToMiladi());
@@ -759,7 +760,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 var priceList = await _insurer.GetMasterServicePrice(serviceIds, insurerId1, insurerId2, admit.Locations.ParentLocationID ?? 1);
                 if (priceList == null || !priceList.Any(w => w.InsurerId == insurerId1)) return false;
                 int insurer1Percent = 0, insurer2Percent = 0;
-                foreach (var item in serviceEvents)
+                foreach (var item in serviceEvents.Where(w => w.AdmissionId == admit.Id))
                 {
                     decimal qty = item.Qty;
                     int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
@@ -896,7 +897,7 @@ namespace WebAppHis.Areas.HISAdmin.Controllers
                 var priceList = await _insurer.GetMasterServicePrice(serviceIds, insurerId1, insurerId2, admit.Locations.ParentLocationID ?? 1);
                 if (priceList == null || !priceList.Any(w => w.InsurerId == insurerId1)) return false;
                 int insurer1Percent = 0, insurer2Percent = 0;
-                foreach (var item in serviceEvents)
+                foreach (var item in serviceEvents.Where(w => w.AdmissionId == admit.Id))
                 {
                     decimal qty = item.Qty;
                     int visitFamily = item.Admission.VisitFamilyType == VisitFamilyType.Even ? 2 : 1;
