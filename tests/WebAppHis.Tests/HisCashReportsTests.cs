@@ -206,6 +206,8 @@ public class HisCashReportsTests(WebAppFactory factory) : IClassFixture<WebAppFa
         await browser.Get("/HisReports/UserReports/GetReport");
         Assert.Contains("<title>UserTurnOver</title>", browser.LastPage);
         Assert.Contains("دیگری کاربران", browser.LastPage);
+        // The viewer asking again after the form's cache was spent gets an empty page, not an error.
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get("/HisReports/UserReports/GetReport")).StatusCode);
     }
 
     [Fact]

@@ -346,6 +346,8 @@ public class UserReportsController : BaseHisReportDataController
 
         var userId = this.User?.Identity?.Name;
         var paramdata = _cache.Get<CashierParamsViewmodel>("cashparamdata" + userId);
+        if (paramdata == null)
+            return await StiNetCoreViewer.GetReportResultAsync(this, null);
 
         var reports = await _locations.GetLocationReports(paramdata?.LocationId ?? 0, ReportUsageType.Users, paramdata?.ReportId);
         if (reports == null)
