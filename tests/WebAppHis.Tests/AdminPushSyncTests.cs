@@ -227,6 +227,8 @@ public class AdminPushSyncTests(WebAppFactory factory) : IClassFixture<WebAppFac
         await browser.Get("/Admin/SyncData/CreateFromSyncUsers", ajax: true);
 
         Assert.True(factory.Query(db => db.Users.Any(u => u.NationalCode == "0066666666")));
+        // A second run finds the user stored and adds it again no more.
+        Assert.Equal(HttpStatusCode.OK, (await browser.Get("/Admin/SyncData/CreateFromSyncUsers", ajax: true)).StatusCode);
     }
 
     [Fact]

@@ -236,7 +236,7 @@ namespace WebAppHis.Areas.Admin.Controllers
         {
 
             List<User> localUsers = await _context.Users.ToListAsync();
-            List<string> localUsersId = localUsers.Select(s => s.NationalCode).ToList();
+            List<string> localUsersId = localUsers.Select(s => s.Id).ToList();
             List<SyncUsersView> syncUsers = await _context.ASyncUsers.ToListAsync();
 
             if (!syncUsers.Any()) return false;
