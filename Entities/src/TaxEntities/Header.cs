@@ -59,7 +59,7 @@ namespace Entities.TaxEntities
 
         [DisplayName("شماره اقتصادی فروشنده")]
         [Description("سرآمد")]
-        [MaxLength(2)]
+        [MaxLength(14)]
         public string tins { get; set; }
 
         /// <summary>
