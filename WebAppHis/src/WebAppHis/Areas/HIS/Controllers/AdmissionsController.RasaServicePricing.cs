@@ -168,9 +168,8 @@ namespace WebAppHis.Areas.HIS.Controllers
         }
       
 #if LEGACY_MODEL
-        public async Task<string> RasaRegisterCostServices(long id)
+        public async Task<string> RasaRegisterCostServices(long id, ViewModels.HIS.ServiceModel model)
         {
-            var model = new ViewModels.HIS.ServiceModel();
      
 
 
