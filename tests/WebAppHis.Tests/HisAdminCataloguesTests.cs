@@ -119,6 +119,8 @@ public class HisAdminCataloguesTests(WebAppFactory factory) : IClassFixture<WebA
         Assert.Equal("\"\"", browser.LastPage);
         await browser.Get($"/HISAdmin/ChangesLog/GetData?offset=0&limit=50&search={box.Id}", ajax: true);
         Assert.Contains("Name : صندوق پیش از تغییر -\\u003E صندوق پس از تغییر", browser.LastPage);
+        // The creation is logged under the key the database gave, not EF's temporary one.
+        Assert.True(factory.Query(db => db.ChangeLogs.Any(c => c.TableName == "InsuranceBox" && c.Type == "Create" && c.IdKey == box.Id.ToString())));
     }
 
     [Fact]

@@ -44,6 +44,8 @@ namespace Data.Contexts
         /// </summary>
         private readonly IHttpContextAccessor _accessor;
         private readonly ILogger<PushDataContext> _logger;
+        // Audit rows of added entities whose keys the database gives: the keys are written after the save.
+        private readonly List<(AuditEntry Entry, Audit Row)> _auditsAwaitingKeys = new();
 
         public PushDataContext(
             DbContextOptions<PushDataContext> options,
@@ -166,7 +168,9 @@ namespace Data.Contexts
         {
             ApplyCorrectYeKe();
             AuditFields();
-            return base.SaveChanges();
+            var result = base.SaveChanges();
+            if (SetAuditKeys()) base.SaveChanges();
+            return result;
         }
         public override async Task<int> SaveChangesAsync(CancellationToken cancellationToken = default)
         {
@@ -174,7 +178,9 @@ namespace Data.Contexts
             AuditFields();
             // acceptAllChangesOnSuccess is true, so tracked entries return to Unchanged once the
             // save succeeds.
-            return await base.SaveChangesAsync(true, cancellationToken);
+            var result = await base.SaveChangesAsync(true, cancellationToken);
+            if (SetAuditKeys()) await base.SaveChangesAsync(true, cancellationToken);
+            return result;
         }
         /// <summary>
         /// Skips normalisation, the user, time and IP stamps and the ChangeLogs rows. Anything
@@ -332,7 +338,7 @@ namespace Data.Contexts
                     string propertyNameClear = propertyName;
                     string FieldtableName = property.Metadata.GetFieldName();                   
                     // Keys are read before the row is written. For database-generated keys this is
-                    // the value EF holds before the insert, not the final one.
+                    // the value EF holds before the insert; SetAuditKeys writes the final one.
                     if (property.Metadata.IsPrimaryKey())
                     {
                         auditEntry.KeyValues[propertyName] = property.CurrentValue;
@@ -394,6 +400,7 @@ namespace Data.Contexts
             }
 
             // ToAudit turns each collected entry into one Audit row.
+            _auditsAwaitingKeys.Clear();
             if (auditEntries.Any())
             {
                 foreach (var entryToSave in auditEntries)
@@ -401,10 +408,25 @@ namespace Data.Contexts
                     // The log rows go into the same context, so the base SaveChanges call that
                     // follows writes them together with the changes they describe. They are added
                     // after the loop, so this pass does not stamp or log them.
-                    ChangeLogs.Add(entryToSave.ToAudit());
+                    var audit = entryToSave.ToAudit();
+                    ChangeLogs.Add(audit);
+                    if (entryToSave.Entry.Properties.Any(p => p.Metadata.IsPrimaryKey() && p.IsTemporary)) _auditsAwaitingKeys.Add((entryToSave, audit));
                 }
             }
 
+        }
+
+        /// <summary>
+        /// After a save, puts the keys the database gave to the added rows into their audit rows;
+        /// true when there were any, so the audit rows are saved again.
+        /// </summary>
+        bool SetAuditKeys()
+        {
+            if (!_auditsAwaitingKeys.Any()) return false;
+            foreach (var (entry, row) in _auditsAwaitingKeys)
+                entry.SetSavedKeys(row);
+            _auditsAwaitingKeys.Clear();
+            return true;
         }
         /// <summary>
         /// Older audit pass. It logs only Modified entries and, within them, only properties marked

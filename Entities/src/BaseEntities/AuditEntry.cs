@@ -86,5 +86,18 @@ namespace Entities.BaseEntities
             return audit;
         }
 
+        /// <summary>
+        /// After the save, writes the keys that the database gave the entity into its audit row,
+        /// which was built before them.
+        /// </summary>
+        public void SetSavedKeys(Audit audit)
+        {
+            foreach (var key in Entry.Properties.Where(p => p.Metadata.IsPrimaryKey()))
+                KeyValues[key.Metadata.Name] = key.CurrentValue;
+            var saved = ToAudit();
+            audit.PrimaryKey = saved.PrimaryKey;
+            audit.IdKey = saved.IdKey;
+        }
+
     }
 }
