@@ -387,7 +387,6 @@ namespace Data
             if (!_auditsAwaitingKeys.Any()) return false;
             foreach (var (entry, row) in _auditsAwaitingKeys)
                 entry.SetSavedKeys(row);
-            _auditsAwaitingKeys.Clear();
             return true;
         }
         #region Normal Table

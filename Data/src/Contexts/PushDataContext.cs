@@ -425,7 +425,6 @@ namespace Data.Contexts
             if (!_auditsAwaitingKeys.Any()) return false;
             foreach (var (entry, row) in _auditsAwaitingKeys)
                 entry.SetSavedKeys(row);
-            _auditsAwaitingKeys.Clear();
             return true;
         }
         /// <summary>
